@@ -1,0 +1,511 @@
+namespace QuameTix
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Xml;
+    using System.Windows.Forms;
+    using System.IO;
+    using System.IO.Compression;
+
+    internal class KNXProjectParser
+    {
+        private string projFileName;
+        private string tempPath;
+        private string projectPath = "";
+        private string projectXMLfileName;
+        private string projectInfoXMLFile;
+
+        public List<KNXProjComObject> _comObjects;
+        public List<KNXProjGroupAddress> _addresses;
+
+        private List<XmlNode> deviceInstanceNodes;
+        private List<XmlNode> groupAddressNodes;
+        private List<XmlDocument> catalogsXML;
+
+        public KNXProjectParser(string _filename)
+        {
+            deviceInstanceNodes = new List<XmlNode>();
+            groupAddressNodes = new List<XmlNode>();
+            _comObjects = new List<KNXProjComObject>();
+            _addresses = new List<KNXProjGroupAddress>();
+
+            projFileName = _filename;
+
+            // The extraction folder is named after the archive file name inside the temp
+            // directory, so two archives with the same name share one folder.
+            tempPath = Path.GetTempPath() + Path.GetFileName(projFileName);
+            // Extraction must finish before the directory scans below, which look for the project
+            // folder inside tempPath.
+            UnCompressFile();
+
+            foreach (string auxPath in Directory.GetDirectories(tempPath))
+            {
+                // The archive's project folder starts with "P-". If several match, the last one
+                // wins. If none match, projectPath stays empty and Directory.GetFiles below
+                // throws.
+                if (Path.GetFileName(auxPath).StartsWith("P-"))
+                {
+                    projectPath = auxPath;
+                }
+            }
+
+            foreach (string fileName in Directory.GetFiles(projectPath))
+            {
+                // The project data file name starts with "0", while Project.xml holds
+                // project-level settings such as the group address style.
+                if (Path.GetFileName(fileName).StartsWith("0"))
+                    projectXMLfileName = fileName;
+                else if (Path.GetFileName(fileName) == "Project.xml")
+                    projectInfoXMLFile = fileName;
+            }
+        }
+
+        private void UnCompressFile()
+        {
+            ZipArchive archive = ZipFile.Open(projFileName, ZipArchiveMode.Read);
+            // Files left over from an earlier import of the same name are removed first, because
+            // ExtractToDirectory throws when a target file already exists.
+            if (Directory.Exists(tempPath))
+            {
+                Directory.Delete(tempPath, true);
+            }
+            archive.ExtractToDirectory(tempPath);
+            foreach (String fileName in Directory.GetFiles(tempPath))
+            {
+                // A nested .zip is a password-protected project part. The user is prompted until
+                // extraction succeeds or the dialog is closed without OK.
+                if (Path.GetFileName(fileName).EndsWith(".zip"))
+                {
+                    using (frmSetPwd pwdForm = new frmSetPwd())
+                    {
+                        Boolean credOK = false;
+                        String pwd = "";
+                        pwdForm.StartPosition = FormStartPosition.CenterScreen;
+                        pwdForm.ShowDialog();
+                        while (pwdForm.DialogResult == System.Windows.Forms.DialogResult.OK && !credOK)
+                        {
+                            try
+                            {
+                                //Unzip av file.
+                                pwd = pwdForm.pwd;
+                                Ionic.Zip.ZipFile z = new Ionic.Zip.ZipFile(fileName);
+                                z.Password = pwd;
+                                String extractDir = fileName.Substring(0, fileName.Length - 4);
+                                // The trailing separator stops a sibling folder that shares the
+                                // prefix, such as "P-1234x", from passing the containment check
+                                // below.
+                                String extractRoot = Path.GetFullPath(extractDir).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                                foreach (Ionic.Zip.ZipEntry entry in z.Entries)
+                                {
+                                    String entryPath = Path.GetFullPath(Path.Combine(extractRoot, entry.FileName));
+                                    // Entries whose resolved path falls outside the extraction
+                                    // folder are skipped, so names containing ".." cannot write
+                                    // elsewhere.
+                                    if (!entryPath.StartsWith(extractRoot, StringComparison.OrdinalIgnoreCase))
+                                    {
+                                        continue;
+                                    }
+                                    entry.Extract(extractDir);
+                                }
+                                credOK = true;
+                            }
+                            catch (Exception ex)
+                            {
+                                // A wrong password makes the entry extraction throw. Showing the
+                                // dialog again lets the while condition re-check the user's new
+                                // choice.
+                                JalvirixLog.WriteError(ex);
+                                //Invalid password
+                                pwdForm.ShowDialog();
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// ExtractComObjectsFromProject
+        /// </summary>
+        /// <returns></returns>
+        internal List<KNXProjComObject> ExtractComObjectsFromProject()
+        {
+            XmlDocument proj = new XmlDocument();
+            proj.Load(projectXMLfileName);
+
+            // Device nodes are processed before group addresses. Both lists keep accumulating if
+            // this method is called more than once on the same instance.
+            GetDeviceInstanceNodes(proj);
+
+            foreach (XmlNode node in deviceInstanceNodes)
+            {
+                ProcessThisDeviceNode(node);
+            }
+
+            GetGroupAddressNodes(proj);
+
+            foreach (XmlNode node in groupAddressNodes)
+            {
+                ProcessThisGroupAddressNode(node);
+            }
+
+            // Group addresses are collected into _addresses as a side effect. Only the
+            // communication objects are returned.
+            return _comObjects;
+        }
+
+        private void ProcessThisGroupAddressNode(XmlNode node)
+        {
+            KNXProjGroupAddress address;
+
+            address = new KNXProjGroupAddress();
+            // Convert.ToInt16 throws for addresses above 32767, so the full 16-bit range of 0 to
+            // 65535 does not fit.
+            address.address = Convert.ToInt16(node.Attributes["Address"].Value);
+            address.id = node.Attributes["Id"].Value;
+            address.gaName = node.Attributes["Name"].Value;
+            // The parent is the group range, and the grandparent is the next range level up. For
+            // two-level or free address styles the grandparent may have no Name, which gives an
+            // empty gpName.
+            address.gsName = node.ParentNode.Attributes["Name"].Value;
+            if (node.ParentNode.ParentNode.Attributes["Name"] != null)
+            {
+                address.gpName = node.ParentNode.ParentNode.Attributes["Name"].Value;
+            }
+            else
+            {
+                address.gpName = "";
+            }
+            if (node.Attributes["DatapointType"] != null)
+            {
+                address.dataType = node.Attributes["DatapointType"].Value;
+            }
+            _addresses.Add(address);
+        }
+
+        private void ProcessThisDeviceNode(XmlNode deviceInstance)
+        {
+            XmlNode segment = GetSpecificNode(deviceInstance, "ComObjectInstanceRefs");
+            if (segment != null)
+            {
+                foreach (XmlNode node in segment.ChildNodes)
+                {
+                    ProcessThisObjectNode(node);
+                }
+            }
+        }
+
+        private void ProcessThisObjectNode(XmlNode comObjectProjectNode)
+        {
+            Boolean W = false;
+            Boolean R = false;
+            Boolean commEnabled = false;
+            Boolean T = false;
+            Boolean U = false;
+            Boolean Ri = false;
+
+            String description = "";
+
+            String dataType = "";
+
+            String sendingName = "";
+
+            List<String> listeningName = new List<String>();
+
+            String comObjName = comObjectProjectNode.Attributes["RefId"].Value;
+
+            String comObjectName = GetComObjectName(comObjName);
+
+            //Project xml
+            if (comObjectProjectNode.HasChildNodes)
+            {
+                // Only objects whose first child is Connectors, meaning they are linked to group
+                // addresses, are recorded. Unlinked objects are skipped.
+                if (comObjectProjectNode.FirstChild.Name == "Connectors")
+                {
+                    string catalogPath = "";
+                    foreach (string auxPath in Directory.GetDirectories(tempPath))
+                    {
+                        // The catalog folder is the temp subfolder whose name prefixes the object
+                        // id. The last match wins.
+                        if (comObjectName.StartsWith(Path.GetFileName(auxPath)))
+                        {
+                            catalogPath = auxPath;
+                        }
+                    }
+                    XmlNode comObjectCatalogNode = GetComObjectCatalogXMLNode(catalogPath, comObjectName);
+
+                    // Catalog flags give the defaults. Any flag attribute present on the project
+                    // node overrides them below.
+                    W = comObjectCatalogNode.Attributes["WriteFlag"].Value == "Enabled";
+                    R = comObjectCatalogNode.Attributes["ReadFlag"].Value == "Enabled";
+                    commEnabled = comObjectCatalogNode.Attributes["CommunicationFlag"].Value == "Enabled";
+                    T = comObjectCatalogNode.Attributes["TransmitFlag"].Value == "Enabled";
+                    U = comObjectCatalogNode.Attributes["UpdateFlag"].Value == "Enabled";
+                    Ri = comObjectCatalogNode.Attributes["ReadOnInitFlag"].Value == "Enabled";
+                    description = comObjectCatalogNode.Attributes["Name"].Value;
+                    if (comObjectCatalogNode.Attributes["DatapointType"] != null)
+                    {
+                        dataType = comObjectCatalogNode.Attributes["DatapointType"].Value;
+                    }
+                    else
+                        dataType = "";
+
+                    W = UpdateFlagStatusFromProject(comObjectProjectNode, "WriteFlag", W);
+                    R = UpdateFlagStatusFromProject(comObjectProjectNode, "ReadFlag", R);
+                    commEnabled = UpdateFlagStatusFromProject(comObjectProjectNode, "CommunicationFlag", commEnabled);
+                    T = UpdateFlagStatusFromProject(comObjectProjectNode, "TransmitFlag", T);
+                    U = UpdateFlagStatusFromProject(comObjectProjectNode, "UpdateFlag", U);
+                    Ri = UpdateFlagStatusFromProject(comObjectProjectNode, "ReadOnInitFlag", Ri);
+
+                    // A datapoint type set in the project takes precedence over the catalog one.
+                    if (comObjectProjectNode.Attributes["DatapointType"] != null)
+                        dataType = comObjectProjectNode.Attributes["DatapointType"].Value;
+
+                    // This throws a NullReferenceException when the connectors have no Send
+                    // element.
+                    sendingName = GetSpecificNode(comObjectProjectNode, "Send").Attributes["GroupAddressRefId"].Value;
+
+                    foreach (XmlNode childGA in GetSpecificNodeList(comObjectProjectNode, "Receive"))
+                    {
+                        listeningName.Add(childGA.Attributes["GroupAddressRefId"].Value);
+                    }
+
+                    KNXProjComObject smob = new KNXProjComObject();
+                    smob.W = W;
+                    smob.R = R;
+                    smob.commEnabled = commEnabled;
+                    smob.Ri = Ri;
+                    smob.T = T;
+                    smob.U = U;
+                    smob.description = description;
+                    smob.dataType = dataType;
+                    smob.sendingName = sendingName;
+                    smob.listeningName = listeningName;
+
+                    _comObjects.Add(smob);
+                }
+            }
+
+        }
+
+        private XmlNode GetSpecificNode(XmlNode comObjectProjectNode, string nodeName)
+        {
+            XmlNode foundNode = null;
+            foreach (XmlNode node in comObjectProjectNode.ChildNodes)
+            {
+                if (node.Name == nodeName)
+                {
+                    foundNode = node;
+                    break;
+                }
+                else
+                {
+                    XmlNode auxNode = GetSpecificNode(node, nodeName);
+                    if (auxNode != null)
+                    {
+                        foundNode = auxNode;
+                        break;
+                    }
+                }
+            }
+
+            return foundNode;
+        }
+
+        private List<XmlNode> GetSpecificNodeList(XmlNode comObjectProjectNode, string nodeName)
+        {
+            List<XmlNode> toReturn = new List<XmlNode>();
+            foreach (XmlNode node in comObjectProjectNode.ChildNodes)
+            {
+                if (node.Name == nodeName)
+                {
+                    toReturn.Add(node);
+                }
+                else
+                {
+                    List<XmlNode> auxNode = GetSpecificNodeList(node, nodeName);
+                    if (auxNode.Count > 0)
+                    {
+                        toReturn = toReturn.Concat(auxNode).ToList();
+                    }
+                }
+            }
+
+            return toReturn;
+        }
+
+        private Boolean UpdateFlagStatusFromProject(XmlNode comObjectProjectNode, string flagName, Boolean flag)
+        {
+            if (comObjectProjectNode.Attributes[flagName] != null)
+            {
+                if (comObjectProjectNode.Attributes[flagName].Value == "")
+                {
+                    // An attribute that is present but empty counts as disabled. Any other value,
+                    // even "Disabled", counts as enabled.
+                    flag = false;
+                }
+                else
+                {
+                    flag = true;
+                }
+            }
+            return flag;
+        }
+
+        private XmlNode GetComObjectCatalogXMLNode(string catalogPath, string comObjectName)
+        {
+            String pathToCatalog = "";
+            foreach (String subFile in Directory.GetFiles(catalogPath))
+            {
+                // This takes the file name without a four-character extension, for example
+                // "M-0083_A-0001.xml" gives "M-0083_A-0001". The object id is then matched against
+                // that prefix.
+                String fileName = subFile.Substring(subFile.LastIndexOf("\\") + 1, subFile.Length - 4 - subFile.LastIndexOf("\\") - 1);
+                if (comObjectName.StartsWith(fileName))
+                {
+                    pathToCatalog = subFile;
+                }
+            }
+
+            XmlDocument cat = GetCatalogFromFilePath(pathToCatalog);
+
+            return FindComObjectNode(cat.ChildNodes, comObjectName);
+        }
+
+        private XmlDocument GetCatalogFromFilePath(String catalogFilePath)
+        {
+            // Parsed catalogs are cached so that many objects from the same catalog file don't
+            // reload it.
+            if (catalogsXML == null)
+            {
+                catalogsXML = new List<XmlDocument>();
+            }
+            else
+            {
+                foreach (XmlDocument auxCat in catalogsXML)
+                {
+                    // BaseURI uses forward slashes, so they are converted before the path
+                    // comparison.
+                    if (auxCat.BaseURI.Replace('/', '\\').Contains(catalogFilePath))
+                    {
+                        return auxCat;
+                    }
+                }
+            }
+            XmlDocument cat = new XmlDocument();
+            cat.Load(catalogFilePath);
+            catalogsXML.Add(cat);
+            return cat;
+        }
+
+        private XmlNode FindComObjectNode(XmlNodeList nodes, string comObjectName)
+        {
+            XmlNode foundNode = null;
+            foreach (XmlNode node in nodes)
+            {
+                if (node.Name == "ComObject")
+                {
+                    if (node.Attributes["Id"].Value == comObjectName)
+                    {
+                        foundNode = node;
+                        break;
+                    }
+                }
+
+                // The search goes depth-first through every node, including a ComObject whose Id
+                // didn't match, and returns the first match found.
+                XmlNode auxNode = FindComObjectNode(node.ChildNodes, comObjectName);
+                if (auxNode != null)
+                {
+                    foundNode = auxNode;
+                    break;
+                }
+            }
+
+            return foundNode;
+        }
+
+        private string GetComObjectName(string comObjectRef)
+        {
+            // The project RefId is the catalog ComObject id followed by "_R...", for example
+            // "X_O-1_R-2" gives "X_O-1". If "_R" is missing, IndexOf returns -1 and Substring
+            // throws.
+            int index = comObjectRef.IndexOf("_R");
+            return comObjectRef.Substring(0, index);
+        }
+
+        private void GetDeviceInstanceNodes(XmlDocument projectXML)
+        {
+            FindDeviceInstanceNodes(projectXML.ChildNodes);
+        }
+
+        private void GetGroupAddressNodes(XmlDocument projectXML)
+        {
+            FindGroupAddressNodes(projectXML.ChildNodes);
+        }
+
+        private void FindDeviceInstanceNodes(XmlNodeList nodes)
+        {
+            foreach (XmlNode node in nodes)
+            {
+                if (node.Name == "DeviceInstance")
+                {
+                    deviceInstanceNodes.Add(node);
+                }
+
+                FindDeviceInstanceNodes(node.ChildNodes);
+            }
+        }
+
+        private void FindGroupAddressNodes(XmlNodeList nodes)
+        {
+            foreach (XmlNode node in nodes)
+            {
+                // AdditionalGroupAddresses subtrees are skipped entirely. A GroupAddress node is
+                // not searched further down.
+                if (node.Name != "AdditionalGroupAddresses")
+                {
+                    if (node.Name == "GroupAddress")
+                    {
+                        groupAddressNodes.Add(node);
+                    }
+                    else
+                    {
+                        FindGroupAddressNodes(node.ChildNodes);
+                    }
+                }
+            }
+        }
+
+        internal int ExtractGALevel()
+        {
+            try
+            {
+                XmlDocument proj = new XmlDocument();
+                proj.Load(projectInfoXMLFile);
+                // This fixed path assumes the root element is the second document child, after the
+                // XML declaration, with the project node two levels below it.
+                switch (proj.ChildNodes[1].ChildNodes[0].ChildNodes[0].Attributes["GroupAddressStyle"].Value.ToString())
+                {
+                    case "ThreeLevel":
+                        return 3;
+                    case "TwoLevel":
+                        return 2;
+                    case "Free":
+                        return 1;
+                    default:
+                        // Free and any unknown style both map to a single level.
+                        return 1;
+                }
+            }
+            catch (Exception ex)
+            {
+                JalvirixLog.WriteError(ex);
+                // Any failure to read the style falls back to three-level addressing.
+                return 3;
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Newtonsoft.Json;
+
+namespace QuameTix
+{
+    public class ServerFWResult
+    {
+        public FirmwareResult firmware;
+    }
+
+    public class ServerSWResult
+    {
+        public SoftwareResult software;
+    }
+}

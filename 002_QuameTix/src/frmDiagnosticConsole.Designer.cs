@@ -1,0 +1,218 @@
+using System;
+using MetroFramework.Controls;
+using System.Windows.Forms;
+
+namespace QuameTix
+{
+    partial class frmDiagnosticConsole
+    {
+
+        /// <summary>
+        /// Class Native Methods. 
+        /// This class is to "fake" the Visual Studio "bug" when SET {word Wrap = false;}  it only works once.
+        /// </summary>
+        private static class NativeMethods
+        {
+            [System.Runtime.InteropServices.DllImport("user32.dll")]
+            public static extern int SendMessage(IntPtr hWnd, uint wMsg, UIntPtr wParam, IntPtr lParam);
+        }
+
+        private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
+
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmDiagnosticConsole));
+            this.cb_consoleText = new System.Windows.Forms.ComboBox();
+            this.b_log = new System.Windows.Forms.Button();
+            this.lb_consoleInfo = new QuameTix.Forms.Controls.DiagnosticListBox();
+            this.panel2 = new System.Windows.Forms.Panel();
+            this.b_send = new MetroFramework.Controls.MetroButton();
+            this.cb_autoScroll = new System.Windows.Forms.CheckBox();
+            this.b_clear = new MetroFramework.Controls.MetroButton();
+            this.panel1 = new System.Windows.Forms.Panel();
+            this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
+            this.cb_enabled = new System.Windows.Forms.CheckBox();
+            this.metroButton1 = new MetroFramework.Controls.MetroButton();
+            this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.panel2.SuspendLayout();
+            this.panel1.SuspendLayout();
+            this.flowLayoutPanel1.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // cb_consoleText
+            // 
+            resources.ApplyResources(this.cb_consoleText, "cb_consoleText");
+            this.cb_consoleText.FormattingEnabled = true;
+            this.cb_consoleText.Items.AddRange(new object[] {
+            resources.GetString("cb_consoleText.Items"),
+            resources.GetString("cb_consoleText.Items1")});
+            this.cb_consoleText.Name = "cb_consoleText";
+            // 
+            // b_log
+            // 
+            resources.ApplyResources(this.b_log, "b_log");
+            this.b_log.BackColor = System.Drawing.Color.Transparent;
+            this.b_log.BackgroundImage = global::QuameTix.Properties.Resources.log_icon;
+            this.b_log.FlatAppearance.BorderColor = System.Drawing.Color.Black;
+            this.b_log.FlatAppearance.BorderSize = 0;
+            this.b_log.Name = "b_log";
+            this.b_log.UseVisualStyleBackColor = false;
+            this.b_log.Click += new System.EventHandler(this.label1_Click);
+            this.b_log.MouseEnter += new System.EventHandler(this.label1_MouseEnter);
+            this.b_log.MouseLeave += new System.EventHandler(this.label1_MouseLeave);
+            // 
+            // lb_consoleInfo
+            // 
+            resources.ApplyResources(this.lb_consoleInfo, "lb_consoleInfo");
+            this.lb_consoleInfo.BackColor = System.Drawing.Color.White;
+            this.lb_consoleInfo.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.lb_consoleInfo.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
+            this.lb_consoleInfo.Name = "lb_consoleInfo";
+            this.lb_consoleInfo.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
+            // 
+            // panel2
+            // 
+            this.panel2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(240)))), ((int)(((byte)(240)))), ((int)(((byte)(240)))));
+            this.panel2.Controls.Add(this.cb_consoleText);
+            this.panel2.Controls.Add(this.b_send);
+            resources.ApplyResources(this.panel2, "panel2");
+            this.panel2.Name = "panel2";
+            // 
+            // b_send
+            // 
+            this.b_send.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(13)))), ((int)(((byte)(128)))), ((int)(((byte)(126)))));
+            resources.ApplyResources(this.b_send, "b_send");
+            this.b_send.ForeColor = System.Drawing.Color.White;
+            this.b_send.Name = "b_send";
+            this.b_send.UseSelectable = true;
+            this.b_send.UseVisualStyleBackColor = false;
+            this.b_send.Click += new System.EventHandler(this.b_send_Click);
+            // 
+            // cb_autoScroll
+            // 
+            resources.ApplyResources(this.cb_autoScroll, "cb_autoScroll");
+            this.cb_autoScroll.Checked = true;
+            this.cb_autoScroll.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.cb_autoScroll.ForeColor = System.Drawing.Color.White;
+            this.cb_autoScroll.Name = "cb_autoScroll";
+            this.cb_autoScroll.CheckedChanged += new System.EventHandler(this.cb_autoScroll_CheckedChanged);
+            // 
+            // b_clear
+            // 
+            this.b_clear.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(13)))), ((int)(((byte)(128)))), ((int)(((byte)(126)))));
+            this.b_clear.ForeColor = System.Drawing.Color.White;
+            resources.ApplyResources(this.b_clear, "b_clear");
+            this.b_clear.Name = "b_clear";
+            this.b_clear.UseSelectable = true;
+            this.b_clear.UseVisualStyleBackColor = false;
+            this.b_clear.Click += new System.EventHandler(this.b_clear_Click);
+            // 
+            // panel1
+            // 
+            resources.ApplyResources(this.panel1, "panel1");
+            this.panel1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(20)))), ((int)(((byte)(80)))), ((int)(((byte)(179)))));
+            this.panel1.Controls.Add(this.flowLayoutPanel1);
+            this.panel1.Controls.Add(this.b_log);
+            this.panel1.Name = "panel1";
+            // 
+            // flowLayoutPanel1
+            // 
+            resources.ApplyResources(this.flowLayoutPanel1, "flowLayoutPanel1");
+            this.flowLayoutPanel1.Controls.Add(this.b_clear);
+            this.flowLayoutPanel1.Controls.Add(this.cb_enabled);
+            this.flowLayoutPanel1.Controls.Add(this.cb_autoScroll);
+            this.flowLayoutPanel1.Name = "flowLayoutPanel1";
+            // 
+            // cb_enabled
+            // 
+            resources.ApplyResources(this.cb_enabled, "cb_enabled");
+            this.cb_enabled.ForeColor = System.Drawing.Color.White;
+            this.cb_enabled.Name = "cb_enabled";
+            this.cb_enabled.UseVisualStyleBackColor = true;
+            this.cb_enabled.CheckedChanged += new System.EventHandler(this.cb_enabled_CheckedChanged);
+            // 
+            // metroButton1
+            // 
+            this.metroButton1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(13)))), ((int)(((byte)(128)))), ((int)(((byte)(126)))));
+            this.metroButton1.ForeColor = System.Drawing.Color.White;
+            resources.ApplyResources(this.metroButton1, "metroButton1");
+            this.metroButton1.Name = "metroButton1";
+            this.metroButton1.UseSelectable = true;
+            this.metroButton1.UseVisualStyleBackColor = false;
+            this.metroButton1.Click += new System.EventHandler(this.b_clear_Click);
+            // 
+            // contextMenuStrip1
+            // 
+            this.contextMenuStrip1.ImageScalingSize = new System.Drawing.Size(24, 24);
+            this.contextMenuStrip1.Name = "contextMenuStrip1";
+            resources.ApplyResources(this.contextMenuStrip1, "contextMenuStrip1");
+            // 
+            // frmDiagnosticConsole
+            // 
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+            resources.ApplyResources(this, "$this");
+            this.ControlBox = false;
+            this.Controls.Add(this.panel2);
+            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.lb_consoleInfo);
+            this.KeyPreview = true;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Movable = false;
+            this.Name = "frmDiagnosticConsole";
+            this.Resizable = false;
+            this.ShadowType = MetroFramework.Forms.MetroFormShadowType.None;
+            this.Load += new System.EventHandler(this.frmDiagnosticConsole_Load);
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.frmDiagnosticConsole_KeyDown);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.frmDiagnosticConsole_MouseMove);
+            this.panel2.ResumeLayout(false);
+            this.panel1.ResumeLayout(false);
+            this.panel1.PerformLayout();
+            this.flowLayoutPanel1.ResumeLayout(false);
+            this.flowLayoutPanel1.PerformLayout();
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
+
+        private MetroButton b_send;
+        protected internal System.Windows.Forms.ComboBox cb_consoleText;
+        protected internal System.Windows.Forms.Button b_log;
+        private MetroButton b_clear;
+
+        protected internal Forms.Controls.DiagnosticListBox lb_consoleInfo;
+
+        protected internal System.Windows.Forms.CheckBox cb_autoScroll;
+        protected internal System.Windows.Forms.Panel panel2;
+        protected internal System.Windows.Forms.Panel panel1;
+        protected internal System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
+        MetroButton metroButton1;
+        protected internal CheckBox cb_enabled;
+    }
+}

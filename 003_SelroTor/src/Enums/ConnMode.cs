@@ -1,0 +1,17 @@
+namespace SelroTor.Enums
+{
+    /// <summary>
+    /// Communication mode used
+    /// </summary>
+    public enum ConnMode
+    {
+        /// <summary>
+        /// Serial communication interface
+        /// </summary>
+        USB,
+        /// <summary>
+        /// TCP connection interface
+        /// </summary>
+        IP
+    }
+}
