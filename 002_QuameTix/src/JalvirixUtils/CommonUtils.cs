@@ -123,7 +123,7 @@ namespace QuameTix.JalvirixUtils
             }
         }
 
-        public static bool TriStateTreeViewNodeClicked(TriStateTreeView tv, TreeNode node)
+        public static bool TriStateTreeViewNodeClicked(this TriStateTreeView tv, TreeNode node)
         {
             // Node bounds are relative to the tree, so the tree's screen origin is added to
             // compare with the cursor's screen position.
