@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
 
 namespace QuameTix
 {
@@ -13,22 +14,15 @@ namespace QuameTix
 
     /// <summary>
     /// Check box cell with a caption beside the box, for example a discovered device's name.
-    /// Value is the check (bool); Text is the caption.
+    /// Value is the check (bool); Text is the caption. The box sits at the left of the cell and
+    /// only a click on it toggles the check.
     /// </summary>
     public class DataGridViewCheckAndTextCell : DataGridViewCheckBoxCell
     {
-        /// <summary>
-        /// Room the check box takes at the left of the cell before the caption starts.
-        /// </summary>
-        private const int CHECKBOX_WIDTH = 20;
+        private const int BOX_SIZE = 13;
+        private const int BOX_MARGIN = 2;
 
         public string Text { get; set; }
-
-        public DataGridViewCheckAndTextCell()
-        {
-            // The box sits at the left so the caption fits beside it.
-            Style.Alignment = DataGridViewContentAlignment.MiddleLeft;
-        }
 
         public override object Clone()
         {
@@ -37,20 +31,42 @@ namespace QuameTix
             return cell;
         }
 
+        /// <summary>
+        /// The box, relative to the cell: the area a click toggles.
+        /// </summary>
+        protected override Rectangle GetContentBounds(Graphics graphics, DataGridViewCellStyle cellStyle, int rowIndex)
+        {
+            if (DataGridView == null || rowIndex < 0)
+            {
+                return Rectangle.Empty;
+            }
+            int height = DataGridView.Rows[rowIndex].Height;
+            return new Rectangle(cellStyle.Padding.Left + BOX_MARGIN, (height - BOX_SIZE) / 2, BOX_SIZE, BOX_SIZE);
+        }
+
         protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex,
             DataGridViewElementStates elementState, object value, object formattedValue, string errorText,
             DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
         {
             base.Paint(graphics, clipBounds, cellBounds, rowIndex, elementState, value, formattedValue, errorText,
-                cellStyle, advancedBorderStyle, paintParts);
-            if (string.IsNullOrEmpty(Text) || (paintParts & DataGridViewPaintParts.ContentForeground) == 0)
+                cellStyle, advancedBorderStyle, paintParts & ~DataGridViewPaintParts.ContentForeground);
+            if ((paintParts & DataGridViewPaintParts.ContentForeground) == 0)
             {
                 return;
             }
-            Rectangle borders = BorderWidths(advancedBorderStyle);
-            Rectangle textArea = new Rectangle(cellBounds.X + borders.X + cellStyle.Padding.Left + CHECKBOX_WIDTH, cellBounds.Y + borders.Y,
-                cellBounds.Width - borders.X - borders.Width - cellStyle.Padding.Left - CHECKBOX_WIDTH, cellBounds.Height - borders.Y - borders.Height);
-            if (textArea.Width > 0 && textArea.Height > 0)
+
+            bool isChecked = (formattedValue is bool && (bool)formattedValue)
+                || (formattedValue is System.Windows.Forms.CheckState && (System.Windows.Forms.CheckState)formattedValue == System.Windows.Forms.CheckState.Checked);
+            Point box = new Point(cellBounds.X + cellStyle.Padding.Left + BOX_MARGIN, cellBounds.Y + (cellBounds.Height - BOX_SIZE) / 2);
+            CheckBoxRenderer.DrawCheckBox(graphics, box, isChecked ? CheckBoxState.CheckedNormal : CheckBoxState.UncheckedNormal);
+
+            if (string.IsNullOrEmpty(Text))
+            {
+                return;
+            }
+            int left = box.X + BOX_SIZE + 4;
+            Rectangle textArea = new Rectangle(left, cellBounds.Y, cellBounds.Right - left - 1, cellBounds.Height);
+            if (textArea.Width > 0)
             {
                 bool selected = (elementState & DataGridViewElementStates.Selected) != 0;
                 TextRenderer.DrawText(graphics, Text, cellStyle.Font, textArea,

@@ -10,6 +10,8 @@ namespace QuameTix
     /// </summary>
     internal class EditingControlButton : Button
     {
+        private EventHandler click;
+
         private EditingControlButton()
         {
             SetStyle(ControlStyles.Selectable, false);
@@ -21,30 +23,53 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Puts a button into the text box. Its click hands to <paramref name="click"/> the
-        /// control whose Parent.Parent is the grid, which the handlers use to reach it: the text
-        /// box where the grid hosts it in its editing panel, the button where the grid holds the
-        /// text box itself.
+        /// Puts a button into the text box; its click calls <paramref name="click"/>.
         /// </summary>
         internal static void Attach(TextBox textBox, EventHandler click)
         {
-            Detach(textBox);
-            EditingControlButton button = new EditingControlButton();
-            button.Click += (s, e) => click(textBox.Parent is DataGridView ? (object)button : textBox, e);
-            textBox.Controls.Add(button);
+            // The grid initializes the control again when it reloads the edit (RefreshEdit), so
+            // a button already there only takes the new handler.
+            EditingControlButton button = Find(textBox);
+            if (button == null)
+            {
+                button = new EditingControlButton();
+                textBox.Controls.Add(button);
+            }
+            button.click = click;
         }
 
         internal static void Detach(TextBox textBox)
+        {
+            EditingControlButton button = Find(textBox);
+            if (button != null)
+            {
+                textBox.Controls.Remove(button);
+                button.Dispose();
+            }
+        }
+
+        private static EditingControlButton Find(TextBox textBox)
         {
             foreach (Control control in textBox.Controls)
             {
                 if (control is EditingControlButton)
                 {
-                    textBox.Controls.Remove(control);
-                    control.Dispose();
-                    return;
+                    return (EditingControlButton)control;
                 }
             }
+            return null;
+        }
+
+        /// <summary>
+        /// The handlers reach the grid as the sender's Parent.Parent, so the sender is the text
+        /// box where the grid hosts it in an editing panel, and the button where the grid holds
+        /// the text box itself.
+        /// </summary>
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            TextBox textBox = (TextBox)Parent;
+            click(textBox.Parent is DataGridView ? (object)this : textBox, e);
         }
     }
 }

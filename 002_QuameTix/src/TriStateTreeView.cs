@@ -214,7 +214,17 @@ namespace QuameTix
                 e.Node.StateImageIndex = (int)GetChecked(e.Node);
             }
             base.OnDrawNode(e);
+            // The forms leave owner-drawn nodes to the default drawing. Under Mono that draws
+            // only the node's text, so the box is drawn here, where the tree keeps its place.
+            if (e.DrawDefault && DrawMode == TreeViewDrawMode.OwnerDrawAll && IsMono && e.Node.Bounds.Width > 0)
+            {
+                Rectangle text = e.Node.Bounds;
+                e.Graphics.DrawImage(StateImageList.Images[e.Node.StateImageIndex],
+                    text.X - StateImageList.ImageSize.Width - 3, text.Y + (text.Height - StateImageList.ImageSize.Height) / 2);
+            }
         }
+
+        private static readonly bool IsMono = System.Type.GetType("Mono.Runtime") != null;
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
