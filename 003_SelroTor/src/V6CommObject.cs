@@ -1314,13 +1314,13 @@ namespace SelroTor
             EventHandler handler = UpdateProgressBar;
             transmissionError = XmodemResult.OK;
             // Create a new object for XModem transfer protocol on communication channel 
-            XModem objXModem = null;
+            XModem.XModem objXModem = null;
             int iPacketsReceived = 0;
 
             try
             {
                 // Create a new object for XModem transfer protocol on communication channel 
-                objXModem = _connectionMode == ConnMode.USB ? new XModem(serialListener) : new XModem(telnetstream, tcpStreamReader, tcpClient);
+                objXModem = _connectionMode == ConnMode.USB ? new XModem.XModem(serialListener) : new XModem.XModem(telnetstream, tcpStreamReader, tcpClient);
             }
             catch (Exception)
             {
@@ -1534,7 +1534,7 @@ namespace SelroTor
         private byte[] ReceiveDataFromDevice(int totalBytesForReceive)
         {
             EventArgs e = new EventArgs();
-            XModem xm = null;
+            XModem.XModem xm = null;
             EventHandler handler = IncrementReceiveData;
             int bytesReceived = 0;
             byte[] receivedFile = null;
@@ -1547,10 +1547,10 @@ namespace SelroTor
                     // back on only if the receive did not throw. After an exception, serial line
                     // messages stop arriving until the handler is attached again.
                     serialListener.DataReceived -= new System.IO.Ports.SerialDataReceivedEventHandler(ReceiveCallbackSerial);
-                    xm = new XModem(serialListener);
+                    xm = new XModem.XModem(serialListener);
                 }
                 else
-                    xm = new XModem(telnetstream, tcpStreamReader, tcpClient);
+                    xm = new XModem.XModem(telnetstream, tcpStreamReader, tcpClient);
             }
             catch (Exception ex)
             {
