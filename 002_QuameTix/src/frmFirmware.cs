@@ -185,7 +185,7 @@ namespace QuameTix
             if (_mComm != null)
             {
                 lograws.Add("AddressIP: " + _mComm.addressIP);
-                lograws.Add("Mode: " + (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.Ip ? "IP" : "USB"));
+                lograws.Add("Mode: " + (_mComm.ConnectionMode == SelroTor.Enums.ConnMode.TCP ? "IP" : "USB"));
             }
 
             lograws.AddRange(JalvirixLog.GetDeviceInfo(infoFirmware));
@@ -244,16 +244,16 @@ namespace QuameTix
             // depends on how the comm object raises FirmwareSentNOK.
             switch ((SelroTor.Enums.DataSentError)sender)
             {
-                case SelroTor.Enums.DataSentError.notConnected:
+                case SelroTor.Enums.DataSentError.NotConnected:
                     messageError = "Not connected";
                     break;
-                case SelroTor.Enums.DataSentError.ReadyNotReceived:
+                case SelroTor.Enums.DataSentError.ReadyMessageNotReceived:
                     messageError = "Ready message not received from the device";
                     break;
-                case SelroTor.Enums.DataSentError.XModemSendError:
+                case SelroTor.Enums.DataSentError.XModemTransferError:
                     messageError = "Error transfering data using XModem";
                     break;
-                case SelroTor.Enums.DataSentError.OKNotReceived:
+                case SelroTor.Enums.DataSentError.ReconnectMessageNotReceived:
                     messageError = "OK message not received from the device";
                     break;
                 default:

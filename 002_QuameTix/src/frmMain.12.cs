@@ -727,7 +727,7 @@ namespace QuameTix
 						return;
 					}
 					Color foreColor;
-					if (!mProject.CheckDeviceMatches(_discoveredDevices, ConnMode.IP, _discoveredDevices[e.Index].ip))
+					if (!mProject.CheckDeviceMatches(_discoveredDevices, ConnMode.TCP, _discoveredDevices[e.Index].ip))
 					{
 						foreColor = Color.Red;
 					}

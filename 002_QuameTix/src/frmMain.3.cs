@@ -548,16 +548,16 @@ namespace QuameTix
                 case SelroTor.Enums.DataReceptionError.NotConnected:
                     messageError = "Not connected";
                     break;
-                case SelroTor.Enums.DataReceptionError.ReadyMessageNotSent:
+                case SelroTor.Enums.DataReceptionError.NoReadyFromDevice:
                     messageError = "Ready message not received from the device";
                     break;
-                case SelroTor.Enums.DataReceptionError.AppReceptionError:
+                case SelroTor.Enums.DataReceptionError.InvalidDataToReceive:
                     messageError = "Invalid or empty data received from the device";
                     break;
-                case SelroTor.Enums.DataReceptionError.InvalidZipReceived:
+                case SelroTor.Enums.DataReceptionError.ReceivedActualProject:
                     messageError = Resources.message_recProjInvalid;
                     break;
-                case DataReceptionError.ReconnectMessageNotSended:
+                case DataReceptionError.NoOkFromDevice:
                     messageError = "OK message not received from the device";
                     break;
                 default:

@@ -38,7 +38,7 @@ namespace QuameTix
             {
                 case CommStatus.Connected:
                 {
-                    if (_mComm.ConnectionMode == ConnMode.SERIAL)
+                    if (_mComm.ConnectionMode == ConnMode.Serial)
                     {
                         if (!_mComm.BLMode)
                         {
@@ -176,7 +176,7 @@ namespace QuameTix
                 // the text passed as the sender; on re-entry data.ToString() yields the same
                 // string. During discovery this marshalling is skipped and the reply is handled on
                 // the receiving thread.
-                if (_mComm.ConnectionMode == ConnMode.SERIAL && InvokeRequired && !_mComm.Discovering)
+                if (_mComm.ConnectionMode == ConnMode.Serial && InvokeRequired && !_mComm.Discovering)
                 {
                     BeginInvoke(new EventHandler<EventArgs>(CommReceived), receivedString, e);
                     return;

@@ -74,7 +74,7 @@ namespace QuameTix
         private void ButtonConnect()
         {
             b_connect.Enabled = false;
-            ConnMode connMode = rb_connectionIP.Checked ? ConnMode.TCP_TCPIP : ConnMode.COM_RS232; //Check connection type
+            ConnMode connMode = rb_connectionIP.Checked ? ConnMode.TCP : ConnMode.Serial; //Check connection type
             UpdateDiscoveredDevices(connMode, tb_connectionDevice.Text);
 
             bool isShell = false;
@@ -95,7 +95,7 @@ namespace QuameTix
                 string message;
                 // GetAppInfoFromDeviceList fills values only for TCP, so in COM mode the name is
                 // always empty and the port-failure message is always shown.
-                if (deviceAppName == "" && connMode == ConnMode.COM_RS232)
+                if (deviceAppName == "" && connMode == ConnMode.Serial)
                 {
                     message = Resources.message_portConnFailed;
                 }
@@ -110,11 +110,11 @@ namespace QuameTix
 
             if (rb_connectionIP.Checked)    // If connecting using IP
             {
-                ConnectToDevice(ConnMode.TCP_TCPIP);
+                ConnectToDevice(ConnMode.TCP);
             }
             else                            // If connecting using USB/COM
             {
-                ConnectToDevice(ConnMode.COM_RS232);
+                ConnectToDevice(ConnMode.Serial);
             }
         }
 
@@ -123,7 +123,7 @@ namespace QuameTix
             appName = "";
             appLicense = "";
 
-            if (connMode == ConnMode.TCP_TCPIP)
+            if (connMode == ConnMode.TCP)
             {
                 // Anything after ':' is ignored, so the lookup matches on the address part alone.
                 var connectIP = tb_connectionDevice.Text.Split(':')[0];
@@ -155,7 +155,7 @@ namespace QuameTix
         /// </summary>
         private void UpdateDiscoveredDevices(ConnMode connMode, string text)
         {
-            if (connMode == ConnMode.COM_RS232 && lb_devices.FindString(text) == -1)
+            if (connMode == ConnMode.Serial && lb_devices.FindString(text) == -1)
             {// Clear discover devices in case we select a different COM port other than previously selected.
                 _discoveredDevices.Clear();
             }

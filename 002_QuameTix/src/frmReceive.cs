@@ -258,7 +258,7 @@ namespace QuameTix
         {
             string messageError;
             // Here sender carries the error code, not the comm object.
-            Enums.DataReceptionError derror = (Enums.DataReceptionError)sender;
+            SelroTor.Enums.DataReceptionError derror = (SelroTor.Enums.DataReceptionError)sender;
             // A result of Cancel already set means the user aborted, so the error is only logged.
             if (DialogResult == System.Windows.Forms.DialogResult.Cancel)
             {
@@ -267,11 +267,11 @@ namespace QuameTix
             }
             switch (derror)
             {
-                case Enums.DataReceptionError.NotConnected: messageError = "Not connected"; break;
-                case Enums.DataReceptionError.NoReadyFromDevice: messageError = "Ready message not received from the device"; break;
-                case Enums.DataReceptionError.InvalidDataToReceive: messageError = "Invalid or empty data received from the device"; break;
-                case Enums.DataReceptionError.ReceivedActualProject: messageError = Resources.message_recProjInvalid; break;
-                case Enums.DataReceptionError.NoOkFromDevice: messageError = "OK message not received from the device"; break;
+                case SelroTor.Enums.DataReceptionError.NotConnected: messageError = "Not connected"; break;
+                case SelroTor.Enums.DataReceptionError.NoReadyFromDevice: messageError = "Ready message not received from the device"; break;
+                case SelroTor.Enums.DataReceptionError.InvalidDataToReceive: messageError = "Invalid or empty data received from the device"; break;
+                case SelroTor.Enums.DataReceptionError.ReceivedActualProject: messageError = Resources.message_recProjInvalid; break;
+                case SelroTor.Enums.DataReceptionError.NoOkFromDevice: messageError = "OK message not received from the device"; break;
                 default: messageError = "Unknown error"; break;
             }
             // Invoke needs a window handle. This creates one if the error arrives before the form

@@ -91,7 +91,7 @@ namespace SelroTor
         bool _stopMonitor = false;
         private bool _isValidReceiveProject = true;
 
-        ConnMode _connectionMode = ConnMode.IP;
+        ConnMode _connectionMode = ConnMode.TCP;
 
         /// <summary>
         /// Sends are blocked while any transfer phase is active, and also while the device is
@@ -198,7 +198,7 @@ namespace SelroTor
 
         public V6CommObject()
         {
-            _connectionMode = ConnMode.IP;
+            _connectionMode = ConnMode.TCP;
             processMutex = new Mutex();
         }
 
@@ -235,7 +235,7 @@ namespace SelroTor
         public ConnectionError ConnectIPTCP(string ip, int port, string pwd, out string errorMessage)
         {
             _isConnecting = true;
-            _connectionMode = ConnMode.IP;
+            _connectionMode = ConnMode.TCP;
             addressIP = ip;
             _portIP = port;
             if (tcpClient != null)
@@ -260,12 +260,12 @@ namespace SelroTor
                 IAsyncResult ar = tcpClient.BeginConnect(addressIP, _portIP, null, null);
 
                 // Allows 2 s for the TCP connect. After that the attempt is dropped and
-                // NO_RESPONSE is returned.
+                // NoDataFromIP is returned.
                 if (!ar.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(2)))
                 {
                     Disconnect();
                     errorMessage = "";
-                    return ConnectionError.NO_RESPONSE;
+                    return ConnectionError.NoDataFromIP;
                 }
                 tcpClient.EndConnect(ar);
 
@@ -289,17 +289,17 @@ namespace SelroTor
                 Disconnect();
                 // Only the stack trace is returned, not the exception message.
                 errorMessage = exceptionHappened.StackTrace;
-                return ConnectionError.UNKNOWN;
+                return ConnectionError.UnknownError;
             }
             errorMessage = "";
-            return ConnectionError.OK;
+            return ConnectionError.None;
         }
 
         public ConnectionError ConnectSerial(string serialListenerPort, out string errorMessage)
         {
             serialBuffer = "";
             errorMessage = "";
-            _connectionMode = ConnMode.USB;
+            _connectionMode = ConnMode.Serial;
             _isConnecting = true;
             portSerial = serialListenerPort;
             bool isConnected = false;
@@ -307,7 +307,7 @@ namespace SelroTor
             try
             {
 
-                // Opens the port only if it is listed by the OS. Otherwise UNKNOWN is returned
+                // Opens the port only if it is listed by the OS. Otherwise UnknownError is returned
                 // without an error message.
                 foreach (string portName in DiscoverSerialPorts())
                 {
@@ -337,13 +337,13 @@ namespace SelroTor
                 else
                 {
                     _isConnecting = false;
-                    return ConnectionError.UNKNOWN;
+                    return ConnectionError.UnknownError;
                 }
             }
             catch (UnauthorizedAccessException)
             {
                 // Returned when the port is in use by another process. errorMessage stays empty.
-                return ConnectionError.UNAUTOHORIZED;
+                return ConnectionError.UnknownSerialPort;
             }
             catch (Exception ex)
             {
@@ -352,9 +352,9 @@ namespace SelroTor
             if (exceptionHappened != null)
             {
                 errorMessage = exceptionHappened.StackTrace;
-                return ConnectionError.UNKNOWN;
+                return ConnectionError.UnknownError;
             }
-            return ConnectionError.OK;
+            return ConnectionError.None;
         }
 
         public void Disconnect()
@@ -366,7 +366,7 @@ namespace SelroTor
             {
                 DisableFlags();
 
-                if (_connectionMode == ConnMode.USB)
+                if (_connectionMode == ConnMode.Serial)
                 {
                     if (serialListener != null)
                     {
@@ -453,7 +453,7 @@ namespace SelroTor
             bool moduloEncontrado = false;
             errorMessage = COMPortError.NO_ERROR;
             serialBuffer = "";
-            _connectionMode = ConnMode.USB;
+            _connectionMode = ConnMode.Serial;
             _isDiscovering = true;
 
             serialListener = new System.IO.Ports.SerialPort(comPort, 115200, Parity.None, 8, StopBits.One);
@@ -471,11 +471,11 @@ namespace SelroTor
             }
             catch (UnauthorizedAccessException)
             {
-                errorMessage = COMPortError.USED;
+                errorMessage = COMPortError.COMPort_AlreadyInUse;
             }
             catch (Exception)
             {
-                errorMessage = COMPortError.UNKNOWN;
+                errorMessage = COMPortError.COMPort_Disconnected;
             }
 
             return moduloEncontrado;
@@ -623,7 +623,7 @@ namespace SelroTor
                 ev.Invoke(data, new EventArgs());
             try
             {
-                if (_connectionMode == ConnMode.IP)
+                if (_connectionMode == ConnMode.TCP)
                 {
                     // A null BaseStream on the writer means the stream was closed, which is
                     // treated as a lost link.
@@ -877,7 +877,7 @@ namespace SelroTor
             // The link counts as established on INFO:END over USB, or on any message containing
             // "OK" over TCP, which is expected to be the answer to LOGIN2. Because of this broad
             // match, any text containing "OK" received while connecting completes the connection.
-            if (((message.Contains("INFO:END")) && (_connectionMode == ConnMode.USB)) || ((message.Contains("OK")) && (_connectionMode == ConnMode.IP)))
+            if (((message.Contains("INFO:END")) && (_connectionMode == ConnMode.Serial)) || ((message.Contains("OK")) && (_connectionMode == ConnMode.TCP)))
             {
                 EventHandler ev = ConnectionStablished;
                 _stopMonitor = false;
@@ -888,7 +888,7 @@ namespace SelroTor
 
                 switch (_connectionMode)
                 {
-                    case ConnMode.USB:
+                    case ConnMode.Serial:
                         // A new serial monitor starts only if none exists or the existing one is
                         // neither a plain background thread nor asleep. This check is meant to
                         // stop duplicate monitors after a reconnect.
@@ -898,7 +898,7 @@ namespace SelroTor
                             _serialMonitor.Start();
                         }
                         break;
-                    case ConnMode.IP:
+                    case ConnMode.TCP:
                         // Over TCP, INFO? is sent only after login. Over serial it is sent right
                         // after the port is opened.
                         SendString("INFO?", true);
@@ -1242,7 +1242,7 @@ namespace SelroTor
         {
             if (!_isConnected)
             {
-                SentNOK.Invoke(DataSentError.NOT_CONNECTED, new EventArgs());
+                SentNOK.Invoke(DataSentError.NotConnected, new EventArgs());
                 return;
             }
             JalvirixLog.WriteMessage("Sending string: " + fileString);
@@ -1257,7 +1257,7 @@ namespace SelroTor
             if (!_isReadyToSendData)
             {
                 JalvirixLog.WriteMessage("READY not received");
-                SentNOK.Invoke(DataSentError.READY_NOT_RECEIVED, new EventArgs());
+                SentNOK.Invoke(DataSentError.ReadyMessageNotReceived, new EventArgs());
                 return;
             }
             _isSendingData = true;
@@ -1273,7 +1273,7 @@ namespace SelroTor
             _checkingState = FileValidation.IDLE;
             if (iPacketsReceived < 0)
             {
-                SentNOK.Invoke(DataSentError.ERROR_TRANSFER, new EventArgs());
+                SentNOK.Invoke(DataSentError.XModemTransferError, new EventArgs());
                 return;
             }
 
@@ -1291,12 +1291,12 @@ namespace SelroTor
             {
                 case FileValidation.WAITING:
                     {
-                        SentNOK.Invoke(DataSentError.OK_NOT_RECEIVED, new EventArgs());
+                        SentNOK.Invoke(DataSentError.ReconnectMessageNotReceived, new EventArgs());
                         break;
                     }
                 case FileValidation.ERROR:
                     {
-                        SentNOK.Invoke(DataSentError.OK_NOT_RECEIVED, new EventArgs());
+                        SentNOK.Invoke(DataSentError.ReconnectMessageNotReceived, new EventArgs());
                         break;
                     }
                 case FileValidation.OK:
@@ -1320,7 +1320,7 @@ namespace SelroTor
             try
             {
                 // Create a new object for XModem transfer protocol on communication channel 
-                objXModem = _connectionMode == ConnMode.USB ? new XModem.XModem(serialListener) : new XModem.XModem(telnetstream, tcpStreamReader, tcpClient);
+                objXModem = _connectionMode == ConnMode.Serial ? new XModem.XModem(serialListener) : new XModem.XModem(telnetstream, tcpStreamReader, tcpClient);
             }
             catch (Exception)
             {
@@ -1369,7 +1369,7 @@ namespace SelroTor
         {
             try
             {
-                if (_connectionMode == ConnMode.USB)
+                if (_connectionMode == ConnMode.Serial)
                 {
                     // Only a serial connection can be identified as the test shell. Over TCP this
                     // always returns false.
@@ -1418,7 +1418,7 @@ namespace SelroTor
             if (!_isConnected)
             {
                 if (ReceiveNOK != null)
-                    ReceiveNOK.Invoke(DataReceptionError.NOT_CONNECTED, new EventArgs());
+                    ReceiveNOK.Invoke(DataReceptionError.NotConnected, new EventArgs());
                 return;
             }
 
@@ -1441,9 +1441,9 @@ namespace SelroTor
                 if (ReceiveNOK != null)
                 {
                     if (_isValidReceiveProject == false)
-                        ReceiveNOK.Invoke(DataReceptionError.INVALID_PROJECT, new EventArgs());
+                        ReceiveNOK.Invoke(DataReceptionError.ReceivedActualProject, new EventArgs());
                     else
-                        ReceiveNOK.Invoke(DataReceptionError.READY_NOT_RECEIVED, new EventArgs());
+                        ReceiveNOK.Invoke(DataReceptionError.NoReadyFromDevice, new EventArgs());
                 }
                 return;
             }
@@ -1460,7 +1460,7 @@ namespace SelroTor
             {
                 if (ReceiveNOK != null)
                 {
-                    ReceiveNOK.Invoke(DataReceptionError.INVALID_DATA, new EventArgs());
+                    ReceiveNOK.Invoke(DataReceptionError.InvalidDataToReceive, new EventArgs());
                 }
                 return;
             }
@@ -1479,13 +1479,13 @@ namespace SelroTor
                 case FileValidation.WAITING:
                     {
                         if (ReceiveNOK != null)
-                            ReceiveNOK.Invoke(DataReceptionError.OK_NOT_RECEIVED, new EventArgs());
+                            ReceiveNOK.Invoke(DataReceptionError.NoOkFromDevice, new EventArgs());
                         break;
                     }
                 case FileValidation.ERROR:
                     {
                         if (ReceiveNOK != null)
-                            ReceiveNOK.Invoke(DataReceptionError.OK_NOT_RECEIVED, new EventArgs());
+                            ReceiveNOK.Invoke(DataReceptionError.NoOkFromDevice, new EventArgs());
                         break;
                     }
                 case FileValidation.OK:
@@ -1541,7 +1541,7 @@ namespace SelroTor
             Exception exceptionHappened = null;
             try
             {
-                if (_connectionMode == ConnMode.USB)
+                if (_connectionMode == ConnMode.Serial)
                 {
                     // Unhooks the line parser so it cannot consume XMODEM packets. It is hooked
                     // back on only if the receive did not throw. After an exception, serial line
@@ -1581,7 +1581,7 @@ namespace SelroTor
                     receivedFile = null;
                 }
 
-                if ((exceptionHappened == null) && (_connectionMode == ConnMode.USB))
+                if ((exceptionHappened == null) && (_connectionMode == ConnMode.Serial))
                     serialListener.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(ReceiveCallbackSerial);
 
                 if (exceptionHappened != null)
@@ -1943,7 +1943,7 @@ _keepAliveMonitor.ThreadState != System.Threading.ThreadState.Background && _kee
         /// Exits the administrative mode
         /// </summary>
         /// <returns></returns>
-        public bool ExitAdminMode(out AdminModeResult res)
+        public bool ExitAdminMode(ref AdminModeResult res)
         {
             if (!_isConnected)
             {

@@ -1,4 +1,4 @@
-using QuameTix.JalvirixUtils.XModem;
+using SelroTor.XModem;
 using System;
 using System.Configuration;
 using System.IO;

@@ -918,7 +918,7 @@ namespace QuameTix.Projects
                 {
                     switch (connMode)
                     {
-                        case ConnMode.CONN_MODE_USB:
+                        case ConnMode.Serial:
                             // The list is already known to be non-empty here, so with USB the
                             // first discovered device is the one compared.
                             if (devices.Any())
@@ -931,7 +931,7 @@ namespace QuameTix.Projects
                             }
                             break;
 
-                        case ConnMode.CONN_MODE_TCP:
+                        case ConnMode.TCP:
                             string connectIP = connectDevice.Split(':')[0];
                             DiscoveredDevice foundDevice = devices.FirstOrDefault(x => x.ip == connectIP);
                             // If no device has that IP, appNameDevice stays empty and the empty

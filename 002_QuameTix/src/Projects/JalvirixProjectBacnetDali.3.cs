@@ -371,14 +371,14 @@ namespace QuameTix.Projects
 
                 switch (connMode)
                 {
-                    case ConnMode.TCPClient:
+                    case ConnMode.Serial:
                         if (devices.Any())
                         {
                             appName = devices[0].appName;
                             appLicense = Convert.ToInt32(devices[0].appLicense);
                         }
                         break;
-                    case ConnMode.TCPServer:
+                    case ConnMode.TCP:
                         // connectDevice is expected as "ip:port", and only the IP part is matched
                         // against discovered devices. When no device has that IP, the resulting
                         // exception is caught below and treated as a match.

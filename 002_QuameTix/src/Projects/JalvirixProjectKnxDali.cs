@@ -1190,7 +1190,7 @@ namespace QuameTix.Projects
         {
             try
             {
-                if (connMode == SelroTor.Enums.ConnMode.TcpClient)
+                if (connMode == SelroTor.Enums.ConnMode.TCP)
                 {
                     var ip = connectDevice.Split(':')[0];
                     string devName = devices.Find(x => x.ip == ip).appName;

@@ -12,10 +12,10 @@ namespace SelroTor.Enums
 		/// <summary>
 		/// The communication interface is busy
 		/// </summary>
-		USED,
+		COMPort_AlreadyInUse,
 		/// <summary>
 		/// An unknown error has ocurred
 		/// </summary>
-		UNKNOWN
+		COMPort_Disconnected
 	}
 }

@@ -8,10 +8,10 @@ namespace SelroTor.Enums
         /// <summary>
         /// Serial communication interface
         /// </summary>
-        USB,
+        Serial,
         /// <summary>
         /// TCP connection interface
         /// </summary>
-        IP
+        TCP
     }
 }

@@ -11,19 +11,18 @@ namespace SelroTor.Enums
 		/// <summary>
 		/// The TCP connection has been succesfully received
 		/// </summary>
-		OK,
+		None,
 		/// <summary>
 		/// No response was received from the TCP interface
 		/// </summary>
-		NO_RESPONSE,
+		NoDataFromIP,
 		/// <summary>
 		/// An unknown result has ocurred
 		/// </summary>
-		UNKNOWN,
+		UnknownError,
 		/// <summary>
-		/// The TCP interface requires credentials and we have failed to
-		/// authenticate using those.
+		/// The serial port could not be opened: another process holds it.
 		/// </summary>
-		UNAUTOHORIZED
+		UnknownSerialPort
 	}
 }

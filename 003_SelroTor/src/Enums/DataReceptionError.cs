@@ -10,14 +10,14 @@ namespace SelroTor.Enums
         /// <summary>
         /// The interface is not connected
         /// </summary>
-        NOT_CONNECTED,
+        NotConnected,
         /// <summary>
         /// The READY from the interface has not been received
         /// </summary>
-        READY_NOT_RECEIVED,
-        INVALID_PROJECT,
-        INVALID_DATA,
-        OK_NOT_RECEIVED,
+        NoReadyFromDevice,
+        ReceivedActualProject,
+        InvalidDataToReceive,
+        NoOkFromDevice,
         NO_ERROR
     }
 }

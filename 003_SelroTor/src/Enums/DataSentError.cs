@@ -2,10 +2,10 @@ namespace SelroTor.Enums
 {
     public enum DataSentError
     {
-        NOT_CONNECTED,
-        READY_NOT_RECEIVED,
-        ERROR_TRANSFER,
-        OK_NOT_RECEIVED,
+        NotConnected,
+        ReadyMessageNotReceived,
+        XModemTransferError,
+        ReconnectMessageNotReceived,
         NO_ERROR
     }
 }
