@@ -13,6 +13,7 @@ using System.IO;
 using System.Text;
 using SelroTor.Enums;
 using System.Diagnostics;
+using System.Configuration;
 
 namespace SelroTor
 {
@@ -499,7 +500,11 @@ namespace SelroTor
 
                 Exception exceptionWhileSending = null;
 
-                foreach (NetworkInterface netInterface in NetworkInterface.GetAllNetworkInterfaces().Where(o => o.OperationalStatus == OperationalStatus.Up))
+                // The program's setting DiscoveryAddress, when set, is the only address asked:
+                // no interface broadcast and no limited broadcast is sent.
+                string discoveryAddress = ConfigurationManager.AppSettings["DiscoveryAddress"];
+                IEnumerable<NetworkInterface> broadcastInterfaces = string.IsNullOrEmpty(discoveryAddress) ? NetworkInterface.GetAllNetworkInterfaces().Where(o => o.OperationalStatus == OperationalStatus.Up) : Enumerable.Empty<NetworkInterface>();
+                foreach (NetworkInterface netInterface in broadcastInterfaces)
                 {
                     List<UnicastIPAddressInformation> unicastAdresses = null;
                     try
@@ -555,8 +560,9 @@ namespace SelroTor
                 Byte[] sendBytes2 = Encoding.UTF8.GetBytes("INFO?");
                 // Also sent to the limited broadcast address, in case the device is on a different
                 // subnet than any local interface.
-                udpListener.Send(sendBytes2, sendBytes2.Length, "255.255.255.255", 23);
-                JalvirixLog.WriteMessage("Sending broadcast INFO? to ip : 255.255.255.255");
+                string lastAddress = string.IsNullOrEmpty(discoveryAddress) ? "255.255.255.255" : discoveryAddress;
+                udpListener.Send(sendBytes2, sendBytes2.Length, lastAddress, 23);
+                JalvirixLog.WriteMessage("Sending broadcast INFO? to ip : " + lastAddress);
 
                 result = true;
             }
