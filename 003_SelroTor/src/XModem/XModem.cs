@@ -185,7 +185,7 @@ namespace SelroTor.XModem
                         blockSize = 128;
                     else if (c == STX)
                         blockSize = 1024;
-                    else if (c == EOT && !firstPacket)
+                    else if (c == EOT)
                     {
                         WriteByte(ACK);
                         return received.ToArray();
