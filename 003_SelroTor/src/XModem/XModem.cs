@@ -76,9 +76,11 @@ namespace SelroTor.XModem
             {
                 DiscardReaderBuffer();
 
-                // The receiver starts the transfer by asking for CRC mode.
+                // The receiver starts the transfer by asking for CRC mode. Other bytes, such as the
+                // end of a text line, are skipped while waiting.
                 bool synchronized = false;
-                for (int retry = 0; retry < SYNC_RETRIES && !synchronized; retry++)
+                Stopwatch syncWatch = Stopwatch.StartNew();
+                while (!synchronized && syncWatch.ElapsedMilliseconds < SYNC_RETRIES * MILISECONDS_SYNC)
                 {
                     int c = ReadByte(MILISECONDS_SYNC);
                     if (c == CRC_REQUEST)
