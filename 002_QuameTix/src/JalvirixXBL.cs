@@ -53,7 +53,7 @@ namespace QuameTix
         /// <param name="project">Project to be converted.</param>
         /// <param name="connectedDevice">Connected device, or null.</param>
         /// <returns>Bytes of the XBL file, or null on error.</returns>
-        public static byte[] GenerateXBLFile(JalvirixProject project, DiscoveredDevice connectedDevice)
+        public static byte[] GenerateXBLFile(JalvirixProject project, DiscoveredDevice connectedDevice = null)
         {
             // Any exception is logged and turned into a null result. Callers only ever see bytes
             // or null.

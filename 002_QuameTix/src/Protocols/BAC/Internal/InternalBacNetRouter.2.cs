@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using static QuameTix.Protocols.BAC.Internal.BacnetUtils;
-using static QuameTix.Protocols.BAC.Internal.XBLParser;
+using static QuameTix.XBLParser;
 using static QuameTix.SupportClasses;
 
 

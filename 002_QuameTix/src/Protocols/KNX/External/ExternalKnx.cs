@@ -10,6 +10,7 @@ using System.Xml;
 using System.Linq;
 using System.IO;
 using System.Text;
+using XBL = QuameTix;
 
 namespace QuameTix.Protocols.KNX.External
 {
