@@ -56,7 +56,12 @@ namespace QuameTix
 
         private void link_readMore_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
+            // The welcome page adds the news link to the label's links; the label's own link
+            // carries no data.
             string url = e.Link.LinkData as string;
+            foreach (LinkLabel.Link link in link_readMore.Links)
+                if (string.IsNullOrEmpty(url))
+                    url = link.LinkData as string;
             if (!string.IsNullOrEmpty(url))
                 Process.Start(url);
         }
