@@ -224,7 +224,7 @@ namespace QuameTix
         {
             //Choose file
             string newFileName = "";
-            string selectPath = FileUtils.SaveFileDialog("", FileUtils.EDialogFilter.ConfigFile, "Save file", true, "config_file");
+            string selectPath = FileUtils.SaveFileDialog("", FileUtils.EDialogFilter.XblFiles, "Save file", true, "config_file");
 
             if (!string.IsNullOrEmpty(selectPath))
             {

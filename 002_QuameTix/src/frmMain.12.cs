@@ -457,7 +457,7 @@ namespace QuameTix
 
 		private void b_loadXBL_Click(object sender, EventArgs e)
 		{
-			string text = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.XBL, "Open file", false, "config_file");
+			string text = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.XblFiles, "Open file", false, "config_file");
 			if (!string.IsNullOrEmpty(text))
 			{
 				byte[] xBLData = File.ReadAllBytes(text);
