@@ -1,4 +1,4 @@
-using QuameTix.JalvirixUtils.XModem;
+using QuameTix.JalvirixUtils;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
 using System;
 
-namespace QuameTix.JalvirixUtils.XModem
+namespace QuameTix.JalvirixUtils
 {
     /// <summary>
     /// CRC-32 (IEEE 802.3, as in ZIP): reflected polynomial 0xEDB88320, initial value and final
