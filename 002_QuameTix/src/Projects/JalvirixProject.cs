@@ -24,6 +24,7 @@ using QuameTix.Protocols.PRT.External;
 using QuameTix.Protocols.SM;
 using QuameTix.Properties;
 using QuameTix.Utils;
+using QuameTix.Xbl;
 using SelroTor;
 using MetroFramework;
 using System;

@@ -6,6 +6,7 @@ using WeifenLuo.WinFormsUI.Docking;
 using QuameTix.Ini;
 using QuameTix.Files;
 using QuameTix.Specifics;
+using XBlbaseFunctions;
 using System.Data;
 using System.Xml;
 using System.Windows.Forms;
