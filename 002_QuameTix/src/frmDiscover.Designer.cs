@@ -17,7 +17,6 @@ namespace QuameTix
         {
             this.l_title = new MetroFramework.Controls.MetroLabel();
             this.l_info = new MetroFramework.Controls.MetroLabel();
-            this.l_connected = new MetroFramework.Controls.MetroLabel();
             this.p_connection = new System.Windows.Forms.Panel();
             this.rb_connectionIP = new MetroFramework.Controls.MetroRadioButton();
             this.rb_connectionUSB = new MetroFramework.Controls.MetroRadioButton();
@@ -45,13 +44,6 @@ namespace QuameTix
             this.l_info.Size = new System.Drawing.Size(600, 40);
             this.l_info.Name = "l_info";
             this.l_info.Text = "The project and the configuration are received from the gateway and saved as a new project file.";
-            // 
-            // l_connected
-            // 
-            this.l_connected.Location = new System.Drawing.Point(30, 105);
-            this.l_connected.Size = new System.Drawing.Size(600, 20);
-            this.l_connected.Name = "l_connected";
-            this.l_connected.Text = "The connected device is used.";
             // 
             // p_connection
             // 
@@ -159,7 +151,6 @@ namespace QuameTix
             this.Controls.Add(this.b_create);
             this.Controls.Add(this.cb_applyConfiguration);
             this.Controls.Add(this.p_connection);
-            this.Controls.Add(this.l_connected);
             this.Controls.Add(this.l_info);
             this.Controls.Add(this.l_title);
             this.Name = "frmDiscover";
@@ -174,7 +165,6 @@ namespace QuameTix
 
         private MetroFramework.Controls.MetroLabel l_title;
         private MetroFramework.Controls.MetroLabel l_info;
-        private MetroFramework.Controls.MetroLabel l_connected;
         private System.Windows.Forms.Panel p_connection;
         private MetroFramework.Controls.MetroRadioButton rb_connectionIP;
         private MetroFramework.Controls.MetroRadioButton rb_connectionUSB;

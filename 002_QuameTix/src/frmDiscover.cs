@@ -11,11 +11,13 @@ using SelroTor.Enums;
 namespace QuameTix
 {
     /// <summary>
-    /// Creates a project from a gateway: it receives the complete file (project and XBL) from
-    /// the device, saves the project where the user chooses and raises CreateProject with the
-    /// saved file's path as sender and MyEventArgs(applyDeviceConfiguration, xblBytes). It uses
-    /// the main form's connection when that is open; otherwise it connects by IP or USB with
-    /// the address and password typed here and disconnects when done.
+    /// Creates a project from a gateway: it connects by IP or USB with the address and password
+    /// typed here, receives the complete file (project and XBL), saves the project where the
+    /// user chooses and raises CreateProject with the saved file's path as sender and
+    /// MyEventArgs(applyDeviceConfiguration, xblBytes). The transfer runs on a comm object of
+    /// its own, so the main form's handlers of received files stay out of it; the main form's
+    /// comm object only gives the address last used, and is disconnected first because the new
+    /// project replaces the open one.
     /// </summary>
     public partial class frmDiscover : MetroForm
     {
@@ -24,21 +26,31 @@ namespace QuameTix
         /// </summary>
         public event EventHandler CreateProject;
 
+        private readonly V6CommObject _mainComm;
         private V6CommObject _mComm;
-        private bool _ownConnection;
 
         public frmDiscover(V6CommObject mComm)
         {
-            _mComm = mComm;
+            _mainComm = mComm;
             InitializeComponent();
             JalvirixAnalytics.TrackScreen(Name);
         }
 
         private void frmDiscover_Load(object sender, EventArgs e)
         {
-            bool connected = _mComm != null && _mComm.Connected;
-            p_connection.Enabled = !connected;
-            l_connected.Visible = connected;
+            if (_mainComm == null)
+            {
+                return;
+            }
+            if (_mainComm.ConnectionMode == ConnMode.Serial && !string.IsNullOrEmpty(_mainComm.portSerial))
+            {
+                rb_connectionUSB.Checked = true;
+                tb_device.Text = _mainComm.portSerial;
+            }
+            else if (!string.IsNullOrEmpty(_mainComm.addressIP))
+            {
+                tb_device.Text = _mainComm.addressIP;
+            }
         }
 
         private void rb_connectionUSB_CheckedChanged(object sender, EventArgs e)
@@ -71,13 +83,14 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Opens a connection of its own when the main form has none.
+        /// Opens the connection of this form. A gateway serves one client, so the main form's
+        /// link is closed first.
         /// </summary>
         private bool Connect()
         {
-            if (_mComm != null && _mComm.Connected)
+            if (_mainComm != null && _mainComm.Connected)
             {
-                return true;
+                _mainComm.Disconnect();
             }
             if (_mComm == null)
             {
@@ -112,7 +125,6 @@ namespace QuameTix
                 MetroMessageBox.Show(this, string.Format(Resources.message_unableConnectNoResponse, tb_device.Text), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
-            _ownConnection = true;
             return true;
         }
 
@@ -121,11 +133,7 @@ namespace QuameTix
             _mComm.IncrementReceiveData -= UpdateReceptionProgressBar;
             _mComm.CompleteReceivedOK -= CompleteReceivedOK;
             _mComm.CompleteReceivedNOK -= CompleteReceivedNOK;
-            if (_ownConnection)
-            {
-                _mComm.Disconnect();
-                _ownConnection = false;
-            }
+            _mComm.Disconnect();
         }
 
         private void CompleteReceivedOK(object sender, EventArgs e)
@@ -197,7 +205,7 @@ namespace QuameTix
                 pb_receive.Visible = false;
                 l_status.Text = "";
                 b_create.Enabled = true;
-                p_connection.Enabled = !(_mComm != null && _mComm.Connected);
+                p_connection.Enabled = true;
                 if (!string.IsNullOrEmpty(message))
                 {
                     MetroMessageBox.Show(this, message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
