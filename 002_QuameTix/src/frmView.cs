@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using MetroFramework.Forms;
 
@@ -30,7 +29,7 @@ namespace QuameTix
             tabOrder.SetTabOrder();
 
             lb_layouts.Items.Clear();
-            string folder = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "layouts");
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "layouts");
             if (Directory.Exists(folder))
             {
                 string[] files = Directory.GetFiles(folder, "*.xml");

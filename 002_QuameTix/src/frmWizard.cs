@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using MetroFramework.Forms;
@@ -41,11 +40,12 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Folder of the templates: "templates" beside the executable.
+        /// Folder of the templates: "templates" beside the executable (the application's base
+        /// folder, which is also where the build copies them for the tests).
         /// </summary>
         public static string TemplatesFolder
         {
-            get { return Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "templates"); }
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates"); }
         }
 
         private void frmWizard_Load(object sender, EventArgs e)
