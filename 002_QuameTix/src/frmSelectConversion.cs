@@ -1,4 +1,3 @@
-using DropDownControls;
 using QuameTix.Enums;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;

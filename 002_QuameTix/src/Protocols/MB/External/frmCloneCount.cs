@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 // projects
-using JalvirixUtils;
 
 #endregion
 

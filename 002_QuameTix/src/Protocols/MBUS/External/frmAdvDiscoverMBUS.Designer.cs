@@ -1,5 +1,4 @@
 using QuameTix.JalvirixUtils;
-using JalvirixUtils;
 
 namespace QuameTix.Protocols.MBUS.External
 {

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using QuameTix.JalvirixUtils;
-using JalvirixUtils;
-using JalvirixLogging;
 
 
 namespace QuameTix.Protocols.MBUS.External
