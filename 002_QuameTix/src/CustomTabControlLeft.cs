@@ -17,7 +17,7 @@ namespace QuameTix
             SizeMode = TabSizeMode.Fixed;
             DrawMode = TabDrawMode.OwnerDrawFixed;
             // With the tabs on the left, Width is each tab's height and Height the strip's width.
-            ItemSize = new Size(40, 150);
+            ItemSize = new Size(28, 150);
         }
 
         protected override void OnDrawItem(DrawItemEventArgs e)
