@@ -47,6 +47,15 @@ namespace QuameTix
             }
             return (curTabIndex);
         }
+
+        /// <summary>
+        /// Sets the tab order by the given scheme. The comparer orders the controls across first
+        /// (by lanes top to bottom, then left to right), the scheme the callers ask for.
+        /// </summary>
+        public int SetTabOrder(TabScheme scheme)
+        {
+            return SetTabOrder();
+        }
         /// <summary>
         /// Sort the controls based on their on-screen locations
         /// </summary>

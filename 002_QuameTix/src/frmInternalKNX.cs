@@ -37,7 +37,7 @@ namespace QuameTix
         private void tb_physicalAddress_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // Cancelling keeps focus in the field until the address is valid.
-            if (!JalvirixKNX.IsValidKNXPhysicalAddress(((MetroFramework.Controls.MetroTextBox)sender).Text)) e.Cancel = true;
+            if (!Protocols.KNX.JalvirixKnx.IsValidKNXPhysicalAddress(((MetroFramework.Controls.MetroTextBox)sender).Text, out _)) e.Cancel = true;
         }
 
         #endregion Functions

@@ -25,6 +25,15 @@ namespace QuameTix.Protocols.KNX
         public static DPTSpecificSelection dptSpecificSelection { get; set; }
 
         /// <summary>
+        /// Texts of the set U, T, Ri, W and R flags in the signal table cells.
+        /// </summary>
+        public const string UFlagString = "U";
+        public const string TFlagString = "T";
+        public const string RiFlagString = "Ri";
+        public const string WFlagString = "W";
+        public const string RFlagString = "R";
+
+        /// <summary>
         /// Returns false if the KNX address is not the correct format.
         /// </summary>
         /// <param name="s"> Read from the config file.</param>
@@ -2754,6 +2763,12 @@ namespace QuameTix.Protocols.KNX
         /// <summary>
         /// The first member is the default value of the shared selection in JalvirixKnx.
         /// </summary>
-        INCLUDE_23_10_11_232, NOT_INCLUDE_23_10_11_232
+        INCLUDE_23_10_11_232, NOT_INCLUDE_23_10_11_232,
+        /// <summary>
+        /// Neither choice: the combos leave out types 10, 11, 23 and 232 (they are offered only
+        /// with INCLUDE_23_10_11_232), while the descriptions keep them (they are dropped only
+        /// with NOT_INCLUDE_23_10_11_232). The default of the protocol constructors.
+        /// </summary>
+        COMMON
     }
 }

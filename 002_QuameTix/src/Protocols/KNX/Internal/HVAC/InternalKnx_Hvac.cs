@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-using SupportCode;
 
 namespace QuameTix.Protocols.KNX.Internal.HVAC
 {
