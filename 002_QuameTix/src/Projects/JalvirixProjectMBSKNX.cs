@@ -1629,7 +1629,7 @@ namespace QuameTix.Projects
             var autoEnumArgs = (AutoEnumStruct)sender;
             var cellCollection = (DataGridViewSelectedCellCollection)e.Args[0];
 
-            if (!mInternal.AutoEnumRegisters(autoEnumArgs.StartIndex, autoEnumArgs.Increment, cellCollection))
+            if (!mInternal.AutoEnumRegisters(autoEnumArgs.StartIndex, autoEnumArgs.Increment, cellCollection, 0))
                 return;
 
             UpdateNeedSave?.Invoke(sender, e);
