@@ -1,0 +1,70 @@
+// Stand-in for the MetroFramework library: MetroForm, a plain WinForms Form with the Metro settings.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using MetroFramework.Components;
+
+namespace MetroFramework.Forms
+{
+    public class MetroForm : Form
+    {
+        private bool _resizable = true;
+        private MetroFormBorderStyle _borderStyle = MetroFormBorderStyle.FixedSingle;
+
+        public MetroForm()
+        {
+            SetStyle(ControlStyles.ResizeRedraw, true);
+        }
+
+        public MetroFormShadowType ShadowType { get; set; } = MetroFormShadowType.AeroShadow;
+
+        public MetroColorStyle Style { get; set; } = MetroColorStyle.Blue;
+
+        public MetroThemeStyle Theme { get; set; } = MetroThemeStyle.Light;
+
+        public MetroStyleManager StyleManager { get; set; }
+
+        /// <summary>When false the window's size is fixed: the frame gives no sizing grip.</summary>
+        public bool Resizable
+        {
+            get { return _resizable; }
+            set
+            {
+                _resizable = value;
+                if (FormBorderStyle == FormBorderStyle.Sizable || FormBorderStyle == FormBorderStyle.FixedSingle)
+                    FormBorderStyle = value ? FormBorderStyle.Sizable : FormBorderStyle.FixedSingle;
+            }
+        }
+
+        /// <summary>When false the user can't drag the window by its caption.</summary>
+        public bool Movable { get; set; } = true;
+
+        /// <summary>FixedSingle draws a one pixel border line in the accent colour.</summary>
+        public MetroFormBorderStyle BorderStyle
+        {
+            get { return _borderStyle; }
+            set { _borderStyle = value; Invalidate(); }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (_borderStyle == MetroFormBorderStyle.FixedSingle && TopLevel)
+            {
+                using (var pen = new Pen(MetroColors.Of(Style)))
+                    e.Graphics.DrawRectangle(pen, 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
+            }
+        }
+
+        private const int WM_NCLBUTTONDOWN = 0x00A1;
+        private const int HTCAPTION = 2;
+
+        protected override void WndProc(ref Message m)
+        {
+            // A window that may not move ignores drags on its caption.
+            if (!Movable && m.Msg == WM_NCLBUTTONDOWN && m.WParam.ToInt64() == HTCAPTION)
+                return;
+            base.WndProc(ref m);
+        }
+    }
+}
