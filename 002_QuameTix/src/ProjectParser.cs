@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using System.Windows;
-using FileDlgExtenders;
 using MessageBox = System.Windows.Forms.MessageBox;
 using QuameTix.Properties;
 using static System.Linq.Enumerable;

@@ -4,13 +4,8 @@ using System;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Ookii.Dialogs;
-using DataGridViewAutoFilter;
 using System.Drawing;
-using Explorer = DropDownControls.Explorer;
-using ExplorerOD = DropDownControls.FileExplorer.ExplorerOD;
 
-using FileDlgExtenders;
-using DropDownControls.FileExplorer;
 
 using GID = QuameTix.JalvirixGridMAPS;
 using LBL = QuameTix.JalvirixLabels;

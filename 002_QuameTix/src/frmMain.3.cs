@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Extensions;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;

@@ -1,4 +1,3 @@
-using Ionic.Zip;
 using QuameTix.Bacnet;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;

@@ -11,12 +11,11 @@ using QuameTix.Properties;
 using QuameTix.Utilities;
 using SelroTor;
 using MetroFramework;
+using MetroFramework.Forms;
 using System.ServiceModel;
 using System.Management;
 using System.Linq;
 using CSharpAnalytics;
-using CSharpAnalytics.Protocols;
-using CSharpAnalytics.Net45;
 
 namespace QuameTix
 {

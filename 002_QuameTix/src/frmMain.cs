@@ -14,7 +14,6 @@ using SelroTor;
 using ListBox = System.Windows.Forms.ListBox;
 using MessageBox = System.Windows.Forms.MessageBox;
 using Timer = System.Windows.Forms.Timer;
-using DataGridViewAutoFilter;
 using MetroFramework.Forms;
 using MetroFramework.Controls;
 using Newtonsoft.Json;

@@ -17,7 +17,6 @@ using MetroFramework;
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.MB;
 using ClosedXML.Excel;
-using DataGridViewAutoFilter;
 
 namespace QuameTix.Projects
 {

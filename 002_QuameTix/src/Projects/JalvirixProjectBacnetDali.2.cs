@@ -14,7 +14,6 @@ using MetroFramework;
 using System.Linq.Expressions;
 using QuameTix.Protocols;
 using System.Data;
-using DataGridViewAutoFilter;
 
 namespace QuameTix.Projects
 {

@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Communication;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Interface;
@@ -6,7 +5,6 @@ using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI.GEAPII;
 using QuameTix.Utilities;
-using Ionic.Zip;
 using System;
 using System.Linq;
 using System.Windows.Forms;

@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Devices;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;

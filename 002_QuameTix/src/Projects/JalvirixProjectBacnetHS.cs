@@ -1,5 +1,4 @@
 using ClosedXML.Excel;
-using DataGridViewAutoFilter;
 using QuameTix.Enums;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;

@@ -21,7 +21,6 @@ using System.Xml.Serialization;
 using ClosedXML.Excel;
 using QuameTix.Properties;
 using Newtonsoft.Json;
-using FileDlgExtenders;
 using DropDownControls;
 
 namespace QuameTix.Projects

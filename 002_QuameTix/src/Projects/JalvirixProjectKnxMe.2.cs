@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FileDlgExtenders;
 using WeifenLuo.WinFormsUI.Docking;
 using QuameTix.Ini;
 using QuameTix.Files;

@@ -1,4 +1,3 @@
-using DataGridViewAutoFilter;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

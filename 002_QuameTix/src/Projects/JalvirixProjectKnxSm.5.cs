@@ -11,7 +11,6 @@ using QuameTix.Update;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.NRC10;
-using DataGridViewAutoFilter;
 using QuameTix.Protocols.SM;
 using System.Windows.Forms;
 

@@ -1,6 +1,5 @@
 namespace QuameTix.Projects
 {
-    using DataGridViewAutoFilter;
     using QuameTix.Protocols;
     using QuameTix.Protocols.KNX;
     using QuameTix.Protocols.KNX.Internal.HVAC;

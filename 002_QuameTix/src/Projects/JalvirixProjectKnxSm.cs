@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.HVAC;
 using QuameTix.Protocols.KNX.Internal.HVAC;
@@ -8,10 +7,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Xml;
-using Microsoft.VisualBasic.PowerPacks.Printing.Compatibility.VB6;
 using System.Linq;
 using FileHelper;
-using Ionic.Zip;
 using System.Windows.Forms;
 using System.Reflection.Emit;
 using System.Net.NetworkInformation;

@@ -10,7 +10,6 @@ using QuameTix.Protocols.BACnet;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
-using DataGridViewAutoFilter;
 using MetroFramework.Components;
 using MetroFramework.Forms;
 using WeifenLuo.WinFormsUI.Docking;

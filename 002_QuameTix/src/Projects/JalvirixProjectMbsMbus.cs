@@ -21,7 +21,6 @@ using QuameTix.Protocols.MBUS.External;
 using QuameTix.Controls;
 
 using Ookii.Dialogs;
-using DataGridViewAutoFilter;
 using Microsoft.VisualBasic.PowerPacks;
 using System.Xml.Schema;
 using QuameTix.Protocols;

@@ -53,10 +53,14 @@ namespace MetroFramework.Forms
         AeroShadow
     }
 
-    /// <summary>Border line of a MetroForm: FixedSingle draws a one pixel line in the accent colour.</summary>
-    public enum MetroFormBorderStyle
+    /// <summary>
+    /// Border line of a MetroForm: FixedSingle draws a one pixel line in the accent colour. The
+    /// values are WinForms BorderStyle values, so that inside a form "BorderStyle.Fixed3D" still
+    /// names the WinForms enum while the form's own BorderStyle property takes these.
+    /// </summary>
+    public static class MetroFormBorderStyle
     {
-        None,
-        FixedSingle
+        public const System.Windows.Forms.BorderStyle None = System.Windows.Forms.BorderStyle.None;
+        public const System.Windows.Forms.BorderStyle FixedSingle = System.Windows.Forms.BorderStyle.FixedSingle;
     }
 }

@@ -9,7 +9,7 @@ namespace MetroFramework.Forms
     public class MetroForm : Form
     {
         private bool _resizable = true;
-        private MetroFormBorderStyle _borderStyle = MetroFormBorderStyle.FixedSingle;
+        private BorderStyle _borderStyle = MetroFormBorderStyle.FixedSingle;
 
         public MetroForm()
         {
@@ -40,16 +40,22 @@ namespace MetroFramework.Forms
         public bool Movable { get; set; } = true;
 
         /// <summary>FixedSingle draws a one pixel border line in the accent colour.</summary>
-        public MetroFormBorderStyle BorderStyle
+        public BorderStyle BorderStyle
         {
             get { return _borderStyle; }
-            set { _borderStyle = value; Invalidate(); }
+            set { _borderStyle = value; }
+        }
+
+        /// <summary>Redraws the window with its current BorderStyle.</summary>
+        public void ApplyBorderStyle()
+        {
+            Invalidate();
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (_borderStyle == MetroFormBorderStyle.FixedSingle && TopLevel)
+            if (_borderStyle != MetroFormBorderStyle.None && TopLevel)
             {
                 using (var pen = new Pen(MetroColors.Of(Style)))
                     e.Graphics.DrawRectangle(pen, 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);

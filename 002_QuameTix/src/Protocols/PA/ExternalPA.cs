@@ -5,7 +5,6 @@ using System.Text;
 using System.Xml;
 using System.Windows.Forms;
 using JalvirixBox;
-using DataGridViewAutoFilter;
 using System.ComponentModel;
 using QuameTix.Protocols.PA.Models;
 

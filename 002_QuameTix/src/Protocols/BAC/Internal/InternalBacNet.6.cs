@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 
-using DataGridViewAutoFilter;
 
 using QuameTix.Forms.Controls;
 

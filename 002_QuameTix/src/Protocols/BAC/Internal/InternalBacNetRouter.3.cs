@@ -2,12 +2,9 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 
-using Skybound.VisualStyles.WinApi;
 
-using Ionic.Zip;
 using Newtonsoft.Json;
 using Ookii.Dialogs;
-using FileDlgExtenders;
 using SelroTor;
 using CSharpAnalytics;
 using WeifenLuo.WinFormsUI.Docking;

@@ -1,7 +1,6 @@
 using QuameTix.JalvirixUtils;
 using QuameTix.MapsApplication.Configurator.UI.Forms;
 using QuameTix.Protocols.Analytics.TypeConverter;
-using Ionic.Zip;
 using Microsoft.VisualBasic.FileIO;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Reflection;
-using DataGridViewAutoFilter;
 using QuameTix.Properties;
 using QuameTix.Projects;
 using MetroFramework;

@@ -1,4 +1,3 @@
-using DataGridViewAutoFilter;
 using QuameTix.JalvirixUtils;
 using QuameTix.JalvirixXmlMod;
 using QuameTix.JalvirixXMLMod;

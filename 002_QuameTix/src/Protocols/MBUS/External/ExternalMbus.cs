@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Common;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
