@@ -113,13 +113,13 @@ namespace WeifenLuo.WinFormsUI.Docking
             try
             {
                 Clear();
-                var ordered = new List<Pane>();
                 foreach (XmlElement paneNode in root.SelectNodes("Pane"))
                 {
                     var dock = (DockStyle)Enum.Parse(typeof(DockStyle), paneNode.GetAttribute("Dock"), true);
                     if (dock == DockStyle.None)
                         throw new InvalidDataException("Pane without a side in " + fileName);
                     Pane pane = NewPane(dock);
+                    _panes.Add(pane);
                     if (dock != DockStyle.Fill && int.TryParse(paneNode.GetAttribute("Size"), NumberStyles.Integer, CultureInfo.InvariantCulture, out int size))
                     {
                         if (dock == DockStyle.Left || dock == DockStyle.Right)
@@ -133,9 +133,7 @@ namespace WeifenLuo.WinFormsUI.Docking
                         if (content != null)
                             AddToPane(pane, content.DockHandler);
                     }
-                    ordered.Add(pane);
                 }
-                _panes.AddRange(ordered);
                 Arrange();
             }
             finally
