@@ -2,7 +2,9 @@
 // its cell and the editing control, which shows the items under headers of their group. It lives
 // in the program because the column derives from DropDownColumnBase (002_QuameTix/src/EvteLin).
 using System;
+using System.Collections;
 using System.ComponentModel;
+using System.Globalization;
 using System.Drawing;
 using System.Windows.Forms;
 using EvteLin.Forms.Controls;
@@ -34,11 +36,54 @@ namespace QuameTix.Forms.Controls
             return cell;
         }
 
+        /// <summary>Shows a value as the DisplayMember text of the DataSource item whose ValueMember it is.</summary>
+        protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
+            TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+        {
+            object item = FindItem(ValueMember, value);
+            if (item != null)
+                return Convert.ToString(Member(item, DisplayMember), CultureInfo.CurrentCulture);
+            return base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+        }
+
+        /// <summary>Turns a shown text back into the ValueMember of its DataSource item.</summary>
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
+            TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            object item = FindItem(DisplayMember, formattedValue);
+            if (item != null)
+                return Member(item, ValueMember);
+            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+
+        private object FindItem(string member, object wanted)
+        {
+            if (!(DataSource is IList list) || string.IsNullOrEmpty(ValueMember) || string.IsNullOrEmpty(DisplayMember) || wanted == null)
+                return null;
+            string key = Convert.ToString(wanted, CultureInfo.InvariantCulture);
+            foreach (object item in list)
+            {
+                if (Convert.ToString(Member(item, member), CultureInfo.InvariantCulture) == key)
+                    return item;
+            }
+            return null;
+        }
+
+        private static object Member(object item, string member)
+        {
+            return TypeDescriptor.GetProperties(item).Find(member, true)?.GetValue(item);
+        }
+
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
-            if (DataGridView.EditingControl is GroupedComboBoxEditingControl editor)
+            var editor = DataGridView.EditingControl as GroupedComboBoxEditingControl;
+            if (editor != null)
                 editor.GroupMember = GroupMember;
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            // The drop-down opens on the item of the cell's value.
+            object item = FindItem(ValueMember, GetValue(rowIndex));
+            if (editor != null && item != null && editor.Items.IndexOf(item) >= 0)
+                editor.SelectedIndex = editor.Items.IndexOf(item);
         }
     }
 
