@@ -134,7 +134,7 @@ namespace QuameTix
                     {
                         DataGridViewCell cell = _signals.Rows[row].Cells[col];
                         var currentCell = _worksheet.Cell(startRow + row, col + 1);
-                        currentCell.SetDataType(XLCellValues.Text);
+                        currentCell.SetDataType(XLDataType.Text);
                         // Cells are typed as text and prefixed with an apostrophe. A null grid
                         // value becomes an empty string, so the cell holds only the apostrophe.
                         currentCell.Value = string.Format("'{0}", Convert.ToString(cell.Value));
@@ -253,7 +253,7 @@ namespace QuameTix
         void PutDataToXCell(IXLWorksheet worksheet, object value, int posRow, int posCol)
         {
             var currentCell = worksheet.Cell(posRow, posCol);
-            currentCell.SetDataType(XLCellValues.Text);
+            currentCell.SetDataType(XLDataType.Text);
             // The same apostrophe-prefixed text format as the signal rows. A null value gives an
             // empty string after the apostrophe.
             currentCell.Value = string.Format("'{0}", value);

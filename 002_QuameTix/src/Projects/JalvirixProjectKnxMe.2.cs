@@ -27,7 +27,6 @@ using System.Management; // Needed for managed code WMI
 using IO = System.IO;
 using OfflineService;
 using QuameTix.Frm;
-using FileDlgExtenders.Properties;
 using QuameTix.Projects;
 using QuameTix.Protocols.BACnetIP.Internal.HVAC;
 using QuameTix.Lang;

@@ -12,7 +12,6 @@ using QuameTix.JalvirixUtils;
 using QuameTix.JalvirixUtils.JalvirixMessage;
 using QuameTix.JalvirixUtils.JalvirixMessage.GuiHandler;
 using QuameTix.Protocols.SingularConversions;
-using JalvirixSkybound.ThirdParty;
 using Resources = QuameTix.Properties.Resources;
 using FileUtils = QuameTix.JalvirixUtils.FileUtils;
 
