@@ -56,6 +56,8 @@ namespace WeifenLuo.WinFormsUI.Docking
             public TabControl Tabs;
             public Splitter Splitter;
             public readonly List<DockContentHandler> Contents = new List<DockContentHandler>();
+            public readonly Dictionary<DockContentHandler, TabPage> Pages = new Dictionary<DockContentHandler, TabPage>();
+            public readonly Dictionary<DockContentHandler, EventHandler> TextFollowers = new Dictionary<DockContentHandler, EventHandler>();
         }
 
         private readonly List<Pane> _panes = new List<Pane>();
@@ -188,28 +190,30 @@ namespace WeifenLuo.WinFormsUI.Docking
                 return;
             pane.Contents.Remove(handler);
             Form form = handler.Form;
-            TabPage page = form.Parent as TabPage;
+            TabPage page = pane.Pages[handler];
+            pane.Pages.Remove(handler);
+            form.TextChanged -= pane.TextFollowers[handler];
+            pane.TextFollowers.Remove(handler);
             if (!form.IsDisposed)
             {
                 form.Hide();
                 form.Parent = null;
             }
-            if (page != null)
+            handler.SetPanel(null);
+            if (pane.Contents.Count > 0)
             {
                 pane.Tabs.TabPages.Remove(page);
                 page.Dispose();
+                return;
             }
-            handler.SetPanel(null);
-            if (pane.Contents.Count == 0)
+            // The last window is gone: the pane goes, with its tab page and splitter.
+            _panes.Remove(pane);
+            Controls.Remove(pane.Tabs);
+            pane.Tabs.Dispose();
+            if (pane.Splitter != null)
             {
-                _panes.Remove(pane);
-                Controls.Remove(pane.Tabs);
-                pane.Tabs.Dispose();
-                if (pane.Splitter != null)
-                {
-                    Controls.Remove(pane.Splitter);
-                    pane.Splitter.Dispose();
-                }
+                Controls.Remove(pane.Splitter);
+                pane.Splitter.Dispose();
             }
         }
 
@@ -237,9 +241,12 @@ namespace WeifenLuo.WinFormsUI.Docking
             form.FormBorderStyle = FormBorderStyle.None;
             form.Dock = DockStyle.Fill;
             page.Controls.Add(form);
-            form.TextChanged += (s, e) => page.Text = form.Text;
+            EventHandler follow = (s, e) => page.Text = form.Text;
+            form.TextChanged += follow;
             pane.Tabs.TabPages.Add(page);
             pane.Contents.Add(handler);
+            pane.Pages[handler] = page;
+            pane.TextFollowers[handler] = follow;
             handler.SetPanel(this);
             form.Show();
         }
@@ -262,6 +269,26 @@ namespace WeifenLuo.WinFormsUI.Docking
             for (int i = order.Count - 1; i >= 0; i--)
                 Controls.Add(order[i]);
             ApplyTheme();
+        }
+
+        /// <summary>Side panes may take two thirds of the panel at most, so the middle pane keeps room.</summary>
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            FitPanes(_panes.Where(p => p.Dock == DockStyle.Left || p.Dock == DockStyle.Right).Select(p => p.Tabs).ToList(),
+                     Width, c => c.Width, (c, v) => c.Width = v);
+            FitPanes(_panes.Where(p => p.Dock == DockStyle.Top || p.Dock == DockStyle.Bottom).Select(p => p.Tabs).ToList(),
+                     Height, c => c.Height, (c, v) => c.Height = v);
+            base.OnLayout(levent);
+        }
+
+        private static void FitPanes(List<TabControl> panes, int room, Func<Control, int> size, Action<Control, int> resize)
+        {
+            int total = panes.Sum(size);
+            int most = room * 2 / 3;
+            if (total <= most || total == 0 || room <= 0)
+                return;
+            foreach (TabControl pane in panes)
+                resize(pane, Math.Max(20, size(pane) * most / total));
         }
 
         private void ApplyTheme()
