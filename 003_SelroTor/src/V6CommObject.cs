@@ -13,6 +13,7 @@ using System.IO;
 using System.Text;
 using SelroTor.Enums;
 using System.Diagnostics;
+using System.Configuration;
 
 namespace SelroTor
 {
@@ -91,7 +92,7 @@ namespace SelroTor
         bool _stopMonitor = false;
         private bool _isValidReceiveProject = true;
 
-        ConnMode _connectionMode = ConnMode.IP;
+        ConnMode _connectionMode = ConnMode.TCP;
 
         /// <summary>
         /// Sends are blocked while any transfer phase is active, and also while the device is
@@ -198,7 +199,7 @@ namespace SelroTor
 
         public V6CommObject()
         {
-            _connectionMode = ConnMode.IP;
+            _connectionMode = ConnMode.TCP;
             processMutex = new Mutex();
         }
 
@@ -235,7 +236,7 @@ namespace SelroTor
         public ConnectionError ConnectIPTCP(string ip, int port, string pwd, out string errorMessage)
         {
             _isConnecting = true;
-            _connectionMode = ConnMode.IP;
+            _connectionMode = ConnMode.TCP;
             addressIP = ip;
             _portIP = port;
             if (tcpClient != null)
@@ -260,12 +261,12 @@ namespace SelroTor
                 IAsyncResult ar = tcpClient.BeginConnect(addressIP, _portIP, null, null);
 
                 // Allows 2 s for the TCP connect. After that the attempt is dropped and
-                // NO_RESPONSE is returned.
+                // NoDataFromIP is returned.
                 if (!ar.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(2)))
                 {
                     Disconnect();
                     errorMessage = "";
-                    return ConnectionError.NO_RESPONSE;
+                    return ConnectionError.NoDataFromIP;
                 }
                 tcpClient.EndConnect(ar);
 
@@ -289,17 +290,17 @@ namespace SelroTor
                 Disconnect();
                 // Only the stack trace is returned, not the exception message.
                 errorMessage = exceptionHappened.StackTrace;
-                return ConnectionError.UNKNOWN;
+                return ConnectionError.UnknownError;
             }
             errorMessage = "";
-            return ConnectionError.OK;
+            return ConnectionError.None;
         }
 
         public ConnectionError ConnectSerial(string serialListenerPort, out string errorMessage)
         {
             serialBuffer = "";
             errorMessage = "";
-            _connectionMode = ConnMode.USB;
+            _connectionMode = ConnMode.Serial;
             _isConnecting = true;
             portSerial = serialListenerPort;
             bool isConnected = false;
@@ -307,7 +308,7 @@ namespace SelroTor
             try
             {
 
-                // Opens the port only if it is listed by the OS. Otherwise UNKNOWN is returned
+                // Opens the port only if it is listed by the OS. Otherwise UnknownError is returned
                 // without an error message.
                 foreach (string portName in DiscoverSerialPorts())
                 {
@@ -337,13 +338,13 @@ namespace SelroTor
                 else
                 {
                     _isConnecting = false;
-                    return ConnectionError.UNKNOWN;
+                    return ConnectionError.UnknownError;
                 }
             }
             catch (UnauthorizedAccessException)
             {
                 // Returned when the port is in use by another process. errorMessage stays empty.
-                return ConnectionError.UNAUTOHORIZED;
+                return ConnectionError.UnknownSerialPort;
             }
             catch (Exception ex)
             {
@@ -352,9 +353,9 @@ namespace SelroTor
             if (exceptionHappened != null)
             {
                 errorMessage = exceptionHappened.StackTrace;
-                return ConnectionError.UNKNOWN;
+                return ConnectionError.UnknownError;
             }
-            return ConnectionError.OK;
+            return ConnectionError.None;
         }
 
         public void Disconnect()
@@ -366,7 +367,7 @@ namespace SelroTor
             {
                 DisableFlags();
 
-                if (_connectionMode == ConnMode.USB)
+                if (_connectionMode == ConnMode.Serial)
                 {
                     if (serialListener != null)
                     {
@@ -453,7 +454,7 @@ namespace SelroTor
             bool moduloEncontrado = false;
             errorMessage = COMPortError.NO_ERROR;
             serialBuffer = "";
-            _connectionMode = ConnMode.USB;
+            _connectionMode = ConnMode.Serial;
             _isDiscovering = true;
 
             serialListener = new System.IO.Ports.SerialPort(comPort, 115200, Parity.None, 8, StopBits.One);
@@ -471,11 +472,11 @@ namespace SelroTor
             }
             catch (UnauthorizedAccessException)
             {
-                errorMessage = COMPortError.USED;
+                errorMessage = COMPortError.COMPort_AlreadyInUse;
             }
             catch (Exception)
             {
-                errorMessage = COMPortError.UNKNOWN;
+                errorMessage = COMPortError.COMPort_Disconnected;
             }
 
             return moduloEncontrado;
@@ -499,7 +500,11 @@ namespace SelroTor
 
                 Exception exceptionWhileSending = null;
 
-                foreach (NetworkInterface netInterface in NetworkInterface.GetAllNetworkInterfaces().Where(o => o.OperationalStatus == OperationalStatus.Up))
+                // The program's setting DiscoveryAddress, when set, is the only address asked:
+                // no interface broadcast and no limited broadcast is sent.
+                string discoveryAddress = ConfigurationManager.AppSettings["DiscoveryAddress"];
+                IEnumerable<NetworkInterface> broadcastInterfaces = string.IsNullOrEmpty(discoveryAddress) ? NetworkInterface.GetAllNetworkInterfaces().Where(o => o.OperationalStatus == OperationalStatus.Up) : Enumerable.Empty<NetworkInterface>();
+                foreach (NetworkInterface netInterface in broadcastInterfaces)
                 {
                     List<UnicastIPAddressInformation> unicastAdresses = null;
                     try
@@ -555,8 +560,9 @@ namespace SelroTor
                 Byte[] sendBytes2 = Encoding.UTF8.GetBytes("INFO?");
                 // Also sent to the limited broadcast address, in case the device is on a different
                 // subnet than any local interface.
-                udpListener.Send(sendBytes2, sendBytes2.Length, "255.255.255.255", 23);
-                JalvirixLog.WriteMessage("Sending broadcast INFO? to ip : 255.255.255.255");
+                string lastAddress = string.IsNullOrEmpty(discoveryAddress) ? "255.255.255.255" : discoveryAddress;
+                udpListener.Send(sendBytes2, sendBytes2.Length, lastAddress, 23);
+                JalvirixLog.WriteMessage("Sending broadcast INFO? to ip : " + lastAddress);
 
                 result = true;
             }
@@ -623,7 +629,7 @@ namespace SelroTor
                 ev.Invoke(data, new EventArgs());
             try
             {
-                if (_connectionMode == ConnMode.IP)
+                if (_connectionMode == ConnMode.TCP)
                 {
                     // A null BaseStream on the writer means the stream was closed, which is
                     // treated as a lost link.
@@ -877,7 +883,7 @@ namespace SelroTor
             // The link counts as established on INFO:END over USB, or on any message containing
             // "OK" over TCP, which is expected to be the answer to LOGIN2. Because of this broad
             // match, any text containing "OK" received while connecting completes the connection.
-            if (((message.Contains("INFO:END")) && (_connectionMode == ConnMode.USB)) || ((message.Contains("OK")) && (_connectionMode == ConnMode.IP)))
+            if (((message.Contains("INFO:END")) && (_connectionMode == ConnMode.Serial)) || ((message.Contains("OK")) && (_connectionMode == ConnMode.TCP)))
             {
                 EventHandler ev = ConnectionStablished;
                 _stopMonitor = false;
@@ -888,7 +894,7 @@ namespace SelroTor
 
                 switch (_connectionMode)
                 {
-                    case ConnMode.USB:
+                    case ConnMode.Serial:
                         // A new serial monitor starts only if none exists or the existing one is
                         // neither a plain background thread nor asleep. This check is meant to
                         // stop duplicate monitors after a reconnect.
@@ -898,7 +904,7 @@ namespace SelroTor
                             _serialMonitor.Start();
                         }
                         break;
-                    case ConnMode.IP:
+                    case ConnMode.TCP:
                         // Over TCP, INFO? is sent only after login. Over serial it is sent right
                         // after the port is opened.
                         SendString("INFO?", true);
@@ -1242,7 +1248,7 @@ namespace SelroTor
         {
             if (!_isConnected)
             {
-                SentNOK.Invoke(DataSentError.NOT_CONNECTED, new EventArgs());
+                SentNOK.Invoke(DataSentError.NotConnected, new EventArgs());
                 return;
             }
             JalvirixLog.WriteMessage("Sending string: " + fileString);
@@ -1257,7 +1263,7 @@ namespace SelroTor
             if (!_isReadyToSendData)
             {
                 JalvirixLog.WriteMessage("READY not received");
-                SentNOK.Invoke(DataSentError.READY_NOT_RECEIVED, new EventArgs());
+                SentNOK.Invoke(DataSentError.ReadyMessageNotReceived, new EventArgs());
                 return;
             }
             _isSendingData = true;
@@ -1273,7 +1279,7 @@ namespace SelroTor
             _checkingState = FileValidation.IDLE;
             if (iPacketsReceived < 0)
             {
-                SentNOK.Invoke(DataSentError.ERROR_TRANSFER, new EventArgs());
+                SentNOK.Invoke(DataSentError.XModemTransferError, new EventArgs());
                 return;
             }
 
@@ -1291,12 +1297,12 @@ namespace SelroTor
             {
                 case FileValidation.WAITING:
                     {
-                        SentNOK.Invoke(DataSentError.OK_NOT_RECEIVED, new EventArgs());
+                        SentNOK.Invoke(DataSentError.ReconnectMessageNotReceived, new EventArgs());
                         break;
                     }
                 case FileValidation.ERROR:
                     {
-                        SentNOK.Invoke(DataSentError.OK_NOT_RECEIVED, new EventArgs());
+                        SentNOK.Invoke(DataSentError.ReconnectMessageNotReceived, new EventArgs());
                         break;
                     }
                 case FileValidation.OK:
@@ -1314,13 +1320,13 @@ namespace SelroTor
             EventHandler handler = UpdateProgressBar;
             transmissionError = XmodemResult.OK;
             // Create a new object for XModem transfer protocol on communication channel 
-            XModem objXModem = null;
+            XModem.XModem objXModem = null;
             int iPacketsReceived = 0;
 
             try
             {
                 // Create a new object for XModem transfer protocol on communication channel 
-                objXModem = _connectionMode == ConnMode.USB ? new XModem(serialListener) : new XModem(telnetstream, tcpStreamReader, tcpClient);
+                objXModem = _connectionMode == ConnMode.Serial ? new XModem.XModem(serialListener) : new XModem.XModem(telnetstream, tcpStreamReader, tcpClient);
             }
             catch (Exception)
             {
@@ -1369,7 +1375,7 @@ namespace SelroTor
         {
             try
             {
-                if (_connectionMode == ConnMode.USB)
+                if (_connectionMode == ConnMode.Serial)
                 {
                     // Only a serial connection can be identified as the test shell. Over TCP this
                     // always returns false.
@@ -1418,7 +1424,7 @@ namespace SelroTor
             if (!_isConnected)
             {
                 if (ReceiveNOK != null)
-                    ReceiveNOK.Invoke(DataReceptionError.NOT_CONNECTED, new EventArgs());
+                    ReceiveNOK.Invoke(DataReceptionError.NotConnected, new EventArgs());
                 return;
             }
 
@@ -1441,9 +1447,9 @@ namespace SelroTor
                 if (ReceiveNOK != null)
                 {
                     if (_isValidReceiveProject == false)
-                        ReceiveNOK.Invoke(DataReceptionError.INVALID_PROJECT, new EventArgs());
+                        ReceiveNOK.Invoke(DataReceptionError.ReceivedActualProject, new EventArgs());
                     else
-                        ReceiveNOK.Invoke(DataReceptionError.READY_NOT_RECEIVED, new EventArgs());
+                        ReceiveNOK.Invoke(DataReceptionError.NoReadyFromDevice, new EventArgs());
                 }
                 return;
             }
@@ -1460,7 +1466,7 @@ namespace SelroTor
             {
                 if (ReceiveNOK != null)
                 {
-                    ReceiveNOK.Invoke(DataReceptionError.INVALID_DATA, new EventArgs());
+                    ReceiveNOK.Invoke(DataReceptionError.InvalidDataToReceive, new EventArgs());
                 }
                 return;
             }
@@ -1479,13 +1485,13 @@ namespace SelroTor
                 case FileValidation.WAITING:
                     {
                         if (ReceiveNOK != null)
-                            ReceiveNOK.Invoke(DataReceptionError.OK_NOT_RECEIVED, new EventArgs());
+                            ReceiveNOK.Invoke(DataReceptionError.NoOkFromDevice, new EventArgs());
                         break;
                     }
                 case FileValidation.ERROR:
                     {
                         if (ReceiveNOK != null)
-                            ReceiveNOK.Invoke(DataReceptionError.OK_NOT_RECEIVED, new EventArgs());
+                            ReceiveNOK.Invoke(DataReceptionError.NoOkFromDevice, new EventArgs());
                         break;
                     }
                 case FileValidation.OK:
@@ -1534,23 +1540,23 @@ namespace SelroTor
         private byte[] ReceiveDataFromDevice(int totalBytesForReceive)
         {
             EventArgs e = new EventArgs();
-            XModem xm = null;
+            XModem.XModem xm = null;
             EventHandler handler = IncrementReceiveData;
             int bytesReceived = 0;
             byte[] receivedFile = null;
             Exception exceptionHappened = null;
             try
             {
-                if (_connectionMode == ConnMode.USB)
+                if (_connectionMode == ConnMode.Serial)
                 {
                     // Unhooks the line parser so it cannot consume XMODEM packets. It is hooked
                     // back on only if the receive did not throw. After an exception, serial line
                     // messages stop arriving until the handler is attached again.
                     serialListener.DataReceived -= new System.IO.Ports.SerialDataReceivedEventHandler(ReceiveCallbackSerial);
-                    xm = new XModem(serialListener);
+                    xm = new XModem.XModem(serialListener);
                 }
                 else
-                    xm = new XModem(telnetstream, tcpStreamReader, tcpClient);
+                    xm = new XModem.XModem(telnetstream, tcpStreamReader, tcpClient);
             }
             catch (Exception ex)
             {
@@ -1581,7 +1587,7 @@ namespace SelroTor
                     receivedFile = null;
                 }
 
-                if ((exceptionHappened == null) && (_connectionMode == ConnMode.USB))
+                if ((exceptionHappened == null) && (_connectionMode == ConnMode.Serial))
                     serialListener.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(ReceiveCallbackSerial);
 
                 if (exceptionHappened != null)
@@ -1943,7 +1949,7 @@ _keepAliveMonitor.ThreadState != System.Threading.ThreadState.Background && _kee
         /// Exits the administrative mode
         /// </summary>
         /// <returns></returns>
-        public bool ExitAdminMode(out AdminModeResult res)
+        public bool ExitAdminMode(ref AdminModeResult res)
         {
             if (!_isConnected)
             {
