@@ -2765,9 +2765,8 @@ namespace QuameTix.Protocols.KNX
         /// </summary>
         INCLUDE_23_10_11_232, NOT_INCLUDE_23_10_11_232,
         /// <summary>
-        /// Neither choice: the combos leave out types 10, 11, 23 and 232 (they are offered only
-        /// with INCLUDE_23_10_11_232), while the descriptions keep them (they are dropped only
-        /// with NOT_INCLUDE_23_10_11_232). The default of the protocol constructors.
+        /// Neither choice: the DPT lists are left as they are. The internal and external KNX
+        /// protocols start with it.
         /// </summary>
         COMMON
     }
