@@ -653,7 +653,7 @@ namespace QuameTix
                     {
                         if (dgv_signals[e.ColumnIndex - 1, e.RowIndex].Value != null && dgv_signals[e.ColumnIndex - 1, e.RowIndex].Value.ToString() == "RD")
                         {
-                            MetroMessageBox.Show(TopLevelControl, Resources.message_bac_priority,
+                            MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_bac_priority,
                                              "", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                             // The focus change is deferred with BeginInvoke because it cannot be
@@ -684,7 +684,7 @@ namespace QuameTix
                 }
                 else
                 {
-                    MetroMessageBox.Show(TopLevelControl, Resources.message_numericValue,
+                    MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_numericValue,
                                          "", MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                     // Setting the cell to "" here does not resend it, because the cell is no

@@ -532,7 +532,7 @@ namespace QuameTix
                 if (formModified)
                 {
                     if (MetroMessageBox.Show(TopLevelControl,
-                        Resources.message_closeForm,
+                        Properties.Resources.message_closeForm,
                         "", MessageBoxButtons.OKCancel,
                         MessageBoxIcon.Asterisk) == DialogResult.OK)
                     {
@@ -1050,7 +1050,7 @@ namespace QuameTix
             if (!float.TryParse(test, out number))
             {
                 MetroMessageBox.Show(this,
-                Resources.message_numericValue,
+                Properties.Resources.message_numericValue,
                 "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
                 return;

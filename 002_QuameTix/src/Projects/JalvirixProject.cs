@@ -294,7 +294,7 @@ namespace QuameTix.Projects
             // mRemappings, OemCodes and mLinkTable all stay null on that object.
             if (thrownError != null)
             {
-                JalvirixLog.WriteError(Resources.message_errorLoadProject, thrownError);
+                JalvirixLog.WriteError(Properties.Resources.message_errorLoadProject, thrownError);
                 return;
             }
 
@@ -904,7 +904,7 @@ namespace QuameTix.Projects
         {
             // Default for projects with no grid import: it shows a not-available notice over the
             // first open form. This needs at least one open form.
-            MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Resources.message_notAvailable, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.message_notAvailable, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         public virtual bool CheckDeviceMatches(List<DiscoveredDevice> devices, ConnMode connMode, string connectDevice)

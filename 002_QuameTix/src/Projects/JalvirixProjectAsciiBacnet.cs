@@ -243,7 +243,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 JalvirixLog.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -570,7 +570,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }
@@ -924,7 +924,7 @@ namespace QuameTix.Projects
             if (!CheckLicense())
             {
                 error = ErrorCheckProject.LICENSE;
-                errorMessage = Resources.error_maxObjects + mInternal.maxObjects;
+                errorMessage = Properties.Resources.error_maxObjects + mInternal.maxObjects;
                 return false;
             }
 
@@ -1259,11 +1259,11 @@ namespace QuameTix.Projects
                 JalvirixLog.WriteError(ex);
                 if (errorRow == -1)
                 {
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 else
                 {
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdateIndex + errorRow.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableUpdateIndex + errorRow.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 mInternal._asciiObjects = ((IEnumerable<AsciiObject>)mInternal._asciiObjectsForRestore).ToList();
                 mExternal._bacObjects = ((IEnumerable<BACNetClientObject>)mExternal._bacObjectsForRestore).ToList();

@@ -310,7 +310,7 @@ namespace QuameTix.Projects
             {
                 // On failure no partial list is returned; rows is null and the message carries the
                 // exception text.
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }
@@ -361,8 +361,8 @@ namespace QuameTix.Projects
             }
             if (ex != null)
             {
-                JalvirixLog.WriteError(Resources.message_errorDataGrid, ex);
-                MetroMessageBox.Show(Application.OpenForms[0], Resources.message_errorDataGrid + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                JalvirixLog.WriteError(Properties.Resources.message_errorDataGrid, ex);
+                MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_errorDataGrid + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 // After an error the summary is returned empty, not partly filled.
                 dgrows.Clear();
             }
@@ -600,7 +600,7 @@ namespace QuameTix.Projects
             if (!CheckLicense())
             {
                 error = ErrorCheckProject.LICENSE;
-                errorMessage = Resources.error_maxObjects + mInternal.maxObjects;
+                errorMessage = Properties.Resources.error_maxObjects + mInternal.maxObjects;
                 return false;
             }
             errorMessage = CheckObjects(ref firstError);

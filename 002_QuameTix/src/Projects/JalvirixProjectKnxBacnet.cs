@@ -218,7 +218,7 @@ namespace QuameTix.Projects
             catch(Exception ex)
             {
                 JalvirixLog.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
             return true;
@@ -270,7 +270,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 JalvirixLog.WriteError(ex);
-                messageError = Resources.error_postXBLActions;
+                messageError = Properties.Resources.error_postXBLActions;
                 return false;
             }
         }
@@ -466,7 +466,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }
@@ -888,7 +888,7 @@ namespace QuameTix.Projects
             {
                 if (mInternal._enabledKnxObjects.Count > mInternal.maxObjects || mExternal._enabledBacObjects.Count > mExternal.maxObjects)
                 {
-                    errorMessage = Resources.error_maxObjects + mInternal.maxObjects.ToString();
+                    errorMessage = Properties.Resources.error_maxObjects + mInternal.maxObjects.ToString();
                     return false;
                 }
             }
@@ -896,13 +896,13 @@ namespace QuameTix.Projects
             mInternal.MountGroupAddressesObject();
             if (mInternal.maxGAddress != -1 && mInternal._groupAddresses.Count > mInternal.maxGAddress)
             {
-                errorMessage = Resources.error_maxGA + mInternal.maxGAddress.ToString();
+                errorMessage = Properties.Resources.error_maxGA + mInternal.maxGAddress.ToString();
                 return false;
             }
             mInternal.MountAssociationsObject();
             if (mInternal.maxAssociations != -1 && mInternal._associations.Count > mInternal.maxAssociations)
             {
-                errorMessage = Resources.error_maxAssociations + mInternal.maxAssociations.ToString();
+                errorMessage = Properties.Resources.error_maxAssociations + mInternal.maxAssociations.ToString();
                 return false;
             }
             mInternal._enabledKnxObjects.Clear();
@@ -1061,9 +1061,9 @@ namespace QuameTix.Projects
             {
                 JalvirixLog.WriteError(ex);
                 if (i == -1)
-                    MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 else
-                    MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Resources.message_unableUpdateIndex + i, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.message_unableUpdateIndex + i, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 mInternal._knxObjects = mInternal._knxObjectsForRestore.ToList();
                 mExternal._bacObjects = mExternal._bacObjectsForRestore.ToList();
                 mInternal.objectsCount = mInternal._knxObjects.Count;

@@ -437,7 +437,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 JalvirixLog.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -714,7 +714,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                errorMessage = Resources.message_errorDataGrid + ex.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + ex.Message;
                 rows = null;
                 return false;
             }

@@ -1565,7 +1565,7 @@ namespace QuameTix.Projects
             // -1 means no limit. Example: with license 16, 1501 group addresses fail.
             if (mInternal.maxGAddress != -1 && mInternal._groupAddresses.Count > mInternal.maxGAddress)
             {
-                errorMessage = Resources.error_maxGA + mInternal.maxGAddress.ToString();
+                errorMessage = Properties.Resources.error_maxGA + mInternal.maxGAddress.ToString();
                 return false;
             }
 
@@ -1573,7 +1573,7 @@ namespace QuameTix.Projects
             mInternal.MountAssociationsObject();
             if (mInternal.maxAssociations != -1 && mInternal._associations.Count > mInternal.maxAssociations)
             {
-                errorMessage = Resources.error_maxAssociations + mInternal.maxAssociations.ToString();
+                errorMessage = Properties.Resources.error_maxAssociations + mInternal.maxAssociations.ToString();
                 return false;
             }
 
@@ -1582,7 +1582,7 @@ namespace QuameTix.Projects
             {
                 if (mInternal._enabledKnxObjects.Count > mInternal.maxObjects)
                 {
-                    errorMessage = Resources.error_maxObjects + mInternal.maxObjects.ToString();
+                    errorMessage = Properties.Resources.error_maxObjects + mInternal.maxObjects.ToString();
                     return false;
                 }
             }

@@ -142,7 +142,7 @@ namespace QuameTix.Projects
             catch (Exception err)
             {
                 JalvirixLog.WriteError(err);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -321,7 +321,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                errorMessage = Resources.message_errorDataGrid + e.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
             }

@@ -341,7 +341,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 JalvirixLog.WriteError(ex);
-                messageError = Resources.error_preXBLActions;
+                messageError = Properties.Resources.error_preXBLActions;
                 return false;
             }
 
@@ -423,7 +423,7 @@ namespace QuameTix.Projects
                 {
                     if ((mInternal.Media != 1))
                     {
-                        message = Resources.message_low_mbs;
+                        message = Properties.Resources.message_low_mbs;
                         return true;
                     }
                 }
@@ -669,7 +669,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e)
             {
-                errorMessage = Resources.message_errorDataGrid + e.Message;
+                errorMessage = Properties.Resources.message_errorDataGrid + e.Message;
                 rows = null;
                 return false;
             }

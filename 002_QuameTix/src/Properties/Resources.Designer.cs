@@ -7031,5 +7031,48 @@ namespace QuameTix.Properties {
                 return ResourceManager.GetString("warning_updateMessage", resourceCulture);
             }
         }
+        
+        internal static string col_error_mbusRegister {
+            get {
+                return ResourceManager.GetString("col_error_mbusRegister", resourceCulture);
+            }
+        }
+        
+        internal static string error_message_validateIdentifier {
+            get {
+                return ResourceManager.GetString("error_message_validateIdentifier", resourceCulture);
+            }
+        }
+        
+        internal static string licenseError_maxIU {
+            get {
+                return ResourceManager.GetString("licenseError_maxIU", resourceCulture);
+            }
+        }
+        
+        internal static string licenseError_maxOU {
+            get {
+                return ResourceManager.GetString("licenseError_maxOU", resourceCulture);
+            }
+        }
+        
+        internal static string tooltip_nb_commLossTout {
+            get {
+                return ResourceManager.GetString("tooltip_nb_commLossTout", resourceCulture);
+            }
+        }
+        
+        internal static string warning_addressModeChanged {
+            get {
+                return ResourceManager.GetString("warning_addressModeChanged", resourceCulture);
+            }
+        }
+        
+        internal static System.Drawing.Bitmap datePicker {
+            get {
+                object obj = ResourceManager.GetObject("datePicker", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
     }
 }

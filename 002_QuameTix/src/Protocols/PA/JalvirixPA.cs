@@ -1063,7 +1063,7 @@ namespace QuameTix.Protocols.PA
                 // and the address fields are known to be hex.
                 if (!ValidateStringLine(line))
                 {
-                    JalvirixLog.WriteError(String.Format(Resources.error_parseScannedIUUnit, line), 0);
+                    JalvirixLog.WriteError(String.Format(Properties.Resources.error_parseScannedIUUnit, line), 0);
 
                     return false;
                 }
@@ -1111,7 +1111,7 @@ namespace QuameTix.Protocols.PA
             }
             catch (Exception ex)
             {
-                JalvirixLog.WriteError(String.Format(Resources.error_parseScannedIUUnit, line), ex);
+                JalvirixLog.WriteError(String.Format(Properties.Resources.error_parseScannedIUUnit, line), ex);
                 return false;
             }
         }

@@ -277,7 +277,7 @@ namespace QuameTix.Protocols.PA
             else
             {
                 // When not connected, nothing is sent and no scan flags change.
-                MetroMessageBox.Show(Application.OpenForms[0], Resources.warning_startScanNotConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.warning_startScanNotConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -359,7 +359,7 @@ namespace QuameTix.Protocols.PA
             if (isScanning_IU)
             {
                 if (MetroMessageBox.Show(this,
-                    Resources.message_questionStopScan, "",
+                    Properties.Resources.message_questionStopScan, "",
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question)
                     == DialogResult.Yes)
                 {
@@ -372,7 +372,7 @@ namespace QuameTix.Protocols.PA
             if (isScanning_IU)
             {
                 if (MetroMessageBox.Show(this,
-                    Resources.message_questionStopScan, "",
+                    Properties.Resources.message_questionStopScan, "",
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question)
                     == DialogResult.Yes)
                 {
@@ -400,7 +400,7 @@ namespace QuameTix.Protocols.PA
                     if (formModified)
                     {
                         if (MetroMessageBox.Show(TopLevelControl,
-                                                    Resources.message_closeForm, "",
+                                                    Properties.Resources.message_closeForm, "",
                                                     MessageBoxButtons.OKCancel,
                                                     MessageBoxIcon.Asterisk)
                             == DialogResult.OK)

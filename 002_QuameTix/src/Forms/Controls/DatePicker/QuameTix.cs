@@ -35,7 +35,7 @@ namespace QuameTix.Forms.Controls.DatePicker
             this.dtp = new System.Windows.Forms.DateTimePicker();
             System.Windows.Forms.Button button1 = new System.Windows.Forms.Button();
             button1.Dock = System.Windows.Forms.DockStyle.Right;
-            button1.Image = Resources.datePicker;
+            button1.Image = Properties.Resources.datePicker;
             button1.Width = 28;
             this.Controls.Add(button1);
             button1.Click += new System.EventHandler(this.btn_Click);

@@ -429,7 +429,7 @@ namespace QuameTix.Protocols.BAC.External
 
                 if (!ValidateLine(line, 7, new int[] { 3, 5 }))
                 {
-                    JalvirixLog.WriteError(Resources.error_parsingLine + line);
+                    JalvirixLog.WriteError(Properties.Resources.error_parsingLine + line);
                     scannedDevice = null;
 
                     return false;
@@ -456,7 +456,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (Exception ex)
             {
-                JalvirixLog.WriteError(Resources.error_parsingLine + line, ex);
+                JalvirixLog.WriteError(Properties.Resources.error_parsingLine + line, ex);
                 scannedDevice = null;
 
                 return false;
@@ -474,7 +474,7 @@ namespace QuameTix.Protocols.BAC.External
                     devIndex = 0;
                     obj = null;
 
-                    JalvirixLog.WriteError(Resources.error_parsingLine + line);
+                    JalvirixLog.WriteError(Properties.Resources.error_parsingLine + line);
                     return false;
                 }
 
@@ -502,7 +502,7 @@ namespace QuameTix.Protocols.BAC.External
             {
                 devIndex = 0;
                 obj = null;
-                JalvirixLog.WriteError(Resources.error_parsingLine + line, ex);
+                JalvirixLog.WriteError(Properties.Resources.error_parsingLine + line, ex);
                 return false;
             }
         }
@@ -638,7 +638,7 @@ namespace QuameTix.Protocols.BAC.External
 
                 if (!ValidateLine(line, 7, new int[] { 3, 5 }, new int[] {4}))
                 {
-                    JalvirixLog.WriteError(Resources.error_parsingLine + line);
+                    JalvirixLog.WriteError(Properties.Resources.error_parsingLine + line);
                     return false;
                 }
 
@@ -666,7 +666,7 @@ namespace QuameTix.Protocols.BAC.External
             }
             catch (Exception ex)
             {
-                JalvirixLog.WriteError(Resources.error_parsingLine + line, ex);
+                JalvirixLog.WriteError(Properties.Resources.error_parsingLine + line, ex);
                 return false;
             }
         }

@@ -195,7 +195,7 @@ namespace QuameTix.Protocols.BAC.External
                 {
                     // Only confirming with OK discards the changes. Choosing Cancel in the message
                     // box keeps the dialog open.
-                    if (MetroMessageBox.Show(TopLevelControl, Resources.message_closeForm, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
+                    if (MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_closeForm, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
                     {
                         b_cancel_Click(null, null);
                     }

@@ -534,7 +534,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     // default length. The result is a warning with options, not a hard error.
                     if(!TypeUtils.CheckByteLength((string)value, maxBacNameLength))
                     {
-                        errorMessage = String.Format(Resources.message_BACnetNameExceeds64char, IntegrationConstants.defaultMaxBACnetNameLength);
+                        errorMessage = String.Format(Properties.Resources.message_BACnetNameExceeds64char, IntegrationConstants.defaultMaxBACnetNameLength);
                         error = RowValidation.WARNING_WITH_OPTIONS;
                         return false;
                     }

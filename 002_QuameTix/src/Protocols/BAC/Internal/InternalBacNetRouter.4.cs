@@ -463,7 +463,7 @@ namespace QuameTix.Protocols.BAC.Internal
             if (colIndex == COL_BACNAME && !TypeUtils.CheckByteLength((string)value, maxBacNameLength))
             {
                 res = false;
-                errorMessage = Resources.message_invalidTextLength;
+                errorMessage = Properties.Resources.message_invalidTextLength;
             }
 
             error = RowValidation.OK;

@@ -212,7 +212,7 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 JalvirixLog.WriteError(e);
                 internalNode = null;
-                messageError = Resources.error_createInternalXBLNode;
+                messageError = Properties.Resources.error_createInternalXBLNode;
                 return false;
             }
         }

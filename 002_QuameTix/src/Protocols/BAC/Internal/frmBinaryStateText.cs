@@ -163,7 +163,7 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 if (formModified)
                 {
-                    if (MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Resources.message_closeForm, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
+                    if (MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_closeForm, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
                     {
                         b_cancel_Click(null, null);
                     }
@@ -278,7 +278,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_lutError + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_lutError + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 

@@ -70,24 +70,24 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void SetCustomTooltips()
         {
-            tt_calendars.SetToolTip(tb_deviceName, Resources.tooltip_tb_deviceName);
-            tt_calendars.SetToolTip(nb_devInstance, Resources.tooltip_tb_devInstance);
-            tt_calendars.SetToolTip(b_addCalendar, Resources.tooltip_b_addCalendar);
-            tt_calendars.SetToolTip(b_removeCalendar, Resources.tooltip_b_removeCalendar);
-            tt_calendars.SetToolTip(tb_entryName, Resources.tooltip_tb_entryName);
-            tt_calendars.SetToolTip(b_addEntry, Resources.tooltip_b_addEntry);
-            tt_calendars.SetToolTip(b_removeEntry, Resources.tooltip_b_removeEntry);
-            tt_calendars.SetToolTip(rb_date, Resources.tooltip_rb_date);
-            tt_calendars.SetToolTip(rb_dateRange, Resources.tooltip_rb_date);
-            tt_calendars.SetToolTip(rb_weekNDays, Resources.tooltip_rb_date);
-            tt_calendars.SetToolTip(cb_month, Resources.tooltip_cb_month);
-            tt_calendars.SetToolTip(cb_week, Resources.tooltip_cb_week);
-            tt_calendars.SetToolTip(cb_weekDay, Resources.tooltip_cb_weekDay);
-            tt_calendars.SetToolTip(dtp_dateRangeTo, Resources.tooltip_cal_dateRangeTo);
-            tt_calendars.SetToolTip(dtp_dateRangeFrom, Resources.tooltip_cal_dateRangeFrom);
-            tt_calendars.SetToolTip(dtp_date, Resources.tooltip_cal_date);
-            tt_calendars.SetToolTip(b_save, Resources.tooltip_b_save);
-            tt_calendars.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
+            tt_calendars.SetToolTip(tb_deviceName, Properties.Resources.tooltip_tb_deviceName);
+            tt_calendars.SetToolTip(nb_devInstance, Properties.Resources.tooltip_tb_devInstance);
+            tt_calendars.SetToolTip(b_addCalendar, Properties.Resources.tooltip_b_addCalendar);
+            tt_calendars.SetToolTip(b_removeCalendar, Properties.Resources.tooltip_b_removeCalendar);
+            tt_calendars.SetToolTip(tb_entryName, Properties.Resources.tooltip_tb_entryName);
+            tt_calendars.SetToolTip(b_addEntry, Properties.Resources.tooltip_b_addEntry);
+            tt_calendars.SetToolTip(b_removeEntry, Properties.Resources.tooltip_b_removeEntry);
+            tt_calendars.SetToolTip(rb_date, Properties.Resources.tooltip_rb_date);
+            tt_calendars.SetToolTip(rb_dateRange, Properties.Resources.tooltip_rb_date);
+            tt_calendars.SetToolTip(rb_weekNDays, Properties.Resources.tooltip_rb_date);
+            tt_calendars.SetToolTip(cb_month, Properties.Resources.tooltip_cb_month);
+            tt_calendars.SetToolTip(cb_week, Properties.Resources.tooltip_cb_week);
+            tt_calendars.SetToolTip(cb_weekDay, Properties.Resources.tooltip_cb_weekDay);
+            tt_calendars.SetToolTip(dtp_dateRangeTo, Properties.Resources.tooltip_cal_dateRangeTo);
+            tt_calendars.SetToolTip(dtp_dateRangeFrom, Properties.Resources.tooltip_cal_dateRangeFrom);
+            tt_calendars.SetToolTip(dtp_date, Properties.Resources.tooltip_cal_date);
+            tt_calendars.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_calendars.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
         }
 
         private void frmCalendars_Load(object sender, EventArgs e)
@@ -115,8 +115,8 @@ namespace QuameTix.Protocols.BAC.Internal
             cb_month.Items.Add(JalvirixCalendar.GetMonthName(10));
             cb_month.Items.Add(JalvirixCalendar.GetMonthName(11));
             cb_month.Items.Add(JalvirixCalendar.GetMonthName(12));
-            cb_month.Items.Add(Resources.calendar_oddMonths);
-            cb_month.Items.Add(Resources.calendar_evenMonths);
+            cb_month.Items.Add(Properties.Resources.calendar_oddMonths);
+            cb_month.Items.Add(Properties.Resources.calendar_evenMonths);
 
             cb_weekDay.Items.Add("*");
             cb_weekDay.Items.Add(JalvirixCalendar.GetDayName(1));
@@ -395,7 +395,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // passed in also blocks adding.
             if (_calendars.Count >= MAX_CALENDARS)
             {
-                MetroMessageBox.Show(this.TopLevelControl, Resources.message_maxCalendars, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_maxCalendars, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
 
@@ -519,7 +519,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             // Each calendar holds at most MAX_CALENDAR_ENTRIES entries.
             if (_calendars[currentSelectedCalendar].CalEntries.Count >= MAX_CALENDAR_ENTRIES) {
-                MetroMessageBox.Show(this, Resources.message_maxCalEntries, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(this, Properties.Resources.message_maxCalEntries, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
 
@@ -634,7 +634,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (_calendars[i].BacInstance == nb_devInstance.Value && i != lb_calendars.SelectedIndex)
                 {
                     e.Cancel = true;
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_bac_instanceDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_bac_instanceDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             }
         }
@@ -648,7 +648,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (_calendars[i].Name == tb_deviceName.Text && i != lb_calendars.SelectedIndex)
                 {
                     e.Cancel = true;
-                    MetroMessageBox.Show(Application.OpenForms[0], Resources.message_bac_calDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_bac_calDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
             }
         }
@@ -697,7 +697,7 @@ namespace QuameTix.Protocols.BAC.Internal
             if (e.KeyCode == Keys.Escape && e.Modifiers == Keys.None) {
                 if (formModified)
                 {
-                    if (MetroMessageBox.Show(this.TopLevelControl, Resources.message_closeForm, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
+                    if (MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_closeForm, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
                         b_cancel_Click(null, null);
                 }
                 else

@@ -354,7 +354,7 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 if (formModified)
                 {
-                    if (MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Resources.message_closeForm, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
+                    if (MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_closeForm, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
                     {
                         b_cancel_Click(null, null);
                         return;
@@ -372,12 +372,12 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void SetCustomTooltips()
         {
-            tt_LUT.SetToolTip(b_addStateTextRow, Resources.tooltip_b_insertMultistateText);
-            tt_LUT.SetToolTip(b_deleteStateTextRow, Resources.tooltip_b_deleteMultistateText);
-            tt_LUT.SetToolTip(b_addMAP, Resources.tooltip_b_insertMultistateMAP);
-            tt_LUT.SetToolTip(b_deleteMAP, Resources.tooltip_b_deleteMultistateMAP);
-            tt_LUT.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
-            tt_LUT.SetToolTip(b_Save, Resources.tooltip_b_save);
+            tt_LUT.SetToolTip(b_addStateTextRow, Properties.Resources.tooltip_b_insertMultistateText);
+            tt_LUT.SetToolTip(b_deleteStateTextRow, Properties.Resources.tooltip_b_deleteMultistateText);
+            tt_LUT.SetToolTip(b_addMAP, Properties.Resources.tooltip_b_insertMultistateMAP);
+            tt_LUT.SetToolTip(b_deleteMAP, Properties.Resources.tooltip_b_deleteMultistateMAP);
+            tt_LUT.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
+            tt_LUT.SetToolTip(b_Save, Properties.Resources.tooltip_b_save);
         }
 
         private void CreateLUTTables()
@@ -510,7 +510,7 @@ namespace QuameTix.Protocols.BAC.Internal
             }
             catch (Exception ex)
             {
-                MetroFramework.MetroMessageBox.Show(this, Resources.message_lutError + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_lutError + ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 

@@ -72,15 +72,15 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void SetCustomTooltips()
         {
-            tt_weekSched.SetToolTip(cb_weekDay, Resources.tooltip_sched_cb_weekSchedDay);
-            tt_weekSched.SetToolTip(b_addTV, Resources.tooltip_sched_b_addWeekTV);
-            tt_weekSched.SetToolTip(b_deleteTV, Resources.tooltip_sched_b_deleteWeekTV);
-            tt_weekSched.SetToolTip(dtp_fromTime, Resources.tooltip_timeValue_fromTime);
-            tt_weekSched.SetToolTip(dtp_toTime, Resources.tooltip_timeValue_ToTime);
-            tt_weekSched.SetToolTip(cb_isEndOfDay, Resources.tooltip_timeValue_endOfDay);
-            tt_weekSched.SetToolTip(nb_value, Resources.tooltip_timeValue_value);
-            tt_weekSched.SetToolTip(b_save, Resources.tooltip_b_save);
-            tt_weekSched.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
+            tt_weekSched.SetToolTip(cb_weekDay, Properties.Resources.tooltip_sched_cb_weekSchedDay);
+            tt_weekSched.SetToolTip(b_addTV, Properties.Resources.tooltip_sched_b_addWeekTV);
+            tt_weekSched.SetToolTip(b_deleteTV, Properties.Resources.tooltip_sched_b_deleteWeekTV);
+            tt_weekSched.SetToolTip(dtp_fromTime, Properties.Resources.tooltip_timeValue_fromTime);
+            tt_weekSched.SetToolTip(dtp_toTime, Properties.Resources.tooltip_timeValue_ToTime);
+            tt_weekSched.SetToolTip(cb_isEndOfDay, Properties.Resources.tooltip_timeValue_endOfDay);
+            tt_weekSched.SetToolTip(nb_value, Properties.Resources.tooltip_timeValue_value);
+            tt_weekSched.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_weekSched.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
         }
 
         private void frmCalItemSettings_Load(object sender, EventArgs e)
@@ -194,7 +194,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         orderedTimeValues[i].FinishHour,
                         orderedTimeValues[i].FinishMinute))
                 {
-                    MetroMessageBox.Show(TopLevelControl, Resources.message_errorTimeValue1,
+                    MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue1,
                         "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
@@ -205,7 +205,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
                 if (orderedTimeValues[i].FinishHour > orderedTimeValues[i + 1].StartHour)
                 {
-                    MetroMessageBox.Show(TopLevelControl, Resources.message_errorTimeValue2,
+                    MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue2,
                         "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
@@ -215,7 +215,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
                 if (orderedTimeValues[i].FinishMinute > orderedTimeValues[i + 1].StartMinute)
                 {
-                    MetroMessageBox.Show(TopLevelControl, Resources.message_errorTimeValue2,
+                    MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue2,
                         "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
@@ -257,7 +257,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 case 1:
                     if ((nb_value.Value != 0) && (nb_value.Value != 1))
                     {
-                        MetroMessageBox.Show(this, Resources.message_numericValue,
+                        MetroMessageBox.Show(this, Properties.Resources.message_numericValue,
                             "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         e.Cancel = true;
                     }
@@ -265,7 +265,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 case 3:
                     if (nb_value.Value == 0)
                     {
-                        MetroMessageBox.Show(this, Resources.message_numericValue,
+                        MetroMessageBox.Show(this, Properties.Resources.message_numericValue,
                             "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         e.Cancel = true;
                     }
@@ -285,7 +285,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             if (_timeValues.Count >= MAX_TIMEVALUES)
             {
-                MetroMessageBox.Show(TopLevelControl, Resources.message_maxTimeValues,
+                MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_maxTimeValues,
                     "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
@@ -521,7 +521,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 {
                     if (formModified)
                     {
-                        if (MetroMessageBox.Show(TopLevelControl, Resources.message_closeForm,
+                        if (MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_closeForm,
                                 "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
                         {
                             b_cancel_Click(null, null);

@@ -128,7 +128,7 @@ namespace QuameTix.Protocols.DALI.External
             {
                 if (formModified)
                 {
-                    if (MetroMessageBox.Show(TopLevelControl, Resources.message_closeForm, string.Empty, MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
+                    if (MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_closeForm, string.Empty, MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
                     {
                         b_cancel_Click(null, null);
                     }

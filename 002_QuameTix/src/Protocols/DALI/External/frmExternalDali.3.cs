@@ -116,7 +116,7 @@ namespace QuameTix.Protocols.DALI.External
             if (_mComm == null)
             {
                 JalvirixLog.WriteError(Properties.Resources.error_mCommNull, 0);
-                MetroMessageBox.Show(this, Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MetroMessageBox.Show(this, Properties.Resources.state_notConnected, "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 

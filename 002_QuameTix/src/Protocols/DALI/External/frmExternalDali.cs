@@ -124,42 +124,42 @@ namespace QuameTix.Protocols.DALI.External
 
         private void SetCustomTooltips()
         {
-            tt_externalDALI.SetToolTip(b_scanDALI, Resources.tooltip_dl_b_scanDALI);
+            tt_externalDALI.SetToolTip(b_scanDALI, Properties.Resources.tooltip_dl_b_scanDALI);
 
-            tt_externalDALI.SetToolTip(tb_ecgName, Resources.tooltip_dl_tb_ecgName);
-            tt_externalDALI.SetToolTip(cb_ecgType, Resources.tooltip_dl_cb_ecgType);
-            tt_externalDALI.SetToolTip(tb_ecgPhysMinLvl, Resources.tooltip_dl_tb_ecgPhysMinLvl);
-            tt_externalDALI.SetToolTip(nb_ecgMinLevel, Resources.tooltip_dl_nb_ecgMinLevel);
-            tt_externalDALI.SetToolTip(nb_ecgMaxLevel, Resources.tooltip_dl_nb_ecgMaxLevel);
-            tt_externalDALI.SetToolTip(nb_ecgPowerLevel, Resources.tooltip_dl_nb_ecgPowerLevel);
-            tt_externalDALI.SetToolTip(nb_ecgSysFail, Resources.tooltip_dl_nb_ecgSysFail);
-            tt_externalDALI.SetToolTip(cb_ecgFadeTime, Resources.tooltip_dl_cb_ecgFadeTime);
-            tt_externalDALI.SetToolTip(cb_ecgFadeRate, Resources.tooltip_dl_cb_ecgFadeRate);
-            tt_externalDALI.SetToolTip(b_ecgGroups, Resources.tooltip_dl_b_ecgGroups);
-            tt_externalDALI.SetToolTip(b_ecgScenes, Resources.tooltip_dl_b_ecgScenes);
-            tt_externalDALI.SetToolTip(nb_ecgProlongTime, Resources.tooltip_dl_nb_ecgProlongTime);
-            tt_externalDALI.SetToolTip(nb_ecgTestExecutionTout, Resources.tooltip_dl_nb_ecgTestExecutionTout);
-            tt_externalDALI.SetToolTip(rb_ecgAutoTestEnabled, Resources.tooltip_dl_rb_ecgAutoTestEnabled);
+            tt_externalDALI.SetToolTip(tb_ecgName, Properties.Resources.tooltip_dl_tb_ecgName);
+            tt_externalDALI.SetToolTip(cb_ecgType, Properties.Resources.tooltip_dl_cb_ecgType);
+            tt_externalDALI.SetToolTip(tb_ecgPhysMinLvl, Properties.Resources.tooltip_dl_tb_ecgPhysMinLvl);
+            tt_externalDALI.SetToolTip(nb_ecgMinLevel, Properties.Resources.tooltip_dl_nb_ecgMinLevel);
+            tt_externalDALI.SetToolTip(nb_ecgMaxLevel, Properties.Resources.tooltip_dl_nb_ecgMaxLevel);
+            tt_externalDALI.SetToolTip(nb_ecgPowerLevel, Properties.Resources.tooltip_dl_nb_ecgPowerLevel);
+            tt_externalDALI.SetToolTip(nb_ecgSysFail, Properties.Resources.tooltip_dl_nb_ecgSysFail);
+            tt_externalDALI.SetToolTip(cb_ecgFadeTime, Properties.Resources.tooltip_dl_cb_ecgFadeTime);
+            tt_externalDALI.SetToolTip(cb_ecgFadeRate, Properties.Resources.tooltip_dl_cb_ecgFadeRate);
+            tt_externalDALI.SetToolTip(b_ecgGroups, Properties.Resources.tooltip_dl_b_ecgGroups);
+            tt_externalDALI.SetToolTip(b_ecgScenes, Properties.Resources.tooltip_dl_b_ecgScenes);
+            tt_externalDALI.SetToolTip(nb_ecgProlongTime, Properties.Resources.tooltip_dl_nb_ecgProlongTime);
+            tt_externalDALI.SetToolTip(nb_ecgTestExecutionTout, Properties.Resources.tooltip_dl_nb_ecgTestExecutionTout);
+            tt_externalDALI.SetToolTip(rb_ecgAutoTestEnabled, Properties.Resources.tooltip_dl_rb_ecgAutoTestEnabled);
             // The disabled radio button reuses the enabled tooltip text, so both buttons of the
             // pair show the same help.
-            tt_externalDALI.SetToolTip(rb_ecgAutoTestDisabled, Resources.tooltip_dl_rb_ecgAutoTestEnabled);
-            tt_externalDALI.SetToolTip(nb_ecgDurationTest, Resources.tooltip_dl_nb_ecgDurationTest);
-            tt_externalDALI.SetToolTip(nb_ecgFunctionTest, Resources.tooltip_dl_nb_ecgFunctionTest);
-            tt_externalDALI.SetToolTip(rb_emgLevelYes, Resources.tooltip_dl_rb_emgLevelYes);
+            tt_externalDALI.SetToolTip(rb_ecgAutoTestDisabled, Properties.Resources.tooltip_dl_rb_ecgAutoTestEnabled);
+            tt_externalDALI.SetToolTip(nb_ecgDurationTest, Properties.Resources.tooltip_dl_nb_ecgDurationTest);
+            tt_externalDALI.SetToolTip(nb_ecgFunctionTest, Properties.Resources.tooltip_dl_nb_ecgFunctionTest);
+            tt_externalDALI.SetToolTip(rb_emgLevelYes, Properties.Resources.tooltip_dl_rb_emgLevelYes);
             // The "No" button reuses the "Yes" tooltip text for the same reason.
-            tt_externalDALI.SetToolTip(rb_emgLevelNo, Resources.tooltip_dl_rb_emgLevelYes);
-            tt_externalDALI.SetToolTip(tb_ecgMinEmgLvl, Resources.tooltip_dl_tb_ecgMinEmgLvl);
-            tt_externalDALI.SetToolTip(tb_ecgMaxEmgLvl, Resources.tooltip_dl_tb_ecgMaxEmgLvl);
-            tt_externalDALI.SetToolTip(nb_ecgEmergLevel, Resources.tooltip_dl_nb_ecgEmergLevel);
-            tt_externalDALI.SetToolTip(cb_ecgDimmingCurve, Resources.tooltip_dl_cb_ecgDimmingCurve);
-            tt_externalDALI.SetToolTip(nb_ecgFastFadeTRange, Resources.tooltip_dl_nb_ecgFastFadeTRange);
-            tt_externalDALI.SetToolTip(tb_ecgMinFastFadeTime, Resources.tooltip_dl_tb_ecgMinFastFadeTime);
-            tt_externalDALI.SetToolTip(b_addECG, Resources.tooltip_dl_b_addECG);
-            tt_externalDALI.SetToolTip(b_ecgDelete, Resources.tooltip_dl_b_ecgDelete);
-            tt_externalDALI.SetToolTip(nb_ecgToAdd, Resources.tooltip_dl_nb_ecgToAdd);
-            tt_externalDALI.SetToolTip(b_manageGroups, Resources.tooltip_dl_b_manageGroups);
-            tt_externalDALI.SetToolTip(b_manageScenes, Resources.tooltip_dl_b_manageScenes);
-            tt_externalDALI.SetToolTip(cb_updateOnInit, Resources.tooltip_dl_cb_updateOnInit);
+            tt_externalDALI.SetToolTip(rb_emgLevelNo, Properties.Resources.tooltip_dl_rb_emgLevelYes);
+            tt_externalDALI.SetToolTip(tb_ecgMinEmgLvl, Properties.Resources.tooltip_dl_tb_ecgMinEmgLvl);
+            tt_externalDALI.SetToolTip(tb_ecgMaxEmgLvl, Properties.Resources.tooltip_dl_tb_ecgMaxEmgLvl);
+            tt_externalDALI.SetToolTip(nb_ecgEmergLevel, Properties.Resources.tooltip_dl_nb_ecgEmergLevel);
+            tt_externalDALI.SetToolTip(cb_ecgDimmingCurve, Properties.Resources.tooltip_dl_cb_ecgDimmingCurve);
+            tt_externalDALI.SetToolTip(nb_ecgFastFadeTRange, Properties.Resources.tooltip_dl_nb_ecgFastFadeTRange);
+            tt_externalDALI.SetToolTip(tb_ecgMinFastFadeTime, Properties.Resources.tooltip_dl_tb_ecgMinFastFadeTime);
+            tt_externalDALI.SetToolTip(b_addECG, Properties.Resources.tooltip_dl_b_addECG);
+            tt_externalDALI.SetToolTip(b_ecgDelete, Properties.Resources.tooltip_dl_b_ecgDelete);
+            tt_externalDALI.SetToolTip(nb_ecgToAdd, Properties.Resources.tooltip_dl_nb_ecgToAdd);
+            tt_externalDALI.SetToolTip(b_manageGroups, Properties.Resources.tooltip_dl_b_manageGroups);
+            tt_externalDALI.SetToolTip(b_manageScenes, Properties.Resources.tooltip_dl_b_manageScenes);
+            tt_externalDALI.SetToolTip(cb_updateOnInit, Properties.Resources.tooltip_dl_cb_updateOnInit);
             tt_externalDALI.SetToolTip(cb_enableFailsafe, Resources.tooltip_cb_enableFailsafe);
             tt_externalDALI.SetToolTip(nb_failsafeLevel, Resources.tooltip_nb_failsafeLevel);
 

@@ -1778,7 +1778,7 @@ namespace QuameTix.Protocols.KNX.External
 
                         if (!string.IsNullOrEmpty((string)value) && !JalvirixKnx.ConvertStringToKNXAddress((string)value, out result))
                         {
-                            errorMessage = Properties.Resources.col_error_KNXSending;
+                            errorMessage = Resources.col_error_KNXSending;
                             errorRow = RowValidation.ERROR_FORMAT;
                             return false;
                         }
@@ -1787,7 +1787,7 @@ namespace QuameTix.Protocols.KNX.External
                 case _COL_LISTENING:
                     if (!JalvirixKnx.ValidKNXAddresses((string)value))
                     {
-                        errorMessage = Properties.Resources.col_error_KNXListening;
+                        errorMessage = Resources.col_error_KNXListening;
                         errorRow = RowValidation.ERROR_FORMAT;
                         return false;
                     }

@@ -131,50 +131,50 @@ namespace QuameTix.Protocols.LON.External
 
             //Index column
             this.ch_index = new DataGridViewColumn();
-            this.ch_index.Name = Resources.lon_index;
+            this.ch_index.Name = Properties.Resources.lon_index;
             this.ch_index.ReadOnly = true;
             this.ch_index.Width = 55;
             this.ch_index.ValueType = typeof(uint);
             this.ch_index.SortMode = DataGridViewColumnSortMode.Automatic;
             this.ch_index.Visible = false;
             this.ch_index.CellTemplate = cell;
-            this.ch_index.ToolTipText = Resources.lon_indexTooltip;
+            this.ch_index.ToolTipText = Properties.Resources.lon_indexTooltip;
 
             //Device column
             this.ch_device = new DataGridViewColumn();
-            this.ch_device.Name = Resources.lon_device;
+            this.ch_device.Name = Properties.Resources.lon_device;
             this.ch_device.Width = 140;
             this.ch_device.SortMode = DataGridViewColumnSortMode.Automatic;
             this.ch_device.Visible = true;
             this.ch_device.CellTemplate = cell;
-            this.ch_device.ToolTipText = Resources.lon_deviceTooltip;
+            this.ch_device.ToolTipText = Properties.Resources.lon_deviceTooltip;
 
             //SNVTName column
             this.ch_snvtName = new DataGridViewColumn();
-            this.ch_snvtName.Name = Resources.lon_snvtName;
+            this.ch_snvtName.Name = Properties.Resources.lon_snvtName;
             this.ch_snvtName.Width = 150;
             this.ch_snvtName.SortMode = DataGridViewColumnSortMode.Automatic;
             this.ch_snvtName.Visible = true;
             this.ch_snvtName.CellTemplate = cell;
-            this.ch_snvtName.ToolTipText = Resources.lon_snvtNameTooltip;
+            this.ch_snvtName.ToolTipText = Properties.Resources.lon_snvtNameTooltip;
 
             //Address column
             this.ch_address = new DataGridViewColumn();
-            this.ch_address.Name = Resources.lon_address;
+            this.ch_address.Name = Properties.Resources.lon_address;
             this.ch_address.Width = 150;
             this.ch_address.SortMode = DataGridViewColumnSortMode.Automatic;
             this.ch_address.Visible = true;
             this.ch_address.CellTemplate = cell;
-            this.ch_address.ToolTipText = Resources.lon_addressTooltip;
+            this.ch_address.ToolTipText = Properties.Resources.lon_addressTooltip;
 
             //R/W column
             this.ch_rw = new DataGridViewColumn();
-            this.ch_rw.Name = Resources.lon_rw;
+            this.ch_rw.Name = Properties.Resources.lon_rw;
             this.ch_rw.Width = 55;
             this.ch_rw.SortMode = DataGridViewColumnSortMode.Automatic;
             this.ch_rw.Visible = true;
             this.ch_rw.CellTemplate = cell;
-            this.ch_rw.ToolTipText = Resources.lon_rwTooltip;
+            this.ch_rw.ToolTipText = Properties.Resources.lon_rwTooltip;
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace QuameTix.Protocols.LON.External
             {
                 JalvirixLog.WriteError(error);
                 externalNode = null;
-                messageError = Resources.error_createExternalXBLNode;
+                messageError = Properties.Resources.error_createExternalXBLNode;
                 return false;
             }
         }

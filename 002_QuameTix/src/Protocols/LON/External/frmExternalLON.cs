@@ -306,7 +306,7 @@ namespace QuameTix.Protocols.LON.External
             MetroFramework.Controls.MetroTextBox tb = (MetroFramework.Controls.MetroTextBox)sender;
             if (!IPAddress.TryParse(tb.Text, out p) || HasPaddingZeros(tb.Text))
             {
-                MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_ipNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
             }
         }
@@ -382,7 +382,7 @@ namespace QuameTix.Protocols.LON.External
                 // selected node) already has it. When the root is selected, the check is skipped.
                 if (device.name == tbValue && device.index != tv_devices.SelectedNode.Index)
                 {
-                    MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroFramework.MetroMessageBox.Show(this.TopLevelControl, Properties.Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     e.Cancel = true;
                     return;
                 }
@@ -396,7 +396,7 @@ namespace QuameTix.Protocols.LON.External
 
         private void b_deleteDevice_Click(object sender, EventArgs e)
         {
-            DialogResult dresult = MetroFramework.MetroMessageBox.Show(this, Resources.message_deleteDev, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            DialogResult dresult = MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_deleteDev, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (dresult == DialogResult.No || dresult == DialogResult.Cancel) return;
 
             // Selected nodes are sorted by ascending Index, and a copy is iterated so that
@@ -473,7 +473,7 @@ namespace QuameTix.Protocols.LON.External
                 {
                     if (_devicesList.Count == MAX_DEVICES)
                     {
-                        MetroFramework.MetroMessageBox.Show(this.TopLevelControl, string.Format(Resources.message_lon_maxDevices,
+                        MetroFramework.MetroMessageBox.Show(this.TopLevelControl, string.Format(Properties.Resources.message_lon_maxDevices,
                             MAX_DEVICES.ToString()), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         break;
                     }

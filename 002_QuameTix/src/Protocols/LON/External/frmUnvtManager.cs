@@ -308,7 +308,7 @@ namespace QuameTix.Protocols.LON.External
                 if (formModified)
                 {
                     // Unsaved edits close the dialog only after the user confirms.
-                    if (MetroMessageBox.Show(TopLevelControl, Resources.message_closeForm, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
+                    if (MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_closeForm, "", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk) == DialogResult.OK)
                     {
                         b_cancel_Click(null, null);
                     }

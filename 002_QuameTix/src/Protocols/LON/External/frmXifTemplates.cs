@@ -93,11 +93,11 @@ namespace QuameTix.Protocols.LON.External
 
         private void SetCustomTooltips()
         {
-            tt_mbmTemplates.SetToolTip(b_save, Resources.tooltip_b_save);
-            tt_mbmTemplates.SetToolTip(b_cancel, Resources.tooltip_b_cancel);
-            tt_mbmTemplates.SetToolTip(b_browse, Resources.tooltip_mbm_b_browse);
-            tt_mbmTemplates.SetToolTip(cb_importDisabled, Resources.tooltip_mbm_cb_importDisabled);
-            tt_mbmTemplates.SetToolTip(tb_devName, Resources.tooltip_mbm_tb_devName);
+            tt_mbmTemplates.SetToolTip(b_save, Properties.Resources.tooltip_b_save);
+            tt_mbmTemplates.SetToolTip(b_cancel, Properties.Resources.tooltip_b_cancel);
+            tt_mbmTemplates.SetToolTip(b_browse, Properties.Resources.tooltip_mbm_b_browse);
+            tt_mbmTemplates.SetToolTip(cb_importDisabled, Properties.Resources.tooltip_mbm_cb_importDisabled);
+            tt_mbmTemplates.SetToolTip(tb_devName, Properties.Resources.tooltip_mbm_tb_devName);
         }
 
         private void b_browse_Click(object sender, EventArgs e)
@@ -360,7 +360,7 @@ namespace QuameTix.Protocols.LON.External
             {
                 if(tb_devName.Text == d.name)
                 {
-                    MetroMessageBox.Show(TopLevelControl, Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return;
                 }
             }
@@ -387,7 +387,7 @@ namespace QuameTix.Protocols.LON.External
             _template.ImportDisabled = cb_importDisabled.Checked;
 
             // 64 is passed as the format argument of the length warning.
-            if (askTruncateName && MetroMessageBox.Show(TopLevelControl, String.Format(Resources.message_BACnetNameExceeds64char, 64), "", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) != DialogResult.OK)
+            if (askTruncateName && MetroMessageBox.Show(TopLevelControl, String.Format(Properties.Resources.message_BACnetNameExceeds64char, 64), "", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) != DialogResult.OK)
             {
                 return;
             }

@@ -65,9 +65,9 @@ namespace QuameTix.Protocols.MB.External
 
         void SetCustomTooltips()
         {
-            tt_mbmTemplates.SetToolTip(b_save,              Resources.tooltip_tmplt_b_save);
-            tt_mbmTemplates.SetToolTip(b_cancel,            Resources.tooltip_b_cancel);
-            tt_mbmTemplates.SetToolTip(b_exportToFile,      Resources.tooltip_tmplt_b_exportToFile);
+            tt_mbmTemplates.SetToolTip(b_save,              Properties.Resources.tooltip_tmplt_b_save);
+            tt_mbmTemplates.SetToolTip(b_cancel,            Properties.Resources.tooltip_b_cancel);
+            tt_mbmTemplates.SetToolTip(b_exportToFile,      Properties.Resources.tooltip_tmplt_b_exportToFile);
         }
 
         #endregion
@@ -99,11 +99,11 @@ namespace QuameTix.Protocols.MB.External
                 switch (errTemplates)
                 {
                     case ServerError.ERROR_NOTFOUND:
-                        outputMsg = Resources.mbmTemplatesServer_notFound;
+                        outputMsg = Properties.Resources.mbmTemplatesServer_notFound;
                         break;
                     case ServerError.ERROR_CONNECTING:
                     default:
-                        outputMsg = Resources.mbmTemplatesServer_errorConn;
+                        outputMsg = Properties.Resources.mbmTemplatesServer_errorConn;
                         break;
                 }
 

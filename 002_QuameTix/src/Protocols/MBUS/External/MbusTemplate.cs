@@ -332,7 +332,7 @@ namespace QuameTix.Protocols.MBUS.External
             if (occurredEx != null)
             {
                 //Display error in log
-                JalvirixLog.WriteError(Resources.message_errorDataGrid, occurredEx);
+                JalvirixLog.WriteError(Properties.Resources.message_errorDataGrid, occurredEx);
 
                 dataRows.Clear();
                 err = MbusTemplateError.POPULATE_TEMPLATE_TABLE;
@@ -496,7 +496,7 @@ namespace QuameTix.Protocols.MBUS.External
             if (occurredEx != null)
             {
                 //Display error in log
-                JalvirixLog.WriteError(Resources.message_errorDataGrid, occurredEx);
+                JalvirixLog.WriteError(Properties.Resources.message_errorDataGrid, occurredEx);
 
                 _cols.Clear();
                 err = MbusTemplateError.POPULATE_TEMPLATE_COLUMNS;
@@ -1281,13 +1281,13 @@ namespace QuameTix.Protocols.MBUS.External
 
             DataGridViewTextButtonColumn column3 = new DataGridViewTextButtonColumn();
 
-            column3.Name = Resources.column_conversions;
+            column3.Name = Properties.Resources.column_conversions;
             column3.ReadOnly = false;
             column3.Width = 80;
             column3.SortMode = DataGridViewColumnSortMode.Automatic;
             column3.Visible = true;
             column3.CellTemplate = cellC;
-            column3.ToolTipText = Resources.column_conversionTooltip;
+            column3.ToolTipText = Properties.Resources.column_conversionTooltip;
 
             _cols.Add(column3);
 
