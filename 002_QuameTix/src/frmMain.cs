@@ -243,7 +243,6 @@ namespace QuameTix
         private TableLayoutPanel tlp_connection;
         private MetroTextBox tb_projectName;
         private ToolStripMenuItem viewToolStripMenuItem;
-        private IContainer components;
         private MetroLabel label8;
         private MetroLabel label7;
         private MetroTextBox tb_configGateway;
