@@ -62,7 +62,11 @@ namespace QuameTix.Tests.Knx
 
         private static string MakeProject(string fileName, string password)
         {
-            string path = Path.Combine(Path.GetTempPath(), fileName);
+            // Not in the temp folder itself: the import extracts into a temp folder named after
+            // the file.
+            string folder = Path.Combine(Path.GetTempPath(), "knxtest");
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, fileName);
             File.Delete(path);
             using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
             {
@@ -137,7 +141,8 @@ namespace QuameTix.Tests.Knx
         [Fact]
         public void A_file_that_is_no_project_archive_gives_no_rows()
         {
-            string path = Path.Combine(Path.GetTempPath(), "knxtest-bad.knxproj");
+            Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "knxtest"));
+            string path = Path.Combine(Path.GetTempPath(), "knxtest", "knxtest-bad.knxproj");
             File.WriteAllText(path, "not a zip");
             List<DataGridViewRow> rows = null;
 
