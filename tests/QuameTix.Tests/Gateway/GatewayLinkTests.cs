@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading;
+using GatewayDevice;
+using SelroTor;
+using SelroTor.Enums;
+using Xunit;
+
+namespace QuameTix.Tests.Gateway
+{
+    /// <summary>
+    /// V6CommObject against the gateway device stand-in on loopback. V6CommObject keeps its link in
+    /// static fields, so these tests run one after the other.
+    /// </summary>
+    [Collection("Gateway link")]
+    public class GatewayLinkTests : IDisposable
+    {
+        private const int Timeout = 30000;
+        private readonly string _dataFolder = Path.Combine(Path.GetTempPath(), "gw-" + Guid.NewGuid().ToString("N"));
+        private readonly Device _device;
+        private readonly V6CommObject _comm = new V6CommObject();
+        private readonly List<string> _lines = new List<string>();
+        private readonly ManualResetEventSlim _infoEnd = new ManualResetEventSlim();
+        private readonly ManualResetEventSlim _connected = new ManualResetEventSlim();
+        private readonly ManualResetEventSlim _refused = new ManualResetEventSlim();
+
+        public GatewayLinkTests()
+        {
+            var settings = new DeviceSettings();
+            settings["Port"] = "0";
+            settings["UdpPort"] = "-1";
+            settings["Password"] = "s3cret";
+            settings["APPNAME"] = "IBOX-KNX-DALI";
+            settings["StoreSize"] = "300000";
+            settings["DataFolder"] = _dataFolder;
+            _device = new Device(settings);
+            _device.Start();
+
+            _comm.NewCommMessage += (s, e) =>
+            {
+                lock (_lines)
+                    _lines.Add((string)s);
+                if (((string)s).Contains("INFO:END"))
+                    _infoEnd.Set();
+            };
+            _comm.ConnectionStablished += (s, e) => _connected.Set();
+            _comm.ConnectionRefused += (s, e) => _refused.Set();
+            _comm.ConnectionLoss += (s, e) => { };
+        }
+
+        public void Dispose()
+        {
+            _comm.Disconnect();
+            // V6CommObject's reader worker leaves only after its current read (up to ~1.3 s); one
+            // still running would read the next test's link, which shares the static streams.
+            Thread.Sleep(1500);
+            _device.Dispose();
+            Directory.Delete(_dataFolder, true);
+        }
+
+        private void Connect(string password)
+        {
+            // The link's reader is a BackgroundWorker; started under xunit's synchronization
+            // context, the test would wait for it to end, which it does only at Disconnect.
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
+                string error;
+                Assert.Equal(ConnectionError.None, _comm.ConnectIPTCP("127.0.0.1", _device.Port, password, out error));
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
+        private static byte[] Zip(int size)
+        {
+            var data = new byte[size];
+            new Random(size).NextBytes(data);
+            using (var ms = new MemoryStream())
+            {
+                using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+                using (var entry = zip.CreateEntry("project.ibmaps", CompressionLevel.NoCompression).Open())
+                    entry.Write(data, 0, data.Length);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void LogsInThroughTheHandshakeAndGetsTheDeviceInfo()
+        {
+            Connect("s3cret");
+
+            Assert.True(_connected.Wait(Timeout));
+            Assert.True(_infoEnd.Wait(Timeout));
+            Assert.True(_comm.Connected);
+            lock (_lines)
+                Assert.Contains("INFO:APPNAME:IBOX-KNX-DALI", _lines);
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            Connect("wrong");
+
+            Assert.True(_refused.Wait(Timeout));
+            Assert.False(_connected.IsSet);
+            Assert.False(_comm.Connected);
+        }
+
+        [Fact]
+        public void ProjectSentComesBackTheSame()
+        {
+            Connect("s3cret");
+            Assert.True(_infoEnd.Wait(Timeout));
+            byte[] project = Zip(5000);
+            var sent = new ManualResetEventSlim();
+            byte[] received = null;
+            var receivedEvent = new ManualResetEventSlim();
+            _comm.ProjectSentOK += (s, e) => sent.Set();
+            _comm.ProjectSentNOK += (s, e) => { };
+            _comm.ProjectReceivedOK += (s, e) => { received = (byte[])s; receivedEvent.Set(); };
+            _comm.IncrementSendData += (s, e) => { };
+            _comm.IncrementReceiveData += (s, e) => { };
+
+            _comm.SendProjectFile(project, "project.ibmaps", "comments");
+            Assert.True(sent.Wait(Timeout));
+            _comm.ReceivePROJFile();
+
+            Assert.True(receivedEvent.Wait(Timeout));
+            Assert.Equal(project, received);
+        }
+
+        [Fact]
+        public void ProjectTheDeviceRejectsIsNotReportedSent()
+        {
+            Connect("s3cret");
+            Assert.True(_infoEnd.Wait(Timeout));
+            object error = null;
+            var notSent = new ManualResetEventSlim();
+            bool sent = false;
+            _comm.ProjectSentOK += (s, e) => sent = true;
+            _comm.ProjectSentNOK += (s, e) => { error = s; notSent.Set(); };
+            _comm.IncrementSendData += (s, e) => { };
+
+            // Not a zip archive: the device answers PROJFILE:ERR after the transfer.
+            _comm.SendProjectFile(new byte[3000], "project.ibmaps", "comments");
+
+            Assert.True(notSent.Wait(Timeout));
+            Assert.False(sent);
+            Assert.Equal(DataSentError.ReconnectMessageNotReceived, error);
+            lock (_lines)
+                Assert.Contains("PROJFILE:ERR", _lines);
+        }
+
+        [Fact]
+        public void TransferCutShortIsATransferError()
+        {
+            Connect("s3cret");
+            Assert.True(_infoEnd.Wait(Timeout));
+            object error = null;
+            var notSent = new ManualResetEventSlim();
+            _comm.ProjectSentNOK += (s, e) => { error = s; notSent.Set(); };
+            _comm.ProjectSentOK += (s, e) => { };
+            // The device goes away after the first block.
+            _comm.IncrementSendData += (s, e) => _device.Dispose();
+
+            _comm.SendProjectFile(Zip(200000), "project.ibmaps", "comments");
+
+            Assert.True(notSent.Wait(Timeout));
+            Assert.Equal(DataSentError.XModemTransferError, error);
+        }
+    }
+}
