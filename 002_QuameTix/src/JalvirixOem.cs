@@ -174,12 +174,12 @@ namespace QuameTix
 
         public static string RSSFeed
         {
-            get { return "https://www.vendor.example/en/news.rss"; }
+            get { return JalvirixServer.ServiceAddress + "en/news.rss"; }
         }
 
         public static string NewsURL
         {
-            get { return "http://www.vendor.example/"; }
+            get { return JalvirixServer.ServiceAddress; }
         }
 
         public static bool ImportAvailable
@@ -212,7 +212,7 @@ namespace QuameTix
 
         public static string UpdateURL
         {
-            get { return "https://www.vendor.example/v1/ibmaps-software-last-version/"; }
+            get { return JalvirixServer.ServiceAddress + "v1/ibmaps-software-last-version/"; }
         }
         #endregion
 
