@@ -1,0 +1,154 @@
+// Stand-in for the manufacturer's web service that QuameTix's JalvirixServer and RssReader ask
+// (last software version, last firmware of an application and its file, news feed). A plain
+// loopback HTTP server answering from the files of a folder.
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace WebService
+{
+    public static class Program
+    {
+        /// <summary>
+        /// WebService.exe [--port 8085] [--folder site]
+        /// site/software/&lt;type&gt;.json   GET  /v1/software-last-version/&lt;type&gt;  -> {"software": ...}
+        /// site/firmware/*.bin (+ .txt) POST /v1/firmware-last-version/         -> {"firmware": ...}
+        /// any other file               GET  /&lt;path&gt; (e.g. /en/news.rss, /firmware/x.bin)
+        /// </summary>
+        public static int Main(string[] args)
+        {
+            int port = 8085;
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site");
+            for (int i = 0; i + 1 < args.Length; i += 2)
+            {
+                if (args[i] == "--port")
+                    port = int.Parse(args[i + 1]);
+                else if (args[i] == "--folder")
+                    folder = Path.GetFullPath(args[i + 1]);
+            }
+
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            Console.WriteLine("Web service stand-in on http://127.0.0.1:{0}/ from {1}", port, folder);
+            while (true)
+            {
+                HttpListenerContext context = listener.GetContext();
+                try
+                {
+                    Answer(context, folder);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex);
+                    context.Response.StatusCode = 500;
+                }
+                context.Response.Close();
+            }
+        }
+
+        private static void Answer(HttpListenerContext context, string folder)
+        {
+            string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath);
+            Console.WriteLine("{0} {1}", context.Request.HttpMethod, path);
+
+            if (path.StartsWith("/v1/software-last-version/"))
+            {
+                string file = Path.Combine(folder, "software", Path.GetFileName(path.TrimEnd('/')) + ".json");
+                if (!File.Exists(file))
+                {
+                    context.Response.StatusCode = 404;
+                    return;
+                }
+                Send(context, "application/json", Encoding.UTF8.GetBytes("{\"software\":" + File.ReadAllText(file) + "}"));
+            }
+            else if (path.TrimEnd('/') == "/v1/firmware-last-version")
+            {
+                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                JObject request = JObject.Parse(body);
+                string appName = (string)request["firmware"]["app_name"];
+                JObject firmware = LastFirmware(folder, appName, (string)request["firmware"]["compatibility_id"]);
+                if (firmware == null)
+                {
+                    context.Response.StatusCode = 404;
+                    return;
+                }
+                Send(context, "application/json", Encoding.UTF8.GetBytes(new JObject { { "firmware", firmware } }.ToString(Formatting.None)));
+            }
+            else
+            {
+                string file = Path.GetFullPath(Path.Combine(folder, path.TrimStart('/')));
+                if (Directory.Exists(file))
+                    file = Path.Combine(file, "index.html");
+                if (!file.StartsWith(folder) || !File.Exists(file))
+                {
+                    context.Response.StatusCode = 404;
+                    return;
+                }
+                Send(context, ContentType(file), File.ReadAllBytes(file));
+            }
+        }
+
+        /// <summary>
+        /// The firmware files of site/firmware whose header names this application; the highest
+        /// version wins. Header: model name at 16 (32 bytes), version at 48 (4 bytes, last part
+        /// first). Its changelog is the .txt file of the same name.
+        /// </summary>
+        private static JObject LastFirmware(string folder, string appName, string compatibilityId)
+        {
+            string firmwareFolder = Path.Combine(folder, "firmware");
+            if (!Directory.Exists(firmwareFolder))
+                return null;
+            var found = Directory.GetFiles(firmwareFolder, "*.bin")
+                .Select(f => new { File = f, Header = ReadHeader(f) })
+                .Where(f => f.Header != null && Encoding.ASCII.GetString(f.Header, 16, 32).Trim('\0') == appName)
+                .Select(f => new { f.File, Version = new Version(f.Header[51], f.Header[50], f.Header[49], f.Header[48]) })
+                .OrderByDescending(f => f.Version)
+                .FirstOrDefault();
+            if (found == null)
+                return null;
+            string changelog = Path.ChangeExtension(found.File, ".txt");
+            return new JObject
+            {
+                { "compatibility_id", compatibilityId },
+                { "app_name", appName },
+                { "version", found.Version.ToString() },
+                { "file_name", Path.GetFileName(found.File) },
+                { "file_path", "firmware/" + Path.GetFileName(found.File) },
+                { "last_updated", File.GetLastWriteTime(found.File).ToString("yyyy-MM-dd HH:mm:ss") },
+                { "changelog", File.Exists(changelog) ? File.ReadAllText(changelog) : "" },
+            };
+        }
+
+        private static byte[] ReadHeader(string file)
+        {
+            byte[] header = new byte[128];
+            using (FileStream fs = File.OpenRead(file))
+                return fs.Read(header, 0, 128) == 128 ? header : null;
+        }
+
+        private static string ContentType(string file)
+        {
+            switch (Path.GetExtension(file).ToLowerInvariant())
+            {
+                case ".rss": return "application/rss+xml";
+                case ".xml": return "application/xml";
+                case ".json": return "application/json";
+                case ".html": return "text/html";
+                case ".txt": return "text/plain";
+                default: return "application/octet-stream";
+            }
+        }
+
+        private static void Send(HttpListenerContext context, string contentType, byte[] data)
+        {
+            context.Response.ContentType = contentType;
+            context.Response.ContentLength64 = data.Length;
+            context.Response.OutputStream.Write(data, 0, data.Length);
+        }
+    }
+}
