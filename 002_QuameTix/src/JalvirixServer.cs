@@ -67,9 +67,8 @@ namespace QuameTix
                 }
                 return result.software;
             }
-            catch (JsonException ex)
+            catch (JsonException)
             {
-                JalvirixLog.WriteError("Unable to read the software version from the server", ex);
                 error = ServerError.ERROR_JSON;
                 return null;
             }
@@ -80,7 +79,8 @@ namespace QuameTix
         /// </summary>
         private static FirmwareResult GetFirmwareLastVersion(string appName, string compID, out ServerError error)
         {
-            JalvirixServerRequest request = new JalvirixServerRequest
+            // The body of a JalvirixServerRequest: {"firmware": {"compatibility_id": .., "app_name": ..}}.
+            var request = new
             {
                 firmware = new FirmwareRequest { app_name = appName, compatibility_id = Convert.ToInt32(compID) }
             };
@@ -97,9 +97,8 @@ namespace QuameTix
                 }
                 return result.firmware;
             }
-            catch (JsonException ex)
+            catch (JsonException)
             {
-                JalvirixLog.WriteError("Unable to read the firmware version from the server", ex);
                 error = ServerError.ERROR_JSON;
                 return null;
             }
@@ -129,7 +128,6 @@ namespace QuameTix
             Version deviceVersion;
             if (!Version.TryParse(firmware.version, out serverVersion) || !Version.TryParse(appVersion, out deviceVersion))
             {
-                JalvirixLog.WriteError("Unable to compare firmware versions: server " + firmware.version + ", device " + appVersion);
                 if (showMessages)
                     ShowMessage(Resources.error_serverJson);
                 return false;
@@ -171,9 +169,8 @@ namespace QuameTix
                     client.DownloadFile(new Uri(new Uri(ServiceAddress), firmware.file_path), path);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                JalvirixLog.WriteError("Unable to download the firmware " + firmware.file_path, ex);
                 return false;
             }
             OutputFile = path;
@@ -205,7 +202,6 @@ namespace QuameTix
                     error = ServerError.ERROR_NOTFOUND;
                 else
                     error = ServerError.ERROR_REQUEST;
-                JalvirixLog.WriteError("Request to " + url + " failed", ex);
                 return null;
             }
         }
