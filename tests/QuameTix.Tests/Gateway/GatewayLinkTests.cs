@@ -175,5 +175,40 @@ namespace QuameTix.Tests.Gateway
             Assert.True(notSent.Wait(Timeout));
             Assert.Equal(DataSentError.XModemTransferError, error);
         }
+        [Fact]
+        public void DiscoveryAsksThisMachineAndTheDeviceAnswers()
+        {
+            var settings = new DeviceSettings();
+            settings["Port"] = "0";
+            settings["UdpPort"] = "23";
+            settings["GWNAME"] = "Found";
+            settings["DataFolder"] = _dataFolder;
+            using (var device = new Device(settings))
+            {
+                device.Start();
+
+                Assert.True(_comm.Discover("23"));
+
+                Assert.True(_infoEnd.Wait(Timeout));
+                _comm.StopDiscover();
+                lock (_lines)
+                    Assert.Contains(_lines, l => l.Contains("INFO:GWNAME:Found\r\n") && l.Contains("INFO:NETIP:127.0.0.1\r\n"));
+            }
+        }
+
+        [Fact]
+        public void WrongAdminPasswordLeavesAdminModeOff()
+        {
+            Connect("s3cret");
+            Assert.True(_infoEnd.Wait(Timeout));
+            AdminModeResult result;
+
+            Assert.True(_comm.AskAdminModeKey());
+            _comm.EnterAdminMode("PWD=wrong", out result);
+
+            Assert.False(_comm.AdminMode);
+            lock (_lines)
+                Assert.Contains("PWD:ERR", _lines);
+        }
     }
 }
