@@ -560,7 +560,7 @@ namespace QuameTix {
             resources.ApplyResources(this.wb_news, "wb_news");
             this.wb_news.Name = "wb_news";
             this.wb_news.ScriptErrorsSuppressed = true;
-            this.wb_news.Url = new System.Uri("http://www.vendor-news.example/", System.UriKind.Absolute);
+            this.wb_news.Url = new System.Uri(JalvirixServer.ServiceAddress, System.UriKind.Absolute);
             // 
             // imageList1
             // 
