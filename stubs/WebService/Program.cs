@@ -31,24 +31,47 @@ namespace WebService
                     folder = Path.GetFullPath(args[i + 1]);
             }
 
+            HttpListener listener = Start(port, folder);
+            Console.WriteLine("Web service stand-in on http://127.0.0.1:{0}/ from {1}", port, folder);
+            var stop = new System.Threading.ManualResetEvent(false);
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+            stop.WaitOne();
+            listener.Close();
+            return 0;
+        }
+
+        /// <summary>Listens on http://127.0.0.1:port/ and answers from folder until the listener is closed.</summary>
+        public static HttpListener Start(int port, string folder)
+        {
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
-            Console.WriteLine("Web service stand-in on http://127.0.0.1:{0}/ from {1}", port, folder);
-            while (true)
+            new System.Threading.Thread(() =>
             {
-                HttpListenerContext context = listener.GetContext();
-                try
+                while (listener.IsListening)
                 {
-                    Answer(context, folder);
+                    HttpListenerContext context;
+                    try
+                    {
+                        context = listener.GetContext();
+                    }
+                    catch (Exception)
+                    {
+                        return;
+                    }
+                    try
+                    {
+                        Answer(context, folder);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex);
+                        context.Response.StatusCode = 500;
+                    }
+                    context.Response.Close();
                 }
-                catch (Exception ex)
-                {
-                    Console.WriteLine(ex);
-                    context.Response.StatusCode = 500;
-                }
-                context.Response.Close();
-            }
+            }) { IsBackground = true, Name = "WebService" }.Start();
+            return listener;
         }
 
         private static void Answer(HttpListenerContext context, string folder)
