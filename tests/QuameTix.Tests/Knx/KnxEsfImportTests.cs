@@ -1,60 +1,62 @@
-using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
+using System.Linq;
 using System.Windows.Forms;
+using QuameTix.Protocols.KNX;
+using QuameTix.Protocols.KNX.External;
 using Xunit;
 
 namespace QuameTix.Tests.Knx
 {
     /// <summary>
-    /// ESF files (the OPC export of a KNX project): a project name line, then one line per group
-    /// address, "Main.Middle.Address", name, EIS type and priority separated by tabs.
+    /// ESF files (the OPC export of a KNX project) give per group address its "Main.Middle.1/2/3"
+    /// path, name and EIS type. The import offers the DPTs of the EIS type and builds the KNX
+    /// object from the row.
     /// </summary>
     [Collection("WinForms")]
     public class KnxEsfImportTests
     {
-        private static List<DataGridViewRow> ReadEsf(string path)
+        [Fact]
+        public void Esf_row_becomes_a_knx_object_with_its_addresses_dpt_and_flags()
         {
-            using (frmImport frm = new frmImport(null, "MS", "KX", null))
+            DataGridViewComboBoxCell dpt = JalvirixKnx.AddSpecificDPTItemsToCombo(new DataGridViewComboBoxCell(), "EIS 1 'Switching' (1 Bit)");
+            Assert.Equal("1.x: (1-bit)", dpt.Value);
+            Assert.Contains("1.001: switch", dpt.Items.Cast<object>());
+
+            DataGridViewRow row = new DataGridViewRow();
+            row.Cells.Add(new DataGridViewCheckBoxCell { Value = true });
+            foreach (string text in new[] { "Lighting", "Ground floor", "Light", "1/1/1", "1.001: switch", "1/1/2,1/1/3", "", "U", "T", " ", "W", " " })
             {
-                MethodInfo read = typeof(frmImport).GetMethod("ExtractRowsFromESF", BindingFlags.Instance | BindingFlags.NonPublic);
-                return (List<DataGridViewRow>)read.Invoke(frm, new object[] { path });
+                row.Cells.Add(new DataGridViewTextBoxCell { Value = text });
             }
+
+            ExternalKnx knx = new ExternalKnx(false);
+            Assert.True(knx.ExtractObjectInfoFromESFRow(row, 0, true));
+
+            KnxComObject obj = knx._knxObjects[0];
+            Assert.Equal(2305, obj.SendingGA.Address);
+            Assert.Equal(256 + 1, obj.Dpt.Value);
+            Assert.Equal(new[] { "1/1/2", "1/1/3" }, obj.ListeningGAList.Select(x => x.AddressString));
+            Assert.True(obj.U && obj.T && obj.W);
+            Assert.False(obj.Ri || obj.R);
         }
 
         [Fact]
-        public void Esf_lines_become_rows_and_unreadable_lines_are_left_out()
+        public void Eis_types_with_no_dpt_offer_nothing_to_import()
         {
-            string path = Path.Combine(Path.GetTempPath(), "knxtest.esf");
-            File.WriteAllLines(path, new[]
+            DataGridViewComboBoxCell unknown = JalvirixKnx.AddSpecificDPTItemsToCombo(new DataGridViewComboBoxCell(), "EIS 15 'Character String' (14 Byte)");
+            Assert.Empty(unknown.Items);
+            Assert.Null(unknown.Value);
+
+            // 2-bit objects map to 23.x, which this selection leaves out.
+            JalvirixKnx.dptSpecificSelection = DPTSpecificSelection.NOT_INCLUDE_23_10_11_232;
+            try
             {
-                "Test project",
-                "Lighting.Ground floor.1/1/1\tLight\tEIS 1 'Switching' (1 Bit)\tLow\t",
-                "Lighting.Ground floor.1/9/1\tBad middle group\tEIS 1 'Switching' (1 Bit)\tLow\t",
-                "Lighting.Ground floor.1/1/2\tNo type",
-                "Lighting.Ground floor.1/1/3\tText\tEIS 15 'Character String' (14 Byte)\tLow\t",
-            });
-
-            List<DataGridViewRow> rows = ReadEsf(path);
-
-            Assert.Equal(2, rows.Count);
-            Assert.Equal("Lighting", rows[0].Cells[1].Value);
-            Assert.Equal("Ground floor", rows[0].Cells[2].Value);
-            Assert.Equal("Light", rows[0].Cells[3].Value);
-            Assert.Equal("1/1/1", rows[0].Cells[4].Value);
-            Assert.Equal("1.x: (1-bit)", rows[0].Cells[5].Value);
-            Assert.True((bool)rows[0].Cells[0].Value);
-
-            // An EIS type with no DPT is shown but cannot be imported.
-            Assert.Null(rows[1].Cells[5].Value);
-            Assert.False((bool)rows[1].Cells[0].Value);
-            Assert.True(rows[1].ReadOnly);
-        }
-
-        [Fact]
-        public void A_missing_esf_file_gives_no_rows()
-        {
-            Assert.Null(ReadEsf(Path.Combine(Path.GetTempPath(), "knxtest-missing.esf")));
+                DataGridViewComboBoxCell twoBit = JalvirixKnx.AddSpecificDPTItemsToCombo(new DataGridViewComboBoxCell(), "EIS 8 'Scaling - control' (2 Bit)");
+                Assert.Empty(twoBit.Items);
+            }
+            finally
+            {
+                JalvirixKnx.dptSpecificSelection = DPTSpecificSelection.COMMON;
+            }
         }
     }
 }
