@@ -7,6 +7,8 @@ namespace QuameTix
     using System.Windows.Forms;
     using System.IO;
     using System.IO.Compression;
+    using QuameTix.Protocols.KNX;
+    using QuameTix.Protocols.KNX.External;
 
     internal class KNXProjectParser
     {
@@ -126,6 +128,303 @@ namespace QuameTix
         }
 
         /// <summary>
+        /// Raised once per device read by PopulateKNXObjects, with "done;total;0" as sender.
+        /// </summary>
+        public event EventHandler IncrementImportData;
+
+        /// <summary>
+        /// Set by InitializeKNXProject when the archive holds a project part packed in its own
+        /// zip, which is password protected and needs UnCompressFile(pwd) before loading.
+        /// </summary>
+        internal bool NeedPassword { get; private set; }
+
+        /// <summary>
+        /// Communication objects read by PopulateKNXObjects.
+        /// </summary>
+        internal List<KnxProjComObject> comObjects { get { return _comObjects; } }
+
+        /// <summary>
+        /// Group addresses read by PopulateKNXObjects.
+        /// </summary>
+        internal List<KnxProjGroupAddress> GAddresses { get { return _addresses; } }
+
+        /// <summary>
+        /// Step by step import: InitializeKNXProject, UnCompressFile(pwd) when NeedPassword,
+        /// LoadKNXProject, then ExtractGALevel and PopulateKNXObjects.
+        /// </summary>
+        public KnxProjectParser()
+        {
+            deviceInstanceNodes = new List<XmlNode>();
+            groupAddressNodes = new List<XmlNode>();
+            _comObjects = new List<KnxProjComObject>();
+            _addresses = new List<KnxProjGroupAddress>();
+        }
+
+        /// <summary>
+        /// Extracts the project archive into the temp folder named after it. A missing file gives
+        /// FILE_NOT_FOUND, a file that is no zip archive INVALID, and a failed extraction
+        /// UNCOMPRESS_FILE.
+        /// </summary>
+        internal bool InitializeKNXProject(string filename, out Knx_Project_Parser_Error error)
+        {
+            projFileName = filename;
+            if (!File.Exists(projFileName))
+            {
+                error = Knx_Project_Parser_Error.FILE_NOT_FOUND;
+                return false;
+            }
+            tempPath = Path.GetTempPath() + Path.GetFileName(projFileName);
+            try
+            {
+                using (ZipArchive archive = ZipFile.OpenRead(projFileName))
+                {
+                    // Files left from an earlier import of the same name are removed first,
+                    // because ExtractToDirectory throws when a target file already exists.
+                    if (Directory.Exists(tempPath))
+                    {
+                        Directory.Delete(tempPath, true);
+                    }
+                    archive.ExtractToDirectory(tempPath);
+                }
+            }
+            catch (InvalidDataException ex)
+            {
+                JalvirixLog.WriteError(ex);
+                error = Knx_Project_Parser_Error.INVALID;
+                return false;
+            }
+            catch (Exception ex)
+            {
+                JalvirixLog.WriteError(ex);
+                error = Knx_Project_Parser_Error.UNCOMPRESS_FILE;
+                return false;
+            }
+
+            // As in UnCompressFile(), a nested .zip is a password-protected project part.
+            NeedPassword = Directory.GetFiles(tempPath, "*.zip").Length > 0;
+            error = Knx_Project_Parser_Error.OK;
+            return true;
+        }
+
+        /// <summary>
+        /// Extracts the password-protected project parts with the given password, each into the
+        /// folder named after its zip. A wrong or missing password gives false and
+        /// UNCOMPRESS_FILE.
+        /// </summary>
+        internal bool UnCompressFile(string pwd, out Knx_Project_Parser_Error error)
+        {
+            try
+            {
+                foreach (String fileName in Directory.GetFiles(tempPath, "*.zip"))
+                {
+                    using (Ionic.Zip.ZipFile z = Ionic.Zip.ZipFile.Read(fileName))
+                    {
+                        z.Password = pwd;
+                        String extractDir = fileName.Substring(0, fileName.Length - 4);
+                        // Entries whose resolved path falls outside the extraction folder are
+                        // skipped, as in UnCompressFile().
+                        String extractRoot = Path.GetFullPath(extractDir).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                        foreach (Ionic.Zip.ZipEntry entry in z.Entries)
+                        {
+                            String entryPath = Path.GetFullPath(Path.Combine(extractRoot, entry.FileName));
+                            if (!entryPath.StartsWith(extractRoot, StringComparison.OrdinalIgnoreCase))
+                            {
+                                continue;
+                            }
+                            entry.Extract(extractDir, Ionic.Zip.ExtractExistingFileAction.OverwriteSilently);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                JalvirixLog.WriteError(ex);
+                error = Knx_Project_Parser_Error.UNCOMPRESS_FILE;
+                return false;
+            }
+            error = Knx_Project_Parser_Error.OK;
+            return true;
+        }
+
+        /// <summary>
+        /// Finds the extracted project folder ("P-...") and its data file ("0...") and
+        /// Project.xml. False when there is no project folder or data file, for example when a
+        /// protected part was not extracted.
+        /// </summary>
+        internal bool LoadKNXProject()
+        {
+            try
+            {
+                projectPath = "";
+                projectXMLfileName = null;
+                foreach (string auxPath in Directory.GetDirectories(tempPath))
+                {
+                    if (Path.GetFileName(auxPath).StartsWith("P-"))
+                    {
+                        projectPath = auxPath;
+                    }
+                }
+                if (projectPath == "")
+                {
+                    return false;
+                }
+
+                foreach (string fileName in Directory.GetFiles(projectPath))
+                {
+                    if (Path.GetFileName(fileName).StartsWith("0"))
+                        projectXMLfileName = fileName;
+                    else if (Path.GetFileName(fileName) == "Project.xml")
+                        projectInfoXMLFile = fileName;
+                }
+                return projectXMLfileName != null;
+            }
+            catch (Exception ex)
+            {
+                JalvirixLog.WriteError(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Reads the communication objects and group addresses of the loaded project into
+        /// comObjects and GAddresses.
+        /// </summary>
+        internal void PopulateKNXObjects()
+        {
+            ExtractComObjectsFromProject();
+        }
+
+        /// <summary>
+        /// Name of the group address with this id, or "" when the id is not among the addresses.
+        /// </summary>
+        internal string ExtractGANameOfThisAddress(List<KnxProjGroupAddress> gAddresses, string addressId)
+        {
+            int idx = gAddresses.FindIndex(x => x.id == addressId);
+            return idx == -1 ? "" : gAddresses[idx].gaName;
+        }
+
+        /// <summary>
+        /// Name of the range holding the group address with this id (middle group), or "".
+        /// </summary>
+        internal string ExtractGSNameOfThisAddress(List<KnxProjGroupAddress> gAddresses, string addressId)
+        {
+            int idx = gAddresses.FindIndex(x => x.id == addressId);
+            return idx == -1 ? "" : gAddresses[idx].gsName;
+        }
+
+        /// <summary>
+        /// Name of the range above that (main group), or "".
+        /// </summary>
+        internal string ExtractGPNameOfThisAddress(List<KnxProjGroupAddress> gAddresses, string addressId)
+        {
+            int idx = gAddresses.FindIndex(x => x.id == addressId);
+            return idx == -1 ? "" : gAddresses[idx].gpName;
+        }
+
+        /// <summary>
+        /// The group address with this id written in the project's level, e.g. "1/2/3", or "".
+        /// </summary>
+        internal string ExtractGAValueOfThisAddress(List<KnxProjGroupAddress> gAddresses, string addressId, int addressLevel)
+        {
+            int idx = gAddresses.FindIndex(x => x.id == addressId);
+            // The cast maps addresses stored as negative shorts back to 32768 and up.
+            return idx == -1 ? "" : JalvirixKnx.ConvertKNXAddressToString((ushort)gAddresses[idx].address, addressLevel);
+        }
+
+        /// <summary>
+        /// The group addresses with these ids, written in the project's level and separated by
+        /// commas; ids not among the addresses are left out.
+        /// </summary>
+        internal string ExtractSendingAddresses(List<KnxProjGroupAddress> gAddresses, List<string> addressIds, int addressLevel)
+        {
+            List<string> result = new List<string>();
+            foreach (string addressId in addressIds)
+            {
+                string address = ExtractGAValueOfThisAddress(gAddresses, addressId, addressLevel);
+                if (address != "")
+                {
+                    result.Add(address);
+                }
+            }
+            return string.Join(",", result);
+        }
+
+        /// <summary>
+        /// DPT text ("main.sub: description") of a project datapoint type such as "DPST-9-1" or
+        /// "DPT-9" (main type, "9.x"). When the object's type has no description here, the sending
+        /// group address's type is tried. A type with no description ends in ": ".
+        /// </summary>
+        internal string GetValueFromKNXProjDPTType(string dataType, string sendingName, List<KnxProjGroupAddress> gAddresses)
+        {
+            string result = ConvertKNXProjDPTType(dataType);
+            if (result.EndsWith(": "))
+            {
+                string gaDataType = GetDataTypeOfThisAddress(gAddresses, sendingName);
+                if (!string.IsNullOrEmpty(gaDataType))
+                {
+                    string gaResult = ConvertKNXProjDPTType(gaDataType);
+                    if (!gaResult.EndsWith(": "))
+                        result = gaResult;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// DPT text for an object with no datapoint type: the sending group address's type if it
+        /// has one, else the main type for the object size ("1 Bit" 1.x, "2 Bit" 2.x, "4 Bit" 3.x,
+        /// "1 Byte" 5.x, "2 Bytes" 9.x, "4 Bytes" 14.x). Null for any other size.
+        /// </summary>
+        internal string GetValueFromKNXProjObjSize(string objectSize, string sendingName, List<KnxProjGroupAddress> gAddresses)
+        {
+            string gaDataType = GetDataTypeOfThisAddress(gAddresses, sendingName);
+            if (!string.IsNullOrEmpty(gaDataType))
+            {
+                return ConvertKNXProjDPTType(gaDataType);
+            }
+
+            string mainType;
+            switch (objectSize)
+            {
+                case "1 Bit": mainType = "1.x"; break;
+                case "2 Bit": mainType = "2.x"; break;
+                case "4 Bit": mainType = "3.x"; break;
+                case "1 Byte": mainType = "5.x"; break;
+                case "2 Bytes": mainType = "9.x"; break;
+                case "4 Bytes": mainType = "14.x"; break;
+                default: return null;
+            }
+            return mainType + ": " + JalvirixKnx.GetDPTDescriptionFromValueString(mainType);
+        }
+
+        private string GetDataTypeOfThisAddress(List<KnxProjGroupAddress> gAddresses, string addressId)
+        {
+            int idx = gAddresses.FindIndex(x => x.id == addressId);
+            return idx == -1 ? null : gAddresses[idx].dataType;
+        }
+
+        /// <summary>
+        /// "DPST-9-1" gives "9.001: ...", "DPT-9" gives "9.x: ...". Of a list such as
+        /// "DPST-1-1 DPST-1-2" the first is taken. Text in neither form gives ": ".
+        /// </summary>
+        private static string ConvertKNXProjDPTType(string dataType)
+        {
+            string first = dataType.Trim().Split(' ')[0];
+            string[] parts = first.Split('-');
+            string value = "";
+            int main, sub;
+            if (parts.Length == 3 && parts[0] == "DPST" && int.TryParse(parts[1], out main) && int.TryParse(parts[2], out sub))
+            {
+                value = main + "." + sub.ToString().PadLeft(3, '0');
+            }
+            else if (parts.Length == 2 && parts[0] == "DPT" && int.TryParse(parts[1], out main))
+            {
+                value = main + ".x";
+            }
+            return value + ": " + JalvirixKnx.GetDPTDescriptionFromValueString(value);
+        }
+
+        /// <summary>
         /// ExtractComObjectsFromProject
         /// </summary>
         /// <returns></returns>
@@ -138,9 +437,11 @@ namespace QuameTix
             // this method is called more than once on the same instance.
             GetDeviceInstanceNodes(proj);
 
+            int count = 0;
             foreach (XmlNode node in deviceInstanceNodes)
             {
                 ProcessThisDeviceNode(node);
+                IncrementImportData?.Invoke($"{++count};{deviceInstanceNodes.Count};{0}", new EventArgs());
             }
 
             GetGroupAddressNodes(proj);
@@ -209,6 +510,8 @@ namespace QuameTix
 
             String dataType = "";
 
+            String objectSize = "";
+
             String sendingName = "";
 
             List<String> listeningName = new List<String>();
@@ -251,6 +554,8 @@ namespace QuameTix
                     }
                     else
                         dataType = "";
+                    if (comObjectCatalogNode.Attributes["ObjectSize"] != null)
+                        objectSize = comObjectCatalogNode.Attributes["ObjectSize"].Value;
 
                     W = UpdateFlagStatusFromProject(comObjectProjectNode, "WriteFlag", W);
                     R = UpdateFlagStatusFromProject(comObjectProjectNode, "ReadFlag", R);
@@ -281,6 +586,7 @@ namespace QuameTix
                     smob.U = U;
                     smob.description = description;
                     smob.dataType = dataType;
+                    smob.objectSize = objectSize;
                     smob.sendingName = sendingName;
                     smob.listeningName = listeningName;
 
@@ -362,7 +668,7 @@ namespace QuameTix
                 // This takes the file name without a four-character extension, for example
                 // "M-0083_A-0001.xml" gives "M-0083_A-0001". The object id is then matched against
                 // that prefix.
-                String fileName = subFile.Substring(subFile.LastIndexOf("\\") + 1, subFile.Length - 4 - subFile.LastIndexOf("\\") - 1);
+                String fileName = Path.GetFileNameWithoutExtension(subFile);
                 if (comObjectName.StartsWith(fileName))
                 {
                     pathToCatalog = subFile;
