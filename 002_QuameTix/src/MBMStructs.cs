@@ -129,30 +129,6 @@ namespace QuameTix
         public bool useLinkTables;
     }
 
-    public struct ScannedVRFDevice
-    {
-        public int refrigerantID;
-        public bool isIndoor;
-        public int unitID;
-        public int capacity_hp;
-
-        public String master_slave;
-        public String system_type;
-        public String rcg_addr;
-        public String rcg_unit;
-        public String display_icon;
-        public String capacity_iu;
-        public String rb_ga;
-
-        public String modelName;
-
-        public bool enabled;
-        public bool isMaster;
-        public int masterID;
-
-        public List<AirUnitParam> extraParameters;
-    }
-
     public struct ScannedGroup
     {
         public int groupID;

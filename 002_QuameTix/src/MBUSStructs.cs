@@ -87,20 +87,6 @@ namespace QuameTix
     }
 
     /// <summary>
-    /// Register of an M-Bus meter.
-    /// </summary>
-    public struct MBUSRegister
-    {
-        public string description;
-        public string scale;
-        public string units;
-        public string exp;
-        public int regNum;
-        public bool enabled;
-        public int meterIndex;
-    }
-
-    /// <summary>
     /// Meter found while scanning the M-Bus.
     /// </summary>
     public struct MBUSScannedMeter

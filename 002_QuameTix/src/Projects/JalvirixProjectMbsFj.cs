@@ -16,6 +16,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
+using MBSReadWrite = QuameTix.Protocols.MB.MbsReadWrite;
 
 namespace QuameTix.Projects
 {
@@ -1670,7 +1671,7 @@ namespace QuameTix.Projects
             bool isGeneral = (unitIdx == -1 && OUIndex == -1);
             mInternal.CreateMBSObject(idxConfigOffset, idxConfigOffset,
                 GetSignalName(unitIdx, OUIndex, idxSignal) + " (" + GetAllowedValues(unitIdx, OUIndex, idxSignal) + ")", true,
-                lenBits, format, GetAddressFromSignal(idxSignal, unitIdx, OUIndex), bit, readWrite, isFixed, isVirtual, isGeneral, conversionID, conversionInverted);
+                lenBits, format, GetAddressFromSignal(idxSignal, unitIdx, OUIndex), bit, (int)readWrite, isFixed, isVirtual, isGeneral, conversionID, conversionInverted);
         }
 
         /// <summary>

@@ -16,6 +16,14 @@ namespace QuameTix.Protocols.MB
         /// NO_FORMAT is -1, so it stays outside the 0-based range of the real formats.
         /// </summary>
         NO_FORMAT = -1,
+        /// <summary>
+        /// Names of the V4 import and the slave's extra signals for the formats above: the length
+        /// and word order are kept apart (lenBits, byte order), so they share the same values.
+        /// </summary>
+        UINT = UNSIGNED,
+        HEX = UNSIGNED,
+        INT = SIGNED_C2,
+        UNSIGNEDLSW = UNSIGNED,
     }
 
     public enum MbsReadWrite
@@ -26,7 +34,15 @@ namespace QuameTix.Protocols.MB
         /// <summary>
         /// NOT_DEFINED is -1; the default 0 is READ, not undefined.
         /// </summary>
-        NOT_DEFINED = -1
+        NOT_DEFINED = -1,
+        /// <summary>
+        /// Short names used by the generated slave signals: read only, write only (trigger),
+        /// read / write.
+        /// </summary>
+        READONLY = READ,
+        R = READ,
+        W = TRIGGER,
+        RW = READWRITE
     }
 
     /// <summary>

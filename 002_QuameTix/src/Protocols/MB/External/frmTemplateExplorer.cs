@@ -10,7 +10,7 @@ using System.Reflection;
 using System.Windows.Forms;
 
 // Libraries next
-using JalvirixUtils;
+using QuameTix.JalvirixUtils;
 using MetroFramework;
 
 // projects
@@ -273,7 +273,7 @@ namespace QuameTix.Protocols.MB.External
             {
                 outputPath = "";
                 // Ask for path.
-                string exportFileName = Files.SaveFileDialog("", Files.GetFilter(Files.EDialogFilter.BacMbmTemplate, null),
+                string exportFileName = FileUtils.SaveFileDialog("", FileUtils.GetFilter(FileUtils.EDialogFilter.BacMbmTemplate, null),
                     "Save file", template.manufacturer.name + " - " + template.model.name, true);
 
                 if (!String.IsNullOrEmpty(exportFileName))

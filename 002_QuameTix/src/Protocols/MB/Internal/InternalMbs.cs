@@ -45,7 +45,7 @@ namespace QuameTix.Protocols.MB.Internal
         public int Media { get => _media; set => _media = value; }
         public int ByteOrder { get => _byteOrder; set => _byteOrder = value; }
         public bool IsUpdateCOV { get => _isUpdateCOV; set => _isUpdateCOV = value; }
-        public JalvirixMb.MBSAddressMode AddressMode { get => _addressMode; set => _addressMode = value; }
+        public MBSAddressMode AddressMode { get => _addressMode; set => _addressMode = value; }
         public int CommErrorTout { get => _commErrorTout; set => _commErrorTout = value; }
         public int ConnectionType { get => _connectionType; set => _connectionType = value; }
         public int BaudRate { get => _baudRate; set => _baudRate = value; }
@@ -91,7 +91,7 @@ namespace QuameTix.Protocols.MB.Internal
         private int _media;
         private int _byteOrder;
         private bool _isUpdateCOV;
-        private JalvirixMb.MBSAddressMode _addressMode;
+        private MBSAddressMode _addressMode;
         private int _commErrorTout;
         private int _connectionType;
         private int _baudRate;
@@ -268,7 +268,7 @@ namespace QuameTix.Protocols.MB.Internal
                     isCommand = parts[13].Contains("1");
                 }
                 int dataLen = JalvirixMb.GetV4LenBits(dataType);
-                JalvirixMb.MbmObjectType format = JalvirixMb.GetV4Format(dataType);
+                MbmObjectType format = JalvirixMb.GetV4Format(dataType);
                 int address = JalvirixMb.GetV4Address(parts[11]);
                 int bit = JalvirixMb.GetV4BitNumber(parts[12]);
                 int conversionMode = JalvirixMb.GetV4ReadWrite(Convert.ToInt32(parts[13].Split('-')[0]));
@@ -566,10 +566,10 @@ namespace QuameTix.Protocols.MB.Internal
             thisMBSObject.externalID = (short)idxExternal;
             thisMBSObject.isEnabled = enabled;
             thisMBSObject.dataLength = dataLength;
-            thisMBSObject.format = (JalvirixMb.MbmObjectType)format;
+            thisMBSObject.format = (MbmObjectType)format;
             thisMBSObject.address = address;
             thisMBSObject.bit = bit;
-            thisMBSObject.readWrite = (JalvirixMb.MbsReadWrite)readWrite;
+            thisMBSObject.readWrite = (MbsReadWrite)readWrite;
             thisMBSObject.operationIDs = new List<ConversionId>();
             thisMBSObject.filterIDs = new List<ConversionId>();
             // -1 means no conversion; any other value becomes a single non-filter operation.
@@ -606,21 +606,21 @@ namespace QuameTix.Protocols.MB.Internal
             int mode;
             if (JalvirixBACnet.ObjectIsInput(bacObject))
             {
-                mode = (int)JalvirixMb.MbsReadWrite.READONLY;
+                mode = (int)MbsReadWrite.READONLY;
             }
             else
             {
-                mode = (int)JalvirixMb.MbsReadWrite.READWRITE;
+                mode = (int)MbsReadWrite.READWRITE;
             }
             if (FormatExtra == 0)
             {
                 dataLength = 16;
-                format = (int)JalvirixMb.MbmObjectType.UNSIGNED;
+                format = (int)MbmObjectType.UNSIGNED;
             }
             else
             {
                 dataLength = 32;
-                format = (int)JalvirixMb.MbmObjectType.UNSIGNEDLSW;
+                format = (int)MbmObjectType.UNSIGNEDLSW;
             }
             CreateMBSObject(bacObject.ConfigID, bacObject.ExternalID,  "", bacObject.Active, dataLength, format, address, bit, mode, bacObject.IsFixed, bacObject.IsVirtual, bacObject.IsGeneral, bacObject.ConversionID);
             // Returns a copy, so changes to the result do not reach the stored list.
@@ -641,7 +641,7 @@ namespace QuameTix.Protocols.MB.Internal
             //Byteorder
             _byteOrder = Convert.ToInt32(node.SelectSingleNode("ByteOrder").InnerText);
             _isUpdateCOV = Convert.ToBoolean(node.SelectSingleNode("UpdateCOV").InnerText);
-            AddressMode = (JalvirixMb.MBSAddressMode)Convert.ToInt32(JalvirixXML.GetInnerTextWithDefault(node, "AddressMode", "0"));
+            AddressMode = (MBSAddressMode)Convert.ToInt32(JalvirixXML.GetInnerTextWithDefault(node, "AddressMode", "0"));
             // CommErrorTout defaults to 180 when absent, unlike SetDefaultParams, which uses 500.
             CommErrorTout = Convert.ToInt32(JalvirixXML.GetInnerTextWithDefault(node, "CommErrorTout", "180"));
             if (node.SelectSingleNode("FormatExtra") != null)
@@ -900,7 +900,7 @@ namespace QuameTix.Protocols.MB.Internal
             temporalObject.isEnabled = Convert.ToBoolean(tempDataRow.Cells[_COL_ENABLED].Value.ToString());
             temporalObject.description = tempDataRow.Cells[_COL_DESCRIPTION].Value.ToString();
             temporalObject.dataLength = JalvirixMb.GetIndexFromString(tempDataRow.Cells[_COL_LENBITS].Value.ToString());
-            temporalObject.format = (JalvirixMb.MbmObjectType)JalvirixMb.GetIndexFromString(tempDataRow.Cells[_COL_FORMAT].Value.ToString());
+            temporalObject.format = (MbmObjectType)JalvirixMb.GetIndexFromString(tempDataRow.Cells[_COL_FORMAT].Value.ToString());
             temporalObject.readWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(tempDataRow.Cells[_COL_RW].Value.ToString());
             // "-" in the bit cell stands for no bit and is stored as -1, which the XBL builder
             // then leaves out.
@@ -1013,13 +1013,13 @@ namespace QuameTix.Protocols.MB.Internal
             cellText.MaxInputLength = MAX_STRING_LENGTH;
             cellText.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
             row.Cells.Add(cellText);
-            if (_mbsObjects[i].isFixed || _mbsObjects[i].format != JalvirixMb.MbmObjectType.BITFIELDS)
+            if (_mbsObjects[i].isFixed || _mbsObjects[i].format != MbmObjectType.BITFIELDS)
             {
                 cellText.ReadOnly = true;
             }
             // Non-bit-field formats show "-" in the bit cell, which SaveThisRow turns back into
             // -1.
-            if (_mbsObjects[i].format != JalvirixMb.MbmObjectType.BITFIELDS)
+            if (_mbsObjects[i].format != MbmObjectType.BITFIELDS)
             {
                 cellText.Value = "-";
             }
@@ -1129,11 +1129,11 @@ namespace QuameTix.Protocols.MB.Internal
             cellText.MaxInputLength = MAX_STRING_LENGTH;
             cellText.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
             row.Cells.Add(cellText);
-            if (obj.isFixed || obj.format != JalvirixMb.MbmObjectType.BITFIELDS)
+            if (obj.isFixed || obj.format != MbmObjectType.BITFIELDS)
             {
                 cellText.ReadOnly = true;
             }
-            if (obj.format != JalvirixMb.MbmObjectType.BITFIELDS)
+            if (obj.format != MbmObjectType.BITFIELDS)
             {
                 cellText.Value = "-";
             }
@@ -1471,7 +1471,7 @@ namespace QuameTix.Protocols.MB.Internal
             thisMbsObject.readWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(row.Cells[_COL_RW + offsetColumn].Value.ToString());
             thisMbsObject.description = (row.Cells[_COL_DESCRIPTION + offsetColumn].Value.ToString());
             thisMbsObject.dataLength = JalvirixMb.GetIndexFromString(row.Cells[_COL_LENBITS + offsetColumn].Value.ToString());
-            thisMbsObject.format = (JalvirixMb.MbmObjectType)JalvirixMb.GetIndexFromString(row.Cells[_COL_FORMAT + offsetColumn].Value.ToString());
+            thisMbsObject.format = (MbmObjectType)JalvirixMb.GetIndexFromString(row.Cells[_COL_FORMAT + offsetColumn].Value.ToString());
             if (row.Cells[_COL_BIT + offsetColumn].Value.ToString() == "-")
             {
                 thisMbsObject.bit = -1;
