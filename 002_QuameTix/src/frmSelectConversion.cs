@@ -3,6 +3,7 @@ using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
+using Resources = QuameTix.Properties.Resources;
 using MetroFramework;
 using MetroFramework.Forms;
 using Microsoft.VisualBasic.PowerPacks;

@@ -15,14 +15,11 @@ using QuameTix.Protocols.MBUS.External;
 using QuameTix.Projects;
 using QuameTix.Common;
 using TextButton;
-using JalvirixBox;
 using SelroTor;
 using System.Xml.Serialization;
 using ClosedXML.Excel;
 using QuameTix.Properties;
 using Newtonsoft.Json;
-using FileDlgExtenders;
-using DropDownControls;
 
 namespace QuameTix.Projects
 {
@@ -2107,7 +2104,7 @@ namespace QuameTix.Projects
             return mExternal.GetWriteEnabled(index);
         }
 
-        public override Common.Signals_Tab_Utils GetSpecificSignalsHandlers(Signals_Tab_Utils control)
+        public override Signals_Tab_Utils GetSpecificSignalsHandlers(Signals_Tab_Utils control)
         {
             control.cb_autoBacName.Visible = false;
             control.b_autoEnumBacInstance.Visible = false;

@@ -21,7 +21,6 @@ using QuameTix.Protocols.MBUS.External;
 using QuameTix.Controls;
 
 using Ookii.Dialogs;
-using DataGridViewAutoFilter;
 using Microsoft.VisualBasic.PowerPacks;
 using System.Xml.Schema;
 using QuameTix.Protocols;
@@ -1534,7 +1533,7 @@ namespace QuameTix.Projects
             mExternal.CreateMBUSObject(mExternal._mbusObjects.Count, mExternal._mbusObjects.Count, idxCreated, MbusCode.COMM_ERR, 0, true, true);
             mExternal.objectsCount++;
 
-            mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Force reading Device " + idxCreated, true, 16, 0, mInternal.ObjectsCount, -1, (int)ReadWrite.WRITE, true, true);
+            mInternal.CreateMBSObject(mInternal.MbsObjects.Count, mInternal.MbsObjects.Count, "Force reading Device " + idxCreated, true, 16, 0, mInternal.ObjectsCount, -1, (int)MbsReadWrite.TRIGGER, true, true);
             mInternal.ObjectsCount++;
             mExternal.CreateMBUSObject(mExternal._mbusObjects.Count, mExternal._mbusObjects.Count, idxCreated, MbusCode.DEV_FORCE_READ, 0, true, true);
             mExternal.objectsCount++;

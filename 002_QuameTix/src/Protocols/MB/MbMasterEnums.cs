@@ -5,6 +5,11 @@ namespace QuameTix.Protocols.MB
     /// </summary>
     public enum MBSAddressMode { FIXED, CUSTOM, V4_COMP };
 
+    /// <summary>
+    /// Slave media (InternalMbs.Media, the cb_media index): 1 is Modbus TCP, the socket slave.
+    /// </summary>
+    public enum JalvirixMediaTypeMbs { SOCKET_SLAVE = 1 }
+
     public enum MbmObjectType
     {
         UNSIGNED,

@@ -1,4 +1,3 @@
-using DataGridViewAutoFilter;
 using QuameTix.JalvirixUtils;
 using QuameTix.JalvirixXmlMod;
 using QuameTix.JalvirixXMLMod;
@@ -284,7 +283,7 @@ namespace QuameTix.Protocols.MB.External
 
             if (error != null)
             {
-                JalvirixLog.WriteError(Resources.message_errorDataGrid, error);
+                JalvirixLog.WriteError(Properties.Resources.message_errorDataGrid, error);
                 // Rows built before the exception are dropped.
                 dataRows.Clear();
                 err = Modbus_Template_Error.POPULATE_TEMPLATE_TABLE;
@@ -437,7 +436,7 @@ namespace QuameTix.Protocols.MB.External
 
             if (error != null)
             {
-                JalvirixLog.WriteError(Resources.message_errorDataGrid, error);
+                JalvirixLog.WriteError(Properties.Resources.message_errorDataGrid, error);
                 // Columns added before the exception are dropped.
                 _cols.Clear();
                 err = Modbus_Template_Error.POPULATE_TEMPLATE_COLUMNS;
@@ -977,13 +976,13 @@ namespace QuameTix.Protocols.MB.External
             DataGridViewCell conversionCell = new DataGridViewTextBoxCell();
 
             DataGridViewTextButtonColumn conversionCol = new DataGridViewTextButtonColumn();
-            conversionCol.Name = Resources.column_conversions;
+            conversionCol.Name = Properties.Resources.column_conversions;
             conversionCol.ReadOnly = false;
             conversionCol.Width = 80;
             conversionCol.SortMode = DataGridViewColumnSortMode.Automatic;
             conversionCol.Visible = true;
             conversionCol.CellTemplate = conversionCell;
-            conversionCol.ToolTipText = Resources.column_conversionTooltip;
+            conversionCol.ToolTipText = Properties.Resources.column_conversionTooltip;
 
             cols.Add(conversionCol);
 

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 
 #endregion
 
-namespace QuameTix.Protocols.MB.External
+namespace QuameTix
 {
     #region frmCloneCount
 

@@ -438,7 +438,7 @@ namespace QuameTix.Protocols.MB.External
             {
                 if (tb_devName.Text == device.Name)
                 {
-                    MetroMessageBox.Show(base.TopLevelControl, Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(base.TopLevelControl, Properties.Resources.message_MBMDeviceNameInvalid, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return; // If the name of device exists, don't continue
                 }
             }
@@ -467,7 +467,7 @@ namespace QuameTix.Protocols.MB.External
 
             // By this point the template has already been updated. Cancelling here only keeps the
             // dialog open.
-            if (this.askTruncateName && MetroMessageBox.Show(base.TopLevelControl, string.Format(Resources.message_BACnetNameExceeds64char, 64), "", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) != DialogResult.OK)
+            if (this.askTruncateName && MetroMessageBox.Show(base.TopLevelControl, string.Format(Properties.Resources.message_BACnetNameExceeds64char, 64), "", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) != DialogResult.OK)
             {
                 return;
             }

@@ -18,7 +18,7 @@ using QuameTix.Properties;
 
 #endregion
 
-namespace QuameTix.Protocols.MB.External
+namespace QuameTix
 {
     #region Class frmTemplateExplorer
 

@@ -8,7 +8,6 @@ using System.IO;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.MB;
 using QuameTix.JalvirixUtils;
-using static QuameTix.Protocols.OPCClient.OPCInternal;
 using static QuameTix.Protocols.BAC.JalvirixBACnet;
 using static QuameTix.Protocols.MB.JalvirixMb;
 
@@ -556,7 +555,7 @@ namespace QuameTix.Protocols.MB.Internal
         /// since other code indexes the list by configID.
         /// </summary>
         public void CreateMBSObject(int idxConfig, int idxExternal, string description, bool enabled, int dataLength, int format, int address, int bit, int readWrite,
-           bool isFixed, bool isVirtual, bool isGeneral, int conversionID=-1, bool conversionInverted=false)
+           bool isFixed = false, bool isVirtual = false, bool isGeneral = false, int conversionID=-1, bool conversionInverted=false)
         {
 
             MbsObject thisMBSObject = new MbsObject();

@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Common;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
@@ -625,7 +624,7 @@ namespace QuameTix.Protocols.MBUS.External
             return true;
         }
 
-        internal void CreateMBUSObject(int idxConfig, int idxExternal, int deviceIndex, MbusCode code, int register, bool isVirtual, bool isFixed, bool isGeneral = false)
+        internal void CreateMBUSObject(int idxConfig, int idxExternal, int deviceIndex, MbusCode code, int register, bool isVirtual = false, bool isFixed = false, bool isGeneral = false)
         {
             MbusObject tempMBUSObj = new MbusObject();
             tempMBUSObj.ConfigID = (short)idxConfig;

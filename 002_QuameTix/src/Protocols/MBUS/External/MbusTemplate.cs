@@ -3,6 +3,7 @@ using QuameTix.JalvirixUtils.Crypto;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
+using Resources = QuameTix.Properties.Resources;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Protocols.MB;

@@ -10,7 +10,6 @@ using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Projects;
 using SelroTor;
-using DataGridViewAutoFilter;
 using MetroFramework;
 using MetroFramework.Components;
 using MetroFramework.Controls;
