@@ -20,6 +20,14 @@ namespace QuameTix
     }
 
     /// <summary>
+    /// OEM code of the Modbus slave projects: the maker's standard code 0.
+    /// </summary>
+    public enum OEMcodesMBS
+    {
+        JALVIRIX_STANDARD = 0
+    }
+
+    /// <summary>
     /// Hardware board a device reports in INFO as PCBID.
     /// </summary>
     public enum PcbId

@@ -776,26 +776,26 @@ namespace QuameTix.Projects
                     //8/N/1, 8/E/1, 8/O, 8/N/2
                     if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DNP_8N1)
                     {
-                        mInternal.DataBits = (int)InternalMbs.DataBits.DNP;
-                        mInternal.StopBits = (int)InternalMbs.StopBits.DNP;
+                        mInternal.DataBits = (int)InternalMbs.RtuDataBits.DNP;
+                        mInternal.StopBits = (int)InternalMbs.RtuStopBits.DNP;
                         mInternal.Parity = (int)InternalMbs.DataParity.NP;
                     }
                     else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DEP_8E1)
                     {
-                        mInternal.DataBits = (int)InternalMbs.DataBits.DEP;
-                        mInternal.StopBits = (int)InternalMbs.StopBits.DEP;
+                        mInternal.DataBits = (int)InternalMbs.RtuDataBits.DEP;
+                        mInternal.StopBits = (int)InternalMbs.RtuStopBits.DEP;
                         mInternal.Parity = (int)InternalMbs.DataParity.EP;
                     }
                     else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DOP_8O1)
                     {
-                        mInternal.DataBits = (int)InternalMbs.DataBits.DOP;
-                        mInternal.StopBits = (int)InternalMbs.StopBits.DOP;
+                        mInternal.DataBits = (int)InternalMbs.RtuDataBits.DOP;
+                        mInternal.StopBits = (int)InternalMbs.RtuStopBits.DOP;
                         mInternal.Parity = (int)InternalMbs.DataParity.OP;
                     }
                     else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DN2_8N2)
                     {
-                        mInternal.DataBits = (int)InternalMbs.DataBits.DN2;
-                        mInternal.StopBits = (int)InternalMbs.StopBits.DN2;
+                        mInternal.DataBits = (int)InternalMbs.RtuDataBits.DN2;
+                        mInternal.StopBits = (int)InternalMbs.RtuStopBits.DN2;
                         mInternal.Parity = (int)InternalMbs.DataParity.NP;
                     }
                     needUpdate = true;
@@ -866,26 +866,26 @@ namespace QuameTix.Projects
                     //8/N/1, 8/E/1, 8/O, 8/N/2
                     if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DNP_8N1)
                     {
-                        mExternal.dataBits = (int)InternalMbs.DataBits.DNP;
-                        mExternal.stopBits = (int)InternalMbs.StopBits.DNP;
+                        mExternal.dataBits = (int)InternalMbs.RtuDataBits.DNP;
+                        mExternal.stopBits = (int)InternalMbs.RtuStopBits.DNP;
                         mExternal.parity = (int)InternalMbs.DataParity.NP;
                     }
                     else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DEP_8E1)
                     {
-                        mExternal.dataBits = (int)InternalMbs.DataBits.DEP;
-                        mExternal.stopBits = (int)InternalMbs.StopBits.DEP;
+                        mExternal.dataBits = (int)InternalMbs.RtuDataBits.DEP;
+                        mExternal.stopBits = (int)InternalMbs.RtuStopBits.DEP;
                         mExternal.parity = (int)InternalMbs.DataParity.EP;
                     }
                     else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DOP_8O1)
                     {
-                        mExternal.dataBits = (int)InternalMbs.DataBits.DOP;
-                        mExternal.stopBits = (int)InternalMbs.StopBits.DOP;
+                        mExternal.dataBits = (int)InternalMbs.RtuDataBits.DOP;
+                        mExternal.stopBits = (int)InternalMbs.RtuStopBits.DOP;
                         mExternal.parity = (int)InternalMbs.DataParity.OP;
                     }
                     else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DN2_8N2)
                     {
-                        mExternal.dataBits = (int)InternalMbs.DataBits.DN2;
-                        mExternal.stopBits = (int)InternalMbs.StopBits.DN2;
+                        mExternal.dataBits = (int)InternalMbs.RtuDataBits.DN2;
+                        mExternal.stopBits = (int)InternalMbs.RtuStopBits.DN2;
                         mExternal.parity = (int)InternalMbs.DataParity.NP;
                     }
                     needUpdate = true;

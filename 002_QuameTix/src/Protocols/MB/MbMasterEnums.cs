@@ -10,6 +10,11 @@ namespace QuameTix.Protocols.MB
     /// </summary>
     public enum JalvirixMediaTypeMbs { SOCKET_SLAVE = 1 }
 
+    /// <summary>
+    /// RTU parity as sent in the XBL parity byte: None, Odd, Even.
+    /// </summary>
+    public enum SerialParity { NONE = 0, ODD = 1, EVEN = 2 }
+
     public enum MbmObjectType
     {
         UNSIGNED,

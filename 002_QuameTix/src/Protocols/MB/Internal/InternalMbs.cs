@@ -16,6 +16,16 @@ namespace QuameTix.Protocols.MB.Internal
     public class InternalMbs : InternalProtocol
     {
         #region CONSTANTS
+        /// <summary>
+        /// RTU data types offered by cb_dataType, in its order: 8/N/1, 8/E/1, 8/O/1, 8/N/2.
+        /// </summary>
+        public enum DataType { DNP_8N1, DEP_8E1, DOP_8O1, DN2_8N2 }
+        /// <summary>
+        /// Data bits, stop bits and parity (None, Odd, Even as in the XBL) of each data type.
+        /// </summary>
+        public enum RtuDataBits { DNP = 8, DEP = 8, DOP = 8, DN2 = 8 }
+        public enum RtuStopBits { DNP = 1, DEP = 1, DOP = 1, DN2 = 2 }
+        public enum DataParity { NP = 0, OP = 1, EP = 2 }
         public const int _COL_CONFIGID = 0;
         public const int _COL_ENABLED = 1;
         public const int _COL_DESCRIPTION = 2;
@@ -1571,7 +1581,7 @@ namespace QuameTix.Protocols.MB.Internal
         /// 100 and increment 2, rows get 100, 102, 104. Returns false without changes if any
         /// selected cell is in another column.
         /// </summary>
-        internal bool AutoEnumRegisters(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset)
+        internal bool AutoEnumRegisters(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset = 0)
         {
             //based on current dgv selection, we need to enumerate object registers.
             //1.- get selected cells
