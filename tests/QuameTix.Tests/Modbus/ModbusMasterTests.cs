@@ -1,0 +1,37 @@
+using System.Xml;
+using QuameTix.Protocols.MB;
+using QuameTix.Protocols.MB.External;
+using Xunit;
+
+namespace QuameTix.Tests.Modbus
+{
+    [Collection("WinForms")]
+    public class ModbusMasterTests
+    {
+        [Fact]
+        public void Devices_and_signals_saved_in_the_project_file_come_back_when_it_is_opened()
+        {
+            ExternalMbm master = new ExternalMbm(Internal_Protocol.BACNET, false);
+            master._rtuDevices.Add(new MbmDevice { Index = 0, Name = "Meter", Manufacturer = "", SlaveIndex = 5, Timeout = 700, Enabled = true });
+            master.CreateMBMObject(0, 0, 0, 0, (int)ModbusFunction.READ_HOLD_REGS, (int)ModbusFunction.WRITE_MULT_REGS,
+                32, (int)MbmObjectType.FLOAT, 2, -1, 0, 100, false, false);
+            XmlDocument xDoc = new XmlDocument();
+            XmlElement node = xDoc.CreateElement("ExternalProtocol");
+            xDoc.AppendChild(node);
+            master.GetXMLProtocol(node, xDoc);
+
+            ExternalMbm opened = new ExternalMbm(Internal_Protocol.BACNET, false);
+            opened.ParseProtocolXML(node);
+
+            MbmDevice device = Assert.Single(opened._rtuDevices);
+            Assert.Equal("Meter", device.Name);
+            Assert.Equal(5, device.SlaveIndex);
+            MbmObject signal = Assert.Single(opened._mbmObjects);
+            Assert.Equal(ModbusFunction.READ_HOLD_REGS, signal.readFunc);
+            Assert.Equal(ModbusFunction.WRITE_MULT_REGS, signal.writeFunc);
+            Assert.Equal(MbmObjectType.FLOAT, signal.format);
+            Assert.Equal(2, signal.byteOrder);
+            Assert.Equal(100, signal.address);
+        }
+    }
+}
