@@ -14,7 +14,7 @@ namespace QuameTix
     public class TemplateServer
     {
         public const string ADDRESS_SETTING = "TemplateServerAddress";
-        const string DEFAULT_ADDRESS = "http://127.0.0.1:8080/";
+        const string DEFAULT_ADDRESS = "http://127.0.0.1:8085/";
         const int TIMEOUT_MS = 10000;
 
         Internal_Protocol _intProtocol;
