@@ -880,10 +880,9 @@ namespace SelroTor
                     SendString("LOGIN2=" + LOGIN2Str);
                 }
             }
-            // The link counts as established on INFO:END over USB, or on any message containing
-            // "OK" over TCP, which is expected to be the answer to LOGIN2. Because of this broad
-            // match, any text containing "OK" received while connecting completes the connection.
-            if (((message.Contains("INFO:END")) && (_connectionMode == ConnMode.Serial)) || ((message.Contains("OK")) && (_connectionMode == ConnMode.TCP)))
+            // The link counts as established on INFO:END over USB, or on a message containing
+            // "OK" over TCP, the answer to LOGIN2 (LOGIN1 itself is never taken for it).
+            else if (((message.Contains("INFO:END")) && (_connectionMode == ConnMode.Serial)) || ((message.Contains("OK")) && (_connectionMode == ConnMode.TCP)))
             {
                 EventHandler ev = ConnectionStablished;
                 _stopMonitor = false;
@@ -1632,7 +1631,7 @@ namespace SelroTor
                         {
                             string receivedString = null;
                             string remainingString = null;
-                            while (TelnetReaderAvailable() && CanReadTelnet() && !IsTransfering())
+                            while (TelnetReaderAvailable() && CanReadTelnet() && !IsTransfering() && !worker.CancellationPending)
                             {
                                 receivedString = null;
                                 if (!string.IsNullOrEmpty(remainingString))
@@ -1667,7 +1666,7 @@ namespace SelroTor
                                         receivedString += System.Text.Encoding.ASCII.GetString(bytesFrom).Trim('\0');
                                     }
                                 }
-                                while (bytesRead == MILISECONDS_KEEPALIVE && !IsTransfering());
+                                while (bytesRead == MILISECONDS_KEEPALIVE && !IsTransfering() && !worker.CancellationPending);
 
                                 if (!string.IsNullOrEmpty(receivedString))
                                 {

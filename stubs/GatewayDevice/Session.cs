@@ -223,12 +223,7 @@ namespace GatewayDevice
             BigInteger g = FromBase64(parts[1]);
             _p = FromBase64(parts[2]);
             _clientSemikey = FromBase64(parts[3]);
-            string a;
-            do
-            {
-                a = ToBase64(DiffieHellman.getDHSemikey(g, _p, ref _b));
-                // The client takes any line with "OK" in it, LOGIN1 too, as the end of the login.
-            } while (a.Contains("OK"));
+            string a = ToBase64(DiffieHellman.getDHSemikey(g, _p, ref _b));
             Write("LOGIN1=" + a);
             return true;
         }
