@@ -153,12 +153,6 @@ namespace QuameTix
         DALLETRO
     }
 
-    public enum MediaType
-    {
-        MSTP,
-        IP
-    }
-
     /// <summary>
     /// Numbering starts at 1, so STRING_14BYTE is 15. No member is 0, which is the value of a field
     /// left unset.
@@ -257,22 +251,6 @@ namespace QuameTix
         OFFNORMAL_NORMAL = 5,
         FAULT_NORMAL = 6,
         ALL = 7
-    }
-
-    /// <summary>
-    /// Type of a scheduler exception.
-    /// </summary>
-    public enum ExceptionType
-    {
-        /// <summary>
-        /// UNUSED is 255 rather than the next number, which keeps it apart from the real kinds 0 -
-        /// 3. A default field is DATE, not UNUSED.
-        /// </summary>
-        DATE = 0,
-        DATERANGE = 1,
-        WEEKNDAYS = 2,
-        CALENDARREF = 3,
-        UNUSED = 255
     }
 
     /// <summary>

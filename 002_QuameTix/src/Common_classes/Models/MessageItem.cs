@@ -1,4 +1,3 @@
-using JalvirixLogging;
 using System;
 using System.Linq;
 using System.Text;
@@ -18,7 +17,7 @@ namespace QuameTix.Common_classes.Models
         /// <summary>
         /// Internal variable storing message category
         /// </summary>
-        private JalvirixLogging.MessageCategory __cat;
+        private MessageCategory __cat;
 
         /// <summary>
         /// Internal variable for timestamp of the message
@@ -30,31 +29,31 @@ namespace QuameTix.Common_classes.Models
         /// </summary>
         /// <param name="msg"></param>
         /// <param name="cat"></param>
-        public MessageItem(string msg, JalvirixLogging.MessageCategory cat)
+        public MessageItem(string msg, MessageCategory cat)
         {
             string pref, suff;
 
             switch (cat)
             {
-                case JalvirixLogging.MessageCategory.MSG_DEBUG:
+                case MessageCategory.MSG_DEBUG:
                     pref = "";
                     suff = "";
                     break;
 
                 // Errors and info are wrapped, for example "Port open" becomes "*** Port open
                 // ***".
-                case JalvirixLogging.MessageCategory.MSG_ERROR:
-                case JalvirixLogging.MessageCategory.MSG_INFO:
+                case MessageCategory.MSG_ERROR:
+                case MessageCategory.MSG_INFO:
                     pref = "*** ";
                     suff = " ***";
                     break;
 
-                case JalvirixLogging.MessageCategory.MSG_RX:
+                case MessageCategory.MSG_RX:
                     pref = "";
                     suff = "";
                     break;
 
-                case JalvirixLogging.MessageCategory.MSG_TX:
+                case MessageCategory.MSG_TX:
                     pref = "";
                     suff = "";
                     break;
@@ -84,7 +83,7 @@ namespace QuameTix.Common_classes.Models
         /// </summary>
         /// <param name="msg"></param>
         /// <param name="cat"></param>
-        public MessageItem(byte[] msg, JalvirixLogging.MessageCategory cat)
+        public MessageItem(byte[] msg, MessageCategory cat)
         {
             StringBuilder sb = new StringBuilder();
 
@@ -126,7 +125,7 @@ namespace QuameTix.Common_classes.Models
         /// </summary>
         /// <param name="msg"></param>
         /// <param name="cat"></param>
-        public MessageItem(int[] msg, JalvirixLogging.MessageCategory cat)
+        public MessageItem(int[] msg, MessageCategory cat)
         {
             StringBuilder sb = new StringBuilder();
 
@@ -170,7 +169,7 @@ namespace QuameTix.Common_classes.Models
         /// <summary>
         /// The message category for this instance
         /// </summary>
-        public JalvirixLogging.MessageCategory category
+        public MessageCategory category
         {
             get
             {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using QuameTix.JalvirixUtils;
 using JalvirixUtils;
-using JalvirixLogging;
 
 
 namespace QuameTix.Protocols.MBUS.External

@@ -1,0 +1,8 @@
+namespace QuameTix
+{
+    public enum MediaType
+    {
+        MSTP,
+        IP
+    }
+}
