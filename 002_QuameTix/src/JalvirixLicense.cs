@@ -1,4 +1,3 @@
-using QuameTix.Controls;
 using QuameTix.Projects;
 using QuameTix.Properties;
 

@@ -1,8 +1,4 @@
 using ClosedXML.Excel;
-using QuameTix.Compilers;
-using QuameTix.Connection;
-using QuameTix.Controls;
-using QuameTix.Parameters;
 using QuameTix.Projects;
 using QuameTix.Properties;
 using System;

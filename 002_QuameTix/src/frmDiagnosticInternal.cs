@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using QuameTix.Common_classes.Models;
-using QuameTix.Common_methods;
 using QuameTix.Forms.Controls;
 using static QuameTix.frmMain;
 

@@ -1,7 +1,5 @@
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.BAC.Internal;
-using QuameTix.Protocols.DUMMY.Internal;
-using QuameTix.Protocols.DUMMY.External;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -13,7 +11,6 @@ using QuameTix;
 using System.Windows;
 
 
-using QuameTix.Utilities;
 using QuameTix.Properties;
 using MetroFramework;
 

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using QuameTix.Forms.Modals;
 using SelroTor;
 using MetroFramework;
 using MetroFramework.Controls;

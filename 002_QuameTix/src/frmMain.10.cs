@@ -23,8 +23,6 @@ using DropDownControls;
 using FileDlgExtenders;
 using QuameTix.Forms;
 using QuameTix.Forms.Controls;
-using QuameTix.JalvirixBox;
-using QuameTix.JalvirixBox.Objects;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;

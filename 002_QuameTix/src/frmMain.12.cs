@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Xml;
 
 using QuameTix.Projects;
-using QuameTix.Signals;
 using QuameTix.JalvirixUtils;
 
 using MetroFramework;

@@ -20,13 +20,11 @@ using QuameTix.JalvirixUtils;
 using MetroFramework;
 using System.Xml.Serialization;
 using QuameTix.Common;
-using QuameTix.NonASCII;
 using System.Globalization;
 using CSharpAnalytics;
 using CSharpAnalytics.Protocols;
 using Microsoft.VisualBasic;
 using System.Management;
-using QuameTix.Validators;
 using System.Resources;
 
 namespace QuameTix

@@ -1,5 +1,4 @@
 using FileDlgExtenders;
-using QuameTix.Extensions;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using QuameTix.Properties;
@@ -26,7 +25,6 @@ using System.Xml;
 using Application = System.Windows.Forms.Application;
 using Control = System.Windows.Forms.Control;
 using Label = System.Windows.Forms.Label;
-using QuameTix.Model;
 
 namespace QuameTix
 {

@@ -1,5 +1,4 @@
 using Ionic.Zip;
-using QuameTix.Bacnet;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using SelroTor;

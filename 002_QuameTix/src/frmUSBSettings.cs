@@ -11,8 +11,6 @@ using MetroFramework.Forms;
 using System.Linq;
 using Newtonsoft.Json;
 using CSharpAnalytics;
-using QuameTix.Nodes;
-using QuameTix.Devices;
 
 namespace QuameTix
 {

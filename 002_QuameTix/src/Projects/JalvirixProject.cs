@@ -23,8 +23,6 @@ using QuameTix.Protocols.PA;
 using QuameTix.Protocols.PRT.External;
 using QuameTix.Protocols.SM;
 using QuameTix.Properties;
-using QuameTix.Utils;
-using QuameTix.Xbl;
 using SelroTor;
 using MetroFramework;
 using System;

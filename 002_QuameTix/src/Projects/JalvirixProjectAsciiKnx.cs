@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Xml;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.ASCII;
-using QuameTix.Protocols.ASCII.External;
 using QuameTix.Protocols.ASCII.Internal;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.External;

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using QuameTix.Configurator;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.PA;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
-using QuameTix.Protocols.MB.Common;
 using QuameTix.Protocols.MB.Internal;
 using SelroTor;
 using MetroFramework;

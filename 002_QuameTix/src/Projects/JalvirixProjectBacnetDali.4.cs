@@ -1,11 +1,7 @@
 using FileDlgExtenders;
-using QuameTix.Communication;
 using QuameTix.Protocols.BAC;
-using QuameTix.Protocols.BAC.Interface;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
-using QuameTix.Protocols.DALI.GEAPII;
-using QuameTix.Utilities;
 using Ionic.Zip;
 using System;
 using System.Linq;

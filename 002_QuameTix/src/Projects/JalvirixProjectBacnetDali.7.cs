@@ -4,12 +4,9 @@ using System.Windows.Forms;
 
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
-using QuameTix.Protocols.BAC.External.Tcp;
-using QuameTix.Protocols.BAC.External.Serial;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.DALI;
 
-using QuameTix.UserControls;
 using QuameTix.Forms;
 using QuameTix.Common;
 

@@ -10,7 +10,6 @@ using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Enums;
 using System.Linq;
 using ClosedXML.Excel;
-using QuameTix.Maps.DALI;
 
 namespace QuameTix.Projects
 {

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.JalvirixUtils;
-using QuameTix.Utils;
 using SelroTor;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;

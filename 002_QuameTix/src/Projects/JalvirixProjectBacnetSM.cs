@@ -12,7 +12,6 @@ using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.SM;
 using QuameTix.Enums;
 using QuameTix.Forms;
-using QuameTix.XbLdoc;
 using MetroFramework;
 
 namespace QuameTix.Projects

@@ -27,19 +27,10 @@ using System.Net.NetworkInformation;
 using System.Management; // Needed for managed code WMI
 using IO = System.IO;
 using OfflineService;
-using QuameTix.Frm;
 using FileDlgExtenders.Properties;
 using QuameTix.Projects;
-using QuameTix.Protocols.BACnetIP.Internal.HVAC;
-using QuameTix.Lang;
 using QuameTix.Protocols.ME;
-using QuameTix.Protocols.CCT;
-using QuameTix.Protocols.CST;
-using QuameTix.Protocols.MELNetIP;
-using QuameTix.Protocols.MBUDP.Internal.HVAC;
-using QuameTix.Protocols.MBUDP;
 using QuameTix.Protocols.KNX.Internal.HVAC;
-using QuameTix.Protocols.BACnetIP;
 using QuameTix.Protocols.KNX;
 
 

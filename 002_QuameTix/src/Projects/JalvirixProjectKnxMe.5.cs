@@ -4,8 +4,6 @@ using QuameTix.Protocols;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.ME;
-using QuameTix.Tools;
-using QuameTix.Visualizations;
 using System;
 using System.Collections.Generic;
 using System.Linq;

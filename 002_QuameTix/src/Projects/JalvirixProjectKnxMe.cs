@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FileDlgExtenders;
 using WeifenLuo.WinFormsUI.Docking;
-using QuameTix.Ini;
-using QuameTix.Files;
-using QuameTix.Specifics;
 using XBlbaseFunctions;
 using System.Data;
 using System.Xml;
@@ -13,8 +10,6 @@ using System.Windows.Forms;
 using QuameTix.Protocols.ME;
 using QuameTix.Properties;
 using QuameTix.Protocols.KNX.Internal.HVAC;
-using QuameTix.Views;
-using QuameTix.ControlElements;
 using QuameTix.Protocols.KNX;
 
 namespace QuameTix.Projects

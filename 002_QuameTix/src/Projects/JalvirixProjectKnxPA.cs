@@ -8,8 +8,6 @@ using System.Xml.Schema;
 using Jalvirix.Schemas;
 using QuameTix.Enums;
 using QuameTix.Protocols;
-using QuameTix.Protocols.FCU;
-using QuameTix.Protocols.GHP;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.PA;

@@ -1,16 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuameTix.Protocols.OnOff;
-using QuameTix.Protocols.Modbus;
-using QuameTix.Devices;
-using QuameTix.WiFi;
-using QuameTix.Protocols.BACnet.BACnetMSTP;
-using QuameTix.Protocols.BACnet.BACnetIP;
-using QuameTix.Update;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
-using QuameTix.NRC10;
 using DataGridViewAutoFilter;
 using QuameTix.Protocols.SM;
 using System.Windows.Forms;

@@ -1,9 +1,7 @@
 using FileDlgExtenders;
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.KNX.HVAC;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.SM;
-using QuameTix.Protocols.SM.Units;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,7 +15,6 @@ using System.Reflection.Emit;
 using System.Net.NetworkInformation;
 using QuameTix.Properties;
 using System.ServiceModel.Channels;
-using QuameTix.Protocols.GWY;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using static QuameTix.Protocols.KNX.InterfaceObjects;

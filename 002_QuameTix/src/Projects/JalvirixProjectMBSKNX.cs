@@ -1,12 +1,10 @@
 using ClosedXML.Excel;
-using QuameTix.Projects.Tabs;
 using QuameTix.Properties;
 using MetroFramework;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using QuameTix.Protocols.BACnet;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;

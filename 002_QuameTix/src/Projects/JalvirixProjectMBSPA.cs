@@ -11,8 +11,6 @@ using QuameTix.Common;
 using QuameTix.Protocols;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Protocols.MB.General;
-using QuameTix.Device;
 using QuameTix.Protocols.PA;
 using QuameTix.Protocols.PA.Models;
 

@@ -12,7 +12,6 @@ using QuameTix.Protocols.BAC.External;
 using QuameTix.Protocols.MB.Internal;
 using WeifenLuo.WinFormsUI.Docking;
 using QuameTix.Protocols.BAC;
-using QuameTix.Common._Module;
 using Ookii.Dialogs;
 
 namespace QuameTix.Projects

@@ -2,13 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 
-using QuameTix.IProtect;
-using QuameTix.Languages;
-using QuameTix.Models;
 using QuameTix.Protocols;
 using QuameTix.Protocols.DALI;
-using QuameTix.Utils;
-using QuameTix.XMLCreator;
 using SelroTor;
 using SelroTor.Protocols;
 

@@ -1,6 +1,4 @@
-using QuameTix.Protocols.DMX.External;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Protocols.MB.Internal.Data;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using System;

@@ -9,7 +9,6 @@ using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
-using QuameTix.Dialogs;
 using QuameTix.Properties;
 
 namespace QuameTix.Projects

@@ -1,6 +1,5 @@
 using QuameTix.Common;
 using QuameTix.Enums;
-using QuameTix.Helpers;
 using QuameTix.Projects;
 using QuameTix.Properties;
 using QuameTix.Protocols;

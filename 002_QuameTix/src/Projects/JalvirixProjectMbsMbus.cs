@@ -18,7 +18,6 @@ using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.MBUS;
 using QuameTix.Protocols.MBUS.External;
-using QuameTix.Controls;
 
 using Ookii.Dialogs;
 using DataGridViewAutoFilter;

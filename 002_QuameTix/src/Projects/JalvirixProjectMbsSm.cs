@@ -4,7 +4,6 @@ using QuameTix.Protocols;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.SM;
-using QuameTix.Utils;
 using SelroTor;
 using System;
 using System.Collections.Generic;

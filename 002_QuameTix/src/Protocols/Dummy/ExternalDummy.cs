@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using QuameTix.JalvirixUtils;
-using QuameTix.Forms.Protocols;
 using QuameTix.Forms;
 
 namespace QuameTix.Protocols.Dummy

@@ -1,4 +1,3 @@
-using QuameTix.UiForms;
 using System;
 using System.Collections.Generic;
 using System.Linq;

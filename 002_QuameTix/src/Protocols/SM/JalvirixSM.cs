@@ -1,6 +1,5 @@
 using DGVNumericCell;
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.Modbus;
 using QuameTix.Protocols.SM;
 using QuameTix.JalvirixUtils;
 using System;

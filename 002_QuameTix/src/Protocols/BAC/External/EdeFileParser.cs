@@ -1,5 +1,4 @@
 using ClosedXML.Excel;
-using QuameTix.Protocols.Core;
 using System;
 using System.Collections.Generic;
 

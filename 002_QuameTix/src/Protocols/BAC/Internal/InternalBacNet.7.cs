@@ -5,10 +5,7 @@ using QuameTix.JalvirixUtils;
 using System.Globalization;
 using System.Net;
 using System.Windows.Forms;
-using QuameTix.UserControls;
-using QuameTix.Protocols.BAC.XBL;
 using System.Linq;
-using QuameTix.Protocols.BAC.BacEnums;
 using System.Xml;
 using System.Drawing;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using QuameTix.Protocols.BAC.Base;
 using QuameTix.JalvirixUtils;
 
 namespace QuameTix.Protocols.BAC.Internal

@@ -8,7 +8,6 @@ using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MBUS;
 using System.Windows.Forms;
-using QuameTix.Util;
 
 namespace QuameTix.Protocols.BAC.Internal
 {

@@ -13,21 +13,7 @@ using CSharpAnalytics;
 using WeifenLuo.WinFormsUI.Docking;
 using System.Windows.Forms;
 
-using QuameTix.DLLs;
-using QuameTix.IO;
-using QuameTix.Tools;
-using QuameTix.Items;
-using QuameTix.Meta;
-using QuameTix.Analysis;
-using QuameTix.Core.Menu;
-using QuameTix.CoreMenu;
 using QuameTix.Protocols.BAC;
-using QuameTix.Protocols.Agnostic;
-using QuameTix.Protocols.ModbusRTU;
-using QuameTix.JalvirixUtils.Crypto;
-using QuameTix.Radio;
-using QuameTix.DockingCore;
-using QuameTix.DLLs.Desktop;
 using System.Net;
 using System.IO.Ports;
 using System.Collections.Concurrent;
@@ -36,24 +22,17 @@ using System.Windows;
 using System.Data;
 using QuameTix.JalvirixUtils;
 using MetroFramework.Forms;
-using QuameTix.Wizard;
 using System.Net.NetworkInformation;
 using Timer = System.Windows.Forms.Timer;
 using System.Net.Sockets;
-using QuameTix.Protocols.M3;
 using System.Runtime.ExceptionServices;
 using System.Runtime.CompilerServices;
 using System.ServiceModel.Configuration;
 
 using MetroFramework.Controls;
-using QuameTix.Forms.DockingForms;
 using MetroFramework;
-using QuameTix.Core.Init;
 using QuameTix.Forms;
-using QuameTix.UI;
-using QuameTix.Protocols.Quantum;
 using QuameTix.Protocols.BAC.Internal;
-using QuameTix.IO.ProtocolSchema;
 
 namespace QuameTix.Protocols.BAC.Internal
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using QuameTix.Model;
 using QuameTix.Properties;
 
 using QuameTix.JalvirixUtils;

@@ -1,6 +1,4 @@
 using QuameTix.JalvirixUtils;
-using QuameTix.MapsApplication.Configurator.UI.Forms;
-using QuameTix.Protocols.Analytics.TypeConverter;
 using Ionic.Zip;
 using Microsoft.VisualBasic.FileIO;
 using System;

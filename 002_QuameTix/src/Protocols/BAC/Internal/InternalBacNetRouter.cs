@@ -1,6 +1,5 @@
 using JalvirixBACnet;
 using QuameTix.Forms.Controls;
-using QuameTix.JalvirixBox;
 using QuameTix.Properties;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Security.Permissions;
 
 using QuameTix.JalvirixUtils;
-using QuameTix.MAPS;
 using QuameTix.Properties;
 
 namespace QuameTix.Protocols.BAC.Internal

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using QuameTix.JalvirixUtils;
-using QuameTix.Languages;
 
 namespace QuameTix.Protocols.BAC.Internal
 {

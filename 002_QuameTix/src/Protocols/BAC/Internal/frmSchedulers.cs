@@ -1,4 +1,3 @@
-using QuameTix.Forms.Administrator.Internal;
 using QuameTix.JalvirixUtils;
 using System;
 using System.Collections.Generic;

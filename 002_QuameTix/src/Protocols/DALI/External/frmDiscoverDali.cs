@@ -1,5 +1,4 @@
 using QuameTix.Properties;
-using QuameTix.Resources.WindowsUtils;
 using MetroFramework;
 using MetroFramework.Controls;
 using System;

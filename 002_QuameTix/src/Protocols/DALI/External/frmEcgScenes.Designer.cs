@@ -1,4 +1,3 @@
-using QuameTix.forms;
 
 namespace QuameTix.Protocols.DALI.External
 {

@@ -7,7 +7,6 @@ using SelroTor;
 using MetroFramework;
 using MetroFramework.Forms;
 using QuameTix.Properties;
-using QuameTix.UserControls;
 using MetroFramework.Controls;
 
 namespace QuameTix.Protocols.DALI.External

@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using QuameTix.Utils;
 using QuameTix.Properties;
 using MetroFramework.Components;
 using JalvirixAnalytics = QuameTix.Utils.JalvirixAnalytics;

@@ -7,7 +7,6 @@ using System.Xml;
 using QuameTix.Properties;
 using QuameTix.JalvirixUtils;
 using QuameTix.Common;
-using QuameTix.Connections;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
 

@@ -1,5 +1,4 @@
 using QuameTix.JalvirixUtils;
-using QuameTix.Protocols.External;
 
 namespace QuameTix.Protocols.LON.External
 {

@@ -1,5 +1,4 @@
 using QuameTix.JalvirixUtils;
-using QuameTix.Protocols.External;
 using QuameTix.Properties;
 using MetroFramework;
 using System;

@@ -1,10 +1,7 @@
 using QuameTix.Common;
-using QuameTix.Devices.Krone.KNX;
 using QuameTix.Enums;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols.BAC;
-using QuameTix.Protocols.MB.Gateway;
-using QuameTix.Protocols.MBTCP;
 using QuameTix.Protocols.KNX;
 using MetroFramework;
 using System;

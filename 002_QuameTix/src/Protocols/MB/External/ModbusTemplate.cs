@@ -1,10 +1,7 @@
 using DataGridViewAutoFilter;
 using QuameTix.JalvirixUtils;
-using QuameTix.JalvirixXmlMod;
-using QuameTix.JalvirixXMLMod;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
-using QuameTix.Protocols.BACnetServer;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Protocols.MB.External;

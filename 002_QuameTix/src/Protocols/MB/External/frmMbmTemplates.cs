@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using QuameTix.Projects;
 using QuameTix.Properties;
-using QuameTix.Com.Serial;
 using MetroFramework;
 using MetroFramework.Components;
 using MetroFramework.Forms;

@@ -1,5 +1,4 @@
 using QuameTix.JalvirixUtils;
-using QuameTix.JalvirixUtils.Crypto;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
