@@ -8,7 +8,7 @@ namespace QuameTix
     /// Static helpers for FJ signals: external IDs, viewer value lines and air unit name/index
     /// conversion.
     /// </summary>
-    static class JalvirixFJ
+    static class JalvirixFj
     {
         /// <summary>
         /// Builds "IIIIIIII=value" where the ID is the external ID as 8 hex digits. Any float is

@@ -9,7 +9,7 @@ namespace QuameTix
     /// Static helpers for Hitachi (HI) and Hisense (HS) signals: external IDs, value checks,
     /// allowed value texts, unit types and node numbers.
     /// </summary>
-    static class JalvirixHS
+    static class JalvirixHs
     {
         #region Hitachi & Hisense signals
         public const int SIGNAL_ONOFF = 0;

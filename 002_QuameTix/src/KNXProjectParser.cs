@@ -8,7 +8,7 @@ namespace QuameTix
     using System.IO;
     using System.IO.Compression;
 
-    internal class KNXProjectParser
+    internal class KnxProjectParser
     {
         private string projFileName;
         private string tempPath;
@@ -16,19 +16,19 @@ namespace QuameTix
         private string projectXMLfileName;
         private string projectInfoXMLFile;
 
-        public List<KNXProjComObject> _comObjects;
-        public List<KNXProjGroupAddress> _addresses;
+        public List<KnxProjComObject> _comObjects;
+        public List<KnxProjGroupAddress> _addresses;
 
         private List<XmlNode> deviceInstanceNodes;
         private List<XmlNode> groupAddressNodes;
         private List<XmlDocument> catalogsXML;
 
-        public KNXProjectParser(string _filename)
+        public KnxProjectParser(string _filename)
         {
             deviceInstanceNodes = new List<XmlNode>();
             groupAddressNodes = new List<XmlNode>();
-            _comObjects = new List<KNXProjComObject>();
-            _addresses = new List<KNXProjGroupAddress>();
+            _comObjects = new List<KnxProjComObject>();
+            _addresses = new List<KnxProjGroupAddress>();
 
             projFileName = _filename;
 
@@ -129,7 +129,7 @@ namespace QuameTix
         /// ExtractComObjectsFromProject
         /// </summary>
         /// <returns></returns>
-        internal List<KNXProjComObject> ExtractComObjectsFromProject()
+        internal List<KnxProjComObject> ExtractComObjectsFromProject()
         {
             XmlDocument proj = new XmlDocument();
             proj.Load(projectXMLfileName);
@@ -157,9 +157,9 @@ namespace QuameTix
 
         private void ProcessThisGroupAddressNode(XmlNode node)
         {
-            KNXProjGroupAddress address;
+            KnxProjGroupAddress address;
 
-            address = new KNXProjGroupAddress();
+            address = new KnxProjGroupAddress();
             // Convert.ToInt16 throws for addresses above 32767, so the full 16-bit range of 0 to
             // 65535 does not fit.
             address.address = Convert.ToInt16(node.Attributes["Address"].Value);
@@ -272,7 +272,7 @@ namespace QuameTix
                         listeningName.Add(childGA.Attributes["GroupAddressRefId"].Value);
                     }
 
-                    KNXProjComObject smob = new KNXProjComObject();
+                    KnxProjComObject smob = new KnxProjComObject();
                     smob.W = W;
                     smob.R = R;
                     smob.commEnabled = commEnabled;
@@ -507,5 +507,42 @@ namespace QuameTix
                 return 3;
             }
         }
+    }
+
+    /// <summary>
+    /// Communication object read from a KNX project.
+    /// </summary>
+    internal struct KnxProjComObject
+    {
+        public string description;
+        public string dataType;
+        public bool U;
+        public bool T;
+        public bool Ri;
+        public bool W;
+        public bool R;
+        public bool commEnabled;
+        public string sendingName;
+        /// <summary>
+        /// Null on a default instance, unlike sendingName, which is a single string.
+        /// </summary>
+        public List<string> listeningName;
+    }
+
+    /// <summary>
+    /// Group address read from a KNX project.
+    /// </summary>
+    internal struct KnxProjGroupAddress
+    {
+        /// <summary>
+        /// Held as short, while GroupAddress.address is ushort. Addresses from 32768 up read as
+        /// negative here, e.g. 0x8001 becomes -32767.
+        /// </summary>
+        public short address;
+        public string id;
+        public string gaName;
+        public string gsName;
+        public string gpName;
+        public string dataType;
     }
 }

@@ -88,43 +88,6 @@ namespace QuameTix
     }
 
     /// <summary>
-    /// Communication object read from a KNX project.
-    /// </summary>
-    internal struct KNXProjComObject
-    {
-        public string description;
-        public string dataType;
-        public bool U;
-        public bool T;
-        public bool Ri;
-        public bool W;
-        public bool R;
-        public bool commEnabled;
-        public string sendingName;
-        /// <summary>
-        /// Null on a default instance, unlike sendingName, which is a single string.
-        /// </summary>
-        public List<string> listeningName;
-    }
-
-    /// <summary>
-    /// Group address read from a KNX project.
-    /// </summary>
-    internal struct KNXProjGroupAddress
-    {
-        /// <summary>
-        /// Held as short, while GroupAddress.address is ushort. Addresses from 32768 up read as
-        /// negative here, e.g. 0x8001 becomes -32767.
-        /// </summary>
-        public short address;
-        public string id;
-        public string gaName;
-        public string gsName;
-        public string gpName;
-        public string dataType;
-    }
-
-    /// <summary>
     /// Group address struct: address and unique identifier.
     /// </summary>
     public struct GroupAddress

@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 
 namespace QuameTix
 {
-    public partial class frmInternalASCII : Form
+    public partial class frmInternalAscii : Form
     {
         #region EVENT HANDLERS
         public event EventHandler UpdateInfo;
@@ -17,7 +17,7 @@ namespace QuameTix
         #region CONSTRUCTORS
         public bool enabled_ByteOrder = true;
         public bool enabled_updateMode = true;
-        public frmInternalASCII()
+        public frmInternalAscii()
         {
             InitializeComponent();
             // Needs the controls InitializeComponent has created, so it must come after it.

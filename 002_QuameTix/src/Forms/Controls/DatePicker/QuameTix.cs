@@ -11,7 +11,7 @@ namespace QuameTix.Forms.Controls.DatePicker
     /// Text box holding a date as "day/month/year/weekday", where any part may be "*" as a
     /// wildcard; the button edits it through a popup.
     /// </summary>
-    public class advancedDatePicker : System.Windows.Forms.TextBox
+    public class AdvancedDatePicker : System.Windows.Forms.TextBox
     {
         private PopupWindowHelper popupHelper;
         private System.Windows.Forms.DateTimePicker dtp;
@@ -28,7 +28,7 @@ namespace QuameTix.Forms.Controls.DatePicker
         /// <summary>
         /// bacnet sets IsBacnet, which is passed on to the popup form.
         /// </summary>
-        public advancedDatePicker(bool bacnet = false)
+        public AdvancedDatePicker(bool bacnet = false)
         {
             IsBacnet = bacnet;
             this.popupHelper = new PopupWindowHelper();
