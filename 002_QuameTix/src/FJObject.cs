@@ -24,11 +24,11 @@ namespace QuameTix
         /// <summary>
         /// List of operations to be performed on data.
         /// </summary>
-        public List<ConversionID> operationIDs;
+        public List<ConversionId> operationIDs;
         /// <summary>
         /// List of filters to be performed on data.
         /// </summary>
-        public List<ConversionID> filterIDs;
+        public List<ConversionId> filterIDs;
         /// <summary>
         /// Conversion index to apply on data.
         /// </summary>
