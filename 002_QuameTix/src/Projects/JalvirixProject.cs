@@ -1067,9 +1067,12 @@ namespace QuameTix.Projects
         public abstract string CreateAskValueLine(int columnIndex, int objConfigID);
 
         /// <summary>
-        /// Updates All Objects Buffers.
+        /// Updates All Objects Buffers. No project type overrides it, so here nothing is updated.
         /// </summary>
-        public abstract bool UpdateObjectValuesFromXML(XmlDocument projectFile);
+        public virtual bool UpdateObjectValuesFromXML(XmlDocument projectFile)
+        {
+            return false;
+        }
 
         internal virtual void AddSpecificExcelWorksheets(XLWorkbook _workBookClosed)
         {
