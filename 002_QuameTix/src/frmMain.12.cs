@@ -456,7 +456,7 @@ namespace QuameTix
 
 		private void b_loadXBL_Click(object sender, EventArgs e)
 		{
-			string text = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.XBL, "Open file", false, "config_file");
+			string text = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.XblFiles, "Open file", false, "config_file");
 			if (!string.IsNullOrEmpty(text))
 			{
 				byte[] xBLData = File.ReadAllBytes(text);
@@ -726,7 +726,7 @@ namespace QuameTix
 						return;
 					}
 					Color foreColor;
-					if (!mProject.CheckDeviceMatches(_discoveredDevices, ConnMode.IP, _discoveredDevices[e.Index].ip))
+					if (!mProject.CheckDeviceMatches(_discoveredDevices, ConnMode.TCP, _discoveredDevices[e.Index].ip))
 					{
 						foreColor = Color.Red;
 					}
