@@ -721,7 +721,7 @@ namespace QuameTix
             convObj.filterIDs = prtObject.filterIDs;
             convObj.operationIDs = prtObject.operationIDs;
             convObj.typeDescriptor = JalvirixAb.ConvertDataTypeToString(prtObject.dataType);
-            if (prtObject.direction == PrtDirection.READ)
+            if (prtObject.direction == PrtDirection.INPUT)
                 convObj.rwMode = ConvReadWrite.READ;
             else
                 convObj.rwMode = ConvReadWrite.WRITE;

@@ -1,6 +1,7 @@
 using QuameTix.Projects;
 using QuameTix.Properties;
 using QuameTix.Enums;
+using QuameTix.JalvirixUtils;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -105,7 +106,7 @@ namespace QuameTix
                     xblElements.Add(xblNode);
                 
                 //EXTRA PROTOCOL
-                if (project.ExtraProtocol != ExtraProtocol.none)
+                if (project.ExtraProtocol != Extra_Protocol.NONE)
                 {
                     if (!project.CreateExtraXBLNode(out xblNode, out messageError))
                     {

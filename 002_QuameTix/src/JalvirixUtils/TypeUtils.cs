@@ -754,7 +754,7 @@ namespace QuameTix.JalvirixUtils
             System.Net.IPAddress tmpIP = null;
             // check endian-ness, because IPV4 requires big-endian number... 
             if (BitConverter.IsLittleEndian)
-                tmpIP = new System.Net.IPAddress(BitConverter.ToUInt32(BitConverter.GetBytes(ipAddress).Reverse().ToArray(), 0));
+                tmpIP = new System.Net.IPAddress(BitConverter.ToUInt32(Enumerable.Reverse(BitConverter.GetBytes(ipAddress)).ToArray(), 0));
             else
                 tmpIP = new System.Net.IPAddress(ipAddress);
 

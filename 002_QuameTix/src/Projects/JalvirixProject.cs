@@ -23,6 +23,7 @@ using QuameTix.Protocols.PA;
 using QuameTix.Protocols.PRT.External;
 using QuameTix.Protocols.SM;
 using QuameTix.Properties;
+using Resources = QuameTix.Properties.Resources;
 using SelroTor;
 using MetroFramework;
 using System;

@@ -2754,6 +2754,11 @@ namespace QuameTix.Protocols.KNX
         /// <summary>
         /// The first member is the default value of the shared selection in JalvirixKnx.
         /// </summary>
-        INCLUDE_23_10_11_232, NOT_INCLUDE_23_10_11_232
+        INCLUDE_23_10_11_232, NOT_INCLUDE_23_10_11_232,
+        /// <summary>
+        /// Neither choice: the DPT lists are left as they are. The internal and external KNX
+        /// protocols start with it.
+        /// </summary>
+        COMMON
     }
 }
