@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using FujitsuMessages;
 using System.Xml;
 using SelroTor;
-using static QuameTix.Reports;
-using static QuameTix.ComLogger;
 using QuameTix.Protocols;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.FJ;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FileDlgExtenders;
 using WeifenLuo.WinFormsUI.Docking;
-using XBlbaseFunctions;
 using System.Data;
 using System.Xml;
 using System.Windows.Forms;

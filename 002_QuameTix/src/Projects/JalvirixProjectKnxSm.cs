@@ -17,8 +17,6 @@ using QuameTix.Properties;
 using System.ServiceModel.Channels;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using static QuameTix.Protocols.KNX.InterfaceObjects;
-using static QuameTix.Protocols.KNX.HVAC.IntEnum;
 
 namespace QuameTix.Projects
 {

@@ -5,7 +5,7 @@ using QuameTix.Protocols.MB.Router;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Linq;
-using static QuameTix.Protocols.JalvirixConversion;
+using static QuameTix.JalvirixConversion;
 using QuameTix.Protocols.MB.Internal;
 using System.Xml;
 using QuameTix.Properties;

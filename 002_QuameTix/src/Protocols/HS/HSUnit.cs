@@ -1,6 +1,4 @@
 using QuameTix.Common;
-using static QuameTix.Protocols.HS.HS;
-using static QuameTix.Common.Common;
 
 namespace QuameTix.Protocols.HS
 {

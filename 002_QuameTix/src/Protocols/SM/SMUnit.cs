@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using QuameTix.Common;
-using static QuameTix.Common.Common;
-using static QuameTix.Protocols.SM.SM;
-using static QuameTix.Protocols.Templates.Templates;
 
 namespace QuameTix.Protocols.SM
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Text;
 using System.Xml;
 using SelroTor;
-using static QuameTix.JalvirixDefinitions;
 using C = QuameTix.Properties.Resources;
 
 namespace QuameTix.Protocols.DALI.External

@@ -8,7 +8,6 @@ using System.IO;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.MB;
 using QuameTix.JalvirixUtils;
-using static QuameTix.Protocols.OPCClient.OPCInternal;
 using static QuameTix.Protocols.BAC.JalvirixBACnet;
 using static QuameTix.Protocols.MB.JalvirixMb;
 
