@@ -184,7 +184,7 @@ namespace QuameTix
             return conv;
         }
 
-        public static Conversion CreateConversion(int id, ConversionType type, float param1, float param2, float param3, float param4)
+        public static Conversion CreateConversion(int id, ConversionType type, float param1, float param2 = 0, float param3 = 0, float param4 = 0)
         {
             Conversion conv = new Conversion();
             conv.Index = id;

@@ -28,17 +28,17 @@ namespace QuameTix.Enums
     /// <summary>
     /// Operation ids of the fixed FJ conversions. Ids 0 to 6 are the single-entry remaps of the
     /// general commands; these follow in the order the operations are created, so each id is also
-    /// the position in the operations list.
+    /// the position in the operations list. Plain numbers, since signals take them as an int.
     /// </summary>
-    public enum ConversionIndex
+    public static class ConversionIndex
     {
-        FJ_OPMODE_INT = 7,
-        FJ_FANSPEED_INT = 8,
-        FJ_FANSPEED_MED_INT = 9,
-        FJ_VANEPOSUD_INT = 10,
-        FJ_VANEPOSLR_INT = 11,
-        FJ_SETPOINT_INT = 12,
-        FJ_INVERTED_INT = 13,
-        FJ_ONOFF_INT = 14
+        public const int FJ_OPMODE_INT = 7;
+        public const int FJ_FANSPEED_INT = 8;
+        public const int FJ_FANSPEED_MED_INT = 9;
+        public const int FJ_VANEPOSUD_INT = 10;
+        public const int FJ_VANEPOSLR_INT = 11;
+        public const int FJ_SETPOINT_INT = 12;
+        public const int FJ_INVERTED_INT = 13;
+        public const int FJ_ONOFF_INT = 14;
     }
 }
