@@ -1,4 +1,3 @@
-using Ionic.Zip;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using SelroTor;

@@ -9,12 +9,11 @@ using QuameTix.Projects;
 using QuameTix.Properties;
 using SelroTor;
 using MetroFramework;
+using MetroFramework.Forms;
 using System.ServiceModel;
 using System.Management;
 using System.Linq;
 using CSharpAnalytics;
-using CSharpAnalytics.Protocols;
-using CSharpAnalytics.Net45;
 
 namespace QuameTix
 {

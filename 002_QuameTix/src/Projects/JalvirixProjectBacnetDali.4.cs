@@ -1,8 +1,6 @@
-using FileDlgExtenders;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
-using Ionic.Zip;
 using System;
 using System.Linq;
 using System.Windows.Forms;

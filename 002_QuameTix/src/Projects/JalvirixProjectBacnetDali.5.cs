@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.DALI;

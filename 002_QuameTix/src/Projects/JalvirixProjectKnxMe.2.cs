@@ -1,4 +1,3 @@
-using FileDlgExtenders;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -27,7 +26,6 @@ using System.Net.NetworkInformation;
 using System.Management; // Needed for managed code WMI
 using IO = System.IO;
 using OfflineService;
-using FileDlgExtenders.Properties;
 using QuameTix.Projects;
 using QuameTix.Protocols.ME;
 using QuameTix.Protocols.KNX.Internal.HVAC;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
-using DataGridViewAutoFilter;
 using QuameTix.Protocols.SM;
 using System.Windows.Forms;
 

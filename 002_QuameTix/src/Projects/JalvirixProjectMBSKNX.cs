@@ -8,7 +8,6 @@ using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
-using DataGridViewAutoFilter;
 using MetroFramework.Components;
 using MetroFramework.Forms;
 using WeifenLuo.WinFormsUI.Docking;

@@ -20,7 +20,6 @@ using QuameTix.Protocols.MBUS;
 using QuameTix.Protocols.MBUS.External;
 
 using Ookii.Dialogs;
-using DataGridViewAutoFilter;
 using Microsoft.VisualBasic.PowerPacks;
 using System.Xml.Schema;
 using QuameTix.Protocols;

@@ -1,5 +1,4 @@
 using QuameTix.JalvirixUtils;
-using Ionic.Zip;
 using Microsoft.VisualBasic.FileIO;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using QuameTix.JalvirixUtils;
-using JalvirixUtils;
 
 
 namespace QuameTix.Protocols.MBUS.External

@@ -9,7 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.JalvirixUtils;
-using JalvirixSkybound.ThirdParty;
 using Resources = QuameTix.Properties.Resources;
 using FileUtils = QuameTix.JalvirixUtils.FileUtils;
 
