@@ -24,7 +24,9 @@ namespace QuameTix
 
             public static long WritePrivateProfileString(string section, string key, string val, string filePath)
             {
-                return _WritePrivateProfileString(section, key, val, filePath);
+                // Without kernel32 (Mono on Linux) the stand-in does the same on the file.
+                try { return _WritePrivateProfileString(section, key, val, filePath); }
+                catch (DllNotFoundException) { return Kernel32.PrivateProfile.WritePrivateProfileString(section, key, val, filePath); }
             }
 
             [DllImport("kernel32", EntryPoint = "GetPrivateProfileString")]
@@ -32,7 +34,8 @@ namespace QuameTix
 
             public static int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath)
             {
-                return _GetPrivateProfileString(section, key, def, retVal, size, filePath);
+                try { return _GetPrivateProfileString(section, key, def, retVal, size, filePath); }
+                catch (DllNotFoundException) { return Kernel32.PrivateProfile.GetPrivateProfileString(section, key, def, retVal, size, filePath); }
             }
             
 
@@ -45,7 +48,8 @@ namespace QuameTix
 
             public static int GetPrivateProfileString(string Section, int Key, string Value, [MarshalAs(UnmanagedType.LPArray)] byte[] Result, int Size, string FileName)
             {
-                return _GetPrivateProfileString(Section, Key, Value, Result, Size, FileName);
+                try { return _GetPrivateProfileString(Section, Key, Value, Result, Size, FileName); }
+                catch (DllNotFoundException) { return Kernel32.PrivateProfile.GetPrivateProfileNames(Section, Value, Result, Size, FileName); }
             }
 
             /// <summary>
@@ -57,7 +61,8 @@ namespace QuameTix
 
             public static int GetPrivateProfileString(int Section, string Key, string Value, [MarshalAs(UnmanagedType.LPArray)] byte[] Result, int Size, string FileName)
             {
-                return _GetPrivateProfileString(Section, Key, Value, Result, Size, FileName);
+                try { return _GetPrivateProfileString(Section, Key, Value, Result, Size, FileName); }
+                catch (DllNotFoundException) { return Kernel32.PrivateProfile.GetPrivateProfileNames(null, Value, Result, Size, FileName); }
             }
         }
 
