@@ -184,7 +184,7 @@ namespace QuameTix
             return conv;
         }
 
-        public static Conversion CreateConversion(int id, ConversionType type, float param1, float param2, float param3, float param4)
+        public static Conversion CreateConversion(int id, ConversionType type, float param1, float param2 = 0, float param3 = 0, float param4 = 0)
         {
             Conversion conv = new Conversion();
             conv.Index = id;
@@ -721,7 +721,7 @@ namespace QuameTix
             convObj.filterIDs = prtObject.filterIDs;
             convObj.operationIDs = prtObject.operationIDs;
             convObj.typeDescriptor = JalvirixAb.ConvertDataTypeToString(prtObject.dataType);
-            if (prtObject.direction == PrtDirection.READ)
+            if (prtObject.direction == PrtDirection.INPUT)
                 convObj.rwMode = ConvReadWrite.READ;
             else
                 convObj.rwMode = ConvReadWrite.WRITE;

@@ -1,10 +1,6 @@
-using QuameTix.Communication;
 using QuameTix.Protocols.BAC;
-using QuameTix.Protocols.BAC.Interface;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
-using QuameTix.Protocols.DALI.GEAPII;
-using QuameTix.Utilities;
 using System;
 using System.Linq;
 using System.Windows.Forms;

@@ -1,8 +1,6 @@
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.KNX.HVAC;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.SM;
-using QuameTix.Protocols.SM.Units;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -14,11 +12,8 @@ using System.Reflection.Emit;
 using System.Net.NetworkInformation;
 using QuameTix.Properties;
 using System.ServiceModel.Channels;
-using QuameTix.Protocols.GWY;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using static QuameTix.Protocols.KNX.InterfaceObjects;
-using static QuameTix.Protocols.KNX.HVAC.IntEnum;
 
 namespace QuameTix.Projects
 {

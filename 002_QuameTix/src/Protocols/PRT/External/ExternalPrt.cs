@@ -9,9 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.JalvirixUtils;
-using QuameTix.JalvirixUtils.JalvirixMessage;
-using QuameTix.JalvirixUtils.JalvirixMessage.GuiHandler;
-using QuameTix.Protocols.SingularConversions;
 using Resources = QuameTix.Properties.Resources;
 using FileUtils = QuameTix.JalvirixUtils.FileUtils;
 
