@@ -19,12 +19,10 @@ using QuameTix.JalvirixUtils;
 using MetroFramework;
 using System.Xml.Serialization;
 using QuameTix.Common;
-using QuameTix.NonASCII;
 using System.Globalization;
 using CSharpAnalytics;
 using Microsoft.VisualBasic;
 using System.Management;
-using QuameTix.Validators;
 using System.Resources;
 
 namespace QuameTix
