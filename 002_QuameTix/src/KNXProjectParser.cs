@@ -822,6 +822,10 @@ namespace QuameTix
     {
         public string description;
         public string dataType;
+        /// <summary>
+        /// Catalog ObjectSize, e.g. "1 Bit" or "2 Bytes", used when dataType is empty.
+        /// </summary>
+        public string objectSize;
         public bool U;
         public bool T;
         public bool Ri;
