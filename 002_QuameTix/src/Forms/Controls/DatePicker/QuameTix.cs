@@ -350,7 +350,7 @@ namespace QuameTix.Protocols.BAC
         public string name;
         public string description;
         public int objectID;
-        public BACNetType typeIndex;
+        public BacnetType typeIndex;
         public int bacInstance;
         public int valueType;
         public int priority;
@@ -427,7 +427,7 @@ namespace QuameTix.Protocols.BAC
         public string name;
         public string description;
         public int objectID;
-        public BACNetType typeIndex;
+        public BacnetType typeIndex;
         public int bacInstance;
         public int trendMode;
         public bool enabled;

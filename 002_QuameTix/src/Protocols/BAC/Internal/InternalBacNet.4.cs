@@ -1,5 +1,5 @@
 using ClosedXML.Excel;
-using DotNetBacNetProperties;
+using DotNetBacNetProperties = QuameTix.Protocols.BAC;
 using Ookii.Dialogs;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
