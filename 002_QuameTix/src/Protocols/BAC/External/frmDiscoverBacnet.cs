@@ -13,7 +13,6 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using DataTypes;
 
 namespace QuameTix.Protocols.BAC.External
 {

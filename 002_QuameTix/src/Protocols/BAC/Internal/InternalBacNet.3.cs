@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
-using static QuameTix.Protocols.BAC.BacnetHelper;
 using ClosedXML.Excel;
-using static QuameTix.Protocols.BAC.Internal.BacnetInternalStructures;
 using System.Diagnostics;
 
 namespace QuameTix.Protocols.BAC.Internal

@@ -1,5 +1,3 @@
-using JalvirixBapi;
-using JalvirixBox;
 using QuameTix.Forms;
 using QuameTix.Forms.Controls;
 using QuameTix.JalvirixUtils;

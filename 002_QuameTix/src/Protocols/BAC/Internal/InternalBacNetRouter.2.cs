@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using static QuameTix.Protocols.BAC.Internal.BacnetUtils;
 using static QuameTix.XBLParser;
-using static QuameTix.SupportClasses;
 
 
 namespace QuameTix.Protocols.BAC.Internal

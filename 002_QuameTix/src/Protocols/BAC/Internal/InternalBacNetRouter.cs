@@ -1,4 +1,3 @@
-using JalvirixBACnet;
 using QuameTix.Forms.Controls;
 using QuameTix.JalvirixBox;
 using QuameTix.Properties;

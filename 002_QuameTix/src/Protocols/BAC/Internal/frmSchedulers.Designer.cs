@@ -1,6 +1,5 @@
 using QuameTix.Forms.Administrator.Internal;
 using QuameTix.JalvirixUtils;
-using SelroTor.BACnet;
 
 namespace QuameTix.Protocols.BAC.Internal
 {

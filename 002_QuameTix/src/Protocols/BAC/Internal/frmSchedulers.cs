@@ -11,7 +11,6 @@ using System.Threading;
 using System.Drawing;
 using System.Globalization;
 using QuameTix.Properties;
-using SelroTor.BACnet;
 using Calendar = System.Windows.Forms.Calendar.Calendar;
 
 namespace QuameTix.Protocols.BAC.Internal
