@@ -7,7 +7,7 @@ using System.Net;
 using System.Windows.Forms;
 using MetroFramework;
 using QuameTix.Bacnet;
-using QuameTix.JalvirixUtils;
+using JalvirixUtils;
 using QuameTix.Forms.Controls;
 using JalvirixBACnetClient;
 
