@@ -699,50 +699,6 @@ namespace QuameTix
             }
         }
 
-        /// <summary>
-        /// Will calculate all number of states.
-        /// </summary>
-        public void UpdateNumOfStates()
-        {
-            for (int i = 0; i < _bacObjects.Count; i++)
-            {
-                BACNetSrvObject myObject = _bacObjects[i];
-                // Binary gives 2, multistate gives the element count of its entry or 65535 when no
-                // entry is set, and every other kind gives -1, which the grid shows as "-".
-                myObject.numOfStates = CalculateNumOfStates(myObject);
-
-                _bacObjects[i] = myObject; // Update change in main BACnet Server list
-            }
-        }
-
-        private int CalculateNumOfStates(BACNetSrvObject newObject)
-        {
-            try
-            {
-                if (JalvirixBACnet.ObjectIsBinary(newObject))
-                {
-                    return 2; // BINARY
-                }
-                else if (JalvirixBACnet.ObjectIsMultistate(newObject))
-                {
-                    if (newObject.lutIndex != -1)
-                    {
-                        return _multiStateValues[newObject.lutIndex].numberOfElements; // MULTISTATE
-                    }
-
-                    return 65535;
-                }
-                else
-                {
-                    return -1; // ANALOG
-                }
-            }
-            catch (Exception ex)
-            {
-                JalvirixLog.WriteError("Unable to CalculateNumOfStates. ", ex);
-                return -1;
-            }
-        }
 
         /// <summary>
         /// Builds an eight-character bit string. Low limit sets the leftmost character (value 128)

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using QuameTix.Properties;
+using QuameTix.Protocols.BAC;
 
 namespace QuameTix
 {
@@ -23,7 +24,7 @@ namespace QuameTix
             InitializeComponent();
 
             TabOrderManager tm = new TabOrderManager(this);
-            tm.SetTabOrder(TabOrderManager.TabScheme.AcrossFirst);
+            tm.SetTabOrder();
 
             SetCustomTooltips();
 
@@ -39,7 +40,7 @@ namespace QuameTix
             InitializeComponent();
 
             TabOrderManager tm = new TabOrderManager(this);
-            tm.SetTabOrder(TabOrderManager.TabScheme.AcrossFirst);
+            tm.SetTabOrder();
 
             SetCustomTooltips();
 

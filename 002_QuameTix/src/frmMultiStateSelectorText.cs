@@ -7,6 +7,7 @@ using MetroFramework;
 using MetroFramework.Components;
 using MetroFramework.Forms;
 using QuameTix.Properties;
+using QuameTix.Protocols.BAC;
 
 namespace QuameTix
 {
@@ -30,7 +31,7 @@ namespace QuameTix
 
 
             TabOrderManager tabOrderManagerInstance = new TabOrderManager(this); // pass your form as a parameter
-            tabOrderManagerInstance.SetTabOrder(TabOrderManager.TabScheme.AcrossFirst);
+            tabOrderManagerInstance.SetTabOrder();
 
             // Custom toolips
             SetCustomTooltips();
