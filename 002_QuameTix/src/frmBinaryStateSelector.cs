@@ -119,19 +119,19 @@ namespace QuameTix
 
                     //Index
                     DataGridViewCell dgvCell = new DataGridViewTextBoxCell();
-                    dgvCell.Value = item.index.ToString();
+                    dgvCell.Value = item.Index.ToString();
                     row.Cells.Add(dgvCell);
                     dgvCell.Style.BackColor = System.Drawing.Color.White;
 
                     //Active text
                     dgvCell = new DataGridViewTextBoxCell();
-                    dgvCell.Value = item.activeText;
+                    dgvCell.Value = item.ActiveText;
                     row.Cells.Add(dgvCell);
                     dgvCell.Style.BackColor = System.Drawing.Color.White;
 
                     //Inactive text
                     dgvCell = new DataGridViewTextBoxCell();
-                    dgvCell.Value = item.inactiveText;
+                    dgvCell.Value = item.InactiveText;
                     row.Cells.Add(dgvCell);
                     dgvCell.Style.BackColor = System.Drawing.Color.White;
 

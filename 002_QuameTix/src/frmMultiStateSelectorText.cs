@@ -111,9 +111,9 @@ namespace QuameTix
                 // texts needs n + 2 columns. Columns are only ever added, so the grid ends up as
                 // wide as the largest table. For example, tables of 3 and 5 texts give 7 columns,
                 // named "Text State 1" to "Text State 5".
-                if (item.numberOfElements > (dgv_stateText.ColumnCount - 2))
+                if (item.ElementsCount > (dgv_stateText.ColumnCount - 2))
                 {
-                    for (int j = dgv_stateText.ColumnCount; j < item.numberOfElements + 2; j++)
+                    for (int j = dgv_stateText.ColumnCount; j < item.ElementsCount + 2; j++)
                     {
 
                         DataGridViewCell cell = new DataGridViewTextBoxCell();
@@ -141,22 +141,22 @@ namespace QuameTix
                 {
                     DataGridViewRow row = new DataGridViewRow();
                     DataGridViewCell cell = new DataGridViewTextBoxCell();
-                    cell.Value = item.index.ToString();
+                    cell.Value = item.Index.ToString();
                     row.Cells.Add(cell);
                     cell.Style.BackColor = System.Drawing.Color.White;
 
 
                     DataGridViewCell cell2 = new DataGridViewTextBoxCell();
-                    cell2.Value = item.numberOfElements.ToString();
+                    cell2.Value = item.ElementsCount.ToString();
                     row.Cells.Add(cell2);
                     cell2.Style.BackColor = System.Drawing.Color.White;
 
                     // A table with fewer texts than the grid has columns leaves the trailing cells
                     // of its row empty.
-                    for (int i = 0; i < item.numberOfElements; i++)
+                    for (int i = 0; i < item.ElementsCount; i++)
                     {
                         DataGridViewTextBoxCell cell3 = new DataGridViewTextBoxCell();
-                        cell3.Value = item.texts[i].ToString();
+                        cell3.Value = item.TextsList[i].ToString();
                         cell3.MaxInputLength = MAX_LENGTH_STATETEXT;
                         row.Cells.Add(cell3);
                         cell3.Style.BackColor = System.Drawing.Color.White;
@@ -197,8 +197,8 @@ namespace QuameTix
         {
             MultiStatesConfigObject table = default(MultiStatesConfigObject);
             // A new table takes the next free index and starts with two empty state texts.
-            table.index = this.multiStateTables.Count;
-            table.numberOfElements = 2;
+            table.Index = this.multiStateTables.Count;
+            table.ElementsCount = 2;
 
 
             List<int> _values = new List<int>();
@@ -208,7 +208,7 @@ namespace QuameTix
 
             _values.Add(0);
             _values.Add(1);
-            table.texts = _text;
+            table.TextsList = _text;
             multiStateTables.Add(table);
         }
 

@@ -10,6 +10,16 @@ namespace QuameTix.Protocols.BAC
     public class BACCalendar
     {
         /// <summary>
+        ///     Kind of a calendar entry, the value of CalendarEntry.Type
+        /// </summary>
+        public enum CalendarEntryType
+        {
+            SingleDate = CalendarEntry.DATE,
+            DateRange = CalendarEntry.DATERANGE,
+            WeekNDay = CalendarEntry.WEEKNDAYS
+        }
+
+        /// <summary>
         ///     Name of the BACnet object
         /// </summary>
         public string Name { get; set; }

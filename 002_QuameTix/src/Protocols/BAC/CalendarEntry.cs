@@ -8,6 +8,13 @@ namespace QuameTix.Protocols.BAC
     /// </summary>
     public class CalendarEntry
     {
+        /// <summary>
+        /// Values of Type, the BACnet calendar entry choice as the XBL stores it.
+        /// </summary>
+        public const int DATE = 0;
+        public const int DATERANGE = 1;
+        public const int WEEKNDAYS = 2;
+
         public string Description { get; set; }
         public int Type { get; set; }
         public BacnetDateEntry SingleDate { get; set; }

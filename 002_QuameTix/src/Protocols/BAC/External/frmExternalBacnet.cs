@@ -593,7 +593,7 @@ namespace QuameTix.Protocols.BAC.External
             String edeFile = "";
             EdeFileParser ede = null;
 
-            edeFile = FileUtils.OpenFileDialog(DirectoryName: "", DialogFilter: FileUtils.EDialogFilter.BACNET_EDE, Refresh: "Open file", CheckPathExists: false);
+            edeFile = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.BacEdeFile, "Open file", false);
             if (String.IsNullOrEmpty(edeFile))
             {
                 //CANCEL

@@ -108,7 +108,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // At 40 entries (positions 0 to 39) no further row is added.
             if (binaryStateTables.Count >= MAX_LUT_ITEMS)
             {
-                MetroFramework.MetroMessageBox.Show(this, String.Format(Properties.Resources.message_MX_maxLutItems, MAX_LUT_ITEMS), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroFramework.MetroMessageBox.Show(this, String.Format(Resources.message_MX_maxLutItems, MAX_LUT_ITEMS), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
             {

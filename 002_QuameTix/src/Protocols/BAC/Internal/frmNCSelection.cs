@@ -66,7 +66,7 @@ namespace QuameTix.Protocols.BAC.Internal
             _modifyObject = bacObject;
             currentNC = ncObjects;
             InitializeComponent();
-            QuameTix.Common.Analytics.JalvirixAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         private void SetCustomTooltips()
