@@ -24,6 +24,15 @@ namespace QuameTix.Protocols.BAC
         public const int MAX_DEVINSTANCE = 4194302;
         public const int MAX_BACNAMELENGHT = 64;
 
+        /// <summary>
+        /// IP address a new client device or notification destination starts with. The setting
+        /// BacnetDefaultRecipientIP gives it (this machine, 127.0.0.1, in every run and test).
+        /// </summary>
+        internal static string DefaultRecipientIP
+        {
+            get { return System.Configuration.ConfigurationManager.AppSettings["BacnetDefaultRecipientIP"] ?? "192.168.100.10"; }
+        }
+
         private const string ANALOG_INPUT_SHORT_STRING = "0: AI";
         private const string ANALOG_OUTPUT_SHORT_STRING = "1: AO";
         private const string ANALOG_VALUE_SHORT_STRING = "2: AV";
@@ -279,7 +288,7 @@ namespace QuameTix.Protocols.BAC
             newDevice.Enabled = true;
             newDevice.RecipientType = BacRecipientType.DEVICE;
 
-            newDevice.RecipientAddressIP = "192.168.100.10";
+            newDevice.RecipientAddressIP = DefaultRecipientIP;
             newDevice.RecipientAddressPort = KnownUDPPorts.BACNET_PORT;
             newDevice.RecipientAddressMSTP = 0;
 
@@ -1494,7 +1503,7 @@ namespace QuameTix.Protocols.BAC
             newDest.RecipientType = BacRecipientType.DEVICE;
             newDest.RecipientInstance = 0;
             newDest.RecipientAddressMSTP = 0;
-            newDest.RecipientAddressIP = "192.168.100.10";
+            newDest.RecipientAddressIP = DefaultRecipientIP;
             newDest.RecipientOtherAddress = new byte[] { 255 };
             newDest.RecipientAddressPort = KnownUDPPorts.BACNET_PORT;
             newDest.RecipientNetworkNumber = 0;
