@@ -512,7 +512,7 @@ namespace QuameTix.Projects
                 // with type 2 and conversion 255, which means no conversion, is added for the same
                 // source index. Objects therefore point into the link table rather than straight
                 // at a partner list.
-                int linkID = mLinkTable.CreateNewLinkItem(1, newOBJBac.ExternalID, newOBJBac.ConversionID);
+                int linkID = mLinkTable.CreateNewLinkItem(1, newOBJBac.ExternalID, newOBJBac.ConversionID, false);
                 mLinkTable.CreateNewLinkItem(2, newOBJBac.ExternalID, 255, true);
                 newOBJBac.ExternalID = linkID;
                 mInternal._enabledBacObjects[i] = newOBJBac;
@@ -525,7 +525,7 @@ namespace QuameTix.Projects
                 newOBJKnx.UseLinkTables = true;
                 // KNX objects add link items of types 0 and 2. The returned ID is narrowed to
                 // short, so a link table longer than short.MaxValue would wrap around.
-                short linkID = (short)mLinkTable.CreateNewLinkItem(0, newOBJKnx.ExternalID, newOBJKnx.ConversionID);
+                short linkID = (short)mLinkTable.CreateNewLinkItem(0, newOBJKnx.ExternalID, newOBJKnx.ConversionID, false);
                 mLinkTable.CreateNewLinkItem(2, newOBJKnx.ExternalID, newOBJKnx.ConversionID, true);
                 newOBJKnx.ExternalID = linkID;
                 mExternal._enabledKnxObjects[i] = newOBJKnx;
@@ -538,7 +538,7 @@ namespace QuameTix.Projects
                 newOBJMbs.useLinkTables = true;
                 // Modbus objects link towards types 0 and 1. The first item carries conversion 255
                 // and the second carries the object's own conversion.
-                int linkID = (short)mLinkTable.CreateNewLinkItem(0, newOBJMbs.externalID, 255);
+                int linkID = (short)mLinkTable.CreateNewLinkItem(0, newOBJMbs.externalID, 255, false);
                 mLinkTable.CreateNewLinkItem(1, newOBJMbs.externalID, newOBJMbs.conversionID, true);
                 newOBJMbs.externalID = (short)linkID;
                 mExtraMBS.EnabledMbsObjects[i] = newOBJMbs;

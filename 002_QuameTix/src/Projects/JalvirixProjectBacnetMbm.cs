@@ -81,7 +81,7 @@ namespace QuameTix.Projects
             mExternal.AutoEnumRegistersHandler += new EventHandler(AutoEnumRegistersHandler);
             // A default slave side exists even before any project is parsed, so the extra-side
             // calls have an object to work on.
-            mExtraMBS = new InternalMbs(isExtraMBS: true, initializeForm);
+            mExtraMBS = new InternalMbs(true, initializeForm);
             OemCodes.Add(0);
             OemCodes.Add(2);
         }
@@ -109,7 +109,7 @@ namespace QuameTix.Projects
             }
             // A fresh instance replaces the default so that values parsed earlier do not carry
             // over.
-            mExtraMBS = new InternalMbs(isExtraMBS: true, initializeForm: true);
+            mExtraMBS = new InternalMbs(true, true);
             mExtraMBS.ParseProtocolXML(node);
         }
 
@@ -176,16 +176,16 @@ namespace QuameTix.Projects
                     case "Modbus":
                         {
                             mExternal.media = 0;
-                            mExternal.baudRate = Convert.ToInt32(V4Utils.ExtractV4Value(isCOMTitle: true, iniFile.IniReadValue("Modbus", "Baudios")));
+                            mExternal.baudRate = Convert.ToInt32(V4Utils.ExtractV4Value(true, iniFile.IniReadValue("Modbus", "Baudios")));
                             // The stored MSB_LSB flag is inverted to give the byte-order flag used
                             // here.
-                            bool byteOrderFlag = !Convert.ToBoolean(Convert.ToInt32(V4Utils.ExtractV4Value(isCOMTitle: false, iniFile.IniReadValue("Modbus", "MSB_LSB"))));
+                            bool byteOrderFlag = !Convert.ToBoolean(Convert.ToInt32(V4Utils.ExtractV4Value(false, iniFile.IniReadValue("Modbus", "MSB_LSB"))));
                             int deviceCount = Convert.ToInt32(iniFile.IniReadValue("Modbus", "Maquinas"));
                             // The value is parsed but discarded, so a non-numeric timeout still
                             // makes the import fail.
                             Convert.ToInt32(iniFile.IniReadValue("Modbus", "TimeoutPolling"));
                             // "0" in AddModBus marks zero-based register addresses.
-                            bool zeroBasedAddress = V4Utils.ExtractV4Value(isCOMTitle: false, iniFile.IniReadValue("Modbus", "AddModBus")) == "0";
+                            bool zeroBasedAddress = V4Utils.ExtractV4Value(false, iniFile.IniReadValue("Modbus", "AddModBus")) == "0";
                             int i = 0;
                             while (i < deviceCount) {
                                 MbmDevice mbmDevice = new MbmDevice();
@@ -229,8 +229,8 @@ namespace QuameTix.Projects
                         {
                             mExternal.media = 1;
                             int nodeCount = Convert.ToInt32(iniFile.IniReadValue("Modbus_TCP", "Maquinas"));
-                            bool byteOrderFlag = !Convert.ToBoolean(Convert.ToInt32(V4Utils.ExtractV4Value(isCOMTitle: false, iniFile.IniReadValue("Modbus_TCP", "MSB_LSB"))));
-                            bool zeroBasedAddress = V4Utils.ExtractV4Value(isCOMTitle: false, iniFile.IniReadValue("Modbus_TCP", "AddModBus")) == "0";
+                            bool byteOrderFlag = !Convert.ToBoolean(Convert.ToInt32(V4Utils.ExtractV4Value(false, iniFile.IniReadValue("Modbus_TCP", "MSB_LSB"))));
+                            bool zeroBasedAddress = V4Utils.ExtractV4Value(false, iniFile.IniReadValue("Modbus_TCP", "AddModBus")) == "0";
                             int j = 0;
                             while (j < nodeCount) {
                                 MbmTcpNode mbmTcpNode = new MbmTcpNode();
@@ -307,7 +307,7 @@ namespace QuameTix.Projects
                     continue;
                 }
                 foreach (MbmDevice device in mExternal._tcpNodes[nodeID - 1].ContainedDevices) {
-                    mInternal.CreateBacNetObject(fields[7], (BacnetType)bacType, isActive, -1, 255, -1, -1, mInternal._bacObjects.Count, mInternal._bacObjects.Count, isFixed: true, isVirtual: true, units, -1, false, "", -1, false);
+                    mInternal.CreateBacNetObject(fields[7], (BacnetType)bacType, isActive, -1, 255, -1, -1, mInternal._bacObjects.Count, mInternal._bacObjects.Count, isVirtual: true, isFixed: true, units, -1, false, "", -1, false);
                     mInternal.objectsCount++;
                     mExternal.CreateMBMObject(mExternal._mbmObjects.Count, mExternal._mbmObjects.Count, nodeID, device.Index, 255, 255, 255, 99, 255, -1, 0, 255, isFixed: true, isVirtual: true);
                     mExternal.objectsCount++;
@@ -692,37 +692,37 @@ namespace QuameTix.Projects
             for (int i = 0; i < mInternal._enabledBacObjects.Count; i++) {
                 BACNetSrvObject bacObject = new BACNetSrvObject(mInternal._enabledBacObjects[i]);
                 bacObject.UseLinkTables = true;
-                int linkID = mLinkTable.CreateNewLinkItem(1, bacObject.ExternalID, bacObject.ConversionID);
-                mLinkTable.CreateNewLinkItem(2, bacObject.ExternalID, 255, isWriteTable: true);
+                int linkID = mLinkTable.CreateNewLinkItem(1, bacObject.ExternalID, bacObject.ConversionID, false);
+                mLinkTable.CreateNewLinkItem(2, bacObject.ExternalID, 255, true);
                 bacObject.ExternalID = linkID;
                 mInternal._enabledBacObjects[i] = bacObject;
             }
             for (int j = 0; j < mExternal._enabledMbmObjects.Count; j++) {
                 MbmObject mbmObject = new MbmObject(mExternal._enabledMbmObjects[j]);
                 mbmObject.useLinkTables = true;
-                int linkID = (short)mLinkTable.CreateNewLinkItem(0, mbmObject.externalID, mbmObject.conversionID);
-                mLinkTable.CreateNewLinkItem(2, mbmObject.externalID, mbmObject.conversionID, isWriteTable: true);
+                int linkID = (short)mLinkTable.CreateNewLinkItem(0, mbmObject.externalID, mbmObject.conversionID, false);
+                mLinkTable.CreateNewLinkItem(2, mbmObject.externalID, mbmObject.conversionID, true);
                 mbmObject.externalID = (short)linkID;
                 mExternal._enabledMbmObjects[j] = mbmObject;
             }
             for (int k = 0; k < mExternal._enabledDevices.Count; k++) {
                 mExternal._enabledDevices[k].UseLinkTables = true;
-                int linkID = (short)mLinkTable.CreateNewLinkItem(0, mExternal._enabledDevices[k].ErrExternalID);
-                mLinkTable.CreateNewLinkItem(2, mExternal._enabledDevices[k].ErrExternalID, 255, isWriteTable: true);
+                int linkID = (short)mLinkTable.CreateNewLinkItem(0, mExternal._enabledDevices[k].ErrExternalID, 255, false);
+                mLinkTable.CreateNewLinkItem(2, mExternal._enabledDevices[k].ErrExternalID, 255, true);
                 mExternal._enabledDevices[k].ErrExternalID = (short)linkID;
             }
             // The poll read signal only gets link items when it is enabled in the options.
             if (mExternal.pollEnableReadSignal) {
                 mExternal.useLinkTablesidxPollReadSignal = true;
-                int linkID = (short)mLinkTable.CreateNewLinkItem(0, mExternal.idxPollReadSignal);
-                mLinkTable.CreateNewLinkItem(2, mExternal.idxPollReadSignal, 255, isWriteTable: true);
+                int linkID = (short)mLinkTable.CreateNewLinkItem(0, mExternal.idxPollReadSignal, 255, false);
+                mLinkTable.CreateNewLinkItem(2, mExternal.idxPollReadSignal, 255, true);
                 mExternal.idxPollReadSignal = (short)linkID;
             }
             for (int l = 0; l < mExtraMBS.EnabledMbsObjects.Count; l++) {
                 MbsObject mbsObject = new MbsObject(mExtraMBS.EnabledMbsObjects[l]);
                 mbsObject.useLinkTables = true;
-                int linkID = (short)mLinkTable.CreateNewLinkItem(0, mbsObject.externalID);
-                mLinkTable.CreateNewLinkItem(1, mbsObject.externalID, mbsObject.conversionID, isWriteTable: true);
+                int linkID = (short)mLinkTable.CreateNewLinkItem(0, mbsObject.externalID, 255, false);
+                mLinkTable.CreateNewLinkItem(1, mbsObject.externalID, mbsObject.conversionID, true);
                 mbsObject.externalID = (short)linkID;
                 mExtraMBS.EnabledMbsObjects[l] = mbsObject;
             }
@@ -1494,7 +1494,7 @@ namespace QuameTix.Projects
                 return text;
             }
             catch (Exception e) {
-                JalvirixLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, JalvirixLog.Level.LOG_ERROR);
+                JalvirixLog.WriteError("Unable to CreateUpdateValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -1506,7 +1506,7 @@ namespace QuameTix.Projects
                 return result;
             }
             catch (Exception e) {
-                JalvirixLog.WriteError("Unable to CreateAskValueLine: " + e.Message, JalvirixLog.Level.LOG_ERROR);
+                JalvirixLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return "";
             }
         }
@@ -1525,7 +1525,7 @@ namespace QuameTix.Projects
                     "",
                     ""
                 };
-                JalvirixLog.WriteError("Unable to CreateAskValueLine: " + e.Message, JalvirixLog.Level.LOG_ERROR);
+                JalvirixLog.WriteError("Unable to CreateAskValueLine: " + e.Message, 0);
                 return result;
             }
         }
@@ -2231,39 +2231,39 @@ namespace QuameTix.Projects
             for (int i = 0; i < template.BinaryStates.Count; i++) {
                 int stateIndex = -1;
                 if (JalvirixBACnet.LUTContained(template.BinaryStates[i], mInternal._binaryStateValues, out stateIndex)) {
-                    JalvirixBACnet.UpdateStateIndexObject(i, stateIndex, tempBacObjects, list, isBinaryState: true, isMap: false);
+                    JalvirixBACnet.UpdateStateIndexObject(i, stateIndex, tempBacObjects, list, isBinary: true, isMAP: false);
                     continue;
                 }
                 mInternal._binaryStateValues.Add(new BinaryStatesConfigObject(template.BinaryStates[i]) {
                     Index = mInternal._binaryStateValues.Count
                 });
                 stateIndex = mInternal._binaryStateValues.Count - 1;
-                JalvirixBACnet.UpdateStateIndexObject(i, stateIndex, tempBacObjects, list, isBinaryState: true, isMap: false);
+                JalvirixBACnet.UpdateStateIndexObject(i, stateIndex, tempBacObjects, list, isBinary: true, isMAP: false);
             }
             list = new List<int>();
             _ = new List<int>();
             for (int j = 0; j < template.MultistateStates.Count; j++) {
                 int stateIndex2 = -1;
                 if (JalvirixBACnet.LUTContained(template.MultistateStates[j], mInternal._multiStateValues, out stateIndex2)) {
-                    JalvirixBACnet.UpdateStateIndexObject(j, stateIndex2, tempBacObjects, list, isBinaryState: false, isMap: false);
+                    JalvirixBACnet.UpdateStateIndexObject(j, stateIndex2, tempBacObjects, list, isBinary: false, isMAP: false);
                     continue;
                 }
                 mInternal._multiStateValues.Add(new MultiStatesConfigObject(template.MultistateStates[j]) {
                     Index = mInternal._multiStateValues.Count
                 });
                 stateIndex2 = mInternal._multiStateValues.Count - 1;
-                JalvirixBACnet.UpdateStateIndexObject(j, stateIndex2, tempBacObjects, list, isBinaryState: false, isMap: false);
+                JalvirixBACnet.UpdateStateIndexObject(j, stateIndex2, tempBacObjects, list, isBinary: false, isMAP: false);
             }
             list = new List<int>();
             for (int k = 0; k < template.MAPTable.Count; k++) {
                 int mapIndex = -1;
                 if (JalvirixBACnet.LUTContained(template.MAPTable[k], mInternal._MAPTables, out mapIndex)) {
-                    JalvirixBACnet.UpdateStateIndexObject(k, mapIndex, tempBacObjects, list, isBinaryState: false, isMap: true);
+                    JalvirixBACnet.UpdateStateIndexObject(k, mapIndex, tempBacObjects, list, isBinary: false, isMAP: true);
                     continue;
                 }
                 mInternal._MAPTables.Add(template.MAPTable[k]);
                 mapIndex = mInternal._MAPTables.Count - 1;
-                JalvirixBACnet.UpdateStateIndexObject(k, mapIndex, tempBacObjects, list, isBinaryState: false, isMap: true);
+                JalvirixBACnet.UpdateStateIndexObject(k, mapIndex, tempBacObjects, list, isBinary: false, isMAP: true);
             }
             list.Clear();
         }
@@ -2472,7 +2472,7 @@ namespace QuameTix.Projects
         {
             changeMessage = "";
             if (mInternal.autoBacName) {
-                mInternal.UpdateBacName(autoBacName: true);
+                mInternal.UpdateBacName(auto: true);
             }
             if (mInternal._trendLogs.Count > 0 && mInternal.UpdateTrendLogsConfig(mInternal._trendLogs, mInternal._bacObjects)) {
                 changeMessage = QuameTix.Protocols.BAC.Internal.Resources.message_trendLogsModified;
@@ -2501,10 +2501,10 @@ namespace QuameTix.Projects
             CheckBox checkBox = (CheckBox)sender;
             mInternal.autoBacName = checkBox.Checked;
             if (checkBox.Checked) {
-                mInternal.UpdateBacName(autoBacName: true);
+                mInternal.UpdateBacName(auto: true);
             }
             else {
-                mInternal.UpdateBacName(autoBacName: false);
+                mInternal.UpdateBacName(auto: false);
             }
             UpdateNeedSave(sender, e);
         }

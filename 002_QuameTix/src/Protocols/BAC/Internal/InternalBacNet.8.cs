@@ -573,5 +573,52 @@ namespace QuameTix.Protocols.BAC.Internal
 
             _bacObjects[rowIndex] = temp;
         }
+
+        internal bool CheckColumnMultiselect(int columnIndex)
+        {
+            switch (columnIndex)
+            {
+                default:
+                    return true;
+            }
+        }
+
+        /// <summary>
+        /// A fixed object's type and units can't be changed (PopulateRow shows them read-only), so
+        /// a multiple change skips them there.
+        /// </summary>
+        internal bool CheckThisValue(int firstRowIndex, int rowIndex, int columnIndex)
+        {
+            if (columnIndex == COL_BACTYPE || columnIndex == COL_UNITS)
+                return !_bacObjects[rowIndex].IsFixed;
+            return true;
+        }
+
+        /// <summary>
+        /// Numbers the instances of all objects: each object type on its own (a BACnet object is
+        /// known by type and instance), starting at startIndex and going up by increment in the
+        /// order of the signals table. The object ids and the instance cells follow.
+        /// </summary>
+        internal void AutoEnumBACInstance(int startIndex, int increment)
+        {
+            Dictionary<BacnetType, int> nextInstance = new Dictionary<BacnetType, int>();
+            for (int index = 0; index < _bacObjects.Count; index++)
+            {
+                BACNetSrvObject tempobj = new BACNetSrvObject(_bacObjects[index]);
+                if (!nextInstance.ContainsKey(tempobj.TypeIndex))
+                    nextInstance[tempobj.TypeIndex] = startIndex;
+                tempobj.BacInstance = nextInstance[tempobj.TypeIndex];
+                nextInstance[tempobj.TypeIndex] += increment;
+                tempobj.ObjectID = JalvirixBACnet.GetObjectID(tempobj.TypeIndex, tempobj.BacInstance);
+                _bacObjects[index] = tempobj;
+
+                EventHandler eventHandler = UpdateObjectInDataGridView;
+                CellModificationModel cellModificationModel = new CellModificationModel();
+                cellModificationModel.ColIndex = COL_BACID;
+                cellModificationModel.ObjIndex = tempobj.ConfigID;
+                cellModificationModel.NewValue = tempobj.BacInstance.ToString();
+                eventHandler.Invoke(cellModificationModel, new EventArgs());
+            }
+        }
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using ClosedXML.Excel;
 using System.Windows.Forms;
 
 namespace QuameTix.Protocols.BAC.Internal
@@ -155,6 +158,133 @@ namespace QuameTix.Protocols.BAC.Internal
                         break;
                 }
             }
+        }
+
+        internal void GetVisibleColumns(List<int> visibleCols, int offset)
+        {
+            visibleCols.Add(COL_CONFIGID + offset);
+            visibleCols.Add(COL_DESCRIPTION + offset);
+            visibleCols.Add(COL_BACNAME + offset);
+            visibleCols.Add(COL_BACTYPE + offset);
+            visibleCols.Add(COL_BACID + offset);
+        }
+
+        internal IXLWorksheet GetExcelSheet(XLWorkbook wb)
+        {
+            IXLWorksheet wsGlobal = wb.Worksheets.Add("BACnet Server");
+            wsGlobal.Cell(1, 1).Value = "Units";
+            wsGlobal.Cell(1, 1).Style.Font.Bold = true;
+            wsGlobal.Cell(1, 1).WorksheetColumn().Width = 100;
+
+            DataGridViewComboBoxCell comboUnitsCell = new DataGridViewComboBoxCell();
+            comboUnitsCell = JalvirixBACnet.PopulateUnitsComboBox(comboUnitsCell);
+            // Units start at row 2 because row 1 holds the bold header.
+            for(int i = 0; i < comboUnitsCell.Items.Count; i++)
+                wsGlobal.Cell(i + 2, 1).Value = comboUnitsCell.Items[i];
+
+            return wsGlobal;
+        }
+
+        internal void ParseInternalChangeOfValue(string line, ref double value, ref int id, ref Int32 optParam1)
+        {
+
+            string[] tokens = line.Split('=');
+            // Expects "prefix:HEXID=value[;x;param]"; the object ID is parsed as hex, e.g.
+            // "0BS:0000000A=1.5" gives ID 10.
+            int objectID = int.Parse(tokens[0].Split(':')[1], NumberStyles.HexNumber);
+            BACNetSrvObject obj = _enabledBacObjects.FirstOrDefault(x => x.ObjectID == objectID);
+
+            // Enabled objects take precedence over error signals; if neither matches, id keeps the
+            // caller's value.
+            if (obj != null)
+            {
+                id = obj.ConfigID;
+            }
+            else if (_errorSignals != null)
+            {
+                obj = _errorSignals.FirstOrDefault(x => x.ObjectID == objectID);
+                if(obj!=null)
+                    id = obj.ConfigID;
+            }
+
+            // An "f" value is reported as 255.
+            if (tokens[1] == "f")
+            {
+                value = 255;
+            }
+            else
+            {
+                // Invariant culture so a '.' decimal separator parses regardless of the machine
+                // locale.
+                value = float.Parse(tokens[1].Split(';')[0], CultureInfo.InvariantCulture.NumberFormat);
+            }
+
+            // The optional parameter is read only when the value has exactly three ';'-separated
+            // parts.
+            if (tokens[1].Split(';').Length == 3)
+            {
+                optParam1 = Convert.ToInt32(tokens[1].Split(';')[2]);
+            }
+        }
+
+        internal string CreateInternalUpdateValueLine(string value, int objConfigID, string priority)
+        {
+
+            string aux = "";
+
+            BACNetSrvObject objectSignal = _enabledBacObjects.FirstOrDefault(x => x.ConfigID == objConfigID);
+
+            if (objectSignal != null)
+                aux = JalvirixBACnet.CreateSignalViewerLineNoPrefix(objectSignal, value, priority);
+            else if (_errorSignals != null)
+            {
+                objectSignal = _errorSignals.FirstOrDefault(x => x.ConfigID == objConfigID);
+                if (objectSignal != null)
+                    aux = JalvirixBACnet.CreateSignalViewerLineNoPrefix(objectSignal, value, priority);
+            }
+            // An empty result means no matching object, and no prefix is added.
+            if (aux == "")
+                return ("");
+
+            return ("0" + _myPrefix + ":" + aux);
+        }
+
+        internal string CreateInternalAskValueLine(int objConfigID)
+        {
+            string aux = null;
+            BACNetSrvObject objectSignal = _enabledBacObjects.Find(x => x.ConfigID == objConfigID);
+
+            if(objectSignal == null && _errorSignals != null)
+                objectSignal = _errorSignals.Find(x => x.ConfigID == objConfigID);
+
+            if (objectSignal != null)
+            {
+                aux = objectSignal.ObjectID.ToString("X");
+                // ObjectID is written as eight hex digits, e.g. 10 becomes "0000000A".
+                aux = aux.PadLeft(8, '0');
+            }
+            // With no matching object aux stays null, giving the prefix and "?".
+            return ("0" + _myPrefix + ":" + aux + "?");
+        }
+
+        internal bool CheckColumnMultiselect(int columnIndex)
+        {
+            switch (columnIndex)
+            {
+                default:
+                    return true;
+            }
+        }
+
+        /// <summary>
+        /// A fixed object's type and units can't be changed (PopulateRow shows them read-only), so
+        /// a multiple change skips them there.
+        /// </summary>
+        internal bool CheckThisValue(int firstRowIndex, int rowIndex, int columnIndex)
+        {
+            if (columnIndex == COL_BACTYPE || columnIndex == COL_UNITS)
+                return !_bacObjects[rowIndex].IsFixed;
+            return true;
         }
     }
 }
