@@ -997,7 +997,8 @@ namespace QuameTix.Projects
                 mInternal.objectsCount += 1;
 
                 //External
-                mExternal.CreateKNXObject(mExternal._knxObjects.Count, mExternal._knxObjects.Count);
+                mExternal.CreateKNXObject(mExternal._knxObjects.Count, mExternal._knxObjects.Count, "1.001: switch", "",
+                        true, false, false, true, false, true, 3, 0, 0, null, "");
                 mExternal.objectsCount += 1;
 
                 //New row
@@ -1029,7 +1030,8 @@ namespace QuameTix.Projects
                 mInternal.objectsCount += 1;
 
                 //External
-                mExternal.CreateKNXObject(newConfigID, newConfigID);
+                mExternal.CreateKNXObject(newConfigID, newConfigID, "1.001: switch", "",
+                        true, false, false, true, false, true, 3, 0, 0, null, "");
                 mExternal.objectsCount += 1;
 
                 //New list in the correct order
@@ -1070,7 +1072,8 @@ namespace QuameTix.Projects
                     mInternal.objectsCount += 1;
 
                     //External
-                    mExternal.CreateKNXObject(i, i);
+                    mExternal.CreateKNXObject(i, i, "1.001: switch", "",
+                        true, false, false, true, false, true, 3, 0, 0, null, "");
                     mExternal.objectsCount += 1;
                 }
 
