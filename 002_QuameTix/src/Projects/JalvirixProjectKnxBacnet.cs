@@ -599,7 +599,7 @@ namespace QuameTix.Projects
             {
                 //GroupAddress
                 mInternal.CreateKNXObject(mInternal._knxObjects.Count, mInternal._knxObjects.Count, "1.001: switch", "",
-                    false, true, false, false, true, true, 3, 0, null, "");
+                    false, true, false, false, true, true, 3, 0, null, "", false, false);
                 mInternal.objectsCount++;
                 //BACnet Object
                 mExternal.CreateBACnetObject(mExternal._bacObjects.Count, mExternal._bacObjects.Count, -1, BacnetType.AI, -1);
@@ -618,7 +618,7 @@ namespace QuameTix.Projects
                 int k = mInternal._knxObjects[indexRow].ConfigID + 1;
                 //GroupAddress
                 mInternal.CreateKNXObject(k, k, "1.001: switch", "",
-                    false, true, false, false, true, true, 3, 0, null, "");
+                    false, true, false, false, true, true, 3, 0, null, "", false, false);
                 mInternal.objectsCount++;
                 //BACnet Object
                 mExternal.CreateBACnetObject(k, k, -1, BacnetType.AI, -1);
@@ -643,7 +643,7 @@ namespace QuameTix.Projects
                 {
                     //GroupAddress
                     mInternal.CreateKNXObject(i, i, "1.001: switch", "New Object", 
-                        false, true, false, false, true, true, 3, 0, null, "");
+                        false, true, false, false, true, true, 3, 0, null, "", false, false);
                     mInternal.objectsCount++;
                     //BACnet Object
                     mExternal.CreateBACnetObject(i, i, -1, BacnetType.AI, -1);
@@ -963,7 +963,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                JalvirixLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, JalvirixError.ERROR_CORE_DEBUG);
+                JalvirixLog.WriteError("Unable to CreateUpdateValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -985,7 +985,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                JalvirixLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, JalvirixError.ERROR_CORE_DEBUG);
+                JalvirixLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return "";
             }
         }
@@ -1002,7 +1002,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 string[] lineas = new string[2]{"",""};
-                JalvirixLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, JalvirixError.ERROR_CORE_DEBUG);
+                JalvirixLog.WriteError("Unable to CreateAskValueLine: " + ex.Message, 0);
                 return lineas;
             }
         }
@@ -1242,7 +1242,7 @@ namespace QuameTix.Projects
                         JalvirixKnx.GetFlagFromBACnetClient("Ri", objectsFromDevice[j].typeIndex),
                         JalvirixKnx.GetFlagFromBACnetClient("W", objectsFromDevice[j].typeIndex),
                         JalvirixKnx.GetFlagFromBACnetClient("R", objectsFromDevice[j].typeIndex),
-                        true, 3, 0, null, "");
+                        true, 3, 0, null, "", false, false);
                     mInternal.objectsCount++;
                     //BACnet Object
                     mExternal.CreateBACnetObject(mExternal._bacObjects.Count, mExternal._bacObjects.Count, objectsFromDevice[j].devIndex,
@@ -1279,7 +1279,7 @@ namespace QuameTix.Projects
                     JalvirixKnx.GetFlagFromBACnetClient("Ri", tempObj.Type),
                     JalvirixKnx.GetFlagFromBACnetClient("W", tempObj.Type),
                     JalvirixKnx.GetFlagFromBACnetClient("R", tempObj.Type),
-                    true, 3, 0, null, "");
+                    true, 3, 0, null, "", false, false);
                 mInternal.objectsCount++;
                 //BACNetObject
                 mExternal.CreateBACnetObject(idx, idx, tempObj.DeviceIndex, tempObj.Type, tempObj.Instance);
