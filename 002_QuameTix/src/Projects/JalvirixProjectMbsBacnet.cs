@@ -60,7 +60,7 @@ namespace QuameTix.Projects
             mExternal.UpdateObjectInDataGridView += UpdateThisSignal;
             mExternal.AutoEnumRegistersHandler += AutoEnumRegistersHandler;
 
-            OemCodes.Add(Oem.STD);
+            OemCodes.Add(0);
         }
 
         public override void ParseInternalProtocol(XmlNode node)
@@ -494,7 +494,7 @@ namespace QuameTix.Projects
         /// </summary>
         public override DataGridViewRow CheckThisRowSpecific(DataGridViewRow dataGridViewRow, int indexChanged, int rowIndex = -1)
         {
-            int objConfigId = Convert.ToInt32(dataGridViewRow.Cells[(int)MbsObject.COL.CONFIG_ID].Value) - 1;
+            int objConfigId = Convert.ToInt32(dataGridViewRow.Cells[InternalMbs._COL_CONFIGID].Value) - 1;
             if (mInternal.MbsObjects[objConfigId].isVirtual)
             {
                 dataGridViewRow.Cells[mInternal.COL_CONFIGID].ReadOnly = true;
@@ -590,7 +590,7 @@ namespace QuameTix.Projects
         public override void UpdateObjectsFromRowInfo(DataGridViewRow oldDataRow, int rowIndex)
         {
             DataGridViewRow newRow = new DataGridViewRow();
-            int safeIndex = Convert.ToInt32(oldDataRow.Cells[(int)MbsObject.COL.CONFIG_ID].Value) - 1;
+            int safeIndex = Convert.ToInt32(oldDataRow.Cells[InternalMbs._COL_CONFIGID].Value) - 1;
 
             for (int i = 0; i < mInternal.GetInternalCols().Count; i++)
             {
