@@ -772,7 +772,8 @@ namespace QuameTix.Projects
 
                 // New strings are "D" plus a zero-padded number, e.g. configID 7 gives "D0007".
                 mInternal.CreateASCIIObject(mInternal._asciiObjects.Count, mInternal._asciiObjects.Count, "Obj_" + mInternal._asciiObjects.Count,
-                   false, "D" + mInternal._asciiObjects.Count.ToString().PadLeft(4, '0'));
+                   false, "D" + mInternal._asciiObjects.Count.ToString().PadLeft(4, '0'),
+                   AsciiReadWrite.READ, false, AsciiAdMode.ANALOG, false, false, false);
                 mInternal.objectsCount++;
 
                 mExternal.CreateBACnetObject(mExternal._bacObjects.Count, mExternal._bacObjects.Count);
@@ -792,7 +793,8 @@ namespace QuameTix.Projects
                 int newConfigID = mInternal._asciiObjects[indexRow].configID + 1;
 
                 mInternal.CreateASCIIObject(newConfigID, newConfigID, "Obj_" + newConfigID,
-                    false, "D" + newConfigID.ToString().PadLeft(4, '0'));
+                    false, "D" + newConfigID.ToString().PadLeft(4, '0'),
+                   AsciiReadWrite.READ, false, AsciiAdMode.ANALOG, false, false, false);
                 mInternal.objectsCount++;
 
                 mExternal.CreateBACnetObject(newConfigID, newConfigID);
@@ -823,7 +825,8 @@ namespace QuameTix.Projects
                 for (int i = firstConfigID; i < firstConfigID + count; i++)
                 {
                     mInternal.CreateASCIIObject(i, i, "Obj_" + i,
-                    false, "D" + i.ToString().PadLeft(4, '0'));
+                    false, "D" + i.ToString().PadLeft(4, '0'),
+                   AsciiReadWrite.READ, false, AsciiAdMode.ANALOG, false, false, false);
                     mInternal.objectsCount++;
 
                     mExternal.CreateBACnetObject(i, i);
@@ -1602,7 +1605,8 @@ namespace QuameTix.Projects
             {
                 int configID = mInternal._asciiObjects.Count;
                 mInternal.CreateASCIIObject(configID, configID, obj.Name,
-                    true, "D" + configID.ToString().PadLeft(4, '0'));
+                    true, "D" + configID.ToString().PadLeft(4, '0'),
+                   AsciiReadWrite.READ, false, AsciiAdMode.ANALOG, false, false, false);
                 mInternal.objectsCount++;
 
                 mExternal.CreateBACnetObject(configID, configID, obj.DeviceIndex, obj.Type, obj.Instance);
@@ -1692,7 +1696,7 @@ namespace QuameTix.Projects
             // The string is "D" plus the padded id plus the device index. For example, id 2 on
             // device 3 gives "D00023".
             mInternal.CreateASCIIObject(id, id, "Comm Error", true, "D" + id.ToString().PadLeft(4, '0') + device.Index,
-                    AsciiReadWrite.READ, false, AsciiAdMode.ANALOG, true, true);
+                    AsciiReadWrite.READ, false, AsciiAdMode.ANALOG, true, true, false);
 
             if (configID == -1)
             {
