@@ -19,7 +19,7 @@ namespace QuameTix.Protocols.BAC
         public int FinishSecond { get; set; }
         public float Value { get; set; }
         public int WeekDay { get; set; }
-        public System.Windows.Forms.Calendar.CalendarItem CalendarItem { get; set; }
+        public System.Windows.Controls.Primitives.CalendarItem CalendarItem { get; set; }
         /// <summary>
         /// Returns a copy of the Bac Time Value object
         /// </summary>

@@ -631,7 +631,7 @@ namespace QuameTix.Protocols.BAC
         public int endSecond;
         public float value;
         public int weekDay;
-        public System.Windows.Forms.Calendar.CalendarItem calItem;
+        public System.Windows.Controls.Primitives.CalendarItem calItem;
 
         /// <summary>
         /// calItem keeps pointing at the same WPF calendar item.
