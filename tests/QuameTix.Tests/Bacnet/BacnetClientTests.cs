@@ -1,0 +1,54 @@
+using System.Xml;
+using QuameTix.Protocols.BAC;
+using QuameTix.Protocols.BAC.External;
+using Xunit;
+
+namespace QuameTix.Tests.Bacnet
+{
+    [Collection("WinForms")]
+    public class BacnetClientTests
+    {
+        [Fact]
+        public void Bus_scan_and_discover_replies_of_the_gateway_give_the_device_and_its_objects()
+        {
+            BacComm comm = new BacComm(null, "1BC");
+
+            Assert.True(comm.ParseScannedDevice("1BC:CMD:BUSSCAN:DEVINST[1001]:MAC[7F000001BAC0]:NET[0]:VENDOR[Vendor 1]", BacnetExplorerMode.IP, out BACnetScannedDevice device));
+            Assert.Equal(1001, device.DevInstance);
+            Assert.Equal("7F000001BAC0", device.MacAddress);
+            Assert.Equal(0, device.NetNumber);
+
+            // Object id 0x00C00005 is type 3 (BI), instance 5.
+            Assert.True(comm.ParseDiscoveredObject("1BC:CMD:DISCOVER:DEVINST[1001]:OBJ[00C00005]", out int devIndex, out BACNetClientObject obj));
+            Assert.Equal(1001, devIndex);
+            Assert.Equal(BacnetType.BI, obj.typeIndex);
+            Assert.Equal(5, obj.bacInstance);
+        }
+
+        [Fact]
+        public void Client_devices_and_objects_saved_in_the_project_file_come_back_when_it_is_opened()
+        {
+            ExternalBacNet client = new ExternalBacNet(Internal_Protocol.KNX, false);
+            BACnetDevice device = JalvirixBACnet.CreateDefaultDevice(client._bacDevices);
+            device.RecipientType = BacRecipientType.ADDRESS_IP;
+            client._bacDevices.Add(device);
+            client.CreateBACnetObject(0, 0, device.Index, BacnetType.AV, 12);
+            client.CreateBACnetObject(1, 1, device.Index, BacnetType.BI, -1, true, true, true);
+
+            XmlDocument xDoc = new XmlDocument();
+            XmlElement node = xDoc.CreateElement("ExternalProtocol");
+            xDoc.AppendChild(node);
+            client.GetXMLProtocol(node, xDoc);
+
+            ExternalBacNet opened = new ExternalBacNet(Internal_Protocol.KNX, false);
+            opened.ParseProtocolXML(node);
+
+            Assert.Single(opened._bacDevices);
+            Assert.Equal(BacRecipientType.ADDRESS_IP, opened._bacDevices[0].RecipientType);
+            Assert.Equal("127.0.0.1", opened._bacDevices[0].RecipientAddressIP);
+            Assert.Equal(2, opened._bacObjects.Count);
+            Assert.Equal(JalvirixBACnet.GetObjectID(BacnetType.AV, 12), opened._bacObjects[0].objectID);
+            Assert.True(opened._bacObjects[1].isVirtual);
+        }
+    }
+}

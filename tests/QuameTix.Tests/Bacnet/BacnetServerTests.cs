@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using ClosedXML.Excel;
+using QuameTix.Protocols.BAC;
+using QuameTix.Protocols.BAC.Internal;
+using Xunit;
+
+namespace QuameTix.Tests.Bacnet
+{
+    [Collection("WinForms")]
+    public class BacnetServerTests
+    {
+        private static InternalBacNet ServerWithTwoObjects()
+        {
+            InternalBacNet server = new InternalBacNet(false);
+            server.devName = "Gateway";
+            server.devInstance = 246;
+            server.CreateBacNetObject("Temperature", BacnetType.AI, true, 62, 255, -1, -1, 0, 0, false, false, 7);
+            server.CreateBacNetObject("Pump", BacnetType.BO, true, -1, 255, -1, -1, 1, 1, false, false, 3);
+            server.objectsCount = 2;
+            return server;
+        }
+
+        [Fact]
+        public void Objects_saved_in_the_project_file_come_back_when_it_is_opened()
+        {
+            InternalBacNet server = ServerWithTwoObjects();
+            XmlDocument xDoc = new XmlDocument();
+            XmlElement node = xDoc.CreateElement("InternalProtocol");
+            xDoc.AppendChild(node);
+            server.GetXMLProtocol(node, xDoc);
+
+            InternalBacNet opened = new InternalBacNet(false);
+            opened.ParseProtocolXML(node);
+
+            Assert.Equal(2, opened._bacObjects.Count);
+            Assert.Equal("Pump", opened._bacObjects[1].Name);
+            Assert.Equal(BacnetType.BO, opened._bacObjects[1].TypeIndex);
+            Assert.Equal(3, opened._bacObjects[1].BacInstance);
+            Assert.Equal(62, opened._bacObjects[0].BacUnits.index);
+            Assert.Equal(246, opened.devInstance);
+        }
+
+        [Fact]
+        public void Ede_file_lists_each_object_with_device_type_instance_and_whether_it_can_be_written()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "bacnet_ede_test.xlsx");
+            ExportBacNetEdeFile ede = new ExportBacNetEdeFile(ServerWithTwoObjects(), file, "Project");
+
+            Assert.True(ede.Generate(out string message), message);
+
+            using (XLWorkbook wb = new XLWorkbook(file))
+            {
+                IXLWorksheet ws = wb.Worksheet("EDE");
+                Assert.Equal("object-name", ws.Cell(8, 3).GetString());
+                // Row 9 is the device; the objects follow.
+                Assert.Equal("Temperature", ws.Cell(10, 3).GetString());
+                Assert.Equal("246", ws.Cell(10, 2).GetString());
+                Assert.Equal("0", ws.Cell(10, 4).GetString());
+                Assert.Equal("7", ws.Cell(10, 5).GetString());
+                Assert.Equal("N", ws.Cell(10, 10).GetString());
+                Assert.Equal("62", ws.Cell(10, 15).GetString());
+                Assert.Equal("4", ws.Cell(11, 4).GetString());
+                Assert.Equal("Y", ws.Cell(11, 10).GetString());
+            }
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void Relinquish_default_is_required_for_outputs_and_refused_for_inputs()
+        {
+            InternalBacNet server = new InternalBacNet(false);
+
+            Assert.False(server.CheckAllowedValue(server.COL_RELDEFAULT, "-", out _, out RowValidation outputWithout, new List<object> { BacnetType.AO }));
+            Assert.Equal(RowValidation.ERROR_FORMAT, outputWithout);
+            Assert.False(server.CheckAllowedValue(server.COL_RELDEFAULT, "5", out _, out _, new List<object> { BacnetType.AI }));
+            Assert.True(server.CheckAllowedValue(server.COL_RELDEFAULT, "5", out _, out _, new List<object> { BacnetType.AO }));
+        }
+
+        [Fact]
+        public void Instance_beyond_22_bits_and_state_text_on_an_analog_object_are_refused()
+        {
+            InternalBacNet server = new InternalBacNet(false);
+
+            Assert.False(server.CheckAllowedValue(server.COL_BACID, "4194303", out _, out RowValidation instance));
+            Assert.Equal(RowValidation.ERROR_FORMAT, instance);
+            Assert.True(server.CheckAllowedValue(server.COL_BACID, "4194302", out _, out _));
+            Assert.False(server.CheckAllowedValue(server.COL_MAPVALUE, "0: on; off", out _, out RowValidation map, new List<object> { BacnetType.AV }));
+            Assert.Equal(RowValidation.ERROR_FORMAT, map);
+        }
+    }
+}
