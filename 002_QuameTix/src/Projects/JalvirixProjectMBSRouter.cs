@@ -776,27 +776,51 @@ namespace QuameTix.Projects
                     //8/N/1, 8/E/1, 8/O, 8/N/2
                     if (cb_dataType.SelectedIndex == 0)
                     {
+<<<<<<< HEAD
                         mInternal.DataBits = 8;
                         mInternal.StopBits = 1;
                         mInternal.Parity = 0;
+=======
+                        mInternal.DataBits = (int)InternalMbs.RtuDataBits.DNP;
+                        mInternal.StopBits = (int)InternalMbs.RtuStopBits.DNP;
+                        mInternal.Parity = (int)InternalMbs.DataParity.NP;
+>>>>>>> main
                     }
                     else if (cb_dataType.SelectedIndex == 1)
                     {
+<<<<<<< HEAD
                         mInternal.DataBits = 8;
                         mInternal.StopBits = 1;
                         mInternal.Parity = 2;
+=======
+                        mInternal.DataBits = (int)InternalMbs.RtuDataBits.DEP;
+                        mInternal.StopBits = (int)InternalMbs.RtuStopBits.DEP;
+                        mInternal.Parity = (int)InternalMbs.DataParity.EP;
+>>>>>>> main
                     }
                     else if (cb_dataType.SelectedIndex == 2)
                     {
+<<<<<<< HEAD
                         mInternal.DataBits = 8;
                         mInternal.StopBits = 1;
                         mInternal.Parity = 1;
+=======
+                        mInternal.DataBits = (int)InternalMbs.RtuDataBits.DOP;
+                        mInternal.StopBits = (int)InternalMbs.RtuStopBits.DOP;
+                        mInternal.Parity = (int)InternalMbs.DataParity.OP;
+>>>>>>> main
                     }
                     else if (cb_dataType.SelectedIndex == 3)
                     {
+<<<<<<< HEAD
                         mInternal.DataBits = 8;
                         mInternal.StopBits = 2;
                         mInternal.Parity = 0;
+=======
+                        mInternal.DataBits = (int)InternalMbs.RtuDataBits.DN2;
+                        mInternal.StopBits = (int)InternalMbs.RtuStopBits.DN2;
+                        mInternal.Parity = (int)InternalMbs.DataParity.NP;
+>>>>>>> main
                     }
                     needUpdate = true;
                     break;
@@ -866,27 +890,51 @@ namespace QuameTix.Projects
                     //8/N/1, 8/E/1, 8/O, 8/N/2
                     if (cb_dataType.SelectedIndex == 0)
                     {
+<<<<<<< HEAD
                         mExternal.dataBits = 8;
                         mExternal.stopBits = 1;
                         mExternal.parity = 0;
+=======
+                        mExternal.dataBits = (int)InternalMbs.RtuDataBits.DNP;
+                        mExternal.stopBits = (int)InternalMbs.RtuStopBits.DNP;
+                        mExternal.parity = (int)InternalMbs.DataParity.NP;
+>>>>>>> main
                     }
                     else if (cb_dataType.SelectedIndex == 1)
                     {
+<<<<<<< HEAD
                         mExternal.dataBits = 8;
                         mExternal.stopBits = 1;
                         mExternal.parity = 2;
+=======
+                        mExternal.dataBits = (int)InternalMbs.RtuDataBits.DEP;
+                        mExternal.stopBits = (int)InternalMbs.RtuStopBits.DEP;
+                        mExternal.parity = (int)InternalMbs.DataParity.EP;
+>>>>>>> main
                     }
                     else if (cb_dataType.SelectedIndex == 2)
                     {
+<<<<<<< HEAD
                         mExternal.dataBits = 8;
                         mExternal.stopBits = 1;
                         mExternal.parity = 1;
+=======
+                        mExternal.dataBits = (int)InternalMbs.RtuDataBits.DOP;
+                        mExternal.stopBits = (int)InternalMbs.RtuStopBits.DOP;
+                        mExternal.parity = (int)InternalMbs.DataParity.OP;
+>>>>>>> main
                     }
                     else if (cb_dataType.SelectedIndex == 3)
                     {
+<<<<<<< HEAD
                         mExternal.dataBits = 8;
                         mExternal.stopBits = 2;
                         mExternal.parity = 0;
+=======
+                        mExternal.dataBits = (int)InternalMbs.RtuDataBits.DN2;
+                        mExternal.stopBits = (int)InternalMbs.RtuStopBits.DN2;
+                        mExternal.parity = (int)InternalMbs.DataParity.NP;
+>>>>>>> main
                     }
                     needUpdate = true;
                     break;
