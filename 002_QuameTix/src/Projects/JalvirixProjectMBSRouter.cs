@@ -42,7 +42,7 @@ namespace QuameTix.Projects
             mExternal = new ExternalMBSRouter(initializeForm);
             mExternal.UpdateObjectInDataGridView += UpdateThisSignal;
 
-            OemCodes.Add(0);
+            OemCodes.Add((int)OEMcodesMBS.JALVIRIX_STANDARD);
         }
 
         #region Parse/Get XML protocol
@@ -774,53 +774,29 @@ namespace QuameTix.Projects
                 case "cb_dataType":
                     ComboBox cb_dataType = (ComboBox)auxControl;
                     //8/N/1, 8/E/1, 8/O, 8/N/2
-                    if (cb_dataType.SelectedIndex == 0)
+                    if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DNP_8N1)
                     {
-<<<<<<< HEAD
-                        mInternal.DataBits = 8;
-                        mInternal.StopBits = 1;
-                        mInternal.Parity = 0;
-=======
                         mInternal.DataBits = (int)InternalMbs.RtuDataBits.DNP;
                         mInternal.StopBits = (int)InternalMbs.RtuStopBits.DNP;
                         mInternal.Parity = (int)InternalMbs.DataParity.NP;
->>>>>>> main
                     }
-                    else if (cb_dataType.SelectedIndex == 1)
+                    else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DEP_8E1)
                     {
-<<<<<<< HEAD
-                        mInternal.DataBits = 8;
-                        mInternal.StopBits = 1;
-                        mInternal.Parity = 2;
-=======
                         mInternal.DataBits = (int)InternalMbs.RtuDataBits.DEP;
                         mInternal.StopBits = (int)InternalMbs.RtuStopBits.DEP;
                         mInternal.Parity = (int)InternalMbs.DataParity.EP;
->>>>>>> main
                     }
-                    else if (cb_dataType.SelectedIndex == 2)
+                    else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DOP_8O1)
                     {
-<<<<<<< HEAD
-                        mInternal.DataBits = 8;
-                        mInternal.StopBits = 1;
-                        mInternal.Parity = 1;
-=======
                         mInternal.DataBits = (int)InternalMbs.RtuDataBits.DOP;
                         mInternal.StopBits = (int)InternalMbs.RtuStopBits.DOP;
                         mInternal.Parity = (int)InternalMbs.DataParity.OP;
->>>>>>> main
                     }
-                    else if (cb_dataType.SelectedIndex == 3)
+                    else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DN2_8N2)
                     {
-<<<<<<< HEAD
-                        mInternal.DataBits = 8;
-                        mInternal.StopBits = 2;
-                        mInternal.Parity = 0;
-=======
                         mInternal.DataBits = (int)InternalMbs.RtuDataBits.DN2;
                         mInternal.StopBits = (int)InternalMbs.RtuStopBits.DN2;
                         mInternal.Parity = (int)InternalMbs.DataParity.NP;
->>>>>>> main
                     }
                     needUpdate = true;
                     break;
@@ -888,53 +864,29 @@ namespace QuameTix.Projects
                 case "cb_dataType":
                     ComboBox cb_dataType = (ComboBox)auxControl;
                     //8/N/1, 8/E/1, 8/O, 8/N/2
-                    if (cb_dataType.SelectedIndex == 0)
+                    if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DNP_8N1)
                     {
-<<<<<<< HEAD
-                        mExternal.dataBits = 8;
-                        mExternal.stopBits = 1;
-                        mExternal.parity = 0;
-=======
                         mExternal.dataBits = (int)InternalMbs.RtuDataBits.DNP;
                         mExternal.stopBits = (int)InternalMbs.RtuStopBits.DNP;
                         mExternal.parity = (int)InternalMbs.DataParity.NP;
->>>>>>> main
                     }
-                    else if (cb_dataType.SelectedIndex == 1)
+                    else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DEP_8E1)
                     {
-<<<<<<< HEAD
-                        mExternal.dataBits = 8;
-                        mExternal.stopBits = 1;
-                        mExternal.parity = 2;
-=======
                         mExternal.dataBits = (int)InternalMbs.RtuDataBits.DEP;
                         mExternal.stopBits = (int)InternalMbs.RtuStopBits.DEP;
                         mExternal.parity = (int)InternalMbs.DataParity.EP;
->>>>>>> main
                     }
-                    else if (cb_dataType.SelectedIndex == 2)
+                    else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DOP_8O1)
                     {
-<<<<<<< HEAD
-                        mExternal.dataBits = 8;
-                        mExternal.stopBits = 1;
-                        mExternal.parity = 1;
-=======
                         mExternal.dataBits = (int)InternalMbs.RtuDataBits.DOP;
                         mExternal.stopBits = (int)InternalMbs.RtuStopBits.DOP;
                         mExternal.parity = (int)InternalMbs.DataParity.OP;
->>>>>>> main
                     }
-                    else if (cb_dataType.SelectedIndex == 3)
+                    else if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DN2_8N2)
                     {
-<<<<<<< HEAD
-                        mExternal.dataBits = 8;
-                        mExternal.stopBits = 2;
-                        mExternal.parity = 0;
-=======
                         mExternal.dataBits = (int)InternalMbs.RtuDataBits.DN2;
                         mExternal.stopBits = (int)InternalMbs.RtuStopBits.DN2;
                         mExternal.parity = (int)InternalMbs.DataParity.NP;
->>>>>>> main
                     }
                     needUpdate = true;
                     break;
@@ -1119,14 +1071,14 @@ namespace QuameTix.Projects
             // The arguments are evaluated left to right, so both of the first two receive the same
             // value before counter increases. For example, the first call gets 0 and 0, and the
             // next gets 1 and 1.
-            mInternal.CreateMBSObject(counter, counter++, "Active MBTCP connections", true, MAX_LENGTH_STRING, 0, 1, -1, 0, true, false, false, -1, false);
-            mInternal.CreateMBSObject(counter, counter++, "Modbus TCP Tx Packets", true, MAX_LENGTH_STRING, 0, 3, -1, 2, true, false, false, -1, false);
-            mInternal.CreateMBSObject(counter, counter++, "Modbus TCP Rx Packets", true, MAX_LENGTH_STRING, 0, 5, -1, 2, true, false, false, -1, false);
-            mInternal.CreateMBSObject(counter, counter++, "Modbus RTU Tx packets", true, MAX_LENGTH_STRING, 0, 7, -1, 2, true, false, false, -1, false);
-            mInternal.CreateMBSObject(counter, counter++, "Modbus RTU Rx packets", true, MAX_LENGTH_STRING, 0, 9, -1, 2, true, false, false, -1, false);
-            mInternal.CreateMBSObject(counter, counter++, "Modbus RTU CRC Errors", true, MAX_LENGTH_STRING, 0, 11, -1, 2, true, false, false, -1, false);
-            mInternal.CreateMBSObject(counter, counter++, "Modbus RTU Serial Timeouts", true, MAX_LENGTH_STRING, 0, 13, -1, 2, true, false, false, -1, false);
-            mInternal.CreateMBSObject(counter, counter++, "Modbus RTU Exception Responses", true, MAX_LENGTH_STRING, 0, 15, -1, 2, true, false, false, -1, false);
+            mInternal.CreateMBSObject(counter, counter++, "Active MBTCP connections", true, MAX_LENGTH_STRING, (int)InternalMbs.DataType.DNP_8N1, 1, -1, 0, true, false, false, -1, false);
+            mInternal.CreateMBSObject(counter, counter++, "Modbus TCP Tx Packets", true, MAX_LENGTH_STRING, (int)InternalMbs.DataType.DNP_8N1, 3, -1, 2, true, false, false, -1, false);
+            mInternal.CreateMBSObject(counter, counter++, "Modbus TCP Rx Packets", true, MAX_LENGTH_STRING, (int)InternalMbs.DataType.DNP_8N1, 5, -1, 2, true, false, false, -1, false);
+            mInternal.CreateMBSObject(counter, counter++, "Modbus RTU Tx packets", true, MAX_LENGTH_STRING, (int)InternalMbs.DataType.DNP_8N1, 7, -1, 2, true, false, false, -1, false);
+            mInternal.CreateMBSObject(counter, counter++, "Modbus RTU Rx packets", true, MAX_LENGTH_STRING, (int)InternalMbs.DataType.DNP_8N1, 9, -1, 2, true, false, false, -1, false);
+            mInternal.CreateMBSObject(counter, counter++, "Modbus RTU CRC Errors", true, MAX_LENGTH_STRING, (int)InternalMbs.DataType.DNP_8N1, 11, -1, 2, true, false, false, -1, false);
+            mInternal.CreateMBSObject(counter, counter++, "Modbus RTU Serial Timeouts", true, MAX_LENGTH_STRING, (int)InternalMbs.DataType.DNP_8N1, 13, -1, 2, true, false, false, -1, false);
+            mInternal.CreateMBSObject(counter, counter++, "Modbus RTU Exception Responses", true, MAX_LENGTH_STRING, (int)InternalMbs.DataType.DNP_8N1, 15, -1, 2, true, false, false, -1, false);
 
             // The external list is numbered from 0 again so that its IDs match the internal
             // entries one to one.
