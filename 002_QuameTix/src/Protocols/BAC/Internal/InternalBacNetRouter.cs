@@ -1,5 +1,4 @@
 using QuameTix.Forms.Controls;
-using QuameTix.JalvirixBox;
 using QuameTix.Properties;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,6 @@
 using QuameTix.JalvirixUtils;
-using QuameTix.JalvirixXmlMod;
-using QuameTix.JalvirixXMLMod;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
-using QuameTix.Protocols.BACnetServer;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal;
 using QuameTix.Protocols.MB.External;
