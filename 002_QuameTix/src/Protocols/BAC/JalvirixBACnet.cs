@@ -6,7 +6,6 @@ using QuameTix.Properties;
 using System.Net;
 using System.Windows.Forms;
 using MetroFramework;
-using JalvirixUtils;
 using QuameTix.Forms.Controls;
 using JalvirixBACnetClient;
 
