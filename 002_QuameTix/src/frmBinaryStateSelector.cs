@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using QuameTix.Properties;
+using QuameTix.Protocols.BAC;
 
 namespace QuameTix
 {
@@ -23,7 +24,7 @@ namespace QuameTix
             InitializeComponent();
 
             TabOrderManager tm = new TabOrderManager(this);
-            tm.SetTabOrder(TabOrderManager.TabScheme.AcrossFirst);
+            tm.SetTabOrder();
 
             SetCustomTooltips();
 
@@ -39,7 +40,7 @@ namespace QuameTix
             InitializeComponent();
 
             TabOrderManager tm = new TabOrderManager(this);
-            tm.SetTabOrder(TabOrderManager.TabScheme.AcrossFirst);
+            tm.SetTabOrder();
 
             SetCustomTooltips();
 
@@ -118,19 +119,19 @@ namespace QuameTix
 
                     //Index
                     DataGridViewCell dgvCell = new DataGridViewTextBoxCell();
-                    dgvCell.Value = item.index.ToString();
+                    dgvCell.Value = item.Index.ToString();
                     row.Cells.Add(dgvCell);
                     dgvCell.Style.BackColor = System.Drawing.Color.White;
 
                     //Active text
                     dgvCell = new DataGridViewTextBoxCell();
-                    dgvCell.Value = item.activeText;
+                    dgvCell.Value = item.ActiveText;
                     row.Cells.Add(dgvCell);
                     dgvCell.Style.BackColor = System.Drawing.Color.White;
 
                     //Inactive text
                     dgvCell = new DataGridViewTextBoxCell();
-                    dgvCell.Value = item.inactiveText;
+                    dgvCell.Value = item.InactiveText;
                     row.Cells.Add(dgvCell);
                     dgvCell.Style.BackColor = System.Drawing.Color.White;
 
