@@ -344,7 +344,7 @@ namespace QuameTix.Projects
         /// object's identifier and its configuration offset, so the two always match.
         /// </summary>
         private void CreateDALIMBSObject(Int32 idxECG, Int32 idxSignal, Int32 idxPort, Int32 idxConfigOffset, DaliSignalType signalType,
-                                         Int32 readWrite, Boolean isVirtual, Boolean isGeneral, Int32 conversionID = -1, Boolean conversionInverted = false)
+                                         Int32 readWrite = 0, Boolean isVirtual = false, Boolean isGeneral = false, Int32 conversionID = -1, Boolean conversionInverted = false)
         {
             // idxPort indexes mExternal._portsList directly, so the port must already exist there
             // before any of its signals are created. The register is resolved from the port, the

@@ -1071,7 +1071,7 @@ namespace QuameTix.Protocols.DALI.External
             return node;
         }
 
-        public void CreateDaliObject(int idxConfig, int portIndex, int ecgIndex, int groupIndex, int binputIndex, bool isVirtual, bool isFixed, bool isStatus, int signalIndex, int signalSpecIndex, DaliSignalType signalType, DaliReadType triggerPoll, int conversionID = -1, bool conversionInverted = false)
+        public void CreateDaliObject(int idxConfig, int portIndex, int ecgIndex, int groupIndex, int binputIndex, bool isVirtual, bool isFixed, bool isStatus, int signalIndex, int signalSpecIndex, DaliSignalType signalType, DaliReadType triggerPoll = DaliReadType.NONE, int conversionID = -1, bool conversionInverted = false)
         {
             DaliObject newObject = new DaliObject();
             newObject.configID = (short)idxConfig;

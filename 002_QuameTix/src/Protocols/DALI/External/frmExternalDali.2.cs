@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using MetroFramework;
 using QuameTix.Properties;
+using QuameTix.Protocols.MB.External;
 
 namespace QuameTix.Protocols.DALI.External {
     public partial class frmExternalDali : Form {

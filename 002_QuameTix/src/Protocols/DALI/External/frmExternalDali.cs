@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using QuameTix.Utils;
 using QuameTix.Properties;
 using MetroFramework.Components;
-using JalvirixAnalytics = QuameTix.Utils.JalvirixAnalytics;
 
 namespace QuameTix.Protocols.DALI.External
 {
