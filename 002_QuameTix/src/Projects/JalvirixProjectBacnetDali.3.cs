@@ -466,7 +466,7 @@ namespace QuameTix.Projects
             return false;
         }
 
-        public override InternalProtocol GetInternalProtocol()
+        public override Protocols.InternalProtocol GetInternalProtocol()
         {
             return mInternal;
         }
@@ -814,7 +814,7 @@ namespace QuameTix.Projects
 
             // Objects are selected by dlIndex alone, then deleted highest configID first over a
             // copied list before the device's signals are recreated.
-            foreach (var item in mExternal._dlObjects.Where(x => x.dlIndex == selectedDevice)
+            foreach (var item in mExternal._dlObjects.Where(x => x.ecgIndex == selectedDevice)
                 .OrderByDescending(x => x.configID).ToList())
             {
                 DeleteObject(item.configID);

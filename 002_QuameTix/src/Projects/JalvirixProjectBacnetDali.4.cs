@@ -121,7 +121,7 @@ namespace QuameTix.Projects
         /// The same idxConfigOffset is passed for both config index arguments, so the object's
         /// index matches the GE-2P signal it mirrors.
         /// </summary>
-        private void CreateDALIBacNetObject(int idxECG, int idxSignal, int idxPort, int idxConfigOffset, DaliSignalType signalType, BacnetType type, bool active, int units, int stateIndex, bool isVirtual, bool isGeneral, int conversionID = -1, bool conversionInverted = false)
+        private void CreateDALIBacNetObject(int idxECG, int idxSignal, int idxPort, int idxConfigOffset, DaliSignalType signalType, BacnetType type, bool active, int units, int stateIndex, bool isVirtual = false, bool isGeneral = false, int conversionID = -1, bool conversionInverted = false)
         {
             //Create Bacnet object
             mInternal.CreateBacNetObject(GetBACNameFromIndex(idxECG, idxSignal, (DaliPortType)idxPort, signalType, mExternal._portsList[idxPort].failSignalMode),

@@ -464,7 +464,7 @@ namespace QuameTix.Projects
             // Args[0]; the save flag is set only when renumbering succeeds.
             Common.AutoEnumStruct temp = (Common.AutoEnumStruct)sender;
             var selectedCells = (DataGridViewSelectedCellCollection)e.Args[0];
-            if (!mInternal.AutoEnumRegisters(temp.StartIndex, temp.Increment, selectedCells))
+            if (!mInternal.AutoEnumRegisters(temp.StartIndex, temp.Increment, selectedCells, 0))
                 return;
 
             UpdateNeedSave(sender, e);
