@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using QuameTix.Protocols.DALI;
+using QuameTix.Protocols.DALI.External;
+using Xunit;
+
+namespace QuameTix.Tests.Dali
+{
+    // The port's groups and scenes edited in their tables, and the new short address picked for
+    // a scanned unit.
+    [Collection("WinForms")]
+    public class DaliFormsTests
+    {
+        private static List<DaliEcg> TwoUnits()
+        {
+            List<DaliEcg> ecgs = new List<DaliEcg>();
+            ecgs.Add(JalvirixDali.CreateDefaultECG(ecgs, 0, "A"));
+            ecgs.Add(JalvirixDali.CreateDefaultECG(ecgs, 1, "B"));
+            ecgs[1].groups.Add(4);
+            ecgs[1].scenes.Add(new DaliScene { sceneIndex = 0, percent = 30 });
+            return ecgs;
+        }
+
+        [Fact]
+        public void GroupMembershipEditedInTheTableChangesOnlyThatUnit()
+        {
+            List<DaliEcg> ecgs = TwoUnits();
+            List<DaliGroup> groups = Enumerable.Range(0, 16).Select(i => new DaliGroup { index = i, description = "Group " + i }).ToList();
+
+            using (frmDaliGroups form = new frmDaliGroups(ecgs, groups))
+            {
+                form.dgv_members.Rows[0].Cells[1 + 15].Value = true;
+                form.dgv_groups.Rows[15].Cells[1].Value = true;
+                form.SaveConfiguration();
+
+                Assert.Equal(new[] { 15 }, form.ecgList[0].groups);
+                Assert.Same(ecgs[1], form.ecgList[1]);
+                Assert.True(form.groups[15].enabled);
+                Assert.Same(groups[0], form.groups[0]);
+                // The port's own unit is untouched until the caller takes the result.
+                Assert.Empty(ecgs[0].groups);
+            }
+        }
+
+        [Fact]
+        public void SceneLevelsOutsidePercentAreRefused()
+        {
+            List<DaliEcg> ecgs = TwoUnits();
+            using (frmDaliScenes form = new frmDaliScenes(ecgs))
+            {
+                Assert.Equal("30", form.dgv_scenes.Rows[1].Cells[1].Value);
+                form.dgv_scenes.Rows[0].Cells[1 + 3].Value = "75";
+                form.dgv_scenes.Rows[1].Cells[1].Value = "";
+                Assert.True(form.SaveConfiguration());
+
+                DaliScene scene = Assert.Single(form.ecgList[0].scenes);
+                Assert.Equal(3, scene.sceneIndex);
+                Assert.Equal(75, scene.percent);
+                Assert.Empty(form.ecgList[1].scenes);
+                Assert.Single(ecgs[1].scenes);
+
+                form.dgv_scenes.Rows[0].Cells[1].Value = "101";
+                Assert.False(form.SaveConfiguration());
+            }
+        }
+
+        [Fact]
+        public void NewShortAddressIsOneNoOtherUnitHas()
+        {
+            List<DaliScannedEcg> scanned = new List<DaliScannedEcg>
+            {
+                new DaliScannedEcg { shortAddr = 0 },
+                new DaliScannedEcg { shortAddr = 1 },
+                new DaliScannedEcg { shortAddr = -1, randomAddr = 0xEA47 }
+            };
+            using (frmChgAddress form = new frmChgAddress(1, scanned, false))
+            {
+                ComboBox addresses = form.Controls.OfType<ComboBox>().Single();
+                List<string> offered = addresses.Items.Cast<string>().ToList();
+                Assert.Equal("na", offered[0]);
+                Assert.DoesNotContain("0", offered);
+                Assert.Contains("1", offered);
+                Assert.Equal("63", offered.Last());
+                Assert.Equal(64, offered.Count);
+
+                form.Show();
+                addresses.SelectedItem = "na";
+                form.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                Assert.Equal(255, form.newAddress);
+            }
+        }
+    }
+}
