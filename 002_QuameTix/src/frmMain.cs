@@ -14,7 +14,6 @@ using SelroTor;
 using ListBox = System.Windows.Forms.ListBox;
 using MessageBox = System.Windows.Forms.MessageBox;
 using Timer = System.Windows.Forms.Timer;
-using DataGridViewAutoFilter;
 using MetroFramework.Forms;
 using MetroFramework.Controls;
 using Newtonsoft.Json;
@@ -244,7 +243,6 @@ namespace QuameTix
         private TableLayoutPanel tlp_connection;
         private MetroTextBox tb_projectName;
         private ToolStripMenuItem viewToolStripMenuItem;
-        private IContainer components;
         private MetroLabel label8;
         private MetroLabel label7;
         private MetroTextBox tb_configGateway;
