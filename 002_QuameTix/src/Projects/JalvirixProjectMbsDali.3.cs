@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using QuameTix.Protocols.DALI;
-using JalvirixBox;
-using JalvirixBox.DALI;
 using System.Data.OleDb;
 
 namespace QuameTix.Projects

@@ -10,9 +10,6 @@ using QuameTix.Protocols.DALI;
 using QuameTix.Utils;
 using QuameTix.XMLCreator;
 using SelroTor;
-using SelroTor.Protocols;
-
-using static SelroTor.Protocols.eMbsSigType;
 
 namespace QuameTix.Projects
 {
