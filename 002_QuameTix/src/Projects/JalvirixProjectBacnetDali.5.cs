@@ -9,12 +9,6 @@ using QuameTix.Protocols.Serial;
 using QuameTix.Protocols.SKYS;
 using QuameTix.Utils;
 using SelroTor;
-using SelroTor.Devices;
-using SelroTor.Protocols.BACnet;
-using SelroTor.Protocols.DALI;
-using SelroTor.Protocols.KNX;
-using SelroTor.Protocols.SKYS;
-using SelroTor.SerialCommunications;
 using Newtonsoft.Json;
 using System.IO.Ports;
 using System.Windows.Forms;
@@ -23,7 +17,6 @@ using Cloud;
 using QuameTix.Projects.VSDebug;
 using System.Diagnostics.PerformanceData;
 using System.Linq;
-using BACnet;
 
 namespace QuameTix.Projects
 {
