@@ -8,7 +8,6 @@ using System.IO;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.MB;
 using QuameTix.JalvirixUtils;
-using static QuameTix.Protocols.OPCClient.OPCInternal;
 using static QuameTix.Protocols.BAC.JalvirixBACnet;
 using static QuameTix.Protocols.MB.JalvirixMb;
 
@@ -17,6 +16,16 @@ namespace QuameTix.Protocols.MB.Internal
     public class InternalMbs : InternalProtocol
     {
         #region CONSTANTS
+        /// <summary>
+        /// RTU data types offered by cb_dataType, in its order: 8/N/1, 8/E/1, 8/O/1, 8/N/2.
+        /// </summary>
+        public enum DataType { DNP_8N1, DEP_8E1, DOP_8O1, DN2_8N2 }
+        /// <summary>
+        /// Data bits, stop bits and parity (None, Odd, Even as in the XBL) of each data type.
+        /// </summary>
+        public enum RtuDataBits { DNP = 8, DEP = 8, DOP = 8, DN2 = 8 }
+        public enum RtuStopBits { DNP = 1, DEP = 1, DOP = 1, DN2 = 2 }
+        public enum DataParity { NP = 0, OP = 1, EP = 2 }
         public const int _COL_CONFIGID = 0;
         public const int _COL_ENABLED = 1;
         public const int _COL_DESCRIPTION = 2;
@@ -45,7 +54,7 @@ namespace QuameTix.Protocols.MB.Internal
         public int Media { get => _media; set => _media = value; }
         public int ByteOrder { get => _byteOrder; set => _byteOrder = value; }
         public bool IsUpdateCOV { get => _isUpdateCOV; set => _isUpdateCOV = value; }
-        public JalvirixMb.MBSAddressMode AddressMode { get => _addressMode; set => _addressMode = value; }
+        public MBSAddressMode AddressMode { get => _addressMode; set => _addressMode = value; }
         public int CommErrorTout { get => _commErrorTout; set => _commErrorTout = value; }
         public int ConnectionType { get => _connectionType; set => _connectionType = value; }
         public int BaudRate { get => _baudRate; set => _baudRate = value; }
@@ -91,7 +100,7 @@ namespace QuameTix.Protocols.MB.Internal
         private int _media;
         private int _byteOrder;
         private bool _isUpdateCOV;
-        private JalvirixMb.MBSAddressMode _addressMode;
+        private MBSAddressMode _addressMode;
         private int _commErrorTout;
         private int _connectionType;
         private int _baudRate;
@@ -268,7 +277,7 @@ namespace QuameTix.Protocols.MB.Internal
                     isCommand = parts[13].Contains("1");
                 }
                 int dataLen = JalvirixMb.GetV4LenBits(dataType);
-                JalvirixMb.MbmObjectType format = JalvirixMb.GetV4Format(dataType);
+                MbmObjectType format = JalvirixMb.GetV4Format(dataType);
                 int address = JalvirixMb.GetV4Address(parts[11]);
                 int bit = JalvirixMb.GetV4BitNumber(parts[12]);
                 int conversionMode = JalvirixMb.GetV4ReadWrite(Convert.ToInt32(parts[13].Split('-')[0]));
@@ -556,7 +565,7 @@ namespace QuameTix.Protocols.MB.Internal
         /// since other code indexes the list by configID.
         /// </summary>
         public void CreateMBSObject(int idxConfig, int idxExternal, string description, bool enabled, int dataLength, int format, int address, int bit, int readWrite,
-           bool isFixed, bool isVirtual, bool isGeneral, int conversionID=-1, bool conversionInverted=false)
+           bool isFixed = false, bool isVirtual = false, bool isGeneral = false, int conversionID=-1, bool conversionInverted=false)
         {
 
             MbsObject thisMBSObject = new MbsObject();
@@ -566,10 +575,10 @@ namespace QuameTix.Protocols.MB.Internal
             thisMBSObject.externalID = (short)idxExternal;
             thisMBSObject.isEnabled = enabled;
             thisMBSObject.dataLength = dataLength;
-            thisMBSObject.format = (JalvirixMb.MbmObjectType)format;
+            thisMBSObject.format = (MbmObjectType)format;
             thisMBSObject.address = address;
             thisMBSObject.bit = bit;
-            thisMBSObject.readWrite = (JalvirixMb.MbsReadWrite)readWrite;
+            thisMBSObject.readWrite = (MbsReadWrite)readWrite;
             thisMBSObject.operationIDs = new List<ConversionId>();
             thisMBSObject.filterIDs = new List<ConversionId>();
             // -1 means no conversion; any other value becomes a single non-filter operation.
@@ -606,21 +615,21 @@ namespace QuameTix.Protocols.MB.Internal
             int mode;
             if (JalvirixBACnet.ObjectIsInput(bacObject))
             {
-                mode = (int)JalvirixMb.MbsReadWrite.READONLY;
+                mode = (int)MbsReadWrite.READONLY;
             }
             else
             {
-                mode = (int)JalvirixMb.MbsReadWrite.READWRITE;
+                mode = (int)MbsReadWrite.READWRITE;
             }
             if (FormatExtra == 0)
             {
                 dataLength = 16;
-                format = (int)JalvirixMb.MbmObjectType.UNSIGNED;
+                format = (int)MbmObjectType.UNSIGNED;
             }
             else
             {
                 dataLength = 32;
-                format = (int)JalvirixMb.MbmObjectType.UNSIGNEDLSW;
+                format = (int)MbmObjectType.UNSIGNEDLSW;
             }
             CreateMBSObject(bacObject.ConfigID, bacObject.ExternalID,  "", bacObject.Active, dataLength, format, address, bit, mode, bacObject.IsFixed, bacObject.IsVirtual, bacObject.IsGeneral, bacObject.ConversionID);
             // Returns a copy, so changes to the result do not reach the stored list.
@@ -641,7 +650,7 @@ namespace QuameTix.Protocols.MB.Internal
             //Byteorder
             _byteOrder = Convert.ToInt32(node.SelectSingleNode("ByteOrder").InnerText);
             _isUpdateCOV = Convert.ToBoolean(node.SelectSingleNode("UpdateCOV").InnerText);
-            AddressMode = (JalvirixMb.MBSAddressMode)Convert.ToInt32(JalvirixXML.GetInnerTextWithDefault(node, "AddressMode", "0"));
+            AddressMode = (MBSAddressMode)Convert.ToInt32(JalvirixXML.GetInnerTextWithDefault(node, "AddressMode", "0"));
             // CommErrorTout defaults to 180 when absent, unlike SetDefaultParams, which uses 500.
             CommErrorTout = Convert.ToInt32(JalvirixXML.GetInnerTextWithDefault(node, "CommErrorTout", "180"));
             if (node.SelectSingleNode("FormatExtra") != null)
@@ -900,7 +909,7 @@ namespace QuameTix.Protocols.MB.Internal
             temporalObject.isEnabled = Convert.ToBoolean(tempDataRow.Cells[_COL_ENABLED].Value.ToString());
             temporalObject.description = tempDataRow.Cells[_COL_DESCRIPTION].Value.ToString();
             temporalObject.dataLength = JalvirixMb.GetIndexFromString(tempDataRow.Cells[_COL_LENBITS].Value.ToString());
-            temporalObject.format = (JalvirixMb.MbmObjectType)JalvirixMb.GetIndexFromString(tempDataRow.Cells[_COL_FORMAT].Value.ToString());
+            temporalObject.format = (MbmObjectType)JalvirixMb.GetIndexFromString(tempDataRow.Cells[_COL_FORMAT].Value.ToString());
             temporalObject.readWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(tempDataRow.Cells[_COL_RW].Value.ToString());
             // "-" in the bit cell stands for no bit and is stored as -1, which the XBL builder
             // then leaves out.
@@ -1013,13 +1022,13 @@ namespace QuameTix.Protocols.MB.Internal
             cellText.MaxInputLength = MAX_STRING_LENGTH;
             cellText.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
             row.Cells.Add(cellText);
-            if (_mbsObjects[i].isFixed || _mbsObjects[i].format != JalvirixMb.MbmObjectType.BITFIELDS)
+            if (_mbsObjects[i].isFixed || _mbsObjects[i].format != MbmObjectType.BITFIELDS)
             {
                 cellText.ReadOnly = true;
             }
             // Non-bit-field formats show "-" in the bit cell, which SaveThisRow turns back into
             // -1.
-            if (_mbsObjects[i].format != JalvirixMb.MbmObjectType.BITFIELDS)
+            if (_mbsObjects[i].format != MbmObjectType.BITFIELDS)
             {
                 cellText.Value = "-";
             }
@@ -1129,11 +1138,11 @@ namespace QuameTix.Protocols.MB.Internal
             cellText.MaxInputLength = MAX_STRING_LENGTH;
             cellText.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
             row.Cells.Add(cellText);
-            if (obj.isFixed || obj.format != JalvirixMb.MbmObjectType.BITFIELDS)
+            if (obj.isFixed || obj.format != MbmObjectType.BITFIELDS)
             {
                 cellText.ReadOnly = true;
             }
-            if (obj.format != JalvirixMb.MbmObjectType.BITFIELDS)
+            if (obj.format != MbmObjectType.BITFIELDS)
             {
                 cellText.Value = "-";
             }
@@ -1471,7 +1480,7 @@ namespace QuameTix.Protocols.MB.Internal
             thisMbsObject.readWrite = (MbsReadWrite)JalvirixMb.GetIndexFromString(row.Cells[_COL_RW + offsetColumn].Value.ToString());
             thisMbsObject.description = (row.Cells[_COL_DESCRIPTION + offsetColumn].Value.ToString());
             thisMbsObject.dataLength = JalvirixMb.GetIndexFromString(row.Cells[_COL_LENBITS + offsetColumn].Value.ToString());
-            thisMbsObject.format = (JalvirixMb.MbmObjectType)JalvirixMb.GetIndexFromString(row.Cells[_COL_FORMAT + offsetColumn].Value.ToString());
+            thisMbsObject.format = (MbmObjectType)JalvirixMb.GetIndexFromString(row.Cells[_COL_FORMAT + offsetColumn].Value.ToString());
             if (row.Cells[_COL_BIT + offsetColumn].Value.ToString() == "-")
             {
                 thisMbsObject.bit = -1;
@@ -1572,7 +1581,7 @@ namespace QuameTix.Protocols.MB.Internal
         /// 100 and increment 2, rows get 100, 102, 104. Returns false without changes if any
         /// selected cell is in another column.
         /// </summary>
-        internal bool AutoEnumRegisters(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset)
+        internal bool AutoEnumRegisters(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset = 0)
         {
             //based on current dgv selection, we need to enumerate object registers.
             //1.- get selected cells
