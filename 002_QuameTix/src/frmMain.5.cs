@@ -1,4 +1,3 @@
-using QuameTix.Bacnet;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using SelroTor;

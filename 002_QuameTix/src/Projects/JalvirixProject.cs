@@ -23,8 +23,7 @@ using QuameTix.Protocols.PA;
 using QuameTix.Protocols.PRT.External;
 using QuameTix.Protocols.SM;
 using QuameTix.Properties;
-using QuameTix.Utils;
-using QuameTix.Xbl;
+using Resources = QuameTix.Properties.Resources;
 using SelroTor;
 using MetroFramework;
 using System;
@@ -1069,9 +1068,12 @@ namespace QuameTix.Projects
         public abstract string CreateAskValueLine(int columnIndex, int objConfigID);
 
         /// <summary>
-        /// Updates All Objects Buffers.
+        /// Updates All Objects Buffers. No project type overrides it, so here nothing is updated.
         /// </summary>
-        public abstract bool UpdateObjectValuesFromXML(XmlDocument projectFile);
+        public virtual bool UpdateObjectValuesFromXML(XmlDocument projectFile)
+        {
+            return false;
+        }
 
         internal virtual void AddSpecificExcelWorksheets(XLWorkbook _workBookClosed)
         {

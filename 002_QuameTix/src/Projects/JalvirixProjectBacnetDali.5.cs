@@ -1,20 +1,13 @@
-using QuameTix.Devices;
 using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
-using QuameTix.Protocols.Bcap;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.MODBUS;
-using QuameTix.Protocols.Serial;
-using QuameTix.Protocols.SKYS;
-using QuameTix.Utils;
 using SelroTor;
 using Newtonsoft.Json;
 using System.IO.Ports;
 using System.Windows.Forms;
 using MetroFramework;
 using Cloud;
-using QuameTix.Projects.VSDebug;
 using System.Diagnostics.PerformanceData;
 using System.Linq;
 

@@ -1,4 +1,3 @@
-using QuameTix.Forms.Administrator.Internal;
 using QuameTix.JalvirixUtils;
 using System;
 using System.Collections.Generic;
@@ -11,7 +10,6 @@ using System.Threading;
 using System.Drawing;
 using System.Globalization;
 using QuameTix.Properties;
-using SelroTor.BACnet;
 using Calendar = System.Windows.Forms.Calendar.Calendar;
 
 namespace QuameTix.Protocols.BAC.Internal
