@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using System.IO.Ports;
 using System.Windows.Forms;
 using MetroFramework;
-using Cloud;
 using System.Diagnostics.PerformanceData;
 using System.Linq;
 
