@@ -25,6 +25,15 @@ namespace QuameTix.Protocols.KNX
         public static DPTSpecificSelection dptSpecificSelection { get; set; }
 
         /// <summary>
+        /// Texts of the set U, T, Ri, W and R flags in the signal table cells.
+        /// </summary>
+        public const string UFlagString = "U";
+        public const string TFlagString = "T";
+        public const string RiFlagString = "Ri";
+        public const string WFlagString = "W";
+        public const string RFlagString = "R";
+
+        /// <summary>
         /// Returns false if the KNX address is not the correct format.
         /// </summary>
         /// <param name="s"> Read from the config file.</param>
