@@ -3,20 +3,12 @@ using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.KNX;
 using SelroTor;
-using SelroTor.Devices;
-using SelroTor.Protocols.BACnet;
-using SelroTor.Protocols.DALI;
-using SelroTor.Protocols.KNX;
-using SelroTor.Protocols.SKYS;
-using SelroTor.SerialCommunications;
 using Newtonsoft.Json;
 using System.IO.Ports;
 using System.Windows.Forms;
 using MetroFramework;
-using Cloud;
 using System.Diagnostics.PerformanceData;
 using System.Linq;
-using BACnet;
 
 namespace QuameTix.Projects
 {
