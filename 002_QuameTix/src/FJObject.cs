@@ -54,5 +54,13 @@ namespace QuameTix
         /// Signal index: to list the configured signals.
         /// </summary>
         public int signalIndex;
+        /// <summary>
+        /// Spec index: the signal's place on the internal side (e.g. FjInternalOrder), -1 when none.
+        /// </summary>
+        public int signalSpecIndex;
+        /// <summary>
+        /// Use a linking table for getting the object within the protocol.
+        /// </summary>
+        public bool useLinkTable;
     }
 }
