@@ -2,6 +2,8 @@ using MetroFramework;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using QuameTix.JalvirixUtils;
+using QuameTix.Protocols.HS;
 
 namespace QuameTix
 {
@@ -70,7 +72,7 @@ namespace QuameTix
         /// <param name="sortedIUIndex">List index of the related Indoor unit</param>
         /// <param name="sortedOUIndex">List index of the related Outdoor unit</param>
         /// <returns>Viewer line format signal change</returns>
-        public static string CreateSignalViewerLineNoPrefix(HSObject hiObject, string value, int sortedIUIndex = -1, int sortedOUIndex = -1)
+        public static string CreateSignalViewerLineNoPrefix(HsObject hiObject, string value, int sortedIUIndex = -1, int sortedOUIndex = -1)
         {
 
             try
@@ -89,27 +91,27 @@ namespace QuameTix
                     switch (hiObject.signalIndex)
                     {
                         case SIGNAL_ALL_ONOFF:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_ALL_OPMODE:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 4))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 4))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_ALL_FANSPEED:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 4))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 4))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_ALL_VANEPOSITION:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 7))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 7))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_ALL_SETPOINT:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, 17, 30))
+                            if (!TypeUtils.CheckFloat(value, out _val, 17, 30))
                             { return ""; }
                             // Float values are written with the current culture's ToString, so
                             // unlike the FJ line a decimal comma is kept as it is.
@@ -123,44 +125,44 @@ namespace QuameTix
                     switch (hiObject.signalIndex)
                     {
                         case SIGNAL_OU_AIRTEMP:
-                            if(!JalvirixUtils.CheckFloat(value, out _val, -50,99))
+                            if(!TypeUtils.CheckFloat(value, out _val, -50,99))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_OU_COMPTEMP:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, 0, 200))
+                            if (!TypeUtils.CheckFloat(value, out _val, 0, 200))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_OU_DISCHPRESS:
                             // Pressure accepts -5..9.9, which differs from the "-50…99 MPa" text
                             // in GetSignalAllowedValues.
-                            if (!JalvirixUtils.CheckFloat(value, out _val, -5, 9.9f))
+                            if (!TypeUtils.CheckFloat(value, out _val, -5, 9.9f))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_OU_SUCTPRESS:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, -5, 9.9f))
+                            if (!TypeUtils.CheckFloat(value, out _val, -5, 9.9f))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_OU_FREQ:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, 0, 255))
+                            if (!TypeUtils.CheckFloat(value, out _val, 0, 255))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_OU_CURR:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, 0, 255))
+                            if (!TypeUtils.CheckFloat(value, out _val, 0, 255))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_OU_EXPVALVE:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, 0, 100))
+                            if (!TypeUtils.CheckFloat(value, out _val, 0, 100))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_OU_COMMERROR:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
@@ -172,144 +174,144 @@ namespace QuameTix
                     switch (hiObject.signalIndex)
                     {
                         case SIGNAL_ONOFF:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_OPMODE:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 4))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 4))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_SETTEMP:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, 17, 30))
+                            if (!TypeUtils.CheckFloat(value, out _val, 17, 30))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_FANSPEED:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 4))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 4))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_VANEPOSITION:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 7))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 7))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
 
                         //Only the read signals
                         case SIGNAL_REMOTETEMP:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, -63, 63))
+                            if (!TypeUtils.CheckFloat(value, out _val, -63, 63))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_INLET_TEMP:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, -63, 63))
+                            if (!TypeUtils.CheckFloat(value, out _val, -63, 63))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_OUTLET_TEMP:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, -63, 63))
+                            if (!TypeUtils.CheckFloat(value, out _val, -63, 63))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_GASPIPE_TEMP:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, -63, 63))
+                            if (!TypeUtils.CheckFloat(value, out _val, -63, 63))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_LIQUIDPIPE_TEMP:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, -63, 63))
+                            if (!TypeUtils.CheckFloat(value, out _val, -63, 63))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_ERRORCODE:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 255))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 255))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_FILTERALARM:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_FILTERALARM_RST:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_COMMSTATUS:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_ALLOW_ONOFF:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_ALLOW_MODE:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_ALLOW_SETPOINT:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_ALLOW_FAN:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_TYPE:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 5))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 5))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_ADDRESS:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 1, 64))
+                            if (!TypeUtils.CheckInteger(value, out _result, 1, 64))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_SYSADDRESS:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 1, 64))
+                            if (!TypeUtils.CheckInteger(value, out _result, 1, 64))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_DEHUM:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_DEHUM_CORRECT:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 2))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 2))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_COMP_STOPCAUSE:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 255))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 255))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_EXP_VALVEOPEN:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 100))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 100))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_OPCONDITION:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 3))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 3))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
                         case SIGNAL_RC_SW_TEMP:
-                            if (!JalvirixUtils.CheckFloat(value, out _val, -63, 63))
+                            if (!TypeUtils.CheckFloat(value, out _val, -63, 63))
                             { return ""; }
                             _updateValueLine = strId + '=' + _val.ToString();
                             break;
                         case SIGNAL_RC_SW_CONFIG:
-                            if (!JalvirixUtils.CheckInteger(value, out _result, 0, 1))
+                            if (!TypeUtils.CheckInteger(value, out _result, 0, 1))
                             { return ""; }
                             _updateValueLine = strId + '=' + _result.ToString();
                             break;
@@ -331,7 +333,7 @@ namespace QuameTix
         /// <param name="sortedIUIndex">Sorted index among the related units list of the IU unit</param>
         /// <param name="sortedOUIndex">Sorted index among the related units list of the OU unit</param>
         /// <returns>HS/HI signal external ID</returns>
-        public static int ConstructHSExternalID(HSObject relatedHIObject, int sortedIUIndex = -1, int sortedOUIndex = -1, bool isReadWrite = false)
+        public static int ConstructHSExternalID(HsObject relatedHIObject, int sortedIUIndex = -1, int sortedOUIndex = -1, bool isReadWrite = false)
         {
             int id = 0;
             
@@ -451,57 +453,57 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Converts <see cref="HSUnitType"/> <paramref name="type"/> to its translated form.
+        /// Converts <see cref="HsUnitType"/> <paramref name="type"/> to its translated form.
         /// </summary>
         /// <param name="type">Type to be converted</param>
         /// <returns></returns>
-        public static string GetTypeTextFromIndex(HSUnitType type)
+        public static string GetTypeTextFromIndex(HsUnitType type)
         {
             switch (type)
             {
-                case HSUnitType.ES:
+                case HsUnitType.ES:
                     return "ES";
-                case HSUnitType.FC:
+                case HsUnitType.FC:
                     return "FC";
-                case HSUnitType.IU:
+                case HsUnitType.IU:
                     return "IU";
-                case HSUnitType.OU:
+                case HsUnitType.OU:
                     return "OU";
-                case HSUnitType.SS:
+                case HsUnitType.SS:
                     return "SS";
-                case HSUnitType.VRF:
+                case HsUnitType.VRF:
                     return "VRF";
-                case HSUnitType.NOT_DEF:
+                case HsUnitType.NOT_DEF:
                     return "Not Defined";
             }
             return "";
         }
 
         /// <summary>
-        /// Converts <paramref name="text"/> to an <see cref="HSUnitType"/>.
+        /// Converts <paramref name="text"/> to an <see cref="HsUnitType"/>.
         /// </summary>
         /// <param name="text">Text to be converted</param>
         /// <returns></returns>
-        public static HSUnitType GetTypeFromText(string text)
+        public static HsUnitType GetTypeFromText(string text)
         {
             switch (text)
             {
                 case "ES":
-                    return HSUnitType.ES;
+                    return HsUnitType.ES;
                 case "FC":
-                    return HSUnitType.FC;
+                    return HsUnitType.FC;
                 case "IU":
-                    return HSUnitType.IU;
+                    return HsUnitType.IU;
                 case "Not Defined":
-                    return HSUnitType.NOT_DEF;
+                    return HsUnitType.NOT_DEF;
                 case "OU":
-                    return HSUnitType.OU;
+                    return HsUnitType.OU;
                 case "SS":
-                    return HSUnitType.SS;
+                    return HsUnitType.SS;
                 case "VRF":
-                    return HSUnitType.VRF;
+                    return HsUnitType.VRF;
             }
-            return HSUnitType.NOT_DEF;
+            return HsUnitType.NOT_DEF;
         }
 
         /// <summary>
@@ -608,14 +610,14 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Compares to <see cref="HSUnit"/> to eachother to determine whether they exactly match.
-        /// Compared properties are <see cref="HSUnit.enabled"/>,<see cref="HSUnit.description"/>,
-        /// <see cref="HSUnit.idx"/>,<see cref="HSUnit.indoorUnit"/>,<see cref="HSUnit.outdoorUnit"/> and <see cref="HSUnit.type"/>.
+        /// Compares to <see cref="HsUnit"/> to eachother to determine whether they exactly match.
+        /// Compared properties are <see cref="HsUnit.enabled"/>,<see cref="HsUnit.description"/>,
+        /// <see cref="HsUnit.idx"/>,<see cref="HsUnit.indoorUnit"/>,<see cref="HsUnit.outdoorUnit"/> and <see cref="HsUnit.type"/>.
         /// </summary>
         /// <param name="unit1">First Unit to compare</param>
         /// <param name="unit2">Second Unit to compare</param>
         /// <returns></returns>
-        internal static bool HSUnitsEqual(HSUnit unit1, HSUnit unit2)
+        internal static bool HSUnitsEqual(HsUnit unit1, HsUnit unit2)
         {
             if (unit1.enabled != unit2.enabled)
             {
@@ -648,9 +650,9 @@ namespace QuameTix
         /// Searches the index in <paramref name="_enabledUnits"/> with the same IU index as the <paramref name="relatedHSObject"/>.
         /// </summary>
         /// <param name="relatedHSObject">HS/HI container object</param>
-        /// <param name="_enabledUnits">List of shortened <see cref="HSUnit"/>s which are enabled</param>
+        /// <param name="_enabledUnits">List of shortened <see cref="HsUnit"/>s which are enabled</param>
         /// <returns>RelativeIU index</returns>
-        internal static int GetRelativeIUIndex(HSObject relatedHSObject, List<HSUnit> _enabledUnits)
+        internal static int GetRelativeIUIndex(HsObject relatedHSObject, List<HsUnit> _enabledUnits)
         {
             return _enabledUnits.FindIndex(x => x.idx == relatedHSObject.unitID);
         }
@@ -659,9 +661,9 @@ namespace QuameTix
         /// Searches the index in <paramref name="_enabledOUUnits"/> with the same OU index as the <paramref name="relatedHSObject"/>.
         /// </summary>
         /// <param name="relatedHSObject">HS/HI container object</param>
-        /// <param name="_enabledOUUnits">List of shortened <see cref="HS_OUUnit"/>s which are enabled</param>
+        /// <param name="_enabledOUUnits">List of shortened <see cref="Hs_OuUnit"/>s which are enabled</param>
         /// <returns>RelativeOU index</returns>
-        internal static int GetRelativeOUIndex(HSObject relatedHSObject, List<HS_OUUnit> _enabledOUUnits)
+        internal static int GetRelativeOUIndex(HsObject relatedHSObject, List<Hs_OuUnit> _enabledOUUnits)
         {
             return _enabledOUUnits.FindIndex(x => x.address == relatedHSObject.OUid);
         }
@@ -692,6 +694,23 @@ namespace QuameTix
                 return "HI";
             }
             return "HS";
+        }
+
+        /// <summary>
+        /// Unit index from the unit column text "Unit N" or "Unit N - description" (N is 1-based),
+        /// or -1 for "-".
+        /// </summary>
+        public static short GetIndexFromGroupName(String value)
+        {
+            Int16 unitIndex = -1;
+            int unitPrefix = "Unit ".Length;
+            if (value != "-")
+            {
+                if (!value.Contains("-")) unitIndex = (Int16)(System.Convert.ToInt16(value.Substring(unitPrefix)) - 1);
+                else unitIndex = (Int16)(System.Convert.ToInt16(value.Substring(unitPrefix, value.IndexOf(" -") - unitPrefix)) - 1);
+            }
+
+            return unitIndex;
         }
     }
 }

@@ -182,17 +182,6 @@ namespace QuameTix
         STRING_14BYTE
     };
 
-    public enum HSUnitType
-    {
-        NOT_DEF, // Needed for .pro compatibility/transfer project functions
-        SS,
-        FC,
-        VRF,
-        IU,
-        ES,
-        OU
-    };
-
     public enum SMUnitType
     {
         NOT_DEF, // Needed for .pro compatibility/transfer project functions
