@@ -902,7 +902,7 @@ namespace QuameTix.Protocols.HS
         }
         #endregion
 
-        public override void OpenMyFormAux() { }
+        public void OpenMyFormAux() { }
 
  
         #region Populate Datagrid

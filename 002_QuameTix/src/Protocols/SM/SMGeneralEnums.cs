@@ -19,3 +19,35 @@ namespace QuameTix.Protocols.SM
         OU
     }
 }
+
+namespace QuameTix.Protocols.SM
+{
+    /// <summary>
+    /// Access of a generated Modbus signal; the numbers are those of MbsReadWrite (R, W, RW).
+    /// </summary>
+    public enum ReadWriteMode
+    {
+        READ = 0,
+        WRITE = 1,
+        READ_WRITE = 2
+    }
+
+    /// <summary>
+    /// Spec index of the gateway-wide (broadcast) KNX signals, in the order they are created. Only
+    /// one of the three operating mode variants is created, by the operating mode DPT.
+    /// </summary>
+    public enum BroadcastSignalSpec
+    {
+        DPT5DPT20Alarm,
+        ControllerON,
+        DPT5DPT20ControlMode,
+        DPT5BroadcastFixMode,
+        DPT5BroadcastFuntionalityMode,
+        DPT5BroadcastNightMode,
+        DayNight,
+        EmergencyOverride,
+        OutdoorTemp,
+        ResetAlarm,
+        HumidityOverride
+    }
+}
