@@ -573,7 +573,7 @@ namespace QuameTix
         /// <param name="extraAddress">Extra address parameters to be added</param>
         /// <param name="addressFlags">Address flags that should be added</param>
         /// <returns>True if value was added</returns>
-        public bool AddItem(int signalSpecIndex, string address, bool enabled, int deviceIndex, int ouIndex, int port, bool requiresCustom,string extraAddress = "",string addressFlags = "")
+        public bool AddItem(int signalSpecIndex, string address, bool enabled, int deviceIndex, int ouIndex, int port = -1, bool requiresCustom = true,string extraAddress = "",string addressFlags = "")
         {
             // An index of -1 is rejected with false and nothing is stored.
             if (signalSpecIndex != -1)
@@ -609,7 +609,7 @@ namespace QuameTix
             return false;
         }
 
-        internal bool Contains(int signalSpecIndex, int deviceIndex, int ouIndex, int port, bool requiresCustom)
+        internal bool Contains(int signalSpecIndex, int deviceIndex, int ouIndex, int port = -1, bool requiresCustom = true)
         {
             return _addresses.Any(x => x.Signal == signalSpecIndex && x.HvacUnitIndex == deviceIndex && x.OuIndex == ouIndex && x.PortIndex == port && x.RequiresCustom == requiresCustom);
         }
@@ -645,7 +645,7 @@ namespace QuameTix
         /// Only entries with RequiresCustom false are checked; a custom entry for the same signal
         /// is ignored and defaultActive is returned.
         /// </summary>
-        internal bool GetActiveFromUnit(bool defaultActive, int signalIndex, int unitIdx, int ouIndex, int portIndex)
+        internal bool GetActiveFromUnit(bool defaultActive, int signalIndex, int unitIdx, int ouIndex, int portIndex = -1)
         {
 
             if (this.Contains(signalIndex, unitIdx, ouIndex, portIndex, false))
@@ -675,7 +675,7 @@ namespace QuameTix
         /// The parameter named defaultAddress is what comes back as the extra address when nothing
         /// matches.
         /// </summary>
-        internal string GetAddressExtraFromUnit(string defaultAddress, int signalIndex, int unitIdx, int ouIndex, int portIndex, bool requiresCustom)
+        internal string GetAddressExtraFromUnit(string defaultAddress, int signalIndex, int unitIdx, int ouIndex, int portIndex = -1, bool requiresCustom = true)
         {
             if (this.Contains(signalIndex, unitIdx, ouIndex, portIndex, requiresCustom))
             {

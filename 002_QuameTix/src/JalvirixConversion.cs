@@ -24,6 +24,11 @@ namespace QuameTix
     {
         private const string DIRECTION = "DIRECTION";
         private const string INDEXES = "INDEXES";
+        /// <summary>
+        /// Conversion ID of a signal without a conversion (the objects load with it and the XBL
+        /// leaves such signals out of the conversions node).
+        /// </summary>
+        public const int _CONVERSION_NOT_USED = 255;
 
         /// <summary>
         /// Returns a copy with the parameters reversed for the opposite direction. The type and end

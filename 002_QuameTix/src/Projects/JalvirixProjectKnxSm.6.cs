@@ -337,7 +337,7 @@ namespace QuameTix.Projects
             }
             catch (Exception ex)
             {
-                JalvirixLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
+                QuameTix.JalvirixLog.WriteError("Unable to execute CheckBWCompatibility: Error -> " + ex.Message, 0);
                 // A version string that cannot be parsed is logged and treated as compatible, so
                 // the connection is not blocked.
                 return true;
@@ -378,7 +378,7 @@ namespace QuameTix.Projects
             }
             catch(Exception ex)
             {
-                JalvirixLog.WriteError(ex);
+                QuameTix.JalvirixLog.WriteError(ex);
                 return false;
             }
         }

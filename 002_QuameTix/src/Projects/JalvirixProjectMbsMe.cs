@@ -502,7 +502,7 @@ namespace QuameTix.Projects
                                     mInternal.MbsObjects[idxConfig].address.ToString(),
                                     mInternal.MbsObjects[idxConfig].isEnabled,
                                     mExternal._meObjects[idxConfig].groupID,
-                                    isCustom: false,
+                                    requiresCustom: false,
                                     g50ID:mExternal._meObjects[idxConfig].g50ID);
             // In custom mode the address is also stored a second time, flagged as custom, so
             // GetAddressFromSignal can look it up.
@@ -512,7 +512,7 @@ namespace QuameTix.Projects
                                         mInternal.MbsObjects[idxConfig].address.ToString(),
                                         mInternal.MbsObjects[idxConfig].isEnabled,
                                         mExternal._meObjects[idxConfig].groupID,
-                                        isCustom: true,
+                                        requiresCustom: true,
                                         g50ID: mExternal._meObjects[idxConfig].g50ID);
             }
         }

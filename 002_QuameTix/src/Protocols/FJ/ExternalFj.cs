@@ -1143,7 +1143,7 @@ namespace QuameTix.Protocols.FJ
 
         }
 
-        internal void PraseExternalChangeOfValue(string line, ref double value, ref int id, bool useControlStatus)
+        internal void PraseExternalChangeOfValue(string line, ref double value, ref int id, bool useControlStatus = false)
         {
             // The line has the form "<id>=<value>[;...]". A line without '=' throws when aux[1] is
             // read.

@@ -7,7 +7,11 @@ namespace QuameTix.Protocols.ME
     {
         AG_150,
         EB_50GU,
-        AE_200
+        AE_200,
+        /// <summary>
+        /// Controller without URC and 0.5 setpoint options (the form disables them).
+        /// </summary>
+        LC02
     }
 
     /// <summary>
@@ -39,6 +43,11 @@ namespace QuameTix.Protocols.ME
     {
         NEW_MODEL,
         OLD_MODEL,
+        /// <summary>
+        /// The name the KNX project gives the new model's compatibility, under which groups may
+        /// have dual setpoints.
+        /// </summary>
+        N2 = NEW_MODEL,
     }
 
     /// <summary>
@@ -80,6 +89,10 @@ namespace QuameTix.Protocols.ME
         BU,
         WH,
         CEH,
-        SYS_COMPONENT
+        SYS_COMPONENT,
+        /// <summary>
+        /// The name the KNX project gives the air-conditioner (indoor unit) groups.
+        /// </summary>
+        AC = IC
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Windows.Forms;
-using JalvirixBox;
 using System.ComponentModel;
 using QuameTix.Protocols.PA.Models;
 

@@ -189,7 +189,7 @@ namespace QuameTix.Protocols.PA
             int lineIdx = (int)e.Node.Tag;
             if (e.Node.Checked && _maxLines != -1 && _lines.Count(x => x.enabled) >= _maxLines)
             {
-                MetroMessageBox.Show(this, Properties.Resources.license_maxLines, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(this, Resources.license_maxLines, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 autoChangeTable = true;
                 e.Node.Checked = false;
                 autoChangeTable = false;

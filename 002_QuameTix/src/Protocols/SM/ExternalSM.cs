@@ -688,7 +688,7 @@ namespace QuameTix.Protocols.SM
         /// conversionID is left at 255.
         /// </summary>
         public void CreateSMObject(int idxConfig, int idxExternal, int unitIndex, bool isVirtual, bool isFixed,
-            bool isStatus, int signalIndex, int signalSpecIndex, int ouIndex, int conversionID = -1,
+            bool isStatus, int signalIndex, int signalSpecIndex, int ouIndex = -1, int conversionID = -1,
             bool conversionInverted = false)
         {
             var SMObject = new SMObject();

@@ -1,4 +1,3 @@
-using DGVNumericCell;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.Modbus;
 using QuameTix.Protocols.SM;
