@@ -573,7 +573,7 @@ namespace QuameTix
         /// <param name="extraAddress">Extra address parameters to be added</param>
         /// <param name="addressFlags">Address flags that should be added</param>
         /// <returns>True if value was added</returns>
-        public bool AddItem(int signalSpecIndex, string address, bool enabled, int deviceIndex, int ouIndex, int port = -1, bool requiresCustom = true,string extraAddress = "",string addressFlags = "")
+        public bool AddItem(int signalSpecIndex, string address, bool enabled, int deviceIndex, int ouIndex = -1, int port = -1, bool requiresCustom = true,string extraAddress = "",string addressFlags = "")
         {
             // An index of -1 is rejected with false and nothing is stored.
             if (signalSpecIndex != -1)

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Configurator;
+using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.PA;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Schema;
-using Jalvirix.Schemas;
 using QuameTix.Enums;
 using QuameTix.Protocols;
 using QuameTix.Protocols.FCU;

@@ -9,7 +9,7 @@ namespace QuameTix.Projects
     {
         private void DeleteUnitSignals(QuameTix.Protocols.SM.SMUnit unit)
         {
-            List<QuameTix.Protocols.SM.SMObject> currentExtSignals = mExternal._smObjects.Where(x => x.protocol_mbrIdx == unit.idx).ToList();
+            List<QuameTix.Protocols.SM.SMObject> currentExtSignals = mExternal._smObjects.Where(x => x.unitID == unit.idx).ToList();
             // Deletes from the highest configID down, presumably so that any renumbering done by
             // DeleteObject does not shift the IDs of signals still waiting to be deleted.
             foreach (QuameTix.Protocols.SM.SMObject s in currentExtSignals.OrderByDescending(x => x.configID).ToList())

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Xml;
 using System.Linq;
-using FileHelper;
 using System.Windows.Forms;
 using System.Reflection.Emit;
 using System.Net.NetworkInformation;

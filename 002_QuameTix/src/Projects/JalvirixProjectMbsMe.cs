@@ -13,6 +13,7 @@ using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Protocols.ME;
+using SelroTor;
 
 namespace QuameTix.Projects
 {
@@ -503,7 +504,7 @@ namespace QuameTix.Projects
                                     mInternal.MbsObjects[idxConfig].isEnabled,
                                     mExternal._meObjects[idxConfig].groupID,
                                     requiresCustom: false,
-                                    g50ID:mExternal._meObjects[idxConfig].g50ID);
+                                    port: mExternal._meObjects[idxConfig].g50ID);
             // In custom mode the address is also stored a second time, flagged as custom, so
             // GetAddressFromSignal can look it up.
             if (mInternal.AddressMode == MBSAddressMode.CUSTOM)
@@ -513,7 +514,7 @@ namespace QuameTix.Projects
                                         mInternal.MbsObjects[idxConfig].isEnabled,
                                         mExternal._meObjects[idxConfig].groupID,
                                         requiresCustom: true,
-                                        g50ID: mExternal._meObjects[idxConfig].g50ID);
+                                        port: mExternal._meObjects[idxConfig].g50ID);
             }
         }
         public override void DeleteObject(int index)
@@ -568,7 +569,7 @@ namespace QuameTix.Projects
         {
             // Odd and even groups alternate shades so adjacent groups are visually separated.
             bool alterColor = groupID % 2 != 0;
-            return JalvirixColors.GetBaseColor(baseColor: 5, lightColors: alterColor);
+            return JalvirixColors.GetBaseColor(5, alterColor);
         }
         public override Color GetRowForeColor(int objectIndex)
         {

@@ -44,10 +44,10 @@ namespace QuameTix.Protocols.PA
         public event EventHandler<MyEventArgs> AddRemoveUnit;
         public event EventHandler<MyEventArgs> ModifyUnit;
         public event EventHandler<MyEventArgs> ModifyUnitNoUpdate;
-        public event EventHandler<EventArgs> ModifyLineNoUpdate;
-        public event EventHandler<EventArgs> InitializePALine;
-        public event EventHandler<EventArgs> UpdateOccupancyConfig;
-        public event EventHandler<EventArgs> UpdateTemperatureMode;
+        public event EventHandler<MyEventArgs> ModifyLineNoUpdate;
+        public event EventHandler<MyEventArgs> InitializePALine;
+        public event EventHandler<MyEventArgs> UpdateOccupancyConfig;
+        public event EventHandler<MyEventArgs> UpdateTemperatureMode;
         public event EventHandler<MyEventArgs> StopUpdate;
 
         public frmExternalPA()
@@ -91,6 +91,16 @@ namespace QuameTix.Protocols.PA
         internal void LoadGlobalParams(PATemperatureMode temperatureMode)
         {
             cb_tempMode.SelectedIndex = (temperatureMode == PATemperatureMode.FAHRENHEIT) ? 1 : 0;
+        }
+
+        /// <summary>
+        /// The occupancy settings can be turned off for projects whose internal side has no
+        /// occupancy signals.
+        /// </summary>
+        internal void SetOccupancyEnabled(bool enabled)
+        {
+            foreach (Control control in new Control[] { cb_occEnabled, tb_occCool, tb_occHeat, tb_unoccCool, tb_unoccHeat, cb_contCheck, cb_standbyUnocc, cb_forceStartup })
+                control.Enabled = enabled;
         }
 
         internal void LoadOccupancyParams()
@@ -197,7 +207,7 @@ namespace QuameTix.Protocols.PA
             }
             StopUpdate?.Invoke(null, new MyEventArgs());
             _lines[lineIdx].enabled = e.Node.Checked;
-            InitializePALine?.Invoke(_lines[lineIdx], new EventArgs());
+            InitializePALine?.Invoke(_lines[lineIdx], new MyEventArgs());
         }
 
         /// <summary>
@@ -212,7 +222,7 @@ namespace QuameTix.Protocols.PA
             if (int.TryParse(tb_baudrate.Text, out value)) line.baudrate = value;
             if (int.TryParse(tb_dataBits.Text, out value)) line.dataBits = value;
             if (int.TryParse(tb_parity.Text, out value)) line.parity = value;
-            ModifyLineNoUpdate?.Invoke(line, new EventArgs());
+            ModifyLineNoUpdate?.Invoke(line, new MyEventArgs());
         }
 
         private void cb_tempMode_SelectedIndexChanged(object sender, EventArgs e)
@@ -220,7 +230,7 @@ namespace QuameTix.Protocols.PA
             if (autoChangeTable || loadingForm)
                 return;
             StopUpdate?.Invoke(null, new MyEventArgs());
-            UpdateTemperatureMode?.Invoke(cb_tempMode.SelectedIndex == 1 ? PATemperatureMode.FAHRENHEIT : PATemperatureMode.CELSIUS, new EventArgs());
+            UpdateTemperatureMode?.Invoke(cb_tempMode.SelectedIndex == 1 ? PATemperatureMode.FAHRENHEIT : PATemperatureMode.CELSIUS, new MyEventArgs());
         }
 
         private void Occupancy_Changed(object sender, EventArgs e)
@@ -236,7 +246,7 @@ namespace QuameTix.Protocols.PA
             _occConfig.ContCheck = cb_contCheck.Checked;
             _occConfig.StandbyUnoc = cb_standbyUnocc.Checked;
             _occConfig.ForceStartup = cb_forceStartup.Checked;
-            UpdateOccupancyConfig?.Invoke(new PAOccupancyConfig(_occConfig), new EventArgs());
+            UpdateOccupancyConfig?.Invoke(new PAOccupancyConfig(_occConfig), new MyEventArgs());
         }
 
         private void dgv_units_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
@@ -329,7 +339,7 @@ namespace QuameTix.Protocols.PA
                 line.unitsList = units;
 
                 StopUpdate?.Invoke(null, new MyEventArgs());
-                InitializePALine?.Invoke(line, new EventArgs());
+                InitializePALine?.Invoke(line, new MyEventArgs());
                 LoadLine(_selectedLine);
             }
         }

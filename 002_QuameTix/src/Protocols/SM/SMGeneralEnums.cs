@@ -51,3 +51,18 @@ namespace QuameTix.Protocols.SM
         HumidityOverride
     }
 }
+
+namespace QuameTix.Protocols.SM
+{
+    /// <summary>
+    /// Licence choice of the KNX project (the licence combo's index): V_4_0 is the automatic
+    /// licence read from the device, the others set fixed object limits.
+    /// </summary>
+    public enum LicenseType
+    {
+        V_4_0 = 0,
+        Pro = 1,
+        Lite500 = 2,
+        Lite3000 = 3
+    }
+}
