@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Configurator;
-using QuameTix.Protocols;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.PA;
@@ -2624,7 +2623,7 @@ namespace QuameTix.Projects
             return false;
         }
 
-        public override InternalProtocol GetInternalProtocol()
+        public override QuameTix.Protocols.InternalProtocol GetInternalProtocol()
         {
             return this.mInternal;
         }

@@ -25,6 +25,7 @@ using System.Net.NetworkInformation;
 
 using System.Management; // Needed for managed code WMI
 using IO = System.IO;
+using OfflineService;
 using QuameTix.Frm;
 using QuameTix.Projects;
 using QuameTix.Protocols.BACnetIP.Internal.HVAC;
