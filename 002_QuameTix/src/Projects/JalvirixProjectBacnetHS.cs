@@ -957,7 +957,7 @@ namespace QuameTix.Projects
                 // When auto-naming is turned off, the extra argument is passed along with the
                 // generated name.
                 if (aux.Checked)
-                    mInternal.SetThisBACName(i, GetBACNameFromIndex(unitAux, mExternal._hiObjects[i].signalSpecIndex, mExternal._hiObjects[i].OUid));
+                    mInternal.SetThisBACName(i, GetBACNameFromIndex(unitAux, mExternal._hiObjects[i].signalSpecIndex, mExternal._hiObjects[i].OUid), false);
                 else
                     mInternal.SetThisBACName(i, GetBACNameFromIndex(unitAux, mExternal._hiObjects[i].signalSpecIndex, mExternal._hiObjects[i].OUid), true);
 
