@@ -1,3 +1,5 @@
+using QuameTix.Protocols.KNX;
+using QuameTix.Protocols.SM;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
