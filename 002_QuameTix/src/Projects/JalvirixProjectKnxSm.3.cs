@@ -59,7 +59,7 @@ namespace QuameTix.Projects
                 CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_S_ONOFF, idx++, true, true, 0, false, false);
                 if (unit.type != SmUnitType.HT)
                 {
-                    if (opMode.OpmodeDpt == Base_Dpt_Hvac.DPT_20_105)
+                    if (opMode.OpmodeDpt == Base_Dpt_Hvac.DPT_20105)
                     {
                         // The trailing number picks the conversion entry set up in
                         // InitializeConversions. It is given only on the side that needs
@@ -172,7 +172,7 @@ namespace QuameTix.Projects
                     CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_C_FANSPEED_ENUM, idx++, false, true, 0, false, false);
                     CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_S_FANSPEED_ENUM, idx++, true, true, 0, false, false);
                 }
-                if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
+                if (fanSpeed.DptValue == DptFanSpeed.DPT_5001)
                 {
                     CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_C_FANSPEED_SCALE, idx++, false, true, 0, false, false, 10);
                     CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_S_FANSPEED_SCALE, idx++, true, true, 0, false, false);
@@ -379,7 +379,7 @@ namespace QuameTix.Projects
                 mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, true, 0, SIG_KNX_SM_IU_S_ONOFF, -1, -1, false);
                 if (unit.type != SmUnitType.HT)
                 {
-                    if (opMode.OpmodeDpt == Base_Dpt_Hvac.DPT_20_105)
+                    if (opMode.OpmodeDpt == Base_Dpt_Hvac.DPT_20105)
                     {
                         mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, false, 1, SIG_KNX_SM_IU_C_OPMODE_HVAC, -1, -1, false);
                         mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, true, 1, SIG_KNX_SM_IU_S_OPMODE_HVAC, -1, 0, true);
@@ -489,7 +489,7 @@ namespace QuameTix.Projects
                     mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_ENUM, -1, -1, false);
                     mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_ENUM, -1, -1, false);
                 }
-                if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALING)
+                if (fanSpeed.DptValue == DptFanSpeed.DPT_5001)
                 {
                     mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_SCALE, -1, -1, false);
                     mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, true, 3, SIG_KNX_SM_IU_S_FANSPEED_SCALE, -1, 11, true);
