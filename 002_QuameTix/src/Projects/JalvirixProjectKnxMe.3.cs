@@ -1048,7 +1048,7 @@ namespace QuameTix.Projects
                         CreateKNXMEObject(group.idx, g50Index, SIG_KNX_ME_S_FANSPEED_ENUM2, sigID++, true, true, 0, false, false, -1, false);
                     }
                 }
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALE)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_5001)
                 {
                     if (group.fanSpeed == 4)
                     {
@@ -1140,7 +1140,7 @@ namespace QuameTix.Projects
                     CreateKNXMEObject(group.idx, g50Index, SIG_KNX_ME_C_VANEPOS_ENUM, sigID++, false, true, 0, false, false, 2, false);
                     CreateKNXMEObject(group.idx, g50Index, SIG_KNX_ME_S_VANEPOS_ENUM, sigID++, true, true, 0, false, false, -1, false);
                 }
-                else if (vanePos.DptValue == DptVanePosition.DPT_SCALE)
+                else if (vanePos.DptValue == DptVanePosition.DPT_5001)
                 {
                     CreateKNXMEObject(group.idx, g50Index, SIG_KNX_ME_C_VANEPOS_SCALE, sigID++, false, true, 0, false, false, SIG_KNX_ME_S_AUTOHEATMODE_IC, false);
                     CreateKNXMEObject(group.idx, g50Index, SIG_KNX_ME_S_VANEPOS_SCALE, sigID++, true, true, 0, false, false, -1, false);
@@ -1539,7 +1539,7 @@ namespace QuameTix.Projects
                         mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_ENUM2, 1, true);
                     }
                 }
-                else if (fanSpeed.DptValue == DptFanSpeed.DPT_SCALE)
+                else if (fanSpeed.DptValue == DptFanSpeed.DPT_5001)
                 {
                     if (group.fanSpeed == 4)
                     {
@@ -1611,7 +1611,7 @@ namespace QuameTix.Projects
                     mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, false, 3, SIG_KNX_ME_C_VANEPOS_ENUM, -1, false);
                     mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 3, SIG_KNX_ME_S_VANEPOS_ENUM, 2, true);
                 }
-                else if (vanePos.DptValue == DptVanePosition.DPT_SCALE)
+                else if (vanePos.DptValue == DptVanePosition.DPT_5001)
                 {
                     mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, false, 3, SIG_KNX_ME_C_VANEPOS_SCALE, -1, false);
                     mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 3, SIG_KNX_ME_S_VANEPOS_SCALE, SIG_KNX_ME_S_AUTOCOOLMODE_IC, false);
