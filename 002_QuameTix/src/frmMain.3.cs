@@ -1,4 +1,3 @@
-using QuameTix.Extensions;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using QuameTix.Properties;
@@ -25,7 +24,6 @@ using System.Xml;
 using Application = System.Windows.Forms.Application;
 using Control = System.Windows.Forms.Control;
 using Label = System.Windows.Forms.Label;
-using QuameTix.Model;
 
 namespace QuameTix
 {

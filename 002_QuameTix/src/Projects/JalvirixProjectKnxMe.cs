@@ -2,18 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using WeifenLuo.WinFormsUI.Docking;
-using QuameTix.Ini;
-using QuameTix.Files;
-using QuameTix.Specifics;
-using XBlbaseFunctions;
 using System.Data;
 using System.Xml;
 using System.Windows.Forms;
 using QuameTix.Protocols.ME;
 using QuameTix.Properties;
 using QuameTix.Protocols.KNX.Internal.HVAC;
-using QuameTix.Views;
-using QuameTix.ControlElements;
 using QuameTix.Protocols.KNX;
 
 namespace QuameTix.Projects

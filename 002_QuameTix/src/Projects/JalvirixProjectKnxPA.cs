@@ -7,8 +7,6 @@ using System.Xml;
 using System.Xml.Schema;
 using QuameTix.Enums;
 using QuameTix.Protocols;
-using QuameTix.Protocols.FCU;
-using QuameTix.Protocols.GHP;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using QuameTix.Protocols.PA;

@@ -1,5 +1,4 @@
 using QuameTix.Protocols.KNX;
-using QuameTix.Protocols.Modbus;
 using QuameTix.Protocols.SM;
 using QuameTix.JalvirixUtils;
 using System;

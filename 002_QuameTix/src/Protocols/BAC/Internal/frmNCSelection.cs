@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using QuameTix.JalvirixUtils;
-using QuameTix.Languages;
 
 namespace QuameTix.Protocols.BAC.Internal
 {
@@ -66,7 +65,7 @@ namespace QuameTix.Protocols.BAC.Internal
             _modifyObject = bacObject;
             currentNC = ncObjects;
             InitializeComponent();
-            QuameTix.Common.Analytics.JalvirixAnalytics.TrackScreen(Name);
+            JalvirixAnalytics.TrackScreen(Name);
         }
 
         private void SetCustomTooltips()

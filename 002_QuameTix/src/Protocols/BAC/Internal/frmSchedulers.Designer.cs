@@ -1,6 +1,4 @@
-using QuameTix.Forms.Administrator.Internal;
 using QuameTix.JalvirixUtils;
-using SelroTor.BACnet;
 
 namespace QuameTix.Protocols.BAC.Internal
 {
