@@ -25,7 +25,6 @@ using System.Net.NetworkInformation;
 
 using System.Management; // Needed for managed code WMI
 using IO = System.IO;
-using OfflineService;
 using QuameTix.Projects;
 using QuameTix.Protocols.ME;
 using QuameTix.Protocols.KNX.Internal.HVAC;
