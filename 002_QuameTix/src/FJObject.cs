@@ -46,8 +46,7 @@ namespace QuameTix
         /// </summary>
         public bool isStatus;
         /// <summary>
-        /// FJObject has no signalSpecIndex to go with this flag, unlike HSObject, SMObject and
-        /// MEObject. Code shared across these object types cannot read a spec index here.
+        /// Object is an indoor signal (bit 15 of the external ID).
         /// </summary>
         public bool isIndoorSignal;
         /// <summary>
