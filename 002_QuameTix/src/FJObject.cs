@@ -46,13 +46,20 @@ namespace QuameTix
         /// </summary>
         public bool isStatus;
         /// <summary>
-        /// FJObject has no signalSpecIndex to go with this flag, unlike HSObject, SMObject and
-        /// MEObject. Code shared across these object types cannot read a spec index here.
+        /// Object is an indoor signal (bit 15 of the external ID).
         /// </summary>
         public bool isIndoorSignal;
         /// <summary>
         /// Signal index: to list the configured signals.
         /// </summary>
         public int signalIndex;
+        /// <summary>
+        /// Spec index: the signal's place on the internal side (e.g. FjInternalOrder), -1 when none.
+        /// </summary>
+        public int signalSpecIndex;
+        /// <summary>
+        /// Use a linking table for getting the object within the protocol.
+        /// </summary>
+        public bool useLinkTable;
     }
 }
