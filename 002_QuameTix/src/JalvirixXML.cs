@@ -74,6 +74,16 @@ namespace QuameTix
             return parent;
         }
 
+        /// <summary>
+        /// A new element name holding text, not yet added to the document.
+        /// </summary>
+        public static XmlElement SetNodeInnerText(XmlDocument xDoc, string name, string text)
+        {
+            XmlElement node = xDoc.CreateElement(name);
+            node.InnerText = text;
+            return node;
+        }
+
         private static string FloatText(float value)
         {
             return value.ToString("R", CultureInfo.InvariantCulture);

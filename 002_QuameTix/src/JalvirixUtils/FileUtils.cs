@@ -622,6 +622,8 @@ namespace QuameTix.JalvirixUtils
             BacMbusTemplate,
             KnxMbusTemplate,
             MbsMbusTemplate,
+            // The PROFINET export names the GSDML filter by its file type.
+            XML = GSDML,
             Custom = 99,
             AllFiles = 100,
         }

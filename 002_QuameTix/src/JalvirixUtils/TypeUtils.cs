@@ -127,7 +127,7 @@ namespace QuameTix.JalvirixUtils
             return TypeUtils.CheckInteger(value, out valueInt, minAllowed, maxAllowed);
         }
 
-        public static bool CheckUIntAndDash(string value, out uint valueUInt, uint minAllowed = 0, uint maxAllowed = (UInt16.MaxValue))
+        public static bool CheckUIntAndDash(this string value, out uint valueUInt, uint minAllowed = 0, uint maxAllowed = (UInt16.MaxValue))
         {
             if (value.Equals("-"))
             {
@@ -554,7 +554,7 @@ namespace QuameTix.JalvirixUtils
             return val;
         }
 
-        public static byte[] StringToByteArray(string hexString)
+        public static byte[] StringToByteArray(this string hexString)
         {
             try
             {
@@ -575,7 +575,7 @@ namespace QuameTix.JalvirixUtils
             
         }
 
-        public static string ByteArrayToString(byte[] ba)
+        public static string ByteArrayToString(this byte[] ba)
         {
             var hex = new StringBuilder(ba.Length * 2);
             foreach (byte b in ba)

@@ -1,5 +1,4 @@
 using ClosedXML.Excel;
-using DropDownControls;
 using QuameTix.Common;
 using QuameTix.JalvirixUtils;
 using QuameTix.Protocols;
@@ -487,7 +486,7 @@ namespace QuameTix.Projects
                 int tmpIdx = -1;
                 tmpIdx = mLinkTable.CreateNewLinkItem(1,
                                                       tmpObj.ExternalID,
-                                                      tmpObj.ConversionID);
+                                                      tmpObj.ConversionID, false);
                 // The paired item is given the original ExternalID. Reassigning ExternalID must
                 // happen after this call.
                 mLinkTable.CreateNewLinkItem(2, tmpObj.ExternalID, 255, true);
@@ -505,7 +504,7 @@ namespace QuameTix.Projects
 
                 tmpIdx = (short)mLinkTable.CreateNewLinkItem(0,
                                                              tmpObj.externalID,
-                                                             tmpObj.conversionID);
+                                                             tmpObj.conversionID, false);
                 mLinkTable.CreateNewLinkItem(2, tmpObj.externalID, tmpObj.conversionID, true);
                 tmpObj.externalID = (short)tmpIdx;
                 mExternal._enabledLonObjects[i] = tmpObj;
@@ -519,7 +518,7 @@ namespace QuameTix.Projects
 
                 // 255 is used throughout this file to mean no conversion.
                 int idx = (short)mLinkTable.CreateNewLinkItem(0,
-                                             mExternal._enabledDevices[i].idxCommError, 255);
+                                             mExternal._enabledDevices[i].idxCommError, 255, false);
                 mLinkTable.CreateNewLinkItem(2, mExternal._enabledDevices[i].idxCommError, 255, true);
                 mExternal._enabledDevices[i].idxCommError = (short)idx;
             }
@@ -531,7 +530,7 @@ namespace QuameTix.Projects
                 int tmpIdx = -1;
 
                 tmpIdx = (short)mLinkTable.CreateNewLinkItem(0,
-                                                             tmpObj.externalID, 255);
+                                                             tmpObj.externalID, 255, false);
                 mLinkTable.CreateNewLinkItem(1, tmpObj.externalID, 
                                              tmpObj.conversionID, true);
                 tmpObj.externalID = (short)tmpIdx;
@@ -1148,7 +1147,9 @@ namespace QuameTix.Projects
                     -1,
                     -1,
                     mInternal._bacObjects.Count,
-                    mInternal._bacObjects.Count);
+                    mInternal._bacObjects.Count,
+                    false,
+                    false);
                 mInternal.objectsCount++;
                 mExternal.CreateLONObject(
                     mExternal._lonObjects.Count,
@@ -1176,7 +1177,9 @@ namespace QuameTix.Projects
                     -1,
                     -1,
                     nextCfgIdx,
-                    nextCfgIdx);
+                    nextCfgIdx,
+                    false,
+                    false);
                 mInternal.objectsCount++;
 
                 mExternal.CreateLONObject(
@@ -1222,7 +1225,9 @@ namespace QuameTix.Projects
                      -1,
                      -1,
                      i,
-                     i);
+                     i,
+                     false,
+                     false);
                     mInternal.objectsCount++;
 
                     mExternal.CreateLONObject(
@@ -2540,7 +2545,9 @@ namespace QuameTix.Projects
                         tmpBAC[i].MapIndex,
                         tmpBAC[i].NotificationIndex,
                         cfgId,
-                        cfgId);
+                        cfgId,
+                        false,
+                        false);
                     mInternal.objectsCount++;
                     BACNetSrvObject tmpAux = new BACNetSrvObject(mInternal._bacObjects[mInternal._bacObjects.Count - 1]);
                     tmpAux.FilterIDs = tmpBAC[i].FilterIDs;

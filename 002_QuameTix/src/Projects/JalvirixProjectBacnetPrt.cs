@@ -216,7 +216,7 @@ namespace QuameTix.Projects
 				// Operations alone are enough on any object type.
 				if ((!JalvirixBACnet.ObjectIsInput(this.mInternal._enabledBacObjects[i]) && this.mInternal._enabledBacObjects[i].FilterIDs.Count > 0) || this.mInternal._enabledBacObjects[i].OperationIDs.Count > 0)
 				{
-					b = JalvirixConversion.CreateConversionList(this.mInternal._enabledBacObjects[i].FilterIDs, this.mInternal._enabledBacObjects[i].OperationIDs, this.mFilters, this.mOperations, this.activeConversions);
+					b = (byte)JalvirixConversion.CreateConversionList(this.mInternal._enabledBacObjects[i].FilterIDs, this.mInternal._enabledBacObjects[i].OperationIDs, this.mFilters, this.mOperations, this.activeConversions);
 				}
 				BACNetSrvObject bacnetSrvObject = new BACNetSrvObject(this.mInternal._enabledBacObjects[i]);
 				// ConversionID is stored as a short, but its value comes from a byte, so it always
@@ -229,7 +229,7 @@ namespace QuameTix.Projects
 				byte b2 = byte.MaxValue;
 				if (this.mExternal._enabledPRTObjects[j].filterIDs.Count > 0 || this.mExternal._enabledPRTObjects[j].operationIDs.Count > 0)
 				{
-					b2 = JalvirixConversion.CreateConversionList(this.mExternal._enabledPRTObjects[j].filterIDs, this.mExternal._enabledPRTObjects[j].operationIDs, this.mFilters, this.mOperations, this.activeConversions);
+					b2 = (byte)JalvirixConversion.CreateConversionList(this.mExternal._enabledPRTObjects[j].filterIDs, this.mExternal._enabledPRTObjects[j].operationIDs, this.mFilters, this.mOperations, this.activeConversions);
 				}
 				PrtObject prtObject = new PrtObject(this.mExternal._enabledPRTObjects[j]);
 				prtObject.conversionID = (short)b2;

@@ -447,7 +447,7 @@ namespace QuameTix.Protocols.ASCII.Internal {
         }
 
         public void CreateASCIIObject(int idxConfig, int idxExternal, string description, bool enabled, string asciiString,
-            AsciiReadWrite rw, bool spons, AsciiAdMode adMode, bool isFixed, bool isVirtual, bool isGeneral,
+            AsciiReadWrite rw = AsciiReadWrite.READ, bool spons = false, AsciiAdMode adMode = AsciiAdMode.ANALOG, bool isFixed = false, bool isVirtual = false, bool isGeneral = false,
             int conversionID = -1, bool conversionInverted = false) {
             AsciiObject newObject = new AsciiObject();
             newObject.description = description;

@@ -944,26 +944,30 @@ namespace QuameTix.Protocols.LON.External
         //---------------------------------
         //Mode2
         //---------------------------------        
+        /// <summary>
+        /// A new blank row passes only the two ids: no device (-1, shown "-"), address 0, READ
+        /// and no SNVT (-1, shown "-").
+        /// </summary>
         public void CreateLONObject(
             int idxConfig,
             int idxExternal,
-            int deviceIndex,
-            int address,
-            int rwMode,
-            int snvtIndex,
-            int snvtItem,
-            bool isVirtual,
-            bool isFixed)
+            int idxCreated = -1,
+            int idxParam = 0,
+            int idxRW = 0,
+            int snvtNumber = -1,
+            int snvtIndex = 0,
+            bool isVirtual = false,
+            bool isFixed = false)
         {
             //Add a new object
             LonObject tempObj = new LonObject();
             tempObj.configID = (short)idxConfig;
             tempObj.externalID = (short)idxExternal;
-            tempObj.deviceIndex = deviceIndex;
-            tempObj.rwMode = (LonReadWriteMode)rwMode;
-            tempObj.snvtNumber = snvtIndex;
-            tempObj.snvtItem = snvtItem;
-            tempObj.address = address;
+            tempObj.deviceIndex = idxCreated;
+            tempObj.rwMode = (LonReadWriteMode)idxRW;
+            tempObj.snvtNumber = snvtNumber;
+            tempObj.snvtItem = snvtIndex;
+            tempObj.address = idxParam;
             tempObj.filterIDs = new List<ConversionId>();
             tempObj.operationIDs = new List<ConversionId>();
             tempObj.conversionID = 255;
@@ -1257,7 +1261,7 @@ namespace QuameTix.Protocols.LON.External
         {
             if (_lonObjects[index].isVirtual)
                 return false;
-            return ((_lonObjects[index].rwMode == LonReadWriteMode.READONLY) || (_lonObjects[index].rwMode == LonReadWriteMode.READWRITE));
+            return ((_lonObjects[index].rwMode == LonReadWriteMode.READ) || (_lonObjects[index].rwMode == LonReadWriteMode.READWRITE));
         }
 
         internal TreeNode GetDeviceTreeNode(MB.MbmDevice dev)

@@ -1,5 +1,4 @@
 using QuameTix.JalvirixUtils;
-using JalvirixExtended;
 
 namespace QuameTix.Protocols.LON.External
 {

@@ -1,7 +1,6 @@
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
 using QuameTix.Properties;
-using JalvirixExtended;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -72,26 +71,26 @@ namespace QuameTix.Protocols.LON.External
         private void SetCustomTooltips()
         {
             //External parameters
-            tt_externalLON.SetToolTip(tb_domain, Properties.Resources.tooltip_tb_domain);
-            tt_externalLON.SetToolTip(cb_domainLength, Properties.Resources.tooltip_cb_domainLength);
-            tt_externalLON.SetToolTip(nb_subnet, Properties.Resources.tooltip_nb_subnet);
-            tt_externalLON.SetToolTip(nb_pollPeriod, Properties.Resources.tooltip_nb_pollPeriod);
-            tt_externalLON.SetToolTip(nb_node, Properties.Resources.tooltip_nb_node);
-            tt_externalLON.SetToolTip(rb_typeNeuronID, Properties.Resources.tooltip_rb_typeNeuronID);
-            tt_externalLON.SetToolTip(rb_typeSubnet, Properties.Resources.tooltip_rb_typeNeuronID);
+            tt_externalLON.SetToolTip(tb_domain, Resources.tooltip_tb_domain);
+            tt_externalLON.SetToolTip(cb_domainLength, Resources.tooltip_cb_domainLength);
+            tt_externalLON.SetToolTip(nb_subnet, Resources.tooltip_nb_subnet);
+            tt_externalLON.SetToolTip(nb_pollPeriod, Resources.tooltip_nb_pollPeriod);
+            tt_externalLON.SetToolTip(nb_node, Resources.tooltip_nb_node);
+            tt_externalLON.SetToolTip(rb_typeNeuronID, Resources.tooltip_rb_typeNeuronID);
+            tt_externalLON.SetToolTip(rb_typeSubnet, Resources.tooltip_rb_typeNeuronID);
 
             //Devices buttons
-            tt_externalLON.SetToolTip(b_importXIF, Properties.Resources.tooltip_b_importXIF);
-            tt_externalLON.SetToolTip(b_addDevice, Properties.Resources.tooltip_b_addDevice);
-            tt_externalLON.SetToolTip(b_deleteDevice, Properties.Resources.tooltip_b_deleteDevice);
-            tt_externalLON.SetToolTip(b_editUNVT, Properties.Resources.tooltip_b_editUNVT);
+            tt_externalLON.SetToolTip(b_importXIF, Resources.tooltip_b_importXIF);
+            tt_externalLON.SetToolTip(b_addDevice, Resources.tooltip_b_addDevice);
+            tt_externalLON.SetToolTip(b_deleteDevice, Resources.tooltip_b_deleteDevice);
+            tt_externalLON.SetToolTip(b_editUNVT, Resources.tooltip_b_editUNVT);
 
             //Devices information
-            tt_externalLON.SetToolTip(tb_devName, Properties.Resources.tooltip_tb_devName);
-            tt_externalLON.SetToolTip(tb_devNeuronID, Properties.Resources.tooltip_tb_devNeuronID);
-            tt_externalLON.SetToolTip(nb_devSubnet, Properties.Resources.tooltip_nb_devSubnet);
-            tt_externalLON.SetToolTip(nb_devNode, Properties.Resources.tooltip_nb_devNode);
-            tt_externalLON.SetToolTip(b_devClone, Properties.Resources.tooltip_b_devClone);
+            tt_externalLON.SetToolTip(tb_devName, Resources.tooltip_tb_devName);
+            tt_externalLON.SetToolTip(tb_devNeuronID, Resources.tooltip_tb_devNeuronID);
+            tt_externalLON.SetToolTip(nb_devSubnet, Resources.tooltip_nb_devSubnet);
+            tt_externalLON.SetToolTip(nb_devNode, Resources.tooltip_nb_devNode);
+            tt_externalLON.SetToolTip(b_devClone, Resources.tooltip_b_devClone);
         }
 
         internal void InitializeDevicesArray(List<LonDevice> devices)
