@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 using ClosedXML.Excel;
 using QuameTix.Projects;
+using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Protocols.PRT;
 using QuameTix.Protocols.PRT.External;
 using Xunit;
@@ -31,29 +32,24 @@ namespace QuameTix.Tests.Prt
         private static readonly List<string> Names = new List<string> { "Alarm", "Run", "Level", "Setpoint" };
 
         [Fact]
-        public void Bacnet_profinet_project_keeps_its_rows_through_the_project_file()
+        public void Bacnet_profinet_project_is_saved_opened_again_and_checked()
         {
-            JalvirixProject project = new ProjectParser().InitializeDefaultproject("BACnet Server", "PROFINET", false);
+            JalvirixProject project = ProjectFiles.New("BACnet Server - PROFINET");
             Assert.IsType<JalvirixProjectBacnetPrt>(project);
             project.CreateNewRow();
             project.CreateNewRow();
+            InternalBacNet server = (InternalBacNet)project.GetInternalProtocol();
+            server._bacObjects[1].Active = true;
+            server._bacObjects[1].Name = "Pump";
 
-            XmlDocument xDoc = new XmlDocument();
-            XmlElement internalNode = xDoc.CreateElement("InternalProtocol");
-            XmlElement externalNode = xDoc.CreateElement("ExternalProtocol");
-            project.GetInternalXMLNode(ref internalNode, xDoc);
-            project.GetExternalXMLNode(ref externalNode, xDoc);
-
-            JalvirixProject opened = new ProjectParser().InitializeDefaultproject("BACnet Server", "PROFINET", false);
-            opened.ParseInternalProtocol(internalNode);
-            opened.ParseExternalProtocol(externalNode);
+            JalvirixProject opened = ProjectFiles.SaveAndOpen(project, "BACnet Server - PROFINET");
 
             Assert.True(opened.PopulateSignalsGridView(out List<DataGridViewRow> rows, out string message), message);
             Assert.Equal(2, rows.Count);
-            // New rows are inactive, so the check finds nothing to send.
+            Assert.Equal(1, opened.GetActiveSignals());
             int firstError = -1;
-            Assert.False(opened.CheckProject(ref firstError, false, out ErrorCheckProject error, out _));
-            Assert.Equal(ErrorCheckProject.NO_SIGNALS, error);
+            Assert.True(opened.CheckProject(ref firstError, false, out ErrorCheckProject error, out message), message);
+            Assert.Equal(ErrorCheckProject.NO_ERROR, error);
         }
 
         [Fact]
