@@ -54,6 +54,10 @@ namespace QuameTix.Tests.Lon
             ((JalvirixProjectBacnetLon)project).AddXIFFile(template, new MyEventArgs(template.LONDevice));
 
             JalvirixProject reopened = ProjectFiles.SaveAndOpen(project, "BACnet Server - LON");
+            reopened.StopUpdateSignalsGridView += (s, e) => { };
+            Form external = reopened.LoadExternalForm();
+            reopened.LoadExternalConfigOptions(external);
+            Assert.Equal("Room", ((frmExternalLon)external).tv_devices.Nodes[0].Nodes[0].Text);
             Assert.True(reopened.PopulateSignalsGridView(out List<DataGridViewRow> rows, out string message), message);
             Assert.Equal(2 + switchItems, rows.Count);
             XmlDocument xDoc = new XmlDocument();

@@ -43,6 +43,9 @@ namespace QuameTix.Tests.Prt
             server._bacObjects[1].Name = "Pump";
 
             JalvirixProject opened = ProjectFiles.SaveAndOpen(project, "BACnet Server - PROFINET");
+            Form external = opened.LoadExternalForm();
+            opened.LoadExternalConfigOptions(external);
+            Assert.IsType<frmExternalPrt>(external);
 
             Assert.True(opened.PopulateSignalsGridView(out List<DataGridViewRow> rows, out string message), message);
             Assert.Equal(2, rows.Count);
