@@ -21,8 +21,6 @@ using ClosedXML.Excel;
 using DropDownControls;
 using QuameTix.Forms;
 using QuameTix.Forms.Controls;
-using QuameTix.JalvirixBox;
-using QuameTix.JalvirixBox.Objects;
 using QuameTix.JalvirixUtils;
 using QuameTix.Properties;
 using QuameTix.Protocols.BAC;

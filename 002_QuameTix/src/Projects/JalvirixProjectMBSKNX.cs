@@ -1,12 +1,10 @@
 using ClosedXML.Excel;
-using QuameTix.Projects.Tabs;
 using QuameTix.Properties;
 using MetroFramework;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using QuameTix.Protocols.BACnet;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
@@ -1628,7 +1626,7 @@ namespace QuameTix.Projects
             var autoEnumArgs = (AutoEnumStruct)sender;
             var cellCollection = (DataGridViewSelectedCellCollection)e.Args[0];
 
-            if (!mInternal.AutoEnumRegisters(autoEnumArgs.StartIndex, autoEnumArgs.Increment, cellCollection))
+            if (!mInternal.AutoEnumRegisters(autoEnumArgs.StartIndex, autoEnumArgs.Increment, cellCollection, 0))
                 return;
 
             UpdateNeedSave?.Invoke(sender, e);
