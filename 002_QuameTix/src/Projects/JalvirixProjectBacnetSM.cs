@@ -695,7 +695,7 @@ namespace QuameTix.Projects
                     ConversionObject currBACObject = JalvirixConversion.GetConversionObject(mInternal._bacObjects[i]);
                     ConversionObject currSMObject = JalvirixConversion.GetConversionObject(mExternal._smObjects[i]);
 
-                    using (frmSelectConversion form = new frmSelectConversion(this.mFilters, this.mOperations, currBACObject, currSMObject, QuameTix.Enums.Internal_Protocol.BACNET, QuameTix.Enums.External_Protocol.SM, this.mInternal._MAPTables, mInternal._bacObjects[i].MapIndex, JalvirixBACnet.ObjectIsMultistate(this.mInternal._bacObjects[i])))
+                    using (frmSelectConversion form = new frmSelectConversion(this.mFilters, this.mOperations, currBACObject, currSMObject, Internal_Protocol.BACNET, External_Protocol.SM, this.mInternal._MAPTables, mInternal._bacObjects[i].MapIndex, JalvirixBACnet.ObjectIsMultistate(this.mInternal._bacObjects[i])))
                     {
                         form.ShowDialog();
 
