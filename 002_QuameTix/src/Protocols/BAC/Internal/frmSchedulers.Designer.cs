@@ -1,5 +1,4 @@
 using QuameTix.JalvirixUtils;
-using SelroTor.BACnet;
 
 namespace QuameTix.Protocols.BAC.Internal
 {
