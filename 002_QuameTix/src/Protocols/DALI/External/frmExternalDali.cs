@@ -9,7 +9,6 @@ using System.Windows.Forms;
 
 using QuameTix.Properties;
 using MetroFramework.Components;
-using JalvirixAnalytics = QuameTix.Utils.JalvirixAnalytics;
 
 namespace QuameTix.Protocols.DALI.External
 {
