@@ -2622,7 +2622,7 @@ namespace QuameTix.Projects
             return false;
         }
 
-        public override InternalProtocol GetInternalProtocol()
+        public override Protocols.InternalProtocol GetInternalProtocol()
         {
             return this.mInternal;
         }

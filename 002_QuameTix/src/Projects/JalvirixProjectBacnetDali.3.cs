@@ -465,7 +465,7 @@ namespace QuameTix.Projects
             return false;
         }
 
-        public override InternalProtocol GetInternalProtocol()
+        public override Protocols.InternalProtocol GetInternalProtocol()
         {
             return mInternal;
         }

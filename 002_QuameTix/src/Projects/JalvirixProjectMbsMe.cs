@@ -104,7 +104,7 @@ namespace QuameTix.Projects
         public const int MAX_LENGTH_PWD = 20;
         //Counts
         public const int COUNT_IU_SIGNALS = 37;
-        private V6CommObject _mComm;
+        private SelroTor.V6CommObject _mComm;
         public override event EventHandler UpdateSignalsGridView;
         public override event EventHandler UpdateThisSignalGridView;
         public override event EventHandler UpdateNeedSave;
@@ -1943,7 +1943,7 @@ namespace QuameTix.Projects
             frmExternalMe formInternal = (frmExternalMe)_formExternal;
             mExternal.LoadFormOptions(formInternal, _mComm);
         }
-        public override void InitializeExternalComms(V6CommObject commObject, Control frmExternal)
+        public override void InitializeExternalComms(SelroTor.V6CommObject commObject, Control frmExternal)
         {
             frmExternalMe frmExternalME = (frmExternalMe)frmExternal;
             _mComm = commObject;
