@@ -9,7 +9,7 @@ namespace QuameTix.Protocols.SM
     /// Holds one signal mapped between the air-conditioning system and the building protocol;
     /// copies made here share the two ID lists with their source.
     /// </summary>
-    public class SMObject : Models.IModel<SMObject>
+    public class SMObject : Common.Models.IModel<SMObject>
     {
         public int unitID;
         public int OUid;
