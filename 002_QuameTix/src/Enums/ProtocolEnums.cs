@@ -139,9 +139,10 @@ namespace QuameTix
         /// </summary>
         ASCII,
         /// <summary>
-        /// Not defined, when a project from another version names an extra protocol this one lacks.
+        /// No extra protocol defined: the same value as NONE (ProtocolUtils labels NONE
+        /// "Not_defined"), so a project without extra protocol has it disabled.
         /// </summary>
-        NOT_DEFINED
+        NOT_DEFINED = NONE
     };
 
     /// <summary>
