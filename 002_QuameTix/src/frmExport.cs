@@ -210,7 +210,7 @@ namespace QuameTix
                 Application.DoEvents();
                 // The starting folder is the project save folder, not a remembered export folder,
                 // and no folder is stored afterwards.
-                string path = FileUtils.SaveFileDialog(JalvirixPaths._PATH_SAVEPROJECT, FileUtils.EDialogFilter.Xml, "Save file", true, "GSDML_V2_33_TORRELIO_JalvirixBox", "xml");
+                string path = FileUtils.SaveFileDialog(JalvirixPaths._PATH_SAVEPROJECT, FileUtils.EDialogFilter.GSDML, "Save file", true, "GSDML_V2_33_TORRELIO_JalvirixBox", new[] { "xml" });
 
 
                 if (!string.IsNullOrEmpty(path))

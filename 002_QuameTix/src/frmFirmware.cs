@@ -592,7 +592,7 @@ namespace QuameTix
 
             this.Invoke(new Action(() =>
             {
-                diagres = new frmFirmwareUpdate(firmResult.changelog, serverVersion.ToString()).ShowDialog();
+                diagres = new QuameTix.Forms.Modals.frmFirmwareUpdate(firmResult.changelog, serverVersion.ToString()).ShowDialog();
 
                 if (diagres == DialogResult.OK)
                 {

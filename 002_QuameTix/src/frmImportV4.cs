@@ -7,10 +7,7 @@ using Ookii.Dialogs;
 using System.Drawing;
 
 
-using GID = QuameTix.JalvirixGridMAPS;
-using LBL = QuameTix.JalvirixLabels;
 using PTH = QuameTix.JalvirixPaths;
-using RD = QuameTix.JalvirixReadFiles;
 
 #endregion
 

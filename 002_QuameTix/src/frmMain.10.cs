@@ -18,7 +18,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using ClosedXML.Excel;
-using DropDownControls;
 using QuameTix.Forms;
 using QuameTix.Forms.Controls;
 using QuameTix.JalvirixBox;
@@ -942,6 +941,15 @@ namespace QuameTix
 
             Cursor.Current = Cursors.Default;
             Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Shows the current NeedSave on the tabs and the caption: marks them when the project
+        /// needs saving, clears them when not.
+        /// </summary>
+        private void UpdateNeedSaveStatus(TabPage tab)
+        {
+            UpdateNeedSaveStatus(tab, NeedSave);
         }
 
         /// <summary>

@@ -579,7 +579,7 @@ namespace QuameTix
 					// In IP mode, list box positions must match _discoveredDevices positions one
 					// to one.
 					FillDeviceInformationDataGrid(_discoveredDevices[lb_devices.SelectedIndex]);
-					tb_connectionDevice.Text = _discoveredDevices[lb_devices.SelectedIndex].ip.ConvertIPPortToString(mProject.ConnectionPort);
+					tb_connectionDevice.Text = TypeUtils.ConvertIPPortToString(_discoveredDevices[lb_devices.SelectedIndex].ip, mProject.ConnectionPort);
 				}
 				else
 				{

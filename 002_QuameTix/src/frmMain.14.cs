@@ -23,7 +23,6 @@ using QuameTix.Report_Fault;
 using QuameTix.SmartConfigs;
 using QuameTix.Update;
 using SelroTor;
-using SelroTor.Connection.Devices;
 using MetroFramework;
 using MetroFramework.Controls;
 using MetroFramework.Forms;

@@ -494,7 +494,7 @@ namespace QuameTix
             {
                 string savePath;
                 string chosenFilename = FileUtils.SaveFileDialog(JalvirixPaths._PATH_SAVEPROJECT,
-                                                                FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", "new_project", true);
+                                                                FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", "new_project", true);
 
                 if (!string.IsNullOrEmpty(chosenFilename))
                 {

@@ -561,7 +561,7 @@ namespace QuameTix
         {
             if (JalvirixOem.ExtraProtocoAvailable)
             {
-                if (mProject.ExtraProtocol == ExtraInternal_Protocol.NONE)
+                if (mProject.ExtraProtocol == Extra_Protocol.NONE)
                 {
                     b_internalExtraSummary.Visible = false;
                     label36.Visible = false;

@@ -212,7 +212,7 @@ namespace QuameTix
             if (saveProjectPath == null)
             {
                 string fileSaved = FileUtils.SaveFileDialog(JalvirixPaths._PATH_SAVEPROJECT,
-                    FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", tb_configName.Text, true);
+                    FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", tb_configName.Text, true);
                 if (!string.IsNullOrEmpty(fileSaved))
                 {
                     saveProjectPath = fileSaved;
@@ -243,7 +243,7 @@ namespace QuameTix
                 saveFileName = Path.GetFileNameWithoutExtension(saveProjectPath);
             }
             string fileToSave = FileUtils.SaveFileDialog(JalvirixPaths._PATH_SAVEPROJECT,
-                FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", saveFileName, true);
+                FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", saveFileName, true);
             
             if (!string.IsNullOrEmpty(fileToSave))
             {

@@ -39,6 +39,43 @@ namespace MetroFramework.Forms
         /// <summary>When false the user can't drag the window by its caption.</summary>
         public bool Movable { get; set; } = true;
 
+        private string _text = "";
+        private string _appName;
+
+        /// <summary>The application's main window: its caption shows AppName after the window text.</summary>
+        public bool IsMainForm { get; set; }
+
+        /// <summary>Application name (and version) that the main window's caption shows after Text.</summary>
+        public string AppName
+        {
+            get { return _appName; }
+            set { _appName = value; base.Text = Caption(); }
+        }
+
+        /// <summary>The window text; a main window's caption adds " - AppName" to it.</summary>
+        public override string Text
+        {
+            get { return _text; }
+            set { _text = value ?? ""; base.Text = Caption(); }
+        }
+
+        private string Caption()
+        {
+            if (!IsMainForm || string.IsNullOrEmpty(_appName))
+                return _text;
+            return string.IsNullOrEmpty(_text) ? _appName : _text + " - " + _appName;
+        }
+
+        /// <summary>The window state (a FormWindowState value) the window was last shown in other than minimized.</summary>
+        protected int isMaximized;
+
+        protected override void OnResize(EventArgs e)
+        {
+            if (WindowState != FormWindowState.Minimized)
+                isMaximized = (int)WindowState;
+            base.OnResize(e);
+        }
+
         /// <summary>FixedSingle draws a one pixel border line in the accent colour.</summary>
         public BorderStyle BorderStyle
         {
