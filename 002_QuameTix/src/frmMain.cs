@@ -280,7 +280,14 @@ namespace QuameTix
 
         public static void DisableProcessWindowsGhosting()
         {
-            NativeMethods._disableProcessWindowsGhosting();
+            // Only Windows ghosts unresponsive windows; where user32 lacks the call there is
+            // nothing to disable.
+            try
+            {
+                NativeMethods._disableProcessWindowsGhosting();
+            }
+            catch (EntryPointNotFoundException) { }
+            catch (DllNotFoundException) { }
         }
 
         public bool NeedSave { get; set; }
