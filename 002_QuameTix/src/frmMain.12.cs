@@ -28,8 +28,8 @@ namespace QuameTix
 			int num;
 			try
 			{
-				strRecentListPath = $"{Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)}\\{JalvirixOem.ApplicationName}" +
-					$"\\{JalvirixOem.RecentFilesCode}.recent.xml";
+				strRecentListPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName,
+					JalvirixOem.RecentFilesCode + ".recent.xml");
 				if (!File.Exists(strRecentListPath))
 				{
 					return false;

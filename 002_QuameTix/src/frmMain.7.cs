@@ -497,7 +497,7 @@ namespace QuameTix
         {
             // This path must stay identical to the one in SaveRecentProjectsInXML, which writes
             // the same file.
-            string recentFile = string.Format("{0}\\{1}\\{2}.recent.xml", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode);
+            string recentFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode + ".recent.xml");
             List<RecentProject> recentList = new List<RecentProject>();
             if (File.Exists(recentFile))
             {
@@ -582,7 +582,7 @@ namespace QuameTix
                     mainFileNode.AppendChild(recentFileNode);
                 }
                 fileDoc.AppendChild(mainFileNode);
-                string recentFile = string.Format("{0}\\{1}\\{2}.recent.xml", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode);
+                string recentFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode + ".recent.xml");
                 if (!JalvirixXML.SaveXMLToFile(fileDoc, recentFile, false))
                 {
 
