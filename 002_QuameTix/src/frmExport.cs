@@ -10,12 +10,19 @@ using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Common_classes;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.External;
+using QuameTix.Protocols.BAC.External.Address;
+using QuameTix.Protocols.BAC.External.Objects;
+using QuameTix.Signals;
+using QuameTix.Protocols.Modbus;
+using QuameTix.Protocols.Modbus.Address;
+using QuameTix.Protocols.Modbus.Internal;
 using QuameTix.Properties;
 using MetroFramework;
 using MetroFramework.Controls;
 using MetroFramework.Forms;
 using System.Security.Cryptography;
 using QuameTix.Protocols.PRT.External;
+using QuameTix.DataGridViewExtensions;
 
 namespace QuameTix
 {
@@ -203,7 +210,7 @@ namespace QuameTix
                 Application.DoEvents();
                 // The starting folder is the project save folder, not a remembered export folder,
                 // and no folder is stored afterwards.
-                string path = FileUtils.SaveFileDialog(JalvirixPaths._PATH_SAVEPROJECT, FileUtils.EDialogFilter.XML, "Save file", true, "GSDML_V2_33_TORRELIO_JalvirixBox", new[] { "xml" });
+                string path = FileUtils.SaveFileDialog(JalvirixPaths._PATH_SAVEPROJECT, FileUtils.EDialogFilter.GSDML, "Save file", true, "GSDML_V2_33_TORRELIO_JalvirixBox", new[] { "xml" });
 
 
                 if (!string.IsNullOrEmpty(path))

@@ -27,8 +27,8 @@ namespace QuameTix
 			int num;
 			try
 			{
-				strRecentListPath = $"{Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)}\\{JalvirixOem.ApplicationName}" +
-					$"\\{JalvirixOem.RecentFilesCode}.recent.xml";
+				strRecentListPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName,
+					JalvirixOem.RecentFilesCode + ".recent.xml");
 				if (!File.Exists(strRecentListPath))
 				{
 					return false;
@@ -578,7 +578,7 @@ namespace QuameTix
 					// In IP mode, list box positions must match _discoveredDevices positions one
 					// to one.
 					FillDeviceInformationDataGrid(_discoveredDevices[lb_devices.SelectedIndex]);
-					tb_connectionDevice.Text = _discoveredDevices[lb_devices.SelectedIndex].ip.ConvertIPPortToString(mProject.ConnectionPort);
+					tb_connectionDevice.Text = TypeUtils.ConvertIPPortToString(_discoveredDevices[lb_devices.SelectedIndex].ip, mProject.ConnectionPort);
 				}
 				else
 				{

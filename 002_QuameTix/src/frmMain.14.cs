@@ -10,7 +10,6 @@ using QuameTix;
 using QuameTix.Projects;
 using QuameTix.Properties;
 using SelroTor;
-using SelroTor.Connection.Devices;
 using MetroFramework;
 using MetroFramework.Controls;
 using MetroFramework.Forms;

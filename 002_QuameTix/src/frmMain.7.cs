@@ -212,7 +212,7 @@ namespace QuameTix
             if (saveProjectPath == null)
             {
                 string fileSaved = FileUtils.SaveFileDialog(JalvirixPaths._PATH_SAVEPROJECT,
-                    FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", tb_configName.Text, true);
+                    FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", tb_configName.Text, true);
                 if (!string.IsNullOrEmpty(fileSaved))
                 {
                     saveProjectPath = fileSaved;
@@ -243,7 +243,7 @@ namespace QuameTix
                 saveFileName = Path.GetFileNameWithoutExtension(saveProjectPath);
             }
             string fileToSave = FileUtils.SaveFileDialog(JalvirixPaths._PATH_SAVEPROJECT,
-                FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, PROJECT_EXTENSION), "Save file", saveFileName, true);
+                FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new[] { PROJECT_EXTENSION }), "Save file", saveFileName, true);
             
             if (!string.IsNullOrEmpty(fileToSave))
             {
@@ -497,7 +497,7 @@ namespace QuameTix
         {
             // This path must stay identical to the one in SaveRecentProjectsInXML, which writes
             // the same file.
-            string recentFile = string.Format("{0}\\{1}\\{2}.recent.xml", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode);
+            string recentFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode + ".recent.xml");
             List<RecentProject> recentList = new List<RecentProject>();
             if (File.Exists(recentFile))
             {
@@ -582,7 +582,7 @@ namespace QuameTix
                     mainFileNode.AppendChild(recentFileNode);
                 }
                 fileDoc.AppendChild(mainFileNode);
-                string recentFile = string.Format("{0}\\{1}\\{2}.recent.xml", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode);
+                string recentFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode + ".recent.xml");
                 if (!JalvirixXML.SaveXMLToFile(fileDoc, recentFile, false))
                 {
 
