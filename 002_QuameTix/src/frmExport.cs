@@ -10,19 +10,12 @@ using QuameTix.Protocols.BAC.Internal;
 using QuameTix.Common_classes;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.External;
-using QuameTix.Protocols.BAC.External.Address;
-using QuameTix.Protocols.BAC.External.Objects;
-using QuameTix.Signals;
-using QuameTix.Protocols.Modbus;
-using QuameTix.Protocols.Modbus.Address;
-using QuameTix.Protocols.Modbus.Internal;
 using QuameTix.Properties;
 using MetroFramework;
 using MetroFramework.Controls;
 using MetroFramework.Forms;
 using System.Security.Cryptography;
 using QuameTix.Protocols.PRT.External;
-using QuameTix.DataGridViewExtensions;
 
 namespace QuameTix
 {
