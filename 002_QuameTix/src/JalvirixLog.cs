@@ -127,6 +127,15 @@ namespace QuameTix
             JalvirixLog.WriteAction(action, entity, textArray, System.Environment.NewLine);
         }
 
+        /// <summary>
+        /// Writes a text as a failure of the given entity, like WriteWarning does for a warning.
+        /// </summary>
+        public static void WriteError(string text, ActionType entity)
+        {
+            string[] textArray = text.Split(new string[] { System.Environment.NewLine }, System.StringSplitOptions.RemoveEmptyEntries);
+            JalvirixLog.WriteAction(ActionKind.Fail, entity, textArray, System.Environment.NewLine);
+        }
+
         public static void WriteWarning(string text, ActionType entity = ActionType.Application)
         {
             string[] textArray = text.Split(new string[] { System.Environment.NewLine }, System.StringSplitOptions.RemoveEmptyEntries);

@@ -179,6 +179,7 @@ namespace QuameTix.JalvirixUtils
                 { EDialogFilter.XblFiles, "XBL Files (*.xbl)|*.xbl" },
                 { EDialogFilter.BacEdeFile, "BACnet EDE file (*.xlsx)|*.xlsx" },
                 { EDialogFilter.FWFile, "Firmware File |*.is6"+ "| License File|*.lic" },
+                { EDialogFilter.BIN, "Firmware File (*.bin)|*.bin" },
                 { EDialogFilter.EsfFile, "ESF(*.esf) | *.esf" },
                 { EDialogFilter.KnxProjectFile, "KNXPROJ (*.knxproj)|*.knxproj" },
                 { EDialogFilter.AllFiles, "All Files (*.*)|*.*" },
@@ -310,6 +311,7 @@ namespace QuameTix.JalvirixUtils
                     case EDialogFilter.XblFiles:
                     case EDialogFilter.BacEdeFile:
                     case EDialogFilter.FWFile:
+                    case EDialogFilter.BIN:
                     case EDialogFilter.EsfFile:
                     case EDialogFilter.KnxProjectFile:
                     case EDialogFilter.BacMbusTemplate:
@@ -380,6 +382,9 @@ namespace QuameTix.JalvirixUtils
                         break;
                     case EDialogFilter.FWFile:
                         returValue = FWFile();
+                        break;
+                    case EDialogFilter.BIN:
+                        returValue = Create(EDialogFilter.BIN, FilterValues()[EDialogFilter.BIN]);
                         break;
                     case EDialogFilter.EsfFile:
                         returValue = EsfFile();
@@ -622,6 +627,10 @@ namespace QuameTix.JalvirixUtils
             BacMbusTemplate,
             KnxMbusTemplate,
             MbsMbusTemplate,
+            /// <summary>
+            /// A firmware image to upgrade the gateway from a local file.
+            /// </summary>
+            BIN,
             // The PROFINET export names the GSDML filter by its file type.
             XML = GSDML,
             Custom = 99,
