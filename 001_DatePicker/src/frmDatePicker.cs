@@ -32,7 +32,9 @@ namespace DatePicker
 
         private readonly bool _allowCheckboxes;
 
-        public frmDatePicker(Color headerColor, bool allowCheckboxes)
+        /// <param name="isBacnet">BACnet control (months 13 and 14, day 32). The popup edits a real
+        /// date in cmb_Cal, which holds none of these, so it shows the same in both cases.</param>
+        public frmDatePicker(Color headerColor, bool allowCheckboxes, bool isBacnet = false)
         {
             InitializeComponent();
             pnl_header.BackColor = headerColor;

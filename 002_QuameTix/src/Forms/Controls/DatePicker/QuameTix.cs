@@ -6,6 +6,7 @@ namespace QuameTix.Forms.Controls.DatePicker
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
     using System.Windows.Forms.VisualStyles;
+    using global::DatePicker;
 
     /// <summary>
     /// Text box holding a date as "day/month/year/weekday", where any part may be "*" as a
