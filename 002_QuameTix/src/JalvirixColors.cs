@@ -147,12 +147,4 @@ namespace QuameTix
             return Color.FromArgb(baseColor.A, (int)red, (int)green, (int)blue);
         }
     }
-
-    /// <summary>
-    /// Base color indexes of GetBaseColor by name; any index past the listed colors is white.
-    /// </summary>
-    public enum hueColors
-    {
-        White = 5
-    }
 }
