@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
 using QuameTix.Projects;
-using QuameTix.Protocols.HS;
 using Xunit;
 
 namespace QuameTix.Tests.Hvac
@@ -41,9 +39,10 @@ namespace QuameTix.Tests.Hvac
         public void Knx_to_hisense_project_from_the_template_gets_unit_signals_is_checked_saved_and_opened_again()
         {
             JalvirixProjectKnxHs project = Open(Template);
-            // One enabled indoor unit on outdoor unit 0: the signals are generated as on opening a
-            // project of an older version.
-            project.mExternal._unitList = Enumerable.Range(0, 2).Select(i => new HsUnit { idx = i, description = "", type = HsUnitType.IU, enabled = i == 0 }).ToList();
+            // The template holds 64 disabled units. With the first one enabled (outdoor unit 0) the
+            // signals are generated as on opening a project of an older version.
+            Assert.Equal(64, project.mExternal._unitList.Count);
+            project.mExternal._unitList[0].enabled = true;
             project.RecreateSignals(project.HeaderVersion);
 
             // 5 broadcast, 8 outdoor unit and 38 indoor unit signals, paired one to one.
