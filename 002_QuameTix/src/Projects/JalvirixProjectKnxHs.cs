@@ -277,10 +277,9 @@ namespace QuameTix.Projects
                     mInternal._enabledKnxObjects[i] = obj;
                 }
 
-                // The addressing error index is the broadcast object with spec index 7, when it is
-                // enabled.
-                int idxAddrErr = mExternal._enabledHIObjects.FindIndex(x => x.unitID == -1 && x.signalSpecIndex == 7 && x.OUid == -1);
-                mExternal.idxAddressingErr = idxAddrErr == -1 ? -1 : mExternal._enabledHIObjects[idxAddrErr].externalID;
+                // This finds the broadcast object with spec index 7, taking both unit and OU as
+                // -1.
+                mExternal.idxAddressingErr = mExternal._enabledHIObjects.Find(x => x.unitID == -1 && x.signalSpecIndex == 7 && x.OUid == -1).externalID;
             }
             catch (Exception ex)
             {
