@@ -11,7 +11,9 @@ namespace GatewayDevice
     /// One line per bus device answer: "&lt;prefix&gt; &lt;command&gt; &lt;key&gt; &lt;record&gt;", e.g.
     /// "1FV BUSSCAN * REFR[1]:OU[0]:M/S[1]". The device answers "&lt;prefix&gt;:CMD:&lt;command&gt;..." with
     /// "&lt;prefix&gt;:CMD:&lt;command&gt;:&lt;record&gt;" for each line whose key is * or one of the command's
-    /// arguments. Lines starting with # are comments.
+    /// arguments. A key with commas ("D,1001") matches the arguments by position instead, * matching
+    /// any one. A command written "CABUSSCAN=BUSSCAN" is answered under the name after '='.
+    /// Lines starting with # are comments.
     /// </summary>
     public class BusDevices
     {
@@ -19,6 +21,8 @@ namespace GatewayDevice
         {
             public string Prefix;
             public string Command;
+            /// <summary>The command name of the answer lines (the command itself unless "X=Y").</summary>
+            public string ReplyAs;
             public string Key;
             public string Record;
         }
@@ -38,7 +42,8 @@ namespace GatewayDevice
                 string[] parts = line.Split(new[] { ' ', '\t' }, 4, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length < 4)
                     continue;
-                bus.Entries.Add(new Entry { Prefix = parts[0], Command = parts[1], Key = parts[2], Record = parts[3] });
+                string[] command = parts[1].Split('=');
+                bus.Entries.Add(new Entry { Prefix = parts[0], Command = command[0], ReplyAs = command[command.Length - 1], Key = parts[2], Record = parts[3] });
             }
             return bus;
         }
@@ -58,8 +63,32 @@ namespace GatewayDevice
 
         public List<string> Records(string prefix, string command, string[] arguments)
         {
-            return Entries.Where(e => e.Prefix == prefix && e.Command == command && (e.Key == "*" || arguments.Contains(e.Key)))
+            return Entries.Where(e => e.Prefix == prefix && e.Command == command && KeyMatches(e.Key, arguments))
                 .Select(e => e.Record).ToList();
+        }
+
+        /// <summary>The command name the answer lines carry for this command.</summary>
+        public string ReplyName(string prefix, string command)
+        {
+            Entry entry = Entries.FirstOrDefault(e => e.Prefix == prefix && e.Command == command);
+            return entry == null ? command : entry.ReplyAs;
+        }
+
+        private static bool KeyMatches(string key, string[] arguments)
+        {
+            if (key == "*")
+                return true;
+            if (!key.Contains(","))
+                return arguments.Contains(key);
+            string[] pattern = key.Split(',');
+            if (pattern.Length > arguments.Length)
+                return false;
+            for (int i = 0; i < pattern.Length; i++)
+            {
+                if (pattern[i] != "*" && !string.Equals(pattern[i], arguments[i], StringComparison.OrdinalIgnoreCase))
+                    return false;
+            }
+            return true;
         }
     }
 }

@@ -15,6 +15,7 @@ namespace GatewayDevice
     {
         public DeviceSettings Settings { get; private set; }
         public BusDevices Bus { get; private set; }
+        public DaliBus Dali { get; private set; }
         /// <summary>The TCP port really bound (Port=0 picks a free one).</summary>
         public int Port { get; private set; }
         public int UdpPort { get; private set; }
@@ -33,6 +34,7 @@ namespace GatewayDevice
         {
             Settings = settings;
             Bus = BusDevices.Load(settings["BusDevices"]);
+            Dali = new DaliBus(Bus);
             Directory.CreateDirectory(settings["DataFolder"]);
         }
 

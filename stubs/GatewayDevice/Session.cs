@@ -440,22 +440,25 @@ namespace GatewayDevice
         /// </summary>
         private void Bus(string prefix, string text)
         {
+            if (prefix == DaliBus.Prefix && _device.Dali.Answer(text, Write))
+                return;
             string command = _device.Bus.FindCommand(prefix, text) ?? text.Split(',')[0];
             string[] arguments = text.Substring(command.Length).Split(new[] { ',', ':', ';' }, StringSplitOptions.RemoveEmptyEntries);
             List<string> records = _device.Bus.Records(prefix, command, arguments);
             bool scan = command.Contains("SCAN") && !command.Contains("STOP");
             bool ends = scan || (command.Contains("DISCOVER") && !command.Contains("STOP"));
+            string reply = _device.Bus.ReplyName(prefix, command);
 
             Write(prefix + ":CMD:OK");
             for (int i = 0; i < records.Count; i++)
             {
                 Thread.Sleep(50);
-                Write(prefix + ":CMD:" + command + ":" + records[i]);
+                Write(prefix + ":CMD:" + reply + ":" + records[i]);
                 if (scan)
-                    Write(prefix + ":CMD:" + command + ":STATUS=" + ((i + 1) * 100 / records.Count).ToString(CultureInfo.InvariantCulture) + "%");
+                    Write(prefix + ":CMD:" + reply + ":STATUS=" + ((i + 1) * 100 / records.Count).ToString(CultureInfo.InvariantCulture) + "%");
             }
             if (ends)
-                Write(prefix + ":CMD:" + command + ":END");
+                Write(prefix + ":CMD:" + reply + ":END");
         }
     }
 }
