@@ -1,5 +1,6 @@
 // Stand-in for the manufacturer's web service that QuameTix's JalvirixServer and RssReader ask
-// (last software version, last firmware of an application and its file, news feed). A plain
+// (last software version, last firmware of an application and its file, news feed) and that the
+// Modbus/M-Bus template explorer's TemplateServer asks (manufacturers, templates). A plain
 // loopback HTTP server answering from the files of a folder.
 using System;
 using System.IO;
@@ -17,6 +18,8 @@ namespace WebService
         /// WebService.exe [--port 8085] [--folder site]
         /// site/software/&lt;type&gt;.json   GET  /v1/software-last-version/&lt;type&gt;  -> {"software": ...}
         /// site/firmware/*.bin (+ .txt) POST /v1/firmware-last-version/         -> {"firmware": ...}
+        /// site/templates/index.json    GET  /templates/manufacturers            -> {"manufacturers": ...}
+        ///                              GET  /templates/list?internal=..&amp;external=.. -> {"templates": ...}
         /// any other file               GET  /&lt;path&gt; (e.g. /en/news.rss, /firmware/x.bin)
         /// </summary>
         public static int Main(string[] args)
@@ -101,6 +104,36 @@ namespace WebService
                     return;
                 }
                 Send(context, "application/json", Encoding.UTF8.GetBytes(new JObject { { "firmware", firmware } }.ToString(Formatting.None)));
+            }
+            else if (path.TrimEnd('/') == "/templates/manufacturers" || path.TrimEnd('/') == "/templates/list")
+            {
+                string index = Path.Combine(folder, "templates", "index.json");
+                JArray templates = File.Exists(index) ? (JArray)JObject.Parse(File.ReadAllText(index))["templates"] : new JArray();
+                JObject answer;
+                if (path.TrimEnd('/') == "/templates/manufacturers")
+                {
+                    var manufacturers = templates.Select(t => (JObject)t["manufacturer"])
+                        .GroupBy(m => (int)m["id"]).Select(g => g.First()).OrderBy(m => (string)m["name"]);
+                    answer = new JObject { { "manufacturers", new JArray(manufacturers) } };
+                }
+                else
+                {
+                    // The templates for this pair of protocols, each file as a full URL of this service.
+                    string intProtocol = context.Request.QueryString["internal"] ?? "";
+                    string extProtocol = context.Request.QueryString["external"] ?? "";
+                    string baseUrl = context.Request.Url.GetLeftPart(UriPartial.Authority) + "/";
+                    var found = templates.Cast<JObject>()
+                        .Where(t => string.Equals((string)t["protocolInternal"]["name"], intProtocol, StringComparison.OrdinalIgnoreCase)
+                            && string.Equals((string)t["protocolExternal"]["name"], extProtocol, StringComparison.OrdinalIgnoreCase))
+                        .Select(t =>
+                        {
+                            JObject copy = (JObject)t.DeepClone();
+                            copy["file"] = new Uri(new Uri(baseUrl), (string)t["file"]).ToString();
+                            return copy;
+                        });
+                    answer = new JObject { { "templates", new JArray(found) } };
+                }
+                Send(context, "application/json", Encoding.UTF8.GetBytes(answer.ToString(Formatting.None)));
             }
             else
             {
