@@ -9,7 +9,7 @@ namespace GatewayDevice
 {
     /// <summary>
     /// One line per bus device answer: "&lt;prefix&gt; &lt;command&gt; &lt;key&gt; &lt;record&gt;", e.g.
-    /// "1FV BUSSCAN * REFR[1]:OU[0]:M/S[1]". The device answers "&lt;prefix&gt;:CMD:&lt;command&gt;..." with
+    /// "1FV BUSSCAN * REFR[1]:OU[65]:M/S[MASTER]". The device answers "&lt;prefix&gt;:CMD:&lt;command&gt;..." with
     /// "&lt;prefix&gt;:CMD:&lt;command&gt;:&lt;record&gt;" for each line whose key is * or one of the command's
     /// arguments. A key with commas ("D,1001") matches the arguments by position instead, * matching
     /// any one. A command written "CABUSSCAN=BUSSCAN" is answered under the name after '='.
