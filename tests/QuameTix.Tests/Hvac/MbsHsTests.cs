@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using QuameTix.Projects;
+using QuameTix.Protocols.HS;
+using Xunit;
+
+namespace QuameTix.Tests.Hvac
+{
+    [Collection("WinForms")]
+    public class MbsHsTests
+    {
+        // The Modbus Slave - Hisense template with two disabled indoor units of outdoor unit 0.
+        private static XmlDocument TemplateWithUnits()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "Modbus Slave - Hisense.tmpl"));
+            XmlNode units = doc.SelectSingleNode("Project/ExternalProtocol/UnitsList");
+            for (int i = 0; i < 2; i++)
+            {
+                XmlElement unit = doc.CreateElement("Unit");
+                unit.SetAttribute("Index", i.ToString());
+                unit.SetAttribute("Enabled", "False");
+                unit.SetAttribute("Description", "");
+                unit.SetAttribute("Type", ((int)HsUnitType.IU).ToString());
+                unit.SetAttribute("IndoorUnit", i.ToString());
+                unit.SetAttribute("OutdoorUnit", "0");
+                units.AppendChild(unit);
+            }
+            return doc;
+        }
+
+        // Opened the way frmMain opens a project: read, then the signals of the version rebuilt.
+        private static JalvirixProject Open(string path)
+        {
+            ProjectParser parser = new ProjectParser();
+            Project_Error error;
+            Assert.True(parser.InitializeProject(path, out error, false));
+            JalvirixProject project = parser.Project;
+            project.UpdateSignalsGridView += (s, e) => { };
+            project.UpdateThisSignalGridView += (s, e) => { };
+            project.UpdateNeedSave += (s, e) => { };
+            if (project.NeedRecreateSignals(project.HeaderVersion))
+            {
+                project.RecreateSignals(project.HeaderVersion);
+            }
+            return project;
+        }
+
+        private static XmlDocument Save(JalvirixProject project, XmlDocument read)
+        {
+            XmlDocument saved = (XmlDocument)read.Clone();
+            XmlElement root = saved.DocumentElement;
+            XmlElement internalNode = saved.CreateElement("InternalProtocol");
+            internalNode.SetAttribute("ProtocolType", project.GetInternalTabName());
+            project.GetInternalXMLNode(ref internalNode, saved);
+            root.ReplaceChild(internalNode, root.SelectSingleNode("InternalProtocol"));
+            XmlElement externalNode = saved.CreateElement("ExternalProtocol");
+            externalNode.SetAttribute("ProtocolType", project.GetExternalTabName());
+            project.GetExternalXMLNode(ref externalNode, saved);
+            root.ReplaceChild(externalNode, root.SelectSingleNode("ExternalProtocol"));
+            return saved;
+        }
+
+        [Fact]
+        public void Unit_enabled_in_the_hisense_form_gets_its_signals_which_are_saved_and_opened_again()
+        {
+            XmlDocument template = TemplateWithUnits();
+            string path = Path.Combine(Path.GetTempPath(), "mbshs_" + Guid.NewGuid().ToString("N") + ".ibmaps");
+            template.Save(path);
+
+            JalvirixProjectMbsHs project = Assert.IsType<JalvirixProjectMbsHs>(Open(path));
+            Assert.Equal(CompId.HS_AC_MBS, project.CompatibilityID);
+            // The five broadcast signals come first.
+            Assert.Equal(5, project.mInternal.MbsObjects.Count);
+
+            using (frmExternalHs form = (frmExternalHs)project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                DataGridView grid = (DataGridView)form.Controls.Find("dgv_units", true).Single();
+                grid.Rows[1].Cells[0].Value = true;
+            }
+
+            // Outdoor unit 0 gets its 8 signals and the indoor unit its 38, each paired with a
+            // Hisense object of the same configID and a register in the unit's block of 100.
+            Assert.Equal(5 + 8 + 38, project.mInternal.MbsObjects.Count);
+            Assert.Equal(project.mInternal.MbsObjects.Count, project.mExternal._hiObjects.Count);
+            Assert.Equal(38, project.mExternal._hiObjects.Count(x => x.unitID == 1));
+            Assert.Contains(project.mInternal.MbsObjects, x => x.address == 200);
+
+            int firstError = -1;
+            ErrorCheckProject checkError;
+            string message;
+            Assert.True(project.CheckProject(ref firstError, false, out checkError, out message), message);
+
+            XmlDocument saved = Save(project, template);
+            string again = Path.ChangeExtension(path, ".again.ibmaps");
+            saved.Save(again);
+            XmlDocument savedAgain = Save(Open(again), saved);
+            Assert.Equal(saved.OuterXml, savedAgain.OuterXml);
+        }
+    }
+}
