@@ -1484,14 +1484,14 @@ namespace QuameTix.Projects
             if (configID == -1) insertingConfigId = mExternal._hiObjects.Count;
             else insertingConfigId = configID;
 
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 0, SIG_MBS_HI_OU_AIRTEMP_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 1, SIG_MBS_HI_OU_TOPTEMP_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 4, SIG_MBS_HI_OU_REALFREQ_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 5, SIG_MBS_HI_OU_CURRENT_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 6, SIG_MBS_HI_OU_VALVEOPEN_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 2, SIG_MBS_HI_OU_DISCHPRESS_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 3, SIG_MBS_HI_OU_SUCTPRESS_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 7, SIG_MBS_HI_OU_COMERROR, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 0, SIG_MBS_HI_OU_AIRTEMP_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 1, SIG_MBS_HI_OU_TOPTEMP_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 4, SIG_MBS_HI_OU_REALFREQ_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 5, SIG_MBS_HI_OU_CURRENT_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 6, SIG_MBS_HI_OU_VALVEOPEN_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 2, SIG_MBS_HI_OU_DISCHPRESS_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 3, SIG_MBS_HI_OU_SUCTPRESS_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 7, SIG_MBS_HI_OU_COMERROR, -1);
         }
 
         private void InitializeUnits(object sender, EventArgs e)

@@ -42,6 +42,7 @@ namespace QuameTix.Tests.Hvac
             project.UpdateSignalsGridView += (s, e) => { };
             project.UpdateThisSignalGridView += (s, e) => { };
             project.UpdateNeedSave += (s, e) => { };
+            project.StopUpdateSignalsGridView += (s, e) => { };
             if (project.NeedRecreateSignals(project.HeaderVersion))
             {
                 project.RecreateSignals(project.HeaderVersion);
