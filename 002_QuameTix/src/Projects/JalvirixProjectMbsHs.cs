@@ -1801,8 +1801,8 @@ namespace QuameTix.Projects
             if (unit != null)
             {
                 // The name prefix is built from 1-based, two-digit outdoor and indoor numbers. For
-                // example, outdoorUnit 0 and indoorUnit 4 give "O01U05_". CheckObjects compares
-                // names, so this prefix is what keeps names of different units apart.
+                // example, outdoorUnit 0 and indoorUnit 4 give "O01U05_". The name is the start of
+                // the Modbus signal's description, so this prefix tells the units' signals apart.
                 string s = "O" + (unit.outdoorUnit + 1).ToString("00") + "U" + (unit.indoorUnit + 1).ToString("00") + "_";
                 switch (signalSpecIndex)
                 {
@@ -2054,7 +2054,7 @@ namespace QuameTix.Projects
         {
 
             // The allowed-values text follows the same unit, outdoor and broadcast split as names
-            // and instances; an unknown index gives an empty string.
+            // and addresses; an unknown index gives an empty string.
             if (unit == null && ouIndex == -1)
             {
                 switch (signalSpecIndex)

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Projects;
 using QuameTix.Protocols.HS;
+using QuameTix.Protocols.MB;
 using Xunit;
 
 namespace QuameTix.Tests.Hvac
@@ -101,6 +103,37 @@ namespace QuameTix.Tests.Hvac
             saved.Save(again);
             XmlDocument savedAgain = Save(Open(again), saved);
             Assert.Equal(saved.OuterXml, savedAgain.OuterXml);
+        }
+
+        [Fact]
+        public void Register_set_in_custom_mode_is_kept_when_the_unit_signals_are_rebuilt()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "mbshs_" + Guid.NewGuid().ToString("N") + ".ibmaps");
+            TemplateWithUnits().Save(path);
+            JalvirixProjectMbsHs project = (JalvirixProjectMbsHs)Open(path);
+            using (frmExternalHs form = (frmExternalHs)project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                DataGridView units = (DataGridView)form.Controls.Find("dgv_units", true).Single();
+                units.Rows[1].Cells[0].Value = true;
+
+                project.mInternal.AddressMode = MBSAddressMode.CUSTOM;
+                int onOff = project.mExternal._hiObjects.FindIndex(x => x.unitID == 1 && x.signalSpecIndex == 0);
+                List<DataGridViewRow> rows;
+                string message;
+                Assert.True(project.PopulateSignalsGridView(out rows, out message), message);
+                rows[onOff].Cells[project.mInternal.COL_ADDRESS].Value = "5000";
+                project.UpdateObjectsFromRowInfo(rows[onOff], onOff);
+
+                // Disabling and enabling the unit again deletes and recreates its signals.
+                units.Rows[1].Cells[0].Value = false;
+                Assert.Equal(5, project.mInternal.MbsObjects.Count);
+                units.Rows[1].Cells[0].Value = true;
+            }
+
+            int rebuilt = project.mExternal._hiObjects.FindIndex(x => x.unitID == 1 && x.signalSpecIndex == 0);
+            Assert.Equal(5000, project.mInternal.MbsObjects[rebuilt].address);
+            Assert.Equal(201, project.mInternal.MbsObjects[rebuilt + 1].address);
         }
     }
 }
