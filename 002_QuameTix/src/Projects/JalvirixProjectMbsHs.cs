@@ -240,9 +240,11 @@ namespace QuameTix.Projects
                     {
                         ouIndex = JalvirixHs.GetRelativeOUIndex(hsObject, mExternal._enabledOUUnits);
                     }
-                    // Replaces the temporary index with the device-side ID. The last argument
-                    // tells whether the Modbus side can write the signal.
-                    mbsObject.externalID = JalvirixHs.ConstructHSExternalID(hsObject, iuIndex, ouIndex, (mbsObject.readWrite == MbsReadWrite.READWRITE));
+                    // Replaces the temporary index with the device-side ID. Status and command are
+                    // separate Hisense objects here, as in the BACnet-Hisense project, so the ID is
+                    // built from the object's own status flag: a read-write command register must
+                    // not take the ID of its status.
+                    mbsObject.externalID = JalvirixHs.ConstructHSExternalID(hsObject, iuIndex, ouIndex);
                     mInternal.EnabledMbsObjects[idxConfig] = mbsObject;
                 }
 

@@ -135,5 +135,26 @@ namespace QuameTix.Tests.Hvac
             Assert.Equal(5000, project.mInternal.MbsObjects[rebuilt].address);
             Assert.Equal(201, project.mInternal.MbsObjects[rebuilt + 1].address);
         }
+
+        [Fact]
+        public void Command_register_and_its_status_register_reach_different_hisense_signals()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "mbshs_" + Guid.NewGuid().ToString("N") + ".ibmaps");
+            TemplateWithUnits().Save(path);
+            JalvirixProjectMbsHs project = (JalvirixProjectMbsHs)Open(path);
+            using (frmExternalHs form = (frmExternalHs)project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                ((DataGridView)form.Controls.Find("dgv_units", true).Single()).Rows[1].Cells[0].Value = true;
+            }
+
+            string message;
+            Assert.True(project.PreXBLActions(out message), message);
+            // On/Off status (read) at 200 and On/Off command (read-write) at 201.
+            int status = project.mInternal.EnabledMbsObjects.Single(x => x.address == 200).externalID;
+            int command = project.mInternal.EnabledMbsObjects.Single(x => x.address == 201).externalID;
+            Assert.NotEqual(status, command);
+            Assert.Equal(project.mInternal.EnabledMbsObjects.Count, project.mInternal.EnabledMbsObjects.Select(x => x.externalID).Distinct().Count());
+        }
     }
 }
