@@ -15,7 +15,7 @@ namespace QuameTix
 		/// </summary>
 		private static frmMain CreateForm(string[] args = null)
 		{
-			mainForm = new frmMain(args);
+			mainForm = new frmMain(args ?? new string[0]);
 			return mainForm;
 		}
 

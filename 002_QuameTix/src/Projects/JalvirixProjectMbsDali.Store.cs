@@ -75,7 +75,7 @@ namespace QuameTix.Projects
         {
             // Deleting from the highest configID down means each deletion only touches IDs above
             // those still waiting to be deleted.
-            foreach (var item in mExternal._dlObjects.Where(x => x.portIndex == portIndex).ToList().OrderByDescending(x => x.configID).ToList())
+            foreach (var item in mExternal._dlObjects.Where(x => x.type == DaliSignalType.BDCAST && x.portIndex == portIndex).ToList().OrderByDescending(x => x.configID).ToList())
             {
                 DeleteObject(item.configID);
             }

@@ -44,6 +44,10 @@ namespace QuameTix.Tests.Dali
             AddUnit(doc, ecgList, 4, 2, false); // disabled: no signals
 
             JalvirixProjectMbsDali project = new JalvirixProjectMbsDali(Internal_Protocol.MBS, External_Protocol.DALI, false);
+            // The main window always subscribes to these before a project is filled.
+            project.UpdateSignalsGridView += (s, e) => { };
+            project.UpdateNeedSave += (s, e) => { };
+            project.StopUpdateSignalsGridView += (s, e) => { };
             project.ParseInternalProtocol(doc.SelectSingleNode("Project/InternalProtocol"));
             project.ParseExternalProtocol(doc.SelectSingleNode("Project/ExternalProtocol"));
             project.RecreateSignals(new Version(1, 0));

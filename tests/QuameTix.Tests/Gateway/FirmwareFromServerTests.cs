@@ -9,6 +9,7 @@ namespace QuameTix.Tests.Gateway
     /// JalvirixServer, as frmMain calls it after connecting, against the web service stand-in
     /// (tests App.config: WebServiceAddress).
     /// </summary>
+    [Collection("WinForms")]
     public class FirmwareFromServerTests : IDisposable
     {
         private static readonly string Site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site");

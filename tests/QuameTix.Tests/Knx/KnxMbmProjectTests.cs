@@ -12,9 +12,23 @@ namespace QuameTix.Tests.Knx
         private static JalvirixProject OpenTemplate()
         {
             string template = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - Modbus Master.tmpl");
+            // A new signal row points at the first RTU device, so the project gets one first, as a
+            // user adds the slave device before its signals.
+            XmlDocument doc = new XmlDocument();
+            doc.Load(template);
+            XmlElement device = doc.CreateElement("Device");
+            device.SetAttribute("Index", "0");
+            device.SetAttribute("Name", "Device 1");
+            device.SetAttribute("SlaveNum", "1");
+            device.SetAttribute("Timeout", "1000");
+            device.SetAttribute("Enabled", "True");
+            doc.SelectSingleNode("Project/ExternalProtocol/RTUDevices").AppendChild(device);
+            string path = Path.Combine(Path.GetTempPath(), "knxmbm_" + Guid.NewGuid().ToString("N") + ".tmpl");
+            doc.Save(path);
             ProjectParser parser = new ProjectParser();
             Project_Error error;
-            Assert.True(parser.InitializeProject(template, out error, false));
+            Assert.True(parser.InitializeProject(path, out error, false));
+            File.Delete(path);
             return parser.Project;
         }
 
