@@ -35,7 +35,7 @@ namespace QuameTix
         /// <summary>
         /// GetMethod returns null if the named non-public member does not exist on Control.
         /// </summary>
-        private MethodInfo onValidating = typeof(Control).GetMethod("NotifyValidating", BindingFlags.Instance | BindingFlags.NonPublic);
+        private MethodInfo onValidating = typeof(Control).GetMethod("OnValidating", BindingFlags.Instance | BindingFlags.NonPublic);
         private MethodInfo onValidated = typeof(Control).GetMethod("OnValidated", BindingFlags.Instance | BindingFlags.NonPublic);
 
         #region Init

@@ -634,7 +634,10 @@ namespace QuameTix
         private bool ValidateSingleControl(Control control)
         {
             //Getting and running validationg event
-            if ((bool)onValidating.Invoke(control, null) == true)
+            // OnValidating is the one both frameworks have; NotifyValidating exists only in .NET.
+            var validating = new System.ComponentModel.CancelEventArgs();
+            onValidating.Invoke(control, new object[] { validating });
+            if (validating.Cancel)
                 return false;
 
             // Validated runs only when Validating did not cancel.
