@@ -20,6 +20,9 @@ namespace QuameTix
         /// </summary>
         public static void SuspendDrawing(Control parent)
         {
+            // Mono's InvokeRequired does not look at the parents, so a handle made here on a worker
+            // thread would belong to that thread; a control without a handle has nothing to hold.
+            if (!parent.IsHandleCreated) return;
             SendMessage(parent.Handle, WM_SETREDRAW, false, 0);
         }
 
@@ -27,6 +30,7 @@ namespace QuameTix
         {
             // Re-enabling redraw does not repaint by itself; Refresh draws the changes made while
             // drawing was suspended.
+            if (!parent.IsHandleCreated) return;
             SendMessage(parent.Handle, WM_SETREDRAW, true, 0);
             parent.Refresh();
         }
