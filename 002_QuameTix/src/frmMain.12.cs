@@ -83,7 +83,7 @@ namespace QuameTix
 			value = value.Substring(0, value.Length - PROJECT_EXTENSION.Length - 1);
 			linkLabel.Text = value;
             tt_common.SetToolTip(linkLabel, xmlNode.Attributes["ProjectPath"].Value);
-            LinkLabel.Link link = new LinkLabel.Link();
+            LinkLabel.Link link = new LinkLabel.Link(0, value.Length);
 			// The path is kept in the link's Description. LinkClicked_OpenRecent reads it back
 			// from there.
 			link.Description = xmlNode.Attributes["ProjectPath"].Value;
