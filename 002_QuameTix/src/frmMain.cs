@@ -534,7 +534,7 @@ namespace QuameTix
         public void SetControlVisible(Control ctrl, bool visible)
         {
 
-            if (ctrl.InvokeRequired)
+            if (ctrl.InvokeRequired || InvokeRequired) // Mono: a control without a handle says false on any thread
             {
                 SetControlVisibleCallback d = SetControlVisible;
                 Invoke(d, new object[] { ctrl, visible });
