@@ -64,9 +64,9 @@ namespace QuameTix
         public static readonly Color BACK_CELL_DISABLED = Color.FromArgb(0,150,150,150);     //Disabled signal background
         public static readonly Color FORE_CELL_ENABLED  = Color.Black;     //Regular font color
         /// <summary>
-        /// Also alpha 0, so disabled text is drawn invisible unless the control ignores alpha.
+        /// Opaque gray: Mono draws cell text with its alpha, so the first value's alpha 0 hid disabled text.
         /// </summary>
-        public static readonly Color FORE_CELL_DISABLED = Color.FromArgb(0,150,150,150);     //Disabled font color
+        public static readonly Color FORE_CELL_DISABLED = Color.FromArgb(150,150,150);     //Disabled font color
         public static readonly Color SIGNALS_COUNT_OK = Color.Green;
         public static readonly Color SIGNALS_COUNT_NOK = Color.Brown;
         public static readonly Color CALITEM_PERIODIC = Color.Green;
