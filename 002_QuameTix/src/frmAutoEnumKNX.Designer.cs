@@ -93,6 +93,7 @@ namespace QuameTix
             this.Name = "frmAutoEnumKNX";
             this.Resizable = false;
             this.ShowInTaskbar = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Group address auto-enumeration";
             this.Load += new System.EventHandler(this.frmAutoEnumKNX_Load);
             ((System.ComponentModel.ISupportInitialize)(this.nb_increment)).EndInit();

@@ -22,6 +22,8 @@ namespace QuameTix
         public frmAutoEnumKNX(int objectsCount)
         {
             _objectsCount = objectsCount;
+            // Owned by the main window and centred on it; shown unowned it opened at the top left.
+            Owner = Program.GetMainForm();
             InitializeComponent();
             AutoEnumResult = new KnxAutoEnumStruct { StartAddress = -1, Increment = 1, Level = 3, ObjectCount = objectsCount };
             JalvirixAnalytics.TrackScreen(Name);
