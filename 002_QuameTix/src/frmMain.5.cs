@@ -432,7 +432,7 @@ namespace QuameTix
                 dgv_signals.Rows[modifModel.RowIndex].Cells[modifModel.ColIndex].ReadOnly = modifModel.ReadOnly;
                 if (dgv_signals.Rows[modifModel.RowIndex].Cells[modifModel.ColIndex].IsInEditMode)
                 {
-                    dgv_signals.Rows[modifModel.RowIndex].Cells[modifModel.ColIndex].DetachEditingControl();
+                    dgv_signals.RefreshEdit(); // the editor shows the new value (Mono kept the detached cell in edit mode, blank)
                 }
             }
         }
