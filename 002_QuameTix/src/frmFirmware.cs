@@ -212,7 +212,7 @@ namespace QuameTix
                 _mComm.Disconnect();
             }
 
-            this.DialogResult = DialogResult.OK;
+            base.Invoke(new Action(() => this.DialogResult = DialogResult.OK));
 
             // The success event can arrive on a worker thread, so Close is marshalled to the UI
             // thread; an exception there, for example when the handle is already gone, is
