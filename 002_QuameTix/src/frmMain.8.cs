@@ -557,7 +557,7 @@ namespace QuameTix
             p_status.Visible = true;
 
             // 5. Call different ReceiveFunctions
-            if (rb_sendComplete.Checked)
+            if (rb_receiveComplete.Checked)
             {
                 ReceiveComplete();
             }

@@ -666,6 +666,10 @@ namespace QuameTix
             _mComm.IncrementSendData += new EventHandler(UpdateTransferPorgressBar);
             _mComm.IncrementReceiveData += new EventHandler(UpdateReceptionProgressBar);
             _mComm.CompleteReceivedOK += new EventHandler(CompleteReceivedOK);
+            _mComm.ProjectSentOK += new EventHandler(CompleteSentOK);
+            _mComm.ProjectSentNOK += new EventHandler(CompleteSentNOK);
+            _mComm.XBLSentOK += new EventHandler(CompleteSentOK);
+            _mComm.XBLSentNOK += new EventHandler(CompleteSentNOK);
             _mComm.SendSponsStatus += new EventHandler(SendSponsStatus);
             _mComm.AppNameReceived += new EventHandler(AppNameReceived);
         }
