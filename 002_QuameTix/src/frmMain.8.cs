@@ -612,8 +612,6 @@ namespace QuameTix
 
         private void ReceiveProject()
         {
-            SendStringToDevice("RECVPROJ");
-
             // The bar's maximum and the byte total both take _mComm.totalReceptionBytes as read
             // right after RECVPROJ is sent.
             pb_transferXBL.Maximum = _mComm.totalReceptionBytes;
@@ -626,8 +624,6 @@ namespace QuameTix
 
         private void ReceiveXBL()
         {
-            SendStringToDevice("RECVCFG");
-
             pb_transferXBL.Maximum = _mComm.totalReceptionBytes;
             TotalBytesRec = _mComm.totalReceptionBytes;
             l_bytesSent.Text = "Bytes received: 0 / " + _mComm.totalReceptionBytes;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -670,6 +671,11 @@ namespace QuameTix
             _mComm.ProjectSentNOK += new EventHandler(CompleteSentNOK);
             _mComm.XBLSentOK += new EventHandler(CompleteSentOK);
             _mComm.XBLSentNOK += new EventHandler(CompleteSentNOK);
+            // A project alone is a complete file with an empty XBL block; a received XBL updates the open project.
+            _mComm.ProjectReceivedOK += (s, e) => CompleteReceivedOK(new byte[8].Concat((byte[])s).ToArray(), e);
+            _mComm.ProjectReceivedNOK += new EventHandler(CompleteReceivedNOK);
+            _mComm.XBLReceivedOK += (s, e) => { JalvirixXBL.UpdateProjectInfoFromXBL((byte[])s, ref mProject); CompleteSentOK(s, e); };
+            _mComm.XBLReceivedNOK += new EventHandler(CompleteReceivedNOK);
             _mComm.SendSponsStatus += new EventHandler(SendSponsStatus);
             _mComm.AppNameReceived += new EventHandler(AppNameReceived);
         }
