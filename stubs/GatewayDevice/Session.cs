@@ -134,7 +134,9 @@ namespace GatewayDevice
             else if (line.StartsWith("PWD=") && _adminKey != null)
             {
                 _adminMode = line.Substring(4) == _device.Settings["AdminPassword"];
-                _adminKey = null;
+                // The key stays good for another try until the password is right.
+                if (_adminMode)
+                    _adminKey = null;
                 Write(_adminMode ? "PWD:OK" : "PWD:ERR");
             }
             else if (line == "PWDKEEPALIVE")
