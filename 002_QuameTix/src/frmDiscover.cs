@@ -115,6 +115,15 @@ namespace QuameTix
                     return false;
                 }
                 result = _mComm.ConnectIPTCP(ip, port, tb_password.Text, out error);
+                // The login ends on the link's reader (LOGIN2 answered OK); the transfer needs it done.
+                for (int i = 0; i < 100 && result == ConnectionError.None && !_mComm.Connected; i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+                if (!_mComm.Connected)
+                {
+                    result = ConnectionError.NoDataFromIP;
+                }
             }
             Cursor.Current = Cursors.Default;
 
