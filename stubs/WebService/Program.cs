@@ -90,7 +90,15 @@ namespace WebService
                     context.Response.StatusCode = 404;
                     return;
                 }
-                Send(context, "application/json", Encoding.UTF8.GetBytes("{\"software\":" + File.ReadAllText(file) + "}"));
+                // "url" and "changelog" may be paths of this service; they are answered as full URLs.
+                JObject software = JObject.Parse(File.ReadAllText(file));
+                Uri service = new Uri(context.Request.Url.GetLeftPart(UriPartial.Authority) + "/");
+                foreach (string key in new[] { "url", "changelog" })
+                {
+                    if (software[key] != null)
+                        software[key] = new Uri(service, (string)software[key]).ToString();
+                }
+                Send(context, "application/json", Encoding.UTF8.GetBytes(new JObject { { "software", software } }.ToString(Formatting.None)));
             }
             else if (path.TrimEnd('/') == "/v1/firmware-last-version")
             {
