@@ -1,0 +1,307 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading;
+using GatewayDevice;
+using QuameTix.JalvirixUtils;
+using QuameTix.Projects;
+using SelroTor;
+using SelroTor.Enums;
+using Xunit;
+
+namespace QuameTix.Tests.Gateway
+{
+    /// <summary>
+    /// The jobs the program runs on a connected gateway, through V6CommObject and the program's
+    /// own classes as frmMain calls them, against the gateway device stand-in on loopback.
+    /// </summary>
+    [Collection("Gateway link")]
+    public class GatewayJobsTests : IDisposable
+    {
+        private const int Timeout = 30000;
+        private static readonly string Template = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - DALI.tmpl");
+        private readonly string _dataFolder = Path.Combine(Path.GetTempPath(), "gwjobs-" + Guid.NewGuid().ToString("N"));
+        private readonly Device _device;
+        private readonly V6CommObject _comm = new V6CommObject();
+        private readonly List<string> _lines = new List<string>();
+        private readonly ManualResetEventSlim _infoEnd = new ManualResetEventSlim();
+
+        public GatewayJobsTests()
+        {
+            var settings = new DeviceSettings();
+            settings["Port"] = "0";
+            settings["UdpPort"] = "-1";
+            settings["Password"] = "s3cret";
+            settings["AdminPassword"] = "adm1n";
+            settings["APPNAME"] = "IBOX-KNX-DALI";
+            settings["APPVERSION"] = "1.2.0.0";
+            settings["HwTests"] = "RTC;BATTERY;RAM";
+            settings["HwTestsFailing"] = "BATTERY";
+            settings["DataFolder"] = _dataFolder;
+            _device = new Device(settings);
+            _device.Start();
+
+            _comm.NewCommMessage += (s, e) =>
+            {
+                lock (_lines)
+                    _lines.Add((string)s);
+                if (((string)s).Contains("INFO:END"))
+                    _infoEnd.Set();
+            };
+            _comm.ConnectionStablished += (s, e) => { };
+            _comm.ConnectionRefused += (s, e) => { };
+            _comm.ConnectionLoss += (s, e) => { };
+            _comm.IncrementSendData += (s, e) => { };
+            _comm.IncrementReceiveData += (s, e) => { };
+            _comm.IncrementSendFirmware += (s, e) => { };
+
+            // The link's reader is a BackgroundWorker, which must not start under xunit's
+            // synchronization context.
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
+                string error;
+                Assert.Equal(ConnectionError.None, _comm.ConnectIPTCP("127.0.0.1", _device.Port, "s3cret", out error));
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+            Assert.True(_infoEnd.Wait(Timeout));
+        }
+
+        public void Dispose()
+        {
+            _comm.Disconnect();
+            // The reader worker leaves only after its current read; see GatewayLinkTests.
+            Thread.Sleep(1500);
+            _device.Dispose();
+            Directory.Delete(_dataFolder, true);
+        }
+
+        private static JalvirixProject OpenKnxDali()
+        {
+            ProjectParser parser = new ProjectParser();
+            Project_Error error;
+            Assert.True(parser.InitializeProject(Template, out error, false));
+            JalvirixProject project = parser.Project;
+            project.UpdateSignalsGridView += (s, e) => { };
+            project.UpdateNeedSave += (s, e) => { };
+            return project;
+        }
+
+        private DiscoveredDevice ConnectedDevice()
+        {
+            var device = new DiscoveredDevice();
+            string info;
+            lock (_lines)
+                info = string.Join("\r\n", _lines.Where(l => l.StartsWith("INFO:")));
+            DeviceUtils.ExtractRelevantInformation(ref device, info);
+            return device;
+        }
+
+        private bool WaitForLine(string line)
+        {
+            return WaitFor(l => l == line);
+        }
+
+        private bool WaitFor(Func<string, bool> match)
+        {
+            for (int i = 0; i < Timeout / 100; i++)
+            {
+                lock (_lines)
+                {
+                    if (_lines.Any(match))
+                        return true;
+                }
+                Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        private static byte[] ZipOf(string file)
+        {
+            using (var ms = new MemoryStream())
+            {
+                using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+                using (Stream entry = zip.CreateEntry(Path.GetFileName(file)).Open())
+                {
+                    byte[] data = File.ReadAllBytes(file);
+                    entry.Write(data, 0, data.Length);
+                }
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void XblOfTheProjectGoesToTheDeviceAndComesBackIntoTheProject()
+        {
+            JalvirixProject project = OpenKnxDali();
+            byte[] xbl = JalvirixXBL.GenerateXBLFile(project, ConnectedDevice());
+            Assert.NotEmpty(xbl);
+            var sent = new ManualResetEventSlim();
+            byte[] received = null;
+            var receivedEvent = new ManualResetEventSlim();
+            _comm.XBLSentOK += (s, e) => sent.Set();
+            _comm.XBLSentNOK += (s, e) => { };
+            _comm.XBLReceivedOK += (s, e) => { received = (byte[])s; receivedEvent.Set(); };
+
+            _comm.SendXBLFile(xbl);
+            Assert.True(sent.Wait(Timeout));
+            _comm.ReceiveCFGFile();
+
+            Assert.True(receivedEvent.Wait(Timeout));
+            Assert.Equal(xbl, received);
+            JalvirixXBL.UpdateProjectInfoFromXBL(received, ref project);
+        }
+
+        [Fact]
+        public void CompleteFileComesBackAndOpensAsTheProjectSent()
+        {
+            JalvirixProject project = OpenKnxDali();
+            byte[] xbl = JalvirixXBL.GenerateXBLFile(project, ConnectedDevice());
+            byte[] zip = ZipOf(Template);
+            var sent = new ManualResetEventSlim();
+            byte[] received = null;
+            var receivedEvent = new ManualResetEventSlim();
+            _comm.CompleteSentOK += (s, e) => sent.Set();
+            _comm.CompleteSentNOK += (s, e) => { };
+            _comm.CompleteReceivedOK += (s, e) => { received = (byte[])s; receivedEvent.Set(); };
+
+            _comm.SendCompleteFile(xbl.Concat(zip).ToArray(), "knxdali.ibmaps", "comments", zip.Length);
+            Assert.True(sent.Wait(Timeout));
+            _comm.ReceiveCMPLTFile();
+            Assert.True(receivedEvent.Wait(Timeout));
+
+            var parser = new RecProjectParser();
+            Project_Rec_Error error;
+            Assert.True(parser.InitializeProject(received, out error));
+            try
+            {
+                Assert.Equal(xbl, parser.XBLData);
+                Assert.Equal(File.ReadAllText(Template), File.ReadAllText(parser.ProjectPath));
+            }
+            finally
+            {
+                parser.ClearFiles();
+            }
+        }
+
+        [Fact]
+        public void NothingHeldIsNoFileToReceive()
+        {
+            object error = null;
+            var failed = new ManualResetEventSlim();
+            _comm.XBLReceivedOK += (s, e) => { };
+            _comm.XBLReceivedNOK += (s, e) => { error = s; failed.Set(); };
+
+            _comm.ReceiveCFGFile();
+
+            Assert.True(failed.Wait(Timeout));
+            Assert.Equal(DataReceptionError.ReceivedActualProject, error);
+        }
+
+        [Fact]
+        public void FirmwareFromAFileIsTakenAndTheDeviceRunsItsVersion()
+        {
+            byte[] firmware = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site", "firmware", "IBOX-KNX-DALI_1.3.0.0.bin"));
+            var sent = new ManualResetEventSlim();
+            _comm.FirmwareSentOK += (s, e) => sent.Set();
+            _comm.FirmwareSentNOK += (s, e) => { };
+
+            _comm.SendFWFile(firmware);
+
+            Assert.True(sent.Wait(Timeout));
+            Assert.True(WaitForLine("INFO:STATUS:RUNNING"));
+            lock (_lines)
+                _lines.Clear();
+            _infoEnd.Reset();
+            _comm.SendString("INFO?");
+            Assert.True(_infoEnd.Wait(Timeout));
+            Assert.Equal("1.3.0.0", ConnectedDevice().appVersion);
+        }
+
+        [Fact]
+        public void FirmwareWithoutAValidHeaderIsRefused()
+        {
+            object error = null;
+            var failed = new ManualResetEventSlim();
+            _comm.FirmwareSentOK += (s, e) => { };
+            _comm.FirmwareSentNOK += (s, e) => { error = s; failed.Set(); };
+
+            // A header whose CRC-16 is not 0.
+            _comm.SendFWFile(Enumerable.Range(1, 2048).Select(i => (byte)i).ToArray());
+
+            Assert.True(failed.Wait(Timeout));
+            Assert.Equal(DataSentError.ReconnectMessageNotReceived, error);
+            lock (_lines)
+                Assert.Contains("FWFILE:ERR", _lines);
+        }
+
+        [Fact]
+        public void AdminModeOpensWithItsPasswordAndClosesWithPwdoff()
+        {
+            AdminModeResult result = AdminModeResult.OK;
+
+            Assert.True(_comm.AskAdminModeKey());
+            _comm.EnterAdminMode("PWD=adm1n", out result);
+            Assert.True(_comm.AdminMode);
+            _comm.ExitAdminMode(ref result);
+
+            Assert.False(_comm.AdminMode);
+            Assert.True(WaitForLine("PWDOFF:OK"));
+        }
+
+        [Fact]
+        public void HardwareTestReportsEachTestOfTheDevice()
+        {
+            _comm.SendString("HWTEST:START");
+
+            Assert.True(WaitFor(l => l.StartsWith("HWTEST:RAM=OK")));
+            lock (_lines)
+            {
+                Assert.Contains(_lines, l => l.StartsWith("HWTEST:RTC=OK"));
+                Assert.Contains(_lines, l => l.StartsWith("HWTEST:BATTERY=ERR"));
+            }
+        }
+
+        [Fact]
+        public void RawCommandSetsALiveValueThatTheProjectReads()
+        {
+            JalvirixProject project = OpenKnxDali();
+            string prefix = "0" + project.GetInternalPrefix();
+            // The template's broadcast signals; a value line numbers the objects of the
+            // configuration sent to the device.
+            project.RecreateSignals(project.HeaderVersion);
+            Assert.NotEmpty(JalvirixXBL.GenerateXBLFile(project, ConnectedDevice()));
+
+            _comm.SendString(prefix + ":00010000=55");
+            Assert.True(WaitForLine(prefix + ":00010000=55"));
+            lock (_lines)
+                _lines.Clear();
+            _comm.SendString(prefix + ":00010000?");
+            Assert.True(WaitForLine(prefix + ":00010000=55"));
+
+            int id = 0;
+            double value = 0;
+            int flag = -1;
+            project.ParseChangeOfValue(prefix + ":00010000=55", ref id, ref value, 0, ref flag);
+            Assert.Equal(55, value);
+        }
+
+        [Fact]
+        public void AppNameOfTheDeviceMustFitTheProject()
+        {
+            JalvirixProject project = OpenKnxDali();
+            var devices = new List<DiscoveredDevice> { ConnectedDevice() };
+            devices[0].ip = "127.0.0.1";
+
+            Assert.True(project.CheckDeviceMatches(devices, ConnMode.TCP, "127.0.0.1"));
+            devices[0].appName = "IBOX-MBS-KNX";
+            Assert.False(project.CheckDeviceMatches(devices, ConnMode.TCP, "127.0.0.1:" + _device.Port));
+        }
+    }
+}
