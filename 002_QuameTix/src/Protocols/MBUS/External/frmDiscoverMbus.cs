@@ -492,9 +492,9 @@ namespace QuameTix.Protocols.MBUS.External
         private void WaitConnection()
         {
             // Runs on a background thread. If the device has not acknowledged within 500 ms,
-            // isScanning is still false and the scan is stopped.
+            // startScan is still true and the scan is stopped (a scan already over is left alone).
             Thread.Sleep(500);
-            if (isScanning == false)
+            if (startScan)
             {
                 StopScanning();
             }
