@@ -575,7 +575,7 @@ namespace QuameTix
 
         public void ClearRows(DataGridView dgv)
         {
-            if (dgv.InvokeRequired)
+            if (InvokeRequired)
             {
                 ClearRowsCallback d = ClearRows;
                 Invoke(d, new object[] { dgv });
