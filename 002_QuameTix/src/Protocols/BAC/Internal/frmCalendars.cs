@@ -490,7 +490,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
             if (needSaveEntry)
             {
-                LoadCalEntryInformation(lb_calEntries.SelectedIndex);
+                SaveCurrentEntry(currentSelectedEntry);
             }
 
             needSaveEntry = false;
