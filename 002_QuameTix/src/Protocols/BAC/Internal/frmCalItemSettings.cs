@@ -121,8 +121,8 @@ namespace QuameTix.Protocols.BAC.Internal
                 cb_week.SelectedItem = "*";
             else if (_exception.WeekMonth == 6)
                 cb_week.SelectedIndex = 6;
-
-            cb_week.SelectedItem = _exception.WeekMonth.ToString();
+            else
+                cb_week.SelectedItem = _exception.WeekMonth.ToString();
 
 
             cb_weekDay.SelectedItem = JalvirixCalendar.GetDayName(_exception.WeekDay);

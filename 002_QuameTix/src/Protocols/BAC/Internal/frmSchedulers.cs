@@ -2726,6 +2726,9 @@ namespace QuameTix.Protocols.BAC.Internal
 
             if (!isClosing)
                 SetResumeLayout(cal_weekSchedule);
+            // Redraw on shows the calendar hidden above (WM_SETREDRAW does so on Windows, not on Mono).
+            if (!isClosing)
+                SetControlVisible(cal_weekSchedule, true);
         }
 
         /// <summary>
