@@ -1214,9 +1214,9 @@ namespace QuameTix.Protocols.BAC.External
                 }
             }
 
-            // This waits for the last object-name request. It stops as soon as either condition
-            // clears.
-            while (_bacComm.IsWaitingInfo() && _updatingObjects)
+            // This waits, as before each device, until the last device is discovered and all its
+            // objects are named.
+            while (_bacComm.IsWaitingInfo() || !_canDiscoverNext)
             {
                 // We need to wait until the last request is performed before stop
                 Thread.Sleep(10);
