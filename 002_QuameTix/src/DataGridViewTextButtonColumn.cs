@@ -60,11 +60,16 @@ namespace QuameTix
             ButtonClickHandler(sender, args);
             if (args.Handled)
             {
-                Value = args.Text;
-                // The edited text is reloaded from the cell, so ending the edit keeps the new text.
-                if (IsInEditMode)
+                // While edited, the new text goes into the editing box, so ending the edit validates
+                // it as a change and the grid's owner stores it (a changed Value looked unchanged).
+                TextBox textBox = IsInEditMode ? DataGridView.EditingControl as TextBox : null;
+                if (textBox != null)
                 {
-                    DataGridView.RefreshEdit();
+                    textBox.Text = args.Text;
+                }
+                else
+                {
+                    Value = args.Text;
                 }
             }
         }

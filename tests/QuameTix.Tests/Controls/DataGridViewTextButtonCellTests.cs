@@ -43,7 +43,9 @@ namespace QuameTix.Tests.Controls
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
 
                 Assert.Same(grid, gridSeen);
-                Assert.Equal("Enabled", cell.Value);
+                Assert.Equal("Enabled", grid.EditingControl.Text);
+                // The cell keeps its old value until the edit ends, so the grid validates a change.
+                Assert.Equal("-", cell.Value);
                 grid.EndEdit();
                 Assert.Equal("Enabled", cell.Value);
             }
