@@ -975,6 +975,7 @@ namespace QuameTix
                     DataGridViewComboBoxCell comboCell = (DataGridViewComboBoxCell)dgvr.Cells[cellIndex];
                     MarkDataGridViewComboBoxCell markcop = new MarkDataGridViewComboBoxCell(comboCell);
                     dgvr.Cells[cellIndex] = markcop;
+                    if (dgvr.Cells.Count > dgv.ColumnCount) dgvr.Cells.RemoveAt(cellIndex + 1); // Mono's indexer inserts the cell instead of replacing it
                     // This runs after the swap, so the ReadOnly value read here is the new cell's
                     // own, not the combo's.
                     markcop.ReadOnly = dgvr.Cells[cellIndex].ReadOnly;
@@ -995,6 +996,7 @@ namespace QuameTix
                     markCell.Style = dgvr.Cells[cellIndex].Style;
                     markCell.ToolTipText = dgvr.Cells[cellIndex].ToolTipText;
                     dgvr.Cells[cellIndex] = markCell;
+                    if (dgvr.Cells.Count > dgv.ColumnCount) dgvr.Cells.RemoveAt(cellIndex + 1); // Mono's indexer inserts the cell instead of replacing it
                     if (setBorder)
                     {
                         markCell.AdvancedBorderStyle.Bottom = DataGridViewAdvancedCellBorderStyle.Outset;
@@ -1007,6 +1009,7 @@ namespace QuameTix
                     markCell.Style = dgvr.Cells[cellIndex].Style;
                     markCell.ToolTipText = dgvr.Cells[cellIndex].ToolTipText;
                     dgvr.Cells[cellIndex] = markCell;
+                    if (dgvr.Cells.Count > dgv.ColumnCount) dgvr.Cells.RemoveAt(cellIndex + 1); // Mono's indexer inserts the cell instead of replacing it
                     if (setBorder)
                     {
                         markCell.AdvancedBorderStyle.Bottom = DataGridViewAdvancedCellBorderStyle.Outset;
