@@ -317,8 +317,7 @@ namespace QuameTix.Projects
                     signalCount++;
                     signalCount++;
                 }
-                signalCount++;
-                signalCount++;
+                if (opMode.BitStatusEnabled) signalCount += 2; // Auto heat and auto cool status
                 // The setback signals are added only for the AE_200 and EB_50GU models, even when
                 // EnableSetback is set.
                 if (opMode.EnableSetback && (controllerModel == QuameTix.Protocols.ME.ControllerModel.AE_200 || controllerModel == QuameTix.Protocols.ME.ControllerModel.EB_50GU))

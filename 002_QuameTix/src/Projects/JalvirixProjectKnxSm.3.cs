@@ -144,7 +144,7 @@ namespace QuameTix.Projects
                 }
                 else if (opMode.BitStatusEnabled)
                 {
-                    if (unit.type == SmUnitType.IU || unit.type == SmUnitType.AHU || unit.type == SmUnitType.ERV_PLUS)
+                    if (unit.type == SmUnitType.IU || unit.type == SmUnitType.EHS || unit.type == SmUnitType.AHU || unit.type == SmUnitType.ERV_PLUS)
                     {
                         CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_S_MODE_AUTO, idx++, true, true, 0, false, false);
                     }
@@ -167,6 +167,10 @@ namespace QuameTix.Projects
             }
             if (unit.type == SmUnitType.IU)
             {
+                CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_C_WINDFREE, idx++, false, true, 0, false, false);
+                CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_S_WINDFREE, idx++, true, true, 0, false, false);
+                CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_C_AIRCLEAN, idx++, false, true, 0, false, false);
+                CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_S_AIRCLEAN, idx++, true, true, 0, false, false);
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
                 {
                     CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_C_FANSPEED_ENUM, idx++, false, true, 0, false, false);
@@ -208,6 +212,8 @@ namespace QuameTix.Projects
             {
                 CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_C_VANES_SWING, idx++, false, true, 0, false, false);
                 CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_S_VANES_SWING, idx++, true, true, 0, false, false);
+                CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_C_360CST, idx++, false, true, 0, false, false);
+                CreateKNXSMObject(unit.idx, -1, SIG_KNX_SM_IU_S_360CST, idx++, true, true, 0, false, false);
             }
             if (unit.type == SmUnitType.IU || unit.type == SmUnitType.AHU || (unit.type == SmUnitType.EHS && unit.tempSensor == SmTempSensor.ENABLED))
             {
@@ -439,7 +445,7 @@ namespace QuameTix.Projects
                 }
                 else if (opMode.BitControlEnabled)
                 {
-                    if (unit.type == SmUnitType.IU || unit.type == SmUnitType.AHU || unit.type == SmUnitType.ERV_PLUS)
+                    if (unit.type == SmUnitType.IU || unit.type == SmUnitType.EHS || unit.type == SmUnitType.AHU || unit.type == SmUnitType.ERV_PLUS)
                     {
                         mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_AUTO, -1, -1, false);
                     }
@@ -461,7 +467,7 @@ namespace QuameTix.Projects
                 }
                 else if (opMode.BitStatusEnabled)
                 {
-                    if (unit.type == SmUnitType.IU || unit.type == SmUnitType.AHU || unit.type == SmUnitType.ERV_PLUS)
+                    if (unit.type == SmUnitType.IU || unit.type == SmUnitType.EHS || unit.type == SmUnitType.AHU || unit.type == SmUnitType.ERV_PLUS)
                     {
                         mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, true, 1, SIG_KNX_SM_IU_S_MODE_AUTO, -1, 3, true);
                     }
@@ -484,6 +490,10 @@ namespace QuameTix.Projects
             }
             if (unit.type == SmUnitType.IU)
             {
+                mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, false, 33, SIG_KNX_SM_IU_C_WINDFREE, -1, -1, false);
+                mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, true, 33, SIG_KNX_SM_IU_S_WINDFREE, -1, -1, false);
+                mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, false, 32, SIG_KNX_SM_IU_C_AIRCLEAN, -1, -1, false);
+                mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, true, 32, SIG_KNX_SM_IU_S_AIRCLEAN, -1, -1, false);
                 if (fanSpeed.DptValue == DptFanSpeed.DPT_VALUE1)
                 {
                     mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, false, 3, SIG_KNX_SM_IU_C_FANSPEED_ENUM, -1, -1, false);
@@ -525,6 +535,8 @@ namespace QuameTix.Projects
             {
                 mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, false, 4, SIG_KNX_SM_IU_C_VANES_SWING, -1, -1, false);
                 mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, true, 4, SIG_KNX_SM_IU_S_VANES_SWING, -1, -1, false);
+                mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, false, 34, SIG_KNX_SM_IU_C_360CST, -1, -1, false);
+                mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, true, 34, SIG_KNX_SM_IU_S_360CST, -1, -1, false);
             }
             if (unit.type == SmUnitType.IU || unit.type == SmUnitType.AHU || (unit.type == SmUnitType.EHS && unit.tempSensor == SmTempSensor.ENABLED))
             {

@@ -164,10 +164,10 @@ namespace QuameTix.Projects
                     }
 
                 }
-                if (opMode.Dpt5001Enabled && unit.type != SmUnitType.HT)
+                if (opMode.Dpt5001Enabled)
                 {
-                    signalsToAdd++; //Cool Fix Mode (DPT5.001 %)
-                    signalsToAdd++; //Cool Fix Mode (DPT5.001 %) Status
+                    signalsToAdd++; //Heat mode & ON (DPT5.001 %)
+                    if (unit.type != SmUnitType.HT) signalsToAdd++; //Cool mode & ON (DPT5.001 %)
                 }
                 //In the case of 5.x, we need to insert the bits to select functionality 
                 if (opMode.BitControlEnabled && opMode.BitStatusEnabled)
@@ -232,10 +232,8 @@ namespace QuameTix.Projects
 
                 if(unit.type == SmUnitType.CHILLER)
                 {
-                    signalsToAdd++; //1 Signals Setpoint Heat (cooling water)
-                    signalsToAdd++; //1 Signals Setpoint Heat (cooling water) Status
-                    signalsToAdd++; //1 Signals Setpoint COOLING (cooling water)
-                    signalsToAdd++; //1 Signals Setpoint COOLING (cooling water) Status
+                    signalsToAdd += opMode.BitControlEnabled ? 2 : 0; //Cool and heat storage mode (DPT1.001)
+                    signalsToAdd += opMode.BitStatusEnabled ? 2 : 0; //Cool and heat storage mode (DPT1.001) Status
 
                 }
             }
@@ -256,9 +254,7 @@ namespace QuameTix.Projects
                     signalsToAdd++; //1 Signal Fan Speed 1
                     signalsToAdd++; //1 Signal Fan Speed 1 Status
                 }
-                // A DptValue of 0 is tested by its integer value. It is exclusive with DPT_VALUE1
-                // only if the two enum values differ.
-                if ((int)fanSpeed.DptValue == 0)
+                if (fanSpeed.DptValue == DptFanSpeed.DPT_5001)
                 {
                     signalsToAdd++; //2 Signals Fan Speed 2
                     signalsToAdd++; //2 Signals Fan Speed 2 Status
