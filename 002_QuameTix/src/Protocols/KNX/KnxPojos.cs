@@ -387,6 +387,10 @@ namespace QuameTix.Protocols.KNX
             element.InnerText = Description;
             goNode.AppendChild(element);
 
+            element = xDoc.CreateElement("AllowedValues");
+            element.InnerText = AllowedValues;
+            goNode.AppendChild(element);
+
             //Active
             element = xDoc.CreateElement("Active");
             element.InnerText = Enabled.ToString();
