@@ -167,6 +167,9 @@ namespace QuameTix.Protocols.HS
             if (autoChangeTable || e.RowIndex < 0)
                 return;
 
+            DataGridViewCell edited = dgv_units[e.ColumnIndex, e.RowIndex];
+            if (dgv_units.IsCurrentCellInEditMode && !Equals(edited.Value, edited.EditedFormattedValue)) edited.Value = edited.EditedFormattedValue; // Mono validates the cell before it takes the edit
+
             StopUpdate?.Invoke(null, new MyEventArgs());
             SaveUnitInformation(e.RowIndex);
             if (e.ColumnIndex == COL_ENABLED)

@@ -152,6 +152,8 @@ namespace QuameTix.Protocols.SM
         /// </summary>
         private void dgv_units_CellValidated(object sender, DataGridViewCellEventArgs e)
         {
+            DataGridViewCell edited = dgv_units[e.ColumnIndex, e.RowIndex];
+            if (dgv_units.IsCurrentCellInEditMode && !Equals(edited.Value, edited.EditedFormattedValue)) edited.Value = edited.EditedFormattedValue; // Mono validates the cell before it takes the edit
             // A type change rewrites the temperature cell of that row. Only EHS units may pick a
             // sensor, starting at DISABLED. Every other type is locked to NA, so switching away
             // from EHS drops any chosen sensor.
