@@ -134,6 +134,7 @@ namespace QuameTix.Protocols.HS
             this.Controls.Add(this.l_availableUnitsText);
             this.Controls.Add(this.l_units);
             this.Controls.Add(this.l_title);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "frmExternalHs";
             this.Text = "Hisense";
             this.Load += new System.EventHandler(this.frmExternalHs_Load);

@@ -354,6 +354,7 @@ namespace QuameTix.Protocols.PA
             this.Controls.Add(this.cb_tempMode);
             this.Controls.Add(this.l_tempMode);
             this.Controls.Add(this.l_title);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "frmExternalPA";
             this.Text = "PA";
             this.Load += new System.EventHandler(this.frmExternalPA_Load);
