@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using GatewayDevice;
 using QuameTix.Protocols.FJ;
+using QuameTix.Protocols.HS;
 using QuameTix.Protocols.ME;
 using QuameTix.Protocols.PA;
 using QuameTix.Protocols.SM;
@@ -40,6 +41,7 @@ namespace QuameTix.Tests.Hvac
                 "1ME BUSSCAN * GROUP[3]:ADDRESS[101]:MODEL[URC]",
                 "1SM BUSSCAN * MODEL[OU]:OU[0]:IU[0]",
                 "1SM BUSSCAN * MODEL[EHS]:OU[1]:IU[2]:OPT[RoomTS]",
+                "1HS BUSSCAN * MODEL[IU]:OU[1]:IU[1]",
                 "1PA CABUSSCAN=BUSSCAN * LNK[0]:TYPE[VRF]:CC[40]:ADDR[842]:SLAVES[843,FEFE,FEFE,FEFE,FEFE,FEFE,FEFE]",
             });
             var settings = new DeviceSettings();
@@ -153,6 +155,21 @@ namespace QuameTix.Tests.Hvac
                 Assert.Equal(1, unit.outdoorUnit);
                 Assert.Equal(2, unit.indoorUnit);
                 Assert.Equal(SmTempSensor.ENABLED, unit.tempSensor);
+            }
+        }
+
+        [Fact]
+        public void Hisense_scan_without_a_licence_limit_hands_back_what_it_found()
+        {
+            // A project whose licence gives no unit count passes -1: no limit, as the project check reads it.
+            using (frmDiscoverHs form = new frmDiscoverHs(_comm, -1, false))
+            {
+                ScanAndSave(form, "b_scanStart_Click", "dgv_units", 1);
+
+                Assert.True(form.saveChanges);
+                HsUnit unit = form._scannedUnits.Single();
+                Assert.Equal(0, unit.outdoorUnit);
+                Assert.Equal(0, unit.indoorUnit);
             }
         }
 

@@ -341,7 +341,7 @@ namespace QuameTix.Protocols.HS
             // The limit applies to the selected units only. On failure _scannedUnits keeps the
             // full scan, so the user can uncheck units and save again; exportMode has already been
             // updated either way.
-            if(backupHsUnits.Count > _unitsLimit)
+            if(backupHsUnits.Count > _unitsLimit && _unitsLimit != -1)
             {
                 return false;
             }
