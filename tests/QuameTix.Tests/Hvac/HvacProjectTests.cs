@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Projects;
+using QuameTix.Protocols.FJ;
+using QuameTix.Protocols.ME;
+using QuameTix.Protocols.PA;
 using QuameTix.Protocols.SM;
 using Xunit;
 
@@ -85,6 +90,99 @@ namespace QuameTix.Tests.Hvac
             grid.BeginEdit(true);
             grid.EditingControl.Text = text;
             grid.CurrentCell = grid[nextColumn, row];
+        }
+
+        /// <summary>Raises an event of the form as the form itself does after a bus scan.</summary>
+        private static void Raise(Form form, string name, object sender, EventArgs args)
+        {
+            Delegate handler = (Delegate)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            handler.DynamicInvoke(sender, args);
+        }
+
+        [Fact]
+        public void Knx_fujitsu_units_from_a_scan_get_their_signals_and_are_saved_and_opened_again()
+        {
+            string template = Path.Combine(Templates, "KNX - Fujitsu VRF.tmpl");
+            JalvirixProjectKnxFj project = Assert.IsType<JalvirixProjectKnxFj>(Open(template));
+            int general = project.mInternal._knxObjects.Count;
+            List<FjAirUnit> units = new List<FjAirUnit>
+            {
+                new FjAirUnit { idx = 0, enabled = true, refrigID = 1, unitID = 0, isIndoor = false, isMaster = true, description = "0", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() },
+                new FjAirUnit { idx = 1, enabled = true, refrigID = 1, unitID = 3, isIndoor = true, description = "Hall", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() },
+            };
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                Raise(form, "InitializeUnits", units, EventArgs.Empty);
+            }
+
+            Assert.True(project.mExternal._fjObjects.Count(x => x.airUnitID == 1) > 0);
+            Assert.True(project.mExternal._fjObjects.Count(x => x.airUnitID == 0) > 0);
+            Assert.Equal(project.mInternal._knxObjects.Count, project.mExternal._fjObjects.Count);
+            Assert.True(project.mInternal._knxObjects.Count > general);
+            AssertChecked(project);
+
+            JalvirixProjectKnxFj reopened = SaveAndOpenAgain(project, template);
+            Assert.Equal("Hall", reopened.mExternal._airUnits[1].description);
+            Assert.Equal(project.mInternal._knxObjects.Count, reopened.mInternal._knxObjects.Count);
+        }
+
+        [Fact]
+        public void Knx_mitsubishi_group_checked_in_the_tree_gets_its_signals_and_is_saved_and_opened_again()
+        {
+            string template = Path.Combine(Templates, "KNX - Mitsubishi Electric.tmpl");
+            JalvirixProjectKnxMe project = Assert.IsType<JalvirixProjectKnxMe>(Open(template));
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                TriStateTreeView tree = (TriStateTreeView)form.Controls.Find("tv_g50", true).Single();
+                tree.SetChecked(tree.Nodes[0].Nodes[2], TriStateTreeView.CheckState.Checked);
+            }
+
+            // The controller's own signals and those of group 3.
+            Assert.True(project.mExternal._g50List[0].groups[2].enabled);
+            Assert.Contains(project.mExternal._meObjects, x => x.g50ID == 0 && x.groupID == 2);
+            Assert.Equal(project.mInternal._knxObjects.Count, project.mExternal._meObjects.Count);
+            AssertChecked(project);
+
+            JalvirixProjectKnxMe reopened = SaveAndOpenAgain(project, template);
+            Assert.True(reopened.mExternal._g50List[0].groups[2].enabled);
+            Assert.Equal(project.mExternal._meObjects.Count, reopened.mExternal._meObjects.Count);
+        }
+
+        [Fact]
+        public void Knx_panasonic_line_units_from_a_scan_get_their_signals_are_edited_and_saved_and_opened_again()
+        {
+            string template = Path.Combine(Templates, "KNX - Panasonic.tmpl");
+            JalvirixProjectKnxPA project = Assert.IsType<JalvirixProjectKnxPA>(Open(template));
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                form.Show();
+                PALine line = new PALine(project.mExternal._linesList[0]);
+                line.unitsList = new List<PAUnit>
+                {
+                    new PAUnit { idx = 0, enabled = true, type = PAUnitType.VRF, outdoorUnit = 0, indoorUnit = 0, isMaster = true, description = "" },
+                    new PAUnit { idx = 1, enabled = true, type = PAUnitType.VRF, outdoorUnit = 0, indoorUnit = 1, isMaster = false, description = "" },
+                };
+                ((frmExternalPA)form).InitializeLinesArray(new List<PALine> { line });
+                ((frmExternalPA)form).FillLinesTreeView();
+                Raise(form, "InitializePALine", line, new MyEventArgs());
+                DataGridView grid = (DataGridView)form.Controls.Find("dgv_units", true).Single();
+                grid.Rows[1].Cells[5].Value = "Office";
+            }
+
+            Assert.Equal("Office", project.mExternal._linesList[0].unitsList[1].description);
+            Assert.Contains(project.mExternal._paObjects, x => x.lineIdx == 0 && x.unitID == 1);
+            Assert.Equal(project.mInternal._knxObjects.Count, project.mExternal._paObjects.Count);
+            AssertChecked(project);
+
+            JalvirixProjectKnxPA reopened = SaveAndOpenAgain(project, template);
+            Assert.Equal("Office", reopened.mExternal._linesList[0].unitsList[1].description);
+            Assert.Equal(project.mExternal._paObjects.Count, reopened.mExternal._paObjects.Count);
         }
 
         [Fact]
