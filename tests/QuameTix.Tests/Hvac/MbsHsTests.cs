@@ -14,7 +14,8 @@ namespace QuameTix.Tests.Hvac
     [Collection("WinForms")]
     public class MbsHsTests
     {
-        // The Modbus Slave - Hisense template with two disabled indoor units of outdoor unit 0.
+        // The Modbus Slave - Hisense template's disabled unit slots; the first two are indoor units
+        // 0 and 1 of outdoor unit 0.
         private static XmlDocument TemplateWithUnits()
         {
             XmlDocument doc = new XmlDocument();
@@ -22,14 +23,9 @@ namespace QuameTix.Tests.Hvac
             XmlNode units = doc.SelectSingleNode("Project/ExternalProtocol/UnitsList");
             for (int i = 0; i < 2; i++)
             {
-                XmlElement unit = doc.CreateElement("Unit");
-                unit.SetAttribute("Index", i.ToString());
-                unit.SetAttribute("Enabled", "False");
-                unit.SetAttribute("Description", "");
-                unit.SetAttribute("Type", ((int)HsUnitType.IU).ToString());
+                XmlElement unit = (XmlElement)units.ChildNodes[i];
+                Assert.Equal(((int)HsUnitType.IU).ToString(), unit.GetAttribute("Type"));
                 unit.SetAttribute("IndoorUnit", i.ToString());
-                unit.SetAttribute("OutdoorUnit", "0");
-                units.AppendChild(unit);
             }
             return doc;
         }
