@@ -66,7 +66,7 @@ namespace QuameTix
         /// <summary>
         /// Also alpha 0, so disabled text is drawn invisible unless the control ignores alpha.
         /// </summary>
-        public static readonly Color FORE_CELL_DISABLED = Color.FromArgb(0,150,150,150);     //Disabled font color
+        public static readonly Color FORE_CELL_DISABLED = Color.FromArgb(150,150,150);     //Disabled font color (opaque: Mono draws text with its alpha)
         public static readonly Color SIGNALS_COUNT_OK = Color.Green;
         public static readonly Color SIGNALS_COUNT_NOK = Color.Brown;
         public static readonly Color CALITEM_PERIODIC = Color.Green;

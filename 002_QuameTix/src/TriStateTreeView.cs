@@ -219,6 +219,9 @@ namespace QuameTix
             if (e.DrawDefault && DrawMode == TreeViewDrawMode.OwnerDrawAll && IsMono && e.Node.Bounds.Width > 0)
             {
                 Rectangle text = e.Node.Bounds;
+                // Nor does it paint the node's own back colour (a form's highlight under white text).
+                if (!e.Node.BackColor.IsEmpty)
+                    using (Brush back = new SolidBrush(e.Node.BackColor)) e.Graphics.FillRectangle(back, text);
                 e.Graphics.DrawImage(StateImageList.Images[e.Node.StateImageIndex],
                     text.X - StateImageList.ImageSize.Width - 3, text.Y + (text.Height - StateImageList.ImageSize.Height) / 2);
             }

@@ -975,6 +975,8 @@ namespace QuameTix
                     DataGridViewComboBoxCell comboCell = (DataGridViewComboBoxCell)dgvr.Cells[cellIndex];
                     MarkDataGridViewComboBoxCell markcop = new MarkDataGridViewComboBoxCell(comboCell);
                     dgvr.Cells[cellIndex] = markcop;
+                    // Mono's cell indexer inserts the new cell instead of replacing the old one: drop the old one.
+                    if (dgvr.Cells.Count > dgv_signals.ColumnCount) dgvr.Cells.RemoveAt(cellIndex + 1);
                     // This runs after the swap, so the ReadOnly value read here is the new cell's
                     // own, not the combo's.
                     markcop.ReadOnly = dgvr.Cells[cellIndex].ReadOnly;
@@ -995,6 +997,7 @@ namespace QuameTix
                     markCell.Style = dgvr.Cells[cellIndex].Style;
                     markCell.ToolTipText = dgvr.Cells[cellIndex].ToolTipText;
                     dgvr.Cells[cellIndex] = markCell;
+                    if (dgvr.Cells.Count > dgv_signals.ColumnCount) dgvr.Cells.RemoveAt(cellIndex + 1);
                     if (setBorder)
                     {
                         markCell.AdvancedBorderStyle.Bottom = DataGridViewAdvancedCellBorderStyle.Outset;
@@ -1007,6 +1010,7 @@ namespace QuameTix
                     markCell.Style = dgvr.Cells[cellIndex].Style;
                     markCell.ToolTipText = dgvr.Cells[cellIndex].ToolTipText;
                     dgvr.Cells[cellIndex] = markCell;
+                    if (dgvr.Cells.Count > dgv_signals.ColumnCount) dgvr.Cells.RemoveAt(cellIndex + 1);
                     if (setBorder)
                     {
                         markCell.AdvancedBorderStyle.Bottom = DataGridViewAdvancedCellBorderStyle.Outset;

@@ -26,9 +26,10 @@ namespace QuameTix.Protocols.DALI
         /// </summary>
         BININPUTS = 4,
         /// <summary>
-        /// A per-unit signal named like the error signal.
+        /// A per-unit signal: the same as ECG (the BACnet names and instances of a unit's
+        /// signals are built for ERROR or INDIVIDUAL, while the signals are created as ECG).
         /// </summary>
-        INDIVIDUAL = 5,
+        INDIVIDUAL = ECG,
         /// <summary>
         /// A general status signal of the port.
         /// </summary>

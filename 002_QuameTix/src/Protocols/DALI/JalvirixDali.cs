@@ -484,7 +484,6 @@ namespace QuameTix.Protocols.DALI
             {
                 case DaliSignalType.ECG:
                 case DaliSignalType.ERROR:
-                case DaliSignalType.INDIVIDUAL:
                     unit = daliObject.ecgIndex;
                     break;
                 case DaliSignalType.GROUP:
