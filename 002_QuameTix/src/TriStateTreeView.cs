@@ -219,11 +219,20 @@ namespace QuameTix
             if (e.DrawDefault && DrawMode == TreeViewDrawMode.OwnerDrawAll && IsMono && e.Node.Bounds.Width > 0)
             {
                 Rectangle text = e.Node.Bounds;
-                // Nor does it paint the node's own back colour (a form's highlight under white text).
-                if (!e.Node.BackColor.IsEmpty)
-                    using (Brush back = new SolidBrush(e.Node.BackColor)) e.Graphics.FillRectangle(back, text);
+                // Nor does it paint the node's own back colour or the selection's (under white text).
+                Color backColor = !e.Node.BackColor.IsEmpty ? e.Node.BackColor : (e.State & TreeNodeStates.Selected) != 0 ? SystemColors.Highlight : Color.Empty;
+                if (!backColor.IsEmpty)
+                    using (Brush back = new SolidBrush(backColor)) e.Graphics.FillRectangle(back, text);
                 e.Graphics.DrawImage(StateImageList.Images[e.Node.StateImageIndex],
                     text.X - StateImageList.ImageSize.Width - 3, text.Y + (text.Height - StateImageList.ImageSize.Height) / 2);
+                // And the expand box of a node with children, where Mono takes the click for it.
+                if (e.Node.Nodes.Count > 0)
+                {
+                    Rectangle box = new Rectangle(text.X - StateImageList.ImageSize.Width - 15, text.Y + (text.Height - 9) / 2, 8, 8);
+                    e.Graphics.DrawRectangle(SystemPens.ControlDark, box);
+                    e.Graphics.DrawLine(SystemPens.ControlText, box.X + 2, box.Y + 4, box.X + 6, box.Y + 4);
+                    if (!e.Node.IsExpanded) e.Graphics.DrawLine(SystemPens.ControlText, box.X + 4, box.Y + 2, box.X + 4, box.Y + 6);
+                }
             }
         }
 

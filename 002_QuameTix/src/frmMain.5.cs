@@ -271,7 +271,7 @@ namespace QuameTix
             }
 
             // The loading indicator is shown only when more than 10 cells are selected.
-            if (dgv_signals.SelectedCells.Count > 10)
+            if ((int)dgv_signals.Invoke(new Func<int>(() => dgv_signals.SelectedCells.Count)) > 10) // asked on the grid's thread (Mono's grid threw here while the UI thread added rows)
             {
                 SetControlVisible(mps_loading, true);
             }
