@@ -235,6 +235,7 @@ namespace QuameTix
         public void UpdateSignalsGridView(object sender, EventArgs e)
         {
             var selectedIndex = (string)sender;
+            IntPtr signalsGridHandle = dgv_signals.Handle; // made on this thread: Mono asks InvokeRequired only of a control with a handle, so the reload thread changed the grid itself
 
             // sender carries the row index to reselect, as a string, or "" for none. The load runs
             // off the UI thread.
@@ -271,7 +272,7 @@ namespace QuameTix
             }
 
             // The loading indicator is shown only when more than 10 cells are selected.
-            if ((int)dgv_signals.Invoke(new Func<int>(() => dgv_signals.SelectedCells.Count)) > 10) // asked on the grid's thread (Mono's grid threw here while the UI thread added rows)
+            if ((int)Invoke(new Func<int>(() => dgv_signals.SelectedCells.Count)) > 10) // asked on the grid's thread (Mono's grid threw here while the UI thread added rows)
             {
                 SetControlVisible(mps_loading, true);
             }

@@ -440,6 +440,8 @@ namespace GatewayDevice
         /// </summary>
         private void Bus(string prefix, string text)
         {
+            // Shown on the console, so a run can see which bus commands the program sent.
+            Console.WriteLine("{0}:CMD:{1}", prefix, text);
             if (prefix == DaliBus.Prefix && _device.Dali.Answer(text, Write))
                 return;
             string command = _device.Bus.FindCommand(prefix, text) ?? text.Split(',')[0];
