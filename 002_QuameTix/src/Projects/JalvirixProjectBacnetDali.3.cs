@@ -811,9 +811,9 @@ namespace QuameTix.Projects
             // A disabled device is stored with its new settings, but its signals are not rebuilt.
             if (!mExternal._portsList[port].ecgList[selectedDevice].enabled) return;
 
-            // Objects are selected by dlIndex alone, then deleted highest configID first over a
+            // Objects are selected by port and unit index, then deleted highest configID first over a
             // copied list before the device's signals are recreated.
-            foreach (var item in mExternal._dlObjects.Where(x => x.ecgIndex == selectedDevice)
+            foreach (var item in mExternal._dlObjects.Where(x => x.ecgIndex == selectedDevice && x.portIndex == port)
                 .OrderByDescending(x => x.configID).ToList())
             {
                 DeleteObject(item.configID);

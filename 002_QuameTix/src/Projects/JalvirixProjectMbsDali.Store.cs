@@ -195,9 +195,9 @@ namespace QuameTix.Projects
                     return;
                 }
 
-                // Every external signal on the port is removed, highest configID first, before
+                // Every external signal of this device is removed, highest configID first, before
                 // this device's signals are built again.
-                foreach (var item in mExternal._dlObjects.Where(x => x.portIndex == portIndex).ToList().OrderByDescending(x => x.configID).ToList())
+                foreach (var item in mExternal._dlObjects.Where(x => x.portIndex == portIndex && x.ecgIndex == selectedDevice).ToList().OrderByDescending(x => x.configID).ToList())
                 {
                     DeleteObject(item.configID);
                 }
