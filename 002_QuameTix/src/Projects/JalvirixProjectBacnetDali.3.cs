@@ -703,11 +703,11 @@ namespace QuameTix.Projects
             currentPort.ecgList = newList.ToList();
             mExternal._portsList[port] = new DaliPort(currentPort);
 
-            // Removes every DALI object on this port before recreating them. ToList takes a copy,
+            // Removes every unit object on this port (groups keep theirs) before recreating them. ToList takes a copy,
             // so the loop never walks the collection DeleteObject changes. Going from the highest
             // configID down means any renumbering after a delete only touches objects already
             // removed.
-            foreach (var item in mExternal._dlObjects.Where(x => x.portIndex == port).OrderByDescending(x => x.configID).ToList())
+            foreach (var item in mExternal._dlObjects.Where(x => x.ecgIndex != -1 && x.portIndex == port).OrderByDescending(x => x.configID).ToList())
             {
                 DeleteObject(item.configID);
             }

@@ -767,10 +767,10 @@ namespace QuameTix.Projects
             port.ecgList = ecgList.ToList();
             mExternal._portsList[portIndex] = port;
 
-            // Deletes every signal on this port except broadcast and binary-input ones, in
+            // Deletes every unit signal on this port (not group, broadcast or binary-input ones), in
             // descending configID order so that deleting one does not shift the IDs still to be
             // deleted.
-            var toDel = mExternal._dlObjects.Where(x => x.portIndex == portIndex).Where(x => x.type != Protocols.DALI.DaliSignalType.BDCAST).Where(x => x.type != Protocols.DALI.DaliSignalType.BININPUTS).OrderByDescending(x => x.configID).ToList();
+            var toDel = mExternal._dlObjects.Where(x => x.portIndex == portIndex && x.ecgIndex != -1).Where(x => x.type != Protocols.DALI.DaliSignalType.BDCAST).Where(x => x.type != Protocols.DALI.DaliSignalType.BININPUTS).OrderByDescending(x => x.configID).ToList();
             foreach (var obj in toDel)
                 DeleteObject(obj.configID);
 
