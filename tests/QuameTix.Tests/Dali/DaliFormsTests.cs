@@ -90,5 +90,35 @@ namespace QuameTix.Tests.Dali
                 Assert.Equal(255, form.newAddress);
             }
         }
+
+        [Fact]
+        public void BinaryInputEditedInTheTableIsTakenAndABadStepTimeRefused()
+        {
+            List<DaliBinaryInput> inputs = new List<DaliBinaryInput> { new DaliBinaryInput { index = 0, time = 500, cyclicTime = 10, level = 100 } };
+            List<DaliGroup> groups = Enumerable.Range(0, 16).Select(i => new DaliGroup { index = i }).ToList();
+            using (frmDaliBinaryInputs form = new frmDaliBinaryInputs(inputs, TwoUnits(), groups))
+            {
+                DataGridViewCellCollection cells = form.dgv_inputs.Rows[0].Cells;
+                cells[1].Value = "Dimmer";
+                cells[5].Value = "Step Up";
+                cells[6].Value = "800";
+                cells[7].Value = "Group";
+                cells[8].Value = "7";
+                Assert.True(form.SaveConfiguration());
+
+                DaliBinaryInput bi = Assert.Single(form.BinaryInputs);
+                Assert.Equal(DaliBiMode.DIMMER, bi.workingMode);
+                Assert.Equal(DaliBiDimmerMode.STEP_UP, bi.dimmerMode);
+                Assert.Equal(800, bi.time);
+                Assert.Equal(DaliBiTarget.GROUP, bi.targetMode);
+                Assert.Equal(7, bi.groupIndex);
+                // The port's own input is untouched until the caller takes the result.
+                Assert.Equal(DaliBiMode.DISABLED, inputs[0].workingMode);
+
+                cells[6].Value = "2500";
+                Assert.False(form.SaveConfiguration());
+                Assert.Equal(800, form.BinaryInputs[0].time);
+            }
+        }
     }
 }
