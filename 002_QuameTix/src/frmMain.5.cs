@@ -235,7 +235,7 @@ namespace QuameTix
         public void UpdateSignalsGridView(object sender, EventArgs e)
         {
             var selectedIndex = (string)sender;
-            IntPtr signalsGridHandle = dgv_signals.Handle; // made on this thread: Mono asks InvokeRequired only of a control with a handle, so the reload thread changed the grid itself
+            IntPtr signalsGridHandle = dgv_signals.Handle, loadingHandle = mps_loading.Handle; // made on this thread: Mono asks InvokeRequired only of a control with a handle, so the reload threads changed these controls themselves (and made the spinner's handle theirs: SetControlVisible then re-invoked itself until the stack overflowed)
 
             // sender carries the row index to reselect, as a string, or "" for none. The load runs
             // off the UI thread.
