@@ -139,7 +139,8 @@ namespace QuameTix
                 // You are supposed to open an existent file
                 if (System.IO.File.Exists(args[0]) && args[0].ToString().ToLower().EndsWith(PROJECT_EXTENSION))
                 {
-                    LoadProjectOnInit(args[0], shouldCheckNewVersion);
+                    // The signals load on worker threads that hand their rows to the grid through Invoke, which needs the window's handle: open once it is shown.
+                    Shown += (sender, e) => LoadProjectOnInit(args[0], shouldCheckNewVersion);
                 }
                 // You aren't
                 else

@@ -271,7 +271,8 @@ namespace QuameTix
             }
 
             // The loading indicator is shown only when more than 10 cells are selected.
-            if (dgv_signals.SelectedCells.Count > 10)
+            // Read on the UI thread: the open that raised this reload may still be adding rows there.
+            if ((int)Invoke(new Func<int>(() => dgv_signals.SelectedCells.Count)) > 10)
             {
                 SetControlVisible(mps_loading, true);
             }
