@@ -437,6 +437,8 @@ namespace QuameTix
                     r.Height = 22;
                 }
             }
+            // The cells follow the grid's font, as its ambient font does on .NET (Mono keeps the style's own font).
+            dgv_signals.DefaultCellStyle.Font = dgv_signals.Font;
         }
 
         private void DiscoverDevices()
