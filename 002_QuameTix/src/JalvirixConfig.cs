@@ -29,6 +29,8 @@ namespace QuameTix
         {
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName);
             _configPath = Path.Combine(folder, CONFIG_FILE_NAME);
+            // The user's data beside the settings (dock layouts) is written there before the settings are, on a first run too.
+            Directory.CreateDirectory(folder);
             Load();
         }
 
