@@ -1,0 +1,474 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using QuameTix.Enums;
+using QuameTix.Projects;
+using Xunit;
+
+namespace QuameTix.Tests.Start
+{
+    /// <summary>
+    /// frmMain's own jobs, each run as the program runs it: the project opened from the command
+    /// line, the buttons' handlers, and the dialogs they show answered by <see cref="Dialogs"/>.
+    /// </summary>
+    [Collection("WinForms")]
+    public class MainJobsTests : IDisposable
+    {
+        private const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        private static readonly string Templates = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates");
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "mainjobs_" + Guid.NewGuid().ToString("N"));
+        private readonly List<Form> _forms = new List<Form>();
+        private readonly List<string> _layouts = new List<string>();
+
+        public MainJobsTests()
+        {
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            foreach (Form form in _forms)
+            {
+                WaitSignals((frmMain)form);
+                form.Dispose();
+            }
+            typeof(Program).GetField("mainForm", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            Directory.Delete(_dir, true);
+            _layouts.ForEach(File.Delete);
+        }
+
+        private static object Get(object o, string name)
+        {
+            return o.GetType().GetField(name, All).GetValue(o);
+        }
+
+        private static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethods(All).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
+        }
+
+        private static void Click(object o, string handler)
+        {
+            Call(o, handler, o, EventArgs.Empty);
+        }
+
+        private static void Pump(Func<bool> until)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!until())
+            {
+                Assert.True(watch.ElapsedMilliseconds < 15000, "timed out");
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>Lets the reloads the grid runs on worker threads finish.</summary>
+        private static void WaitSignals(frmMain main)
+        {
+            Pump(() => (int)Get(main, "_threadsWaiting") == 0 && (bool)Get(main, "isReadyForUpdate"));
+            for (int i = 0; i < 30; i++) { Application.DoEvents(); Thread.Sleep(10); }
+        }
+
+        private static DataGridView Grid(frmMain main)
+        {
+            return (DataGridView)Get(main, "dgv_signals");
+        }
+
+        private static JalvirixProject Project(frmMain main)
+        {
+            return (JalvirixProject)Get(main, "mProject");
+        }
+
+        /// <summary>A Modbus slave to KNX project with signals at the given Modbus addresses, all enabled.</summary>
+        private string MbsKnxProject(params int[] addresses)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(Templates, "Modbus Slave - KNX.tmpl"));
+            XmlNode signals = doc.SelectSingleNode("/Project/InternalProtocol/Signals");
+            XmlNode external = doc.SelectSingleNode("/Project/ExternalProtocol");
+            for (int i = 0; i < addresses.Length; i++)
+            {
+                XmlDocumentFragment signal = doc.CreateDocumentFragment();
+                signal.InnerXml = $"<Signal ID=\"{i}\"><isEnabled>True</isEnabled><idxConfig>{i}</idxConfig><idxExternal>{i}</idxExternal><IdxOperations></IdxOperations><IdxFilters></IdxFilters>" +
+                    $"<Description>Signal {i + 1}</Description><LenBits>16</LenBits><Format>0</Format><Bit>-1</Bit><Address>{addresses[i]}</Address><ReadWrite>2</ReadWrite><Virtual Status=\"False\" Fixed=\"False\" General=\"False\" /></Signal>";
+                signals.AppendChild(signal);
+                XmlDocumentFragment knx = doc.CreateDocumentFragment();
+                knx.InnerXml = $"<KNXObject ID=\"{i}\"><Description></Description><Active>True</Active><DPT Value=\"2047\" /><SendingAddress Value=\"{i + 1}\" String=\"0/0/{i + 1}\" /><ListeningAddresses />" +
+                    $"<Flags U=\"True\" T=\"True\" Ri=\"False\" W=\"True\" R=\"True\" /><Priority>3</Priority><UpdateGA>0</UpdateGA><IdxExternal>{i}</IdxExternal><IdxConfig>{i}</IdxConfig><IdxOperations></IdxOperations><IdxFilters></IdxFilters><Virtual Status=\"False\" Fixed=\"False\" General=\"False\" /></KNXObject>";
+                external.AppendChild(knx);
+            }
+            string path = Path.Combine(_dir, "plant" + addresses.Length + "_" + string.Join("_", addresses) + ".ibmaps");
+            doc.Save(path);
+            return path;
+        }
+
+        private string FromTemplate(string template)
+        {
+            string path = Path.Combine(_dir, template.Replace(" ", "") + ".ibmaps");
+            File.Copy(Path.Combine(Templates, template + ".tmpl"), path);
+            return path;
+        }
+
+        /// <summary>
+        /// The project's saved dock layout, which an open reads first. The default layout is found
+        /// beside the entry assembly, which xunit's application domain does not have.
+        /// </summary>
+        private string Layout(string path)
+        {
+            string layout = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, "DockConfig." + Path.GetFileName(path) + ".xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(layout));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "layouts", "layout.xml"), layout, true);
+            _layouts.Add(layout);
+            return path;
+        }
+
+        /// <summary>The program started with a project file on its command line, and shown.</summary>
+        private frmMain Open(string path)
+        {
+            Layout(path);
+            frmMain main = new frmMain(new[] { path });
+            _forms.Add(main);
+            // The dialogs take the main form as their owner.
+            typeof(Program).GetField("mainForm", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, main);
+            using (Dialogs dialogs = new Dialogs())
+            {
+                main.Show();
+                Pump(() => ((Control)Get(main, "ct_mainControlTab")).Visible || dialogs.Messages.Count > 0);
+                WaitSignals(main);
+                Assert.Empty(dialogs.Messages);
+            }
+            return main;
+        }
+
+        /// <summary>
+        /// Answers the modal dialogs shown while it lives: a message box gets Answer and its text is
+        /// kept; any other dialog goes to the handler given for its type.
+        /// </summary>
+        private sealed class Dialogs : IDisposable
+        {
+            private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 50 };
+            private readonly Dictionary<Type, Action<Form>> _handlers = new Dictionary<Type, Action<Form>>();
+            public readonly List<string> Messages = new List<string>();
+            public readonly List<Form> Shown = new List<Form>();
+            public DialogResult Answer = DialogResult.OK;
+
+            public Dialogs()
+            {
+                _timer.Tick += (s, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !Shown.Contains(f)).ToList())
+                    {
+                        Shown.Add(form);
+                        Action<Form> handler;
+                        if (_handlers.TryGetValue(form.GetType(), out handler))
+                        {
+                            handler(form);
+                            continue;
+                        }
+                        Messages.Add(string.Join(" ", form.GetType().GetFields(All).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(form))));
+                        form.DialogResult = Answer;
+                    }
+                };
+                _timer.Start();
+            }
+
+            public Dialogs On<T>(Action<T> handler) where T : Form
+            {
+                _handlers[typeof(T)] = f => handler((T)f);
+                return this;
+            }
+
+            public void Dispose()
+            {
+                _timer.Dispose();
+            }
+        }
+
+        [Fact]
+        public void A_project_on_the_command_line_opens_once_the_window_is_shown()
+        {
+            // BACnet server to Panasonic reloads its signals on worker threads while it opens.
+            string path = Layout(FromTemplate("BACnet Server - Panasonic"));
+            frmMain main = new frmMain(new[] { path });
+            _forms.Add(main);
+            Assert.False(((Control)Get(main, "ct_mainControlTab")).Visible);
+            Assert.Null(Get(main, "mProject"));
+
+            main.Show();
+            Pump(() => ((Control)Get(main, "ct_mainControlTab")).Visible);
+            WaitSignals(main);
+
+            Assert.Equal(path, Get(main, "saveProjectPath"));
+            Assert.Equal(External_Protocol.PA, Project(main)._externalProtocol);
+            Assert.True(Grid(main).Columns.Count > 0);
+        }
+
+        [Fact]
+        public void The_signals_table_inserts_moves_deletes_and_sizes_its_font()
+        {
+            frmMain main = Open(MbsKnxProject(10, 11));
+            DataGridView grid = Grid(main);
+            Assert.Equal(2, grid.Rows.Count);
+
+            grid.ClearSelection();
+            Click(main, "b_insertRow_Click");
+            Pump(() => grid.Rows.Count == 3);
+            ((NumericUpDown)Get(main, "n_rowsAdd")).Value = 2;
+            Click(main, "b_insertMultipleRows_Click");
+            Pump(() => grid.Rows.Count == 5);
+            WaitSignals(main);
+
+            // Signal 1 goes down one place.
+            grid.ClearSelection();
+            grid.Rows[0].Selected = true;
+            Click(main, "b_moveDown_Click");
+            WaitSignals(main);
+            Assert.Equal("Signal 2", Convert.ToString(grid.Rows[0].Cells[2].Value));
+            Assert.Equal("Signal 1", Convert.ToString(grid.Rows[1].Cells[2].Value));
+
+            grid.ClearSelection();
+            grid.Rows[1].Selected = true;
+            Click(main, "b_deleteRow_Click");
+            Pump(() => grid.Rows.Count == 4);
+            WaitSignals(main);
+            Assert.DoesNotContain(grid.Rows.Cast<DataGridViewRow>(), r => Convert.ToString(r.Cells[2].Value) == "Signal 1");
+
+            Click(main, "b_signalsFontSize_Click");
+            Assert.Equal(8f, grid.Font.Size);
+            Assert.Equal(8f, grid.DefaultCellStyle.Font.Size);
+            Assert.All(grid.Rows.Cast<DataGridViewRow>(), r => Assert.Equal(18, r.Height));
+            Click(main, "b_signalsFontSize_Click");
+            Assert.Equal(9f, grid.DefaultCellStyle.Font.Size);
+        }
+
+        [Fact]
+        public void Signals_configuration_hides_the_columns_unticked()
+        {
+            frmMain main = Open(MbsKnxProject(10));
+            DataGridView grid = Grid(main);
+            using (new Dialogs().On<frmSignalsConfiguration>(f =>
+            {
+                AllControls(f).OfType<CheckBox>().Single(c => c.Text == "Description").Checked = false;
+                Click(f, "b_ok_Click");
+            }))
+            {
+                Click(main, "b_signalsConfig_Click");
+            }
+            Assert.False(grid.Columns[2].Visible);
+            Assert.True(grid.Columns[1].Visible);
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in AllControls(c)) yield return d;
+            }
+        }
+
+        [Fact]
+        public void Check_refuses_two_enabled_signals_at_one_address()
+        {
+            frmMain repeated = Open(MbsKnxProject(10, 10));
+            frmMain unique = Open(MbsKnxProject(10, 12));
+            using (Dialogs dialogs = new Dialogs())
+            {
+                Click(repeated, "b_Check_Click");
+                Click(unique, "b_Check_Click");
+                Assert.Equal(2, dialogs.Messages.Count);
+                // The second signal at the address is the one reported.
+                Assert.Contains(Properties.Resources.message_projectNOK, dialogs.Messages[0]);
+                Assert.Contains(Properties.Resources.message_CheckObject + " 2", dialogs.Messages[0]);
+                Assert.Contains(Properties.Resources.message_ProjectOK, dialogs.Messages[1]);
+            }
+        }
+
+        [Fact]
+        public void A_usb_host_file_holds_the_project_and_gives_it_back()
+        {
+            string path = MbsKnxProject(10, 11);
+            frmMain main = Open(path);
+            object[] export = { new byte[0] };
+            Assert.True((bool)Call(main, "GenerateProjectFileBytes", export));
+            string usb = Path.Combine(_dir, "plant.expmaps");
+            File.WriteAllBytes(usb, (byte[])export[0]);
+
+            // The import takes the project back out of it, as LoadProjectFromUSBHost does.
+            object[] import = { usb, new byte[100] };
+            Assert.True((bool)Call(main, "GetProjectDataBytes", import));
+            string imported = "";
+            Assert.True(JalvirixUtils.ProjectUtils.SaveProjectFileData((byte[])import[1], ref imported));
+            Assert.Equal(File.ReadAllText(path), File.ReadAllText(imported));
+        }
+
+        [Fact]
+        public void Signals_exported_to_Excel_come_back_through_the_import()
+        {
+            frmMain main = Open(MbsKnxProject(10, 11));
+            string excel = Path.Combine(_dir, "signals.xlsx");
+            Common_classes.Enums.Errors.ExcelExportError error;
+            new JalvirixExcel(excel, Grid(main), Project(main)).Generate(out error);
+            Assert.True(File.Exists(excel));
+
+            using (new Dialogs().On<frmImport>(f =>
+            {
+                object[] read = { excel, null };
+                Assert.True((bool)f.GetType().GetMethod("ReadExcelFile", All).Invoke(f, read), (string)read[1]);
+                Click(f, "b_ok_Click");
+            }))
+            {
+                Click(main, "b_import_Click");
+                Pump(() => Grid(main).Rows.Count == 4);
+            }
+            Assert.Equal("Signal 2", Convert.ToString(Grid(main).Rows[3].Cells[2].Value));
+        }
+
+        [Fact]
+        public void A_BACnet_server_exports_its_objects_to_an_EDE_file()
+        {
+            frmMain main = Open(FromTemplate("BACnet Server - KNX"));
+            ((NumericUpDown)Get(main, "n_rowsAdd")).Value = 2;
+            Click(main, "b_insertMultipleRows_Click");
+            Pump(() => Grid(main).Rows.Count == 2);
+            WaitSignals(main);
+
+            string ede = Path.Combine(_dir, "objects.xlsx");
+            string error;
+            Assert.True(new Protocols.BAC.Internal.ExportBacNetEdeFile((Protocols.BAC.Internal.InternalBacNet)Project(main).GetInternalProtocol(), ede, "plant").Generate(out error), error);
+            Assert.True(new FileInfo(ede).Length > 0);
+        }
+
+        [Fact]
+        public void A_V4_folder_opens_as_a_project()
+        {
+            frmMain main = Open(MbsKnxProject(1));
+            string folder = Path.Combine(_dir, "v4");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "Project.ini"), "[Project]\r\nDesc=Boiler room\r\nModified=2015-03-20 10:11:12\r\nSent=-\r\nModifiedVersion=4.2\r\nProt=Modbus\r\n[EIB]\r\nIP=127.0.0.1\r\nNetMask=255.255.255.0\r\nGateway=0.0.0.0\r\n");
+            File.WriteAllText(Path.Combine(folder, "Modbus.ini"), "[Modbus]\r\nBaudios=Baud (9600)\r\nMSB_LSB=1\r\nAddModBus=0\r\nMaquinas=1\r\nM1-Activada=1\r\nM1-Num=5\r\nM1-Nom=Boiler\r\n[EIB]\r\nPhyAdd=1.1.20\r\n");
+            File.WriteAllText(Path.Combine(folder, "Modbus.dat"), "LinkBox signals\r\n\r\nObjetos=1\r\n\r\n1\t1\t3-Read holding registers\t-\t10\t-\tBoiler temperature\t5-Float 2 bytes\t1/1/1\t\tR\tW\tT\t\t0\r\n");
+            V4Project v4 = new V4Project();
+            Assert.True(JalvirixV4.LoadV4ProjectFromPath(ref v4, folder));
+
+            Assert.True((bool)Call(main, "OpenProjectFromV4", v4));
+            WaitSignals(main);
+
+            Assert.Equal(External_Protocol.MBM, Project(main)._externalProtocol);
+            Assert.Contains(Grid(main).Rows.Cast<DataGridViewRow>(), r => r.Cells.Cast<DataGridViewCell>().Any(c => Convert.ToString(c.Value) == "Boiler temperature"));
+        }
+
+        [Fact]
+        public void The_extra_protocol_adds_its_tab_and_its_summary()
+        {
+            frmMain main = Open(FromTemplate("BACnet Server - KNX"));
+            TabControl config = (TabControl)Get(main, "ct_configControlTab");
+            int pages = config.TabPages.Count;
+            using (Dialogs dialogs = new Dialogs().On<frmExtraProtocol>(f =>
+            {
+                ((ComboBox)Get(f, "cb_extraType")).SelectedIndex = (int)Extra_Protocol.MBS;
+                f.DialogResult = DialogResult.OK;
+            }).On<frmExtraSummary>(f => f.DialogResult = DialogResult.Cancel))
+            {
+                Click(main, "b_internalExtra_Click");
+                Assert.Equal(Extra_Protocol.MBS, Project(main).ExtraProtocol);
+                Assert.Equal(pages + 1, config.TabPages.Count);
+
+                Click(main, "b_internalExtraSummary_Click");
+                Assert.Contains(dialogs.Shown, f => f is frmExtraSummary);
+            }
+        }
+
+        [Fact]
+        public void Conversions_added_in_their_dialog_reach_the_project()
+        {
+            frmMain main = Open(MbsKnxProject(10));
+            int operations = Project(main).mOperations.Count;
+            using (new Dialogs().On<frmConversions>(f =>
+            {
+                Click(f, "b_addOperation_Click");
+                Click(f, "b_ok_Click");
+            }))
+            {
+                Click(main, "b_configConversions_Click");
+            }
+            WaitSignals(main);
+            Assert.Equal(operations + 1, Project(main).mOperations.Count);
+            Assert.True(main.NeedSave);
+        }
+
+        [Fact]
+        public void The_language_chosen_is_kept_for_the_next_start_and_About_names_the_tool()
+        {
+            string config = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, "config.ini");
+            string before = File.Exists(config) ? File.ReadAllText(config) : null;
+            CultureInfo ui = Thread.CurrentThread.CurrentUICulture, culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                frmMain main = Open(MbsKnxProject(1));
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    Click(main, "españolToolStripMenuItem_Click");
+                    Assert.Contains(Properties.Resources.message_restartRequired, dialogs.Messages.Single());
+                }
+
+                using (frmMain restarted = new frmMain(new string[0]))
+                {
+                    Assert.Equal("es", Thread.CurrentThread.CurrentUICulture.Name);
+                    Assert.Same(JalvirixOem.CheckLanguageImage, ((ToolStripMenuItem)Get(restarted, "españolToolStripMenuItem")).Image);
+                }
+
+                using (Dialogs dialogs = new Dialogs().On<frmAbout_IBOX>(f => f.DialogResult = DialogResult.OK))
+                {
+                    Click(main, "aboutToolStripMenuItem_Click");
+                    frmAbout_IBOX about = dialogs.Shown.OfType<frmAbout_IBOX>().Single();
+                    Assert.Contains(VersioningUtilsVersion(), AllControls(about).Select(c => c.Text));
+                }
+            }
+            finally
+            {
+                if (before == null) File.Delete(config); else File.WriteAllText(config, before, Encoding.UTF8);
+                Thread.CurrentThread.CurrentUICulture = ui;
+                Thread.CurrentThread.CurrentCulture = culture;
+                CultureInfo.DefaultThreadCurrentUICulture = null;
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
+        }
+
+        private static string VersioningUtilsVersion()
+        {
+            return "Version " + JalvirixUtils.VersioningUtils.GetSWVersion();
+        }
+
+        [Fact]
+        public void Closing_offers_to_save_and_Cancel_keeps_the_window()
+        {
+            string path = MbsKnxProject(10);
+            frmMain main = Open(path);
+            main.NeedSave = true;
+            using (Dialogs dialogs = new Dialogs { Answer = DialogResult.Cancel })
+            {
+                main.Close();
+                Assert.Contains(path, dialogs.Messages.Single());
+                Assert.False(main.IsDisposed);
+
+                dialogs.Answer = DialogResult.Yes;
+                File.Delete(path);
+                main.Close();
+            }
+            Assert.True(main.IsDisposed);
+            // Yes saved the project before the window closed.
+            Assert.True(File.Exists(path));
+            _forms.Remove(main);
+        }
+    }
+}
