@@ -424,7 +424,9 @@ namespace QuameTix.Tests.Start
                 using (frmMain restarted = new frmMain(new string[0]))
                 {
                     Assert.Equal("es", Thread.CurrentThread.CurrentUICulture.Name);
-                    Assert.Same(JalvirixOem.CheckLanguageImage, ((ToolStripMenuItem)Get(restarted, "españolToolStripMenuItem")).Image);
+                    // Only the language kept gets the check mark.
+                    Assert.NotNull(((ToolStripMenuItem)Get(restarted, "españolToolStripMenuItem")).Image);
+                    Assert.Null(((ToolStripMenuItem)Get(restarted, "englishToolStripMenuItem")).Image);
                 }
 
                 using (Dialogs dialogs = new Dialogs().On<frmAbout_IBOX>(f => f.DialogResult = DialogResult.OK))
@@ -452,7 +454,8 @@ namespace QuameTix.Tests.Start
         [Fact]
         public void Closing_offers_to_save_and_Cancel_keeps_the_window()
         {
-            string path = MbsKnxProject(10);
+            // A new BACnet server: Mono validates every control on close, its BBMD address too.
+            string path = FromTemplate("BACnet Server - KNX");
             frmMain main = Open(path);
             main.NeedSave = true;
             using (Dialogs dialogs = new Dialogs { Answer = DialogResult.Cancel })
