@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using QuameTix.Projects;
+using QuameTix.Protocols.FJ;
+using QuameTix.Protocols.ME;
+using QuameTix.Protocols.PA;
+using QuameTix.Protocols.SM;
+using Xunit;
+
+namespace QuameTix.Tests.Hvac
+{
+    /// <summary>
+    /// A project of each HVAC bus made from its template, its units edited in the bus form that
+    /// frmMain embeds, checked, saved and opened again.
+    /// </summary>
+    [Collection("WinForms")]
+    public class HvacProjectTests
+    {
+        private static readonly string Templates = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates");
+
+        // Opened the way frmMain opens a project: read, then the signals of the version rebuilt.
+        private static JalvirixProject Open(string path)
+        {
+            ProjectParser parser = new ProjectParser();
+            Project_Error error;
+            Assert.True(parser.InitializeProject(path, out error, false));
+            JalvirixProject project = parser.Project;
+            project.UpdateSignalsGridView += (s, e) => { };
+            project.UpdateThisSignalGridView += (s, e) => { };
+            project.UpdateNeedSave += (s, e) => { };
+            project.StopUpdateSignalsGridView += (s, e) => { };
+            if (project.NeedRecreateSignals(project.HeaderVersion))
+                project.RecreateSignals(project.HeaderVersion);
+            return project;
+        }
+
+        private static XmlDocument Save(JalvirixProject project, string templatePath)
+        {
+            XmlDocument saved = new XmlDocument();
+            saved.Load(templatePath);
+            XmlElement root = saved.DocumentElement;
+            XmlElement internalNode = saved.CreateElement("InternalProtocol");
+            internalNode.SetAttribute("ProtocolType", project.GetInternalTabName());
+            project.GetInternalXMLNode(ref internalNode, saved);
+            root.ReplaceChild(internalNode, root.SelectSingleNode("InternalProtocol"));
+            XmlElement externalNode = saved.CreateElement("ExternalProtocol");
+            externalNode.SetAttribute("ProtocolType", project.GetExternalTabName());
+            project.GetExternalXMLNode(ref externalNode, saved);
+            root.ReplaceChild(externalNode, root.SelectSingleNode("ExternalProtocol"));
+            return saved;
+        }
+
+        private static void AssertChecked(JalvirixProject project)
+        {
+            int firstError = -1;
+            ErrorCheckProject checkError;
+            string message;
+            Assert.True(project.CheckProject(ref firstError, false, out checkError, out message), message);
+        }
+
+        /// <summary>Saves, opens the file again and saves that: both files are the same.</summary>
+        private static T SaveAndOpenAgain<T>(T project, string template) where T : JalvirixProject
+        {
+            string path = Path.Combine(Path.GetTempPath(), "hvacproject-" + Guid.NewGuid().ToString("N") + ".ibmaps");
+            try
+            {
+                XmlDocument saved = Save(project, template);
+                // Saved by this version: opening it rebuilds no signals.
+                ((XmlElement)saved.SelectSingleNode("/Project/Header")).SetAttribute("Version", QuameTix.JalvirixUtils.VersioningUtils.GetSWVersion());
+                saved.Save(path);
+                T reopened = Assert.IsType<T>(Open(path));
+                Assert.Equal(saved.OuterXml, Save(reopened, path).OuterXml);
+                return reopened;
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>Types a value into a cell of the grid as a user does, then leaves the cell.</summary>
+        private static void Type(DataGridView grid, int column, int row, string text, int nextColumn)
+        {
+            grid.CurrentCell = grid[column, row];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+            grid.CurrentCell = grid[nextColumn, row];
+        }
+
+        /// <summary>Raises an event of the form as the form itself does after a bus scan.</summary>
+        private static void Raise(Form form, string name, object sender, EventArgs args)
+        {
+            Delegate handler = (Delegate)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            handler.DynamicInvoke(sender, args);
+        }
+
+        [Fact]
+        public void Knx_fujitsu_units_from_a_scan_get_their_signals_and_are_saved_and_opened_again()
+        {
+            string template = Path.Combine(Templates, "KNX - Fujitsu VRF.tmpl");
+            JalvirixProjectKnxFj project = Assert.IsType<JalvirixProjectKnxFj>(Open(template));
+            int general = project.mInternal._knxObjects.Count;
+            List<FjAirUnit> units = new List<FjAirUnit>
+            {
+                new FjAirUnit { idx = 0, enabled = true, refrigID = 1, unitID = 0, isIndoor = false, isMaster = true, description = "0", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() },
+                new FjAirUnit { idx = 1, enabled = true, refrigID = 1, unitID = 3, isIndoor = true, description = "Hall", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() },
+            };
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                Raise(form, "InitializeUnits", units, EventArgs.Empty);
+            }
+
+            Assert.True(project.mExternal._fjObjects.Count(x => x.airUnitID == 1) > 0);
+            Assert.True(project.mExternal._fjObjects.Count(x => x.airUnitID == 0) > 0);
+            Assert.Equal(project.mInternal._knxObjects.Count, project.mExternal._fjObjects.Count);
+            Assert.True(project.mInternal._knxObjects.Count > general);
+            AssertChecked(project);
+
+            JalvirixProjectKnxFj reopened = SaveAndOpenAgain(project, template);
+            Assert.Equal("Hall", reopened.mExternal._airUnits[1].description);
+            Assert.Equal(project.mInternal._knxObjects.Count, reopened.mInternal._knxObjects.Count);
+        }
+
+        [Fact]
+        public void Knx_mitsubishi_group_checked_in_the_tree_gets_its_signals_and_is_saved_and_opened_again()
+        {
+            string template = Path.Combine(Templates, "KNX - Mitsubishi Electric.tmpl");
+            JalvirixProjectKnxMe project = Assert.IsType<JalvirixProjectKnxMe>(Open(template));
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                TriStateTreeView tree = (TriStateTreeView)form.Controls.Find("tv_g50", true).Single();
+                tree.SetChecked(tree.Nodes[0].Nodes[2], TriStateTreeView.CheckState.Checked);
+            }
+
+            // The controller's own signals and those of group 3.
+            Assert.True(project.mExternal._g50List[0].groups[2].enabled);
+            Assert.Contains(project.mExternal._meObjects, x => x.g50ID == 0 && x.groupID == 2);
+            Assert.Equal(project.mInternal._knxObjects.Count, project.mExternal._meObjects.Count);
+            AssertChecked(project);
+
+            JalvirixProjectKnxMe reopened = SaveAndOpenAgain(project, template);
+            Assert.True(reopened.mExternal._g50List[0].groups[2].enabled);
+            Assert.Equal(project.mExternal._meObjects.Count, reopened.mExternal._meObjects.Count);
+        }
+
+        [Fact]
+        public void Knx_panasonic_line_units_from_a_scan_get_their_signals_are_edited_and_saved_and_opened_again()
+        {
+            string template = Path.Combine(Templates, "KNX - Panasonic.tmpl");
+            JalvirixProjectKnxPA project = Assert.IsType<JalvirixProjectKnxPA>(Open(template));
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                form.Show();
+                PALine line = new PALine(project.mExternal._linesList[0]);
+                line.unitsList = new List<PAUnit>
+                {
+                    new PAUnit { idx = 0, enabled = true, type = PAUnitType.VRF, outdoorUnit = 0, indoorUnit = 0, isMaster = true, description = "" },
+                    new PAUnit { idx = 1, enabled = true, type = PAUnitType.VRF, outdoorUnit = 0, indoorUnit = 1, isMaster = false, description = "" },
+                };
+                ((frmExternalPA)form).InitializeLinesArray(new List<PALine> { line });
+                ((frmExternalPA)form).FillLinesTreeView();
+                Raise(form, "InitializePALine", line, new MyEventArgs());
+                DataGridView grid = (DataGridView)form.Controls.Find("dgv_units", true).Single();
+                grid.Rows[1].Cells[5].Value = "Office";
+            }
+
+            Assert.Equal("Office", project.mExternal._linesList[0].unitsList[1].description);
+            Assert.Contains(project.mExternal._paObjects, x => x.lineIdx == 0 && x.unitID == 1);
+            Assert.Equal(project.mInternal._knxObjects.Count, project.mExternal._paObjects.Count);
+            AssertChecked(project);
+
+            JalvirixProjectKnxPA reopened = SaveAndOpenAgain(project, template);
+            Assert.Equal("Office", reopened.mExternal._linesList[0].unitsList[1].description);
+            Assert.Equal(project.mExternal._paObjects.Count, reopened.mExternal._paObjects.Count);
+        }
+
+        [Fact]
+        public void Knx_samsung_unit_typed_in_the_form_gets_its_signals_and_is_saved_and_opened_again()
+        {
+            string template = Path.Combine(Templates, "KNX - Samsung NASA.tmpl");
+            JalvirixProjectKnxSm project = Assert.IsType<JalvirixProjectKnxSm>(Open(template));
+            int broadcast = project.mInternal._knxObjects.Count;
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                form.Show();
+                DataGridView grid = (DataGridView)form.Controls.Find("dgv_units", true).Single();
+                grid[0, 1].Value = true;
+                grid.CurrentCell = grid[0, 1];
+                Type(grid, 2, 1, "5", 5);
+                // Each typed value reaches the project as the cell is left.
+                Assert.Equal(5, project.mExternal._unitList[1].indoorUnit);
+                Type(grid, 5, 1, "Hall", 1);
+                Assert.Equal("Hall", project.mExternal._unitList[1].description);
+            }
+
+            Assert.True(project.mExternal._unitList[1].enabled);
+            Assert.True(project.mInternal._knxObjects.Count > broadcast);
+            Assert.Equal(project.mInternal._knxObjects.Count, project.mExternal._smObjects.Count);
+            AssertChecked(project);
+
+            JalvirixProjectKnxSm reopened = SaveAndOpenAgain(project, template);
+            Assert.Equal("Hall", reopened.mExternal._unitList[1].description);
+            Assert.Equal(project.mInternal._knxObjects.Select(x => x.AllowedValues), reopened.mInternal._knxObjects.Select(x => x.AllowedValues));
+        }
+    }
+}
