@@ -456,6 +456,9 @@ namespace QuameTix.Tests.Start
         {
             // A new BACnet server: Mono validates every control on close, its BBMD address too.
             string path = FromTemplate("BACnet Server - KNX");
+            // Saving puts the project on the user's recent list.
+            string recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode + ".recent.xml");
+            string before = File.Exists(recent) ? File.ReadAllText(recent) : null;
             frmMain main = Open(path);
             main.NeedSave = true;
             using (Dialogs dialogs = new Dialogs { Answer = DialogResult.Cancel })
@@ -472,6 +475,7 @@ namespace QuameTix.Tests.Start
             // Yes saved the project before the window closed.
             Assert.True(File.Exists(path));
             _forms.Remove(main);
+            if (before == null) File.Delete(recent); else File.WriteAllText(recent, before);
         }
     }
 }
