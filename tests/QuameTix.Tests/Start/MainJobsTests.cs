@@ -349,7 +349,7 @@ namespace QuameTix.Tests.Start
         }
 
         [Fact]
-        public void A_V4_folder_opens_as_a_project()
+        public void A_V4_folder_opens_as_a_project_whose_disabled_device_rows_hide()
         {
             frmMain main = Open(MbsKnxProject(1));
             string folder = Path.Combine(_dir, "v4");
@@ -360,11 +360,27 @@ namespace QuameTix.Tests.Start
             V4Project v4 = new V4Project();
             Assert.True(JalvirixV4.LoadV4ProjectFromPath(ref v4, folder));
 
+            // As LoadProjectFromV4 does once the folder is chosen.
+            Grid(main).Rows.Clear();
+            Grid(main).Columns.Clear();
             Assert.True((bool)Call(main, "OpenProjectFromV4", v4));
             WaitSignals(main);
 
             Assert.Equal(External_Protocol.MBM, Project(main)._externalProtocol);
             Assert.Contains(Grid(main).Rows.Cast<DataGridViewRow>(), r => r.Cells.Cast<DataGridViewCell>().Any(c => Convert.ToString(c.Value) == "Boiler temperature"));
+
+            // Hide disabled: the rows of a disabled device go out of sight, and rows cannot move then.
+            ((Protocols.MB.External.ExternalMbm)Get(Project(main), "mExternal"))._rtuDevices[0].Enabled = false;
+            ((CheckBox)Get(main, "cb_signalsHideDisabled")).Checked = true;
+            Assert.DoesNotContain(Grid(main).Rows.Cast<DataGridViewRow>(), r => r.Visible);
+            using (Dialogs dialogs = new Dialogs())
+            {
+                Grid(main).Rows[0].Selected = true;
+                Click(main, "b_moveDown_Click");
+                Assert.Contains(Properties.Resources.message_hiddenNotAvailable, dialogs.Messages.Single());
+            }
+            ((CheckBox)Get(main, "cb_signalsHideDisabled")).Checked = false;
+            Assert.All(Grid(main).Rows.Cast<DataGridViewRow>(), r => Assert.True(r.Visible));
         }
 
         [Fact]
