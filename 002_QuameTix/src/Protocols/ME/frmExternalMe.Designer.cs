@@ -513,7 +513,8 @@ namespace QuameTix.Protocols.ME
             this.cb_g50Model.Items.AddRange(new object[] {
             resources.GetString("cb_g50Model.Items"),
             resources.GetString("cb_g50Model.Items1"),
-            resources.GetString("cb_g50Model.Items2")});
+            resources.GetString("cb_g50Model.Items2"),
+            resources.GetString("cb_g50Model.Items3")});
             this.cb_g50Model.Name = "cb_g50Model";
             this.cb_g50Model.SelectedIndexChanged += new System.EventHandler(this.cb_g50Model_SelectedIndexChanged);
             this.cb_g50Model.Validated += new System.EventHandler(this.ControllerParam_Validated);
