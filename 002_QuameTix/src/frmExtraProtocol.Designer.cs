@@ -57,7 +57,8 @@ namespace QuameTix
             this.cb_extraType.FormattingEnabled = true;
             this.cb_extraType.Items.AddRange(new object[] {
             resources.GetString("cb_extraType.Items"),
-            resources.GetString("cb_extraType.Items1")});
+            resources.GetString("cb_extraType.Items1"),
+            resources.GetString("cb_extraType.Items2")});
             this.cb_extraType.Name = "cb_extraType";
             // 
             // l_extraSelect

@@ -414,7 +414,8 @@ namespace QuameTix.Protocols.LON.External
             this.cb_domainLength.Items.AddRange(new object[] {
             resources.GetString("cb_domainLength.Items"),
             resources.GetString("cb_domainLength.Items1"),
-            resources.GetString("cb_domainLength.Items2")});
+            resources.GetString("cb_domainLength.Items2"),
+            resources.GetString("cb_domainLength.Items3")});
             this.cb_domainLength.Name = "cb_domainLength";
             this.cb_domainLength.SelectedIndexChanged += new System.EventHandler(this.cb_domainLength_SelectedIndexChanged);
             this.cb_domainLength.Validated += new System.EventHandler(this.Control_Leave);
