@@ -25,6 +25,12 @@ namespace WeifenLuo.WinFormsUI.Docking
 
         public Form Form { get; }
 
+        /// <summary>
+        /// Holds the window while it moves from pane to pane. On Mono a Form given another parent
+        /// gets a new window (and its Load again), so the window keeps this parent for good.
+        /// </summary>
+        internal Panel Host { get; } = new Panel { Dock = DockStyle.Fill };
+
         /// <summary>The panel the window is docked in; setting null takes it out, setting a panel docks it there as a document.</summary>
         public DockPanel DockPanel
         {

@@ -194,11 +194,9 @@ namespace WeifenLuo.WinFormsUI.Docking
             pane.Pages.Remove(handler);
             form.TextChanged -= pane.TextFollowers[handler];
             pane.TextFollowers.Remove(handler);
-            if (!form.IsDisposed)
-            {
-                form.Hide();
-                form.Parent = null;
-            }
+            handler.Host.Parent = null;
+            if (form.IsDisposed)
+                handler.Host.Dispose();
             handler.SetPanel(null);
             if (pane.Contents.Count > 0)
             {
@@ -237,10 +235,15 @@ namespace WeifenLuo.WinFormsUI.Docking
             handler.DockPanel = null;
             Form form = handler.Form;
             var page = new TabPage(form.Text);
-            form.TopLevel = false;
-            form.FormBorderStyle = FormBorderStyle.None;
-            form.Dock = DockStyle.Fill;
-            page.Controls.Add(form);
+            page.Controls.Add(handler.Host);
+            bool first = form.Parent != handler.Host;
+            if (first)
+            {
+                form.TopLevel = false;
+                form.FormBorderStyle = FormBorderStyle.None;
+                form.Dock = DockStyle.Fill;
+                handler.Host.Controls.Add(form);
+            }
             EventHandler follow = (s, e) => page.Text = form.Text;
             form.TextChanged += follow;
             pane.Tabs.TabPages.Add(page);
@@ -248,7 +251,8 @@ namespace WeifenLuo.WinFormsUI.Docking
             pane.Pages[handler] = page;
             pane.TextFollowers[handler] = follow;
             handler.SetPanel(this);
-            form.Show();
+            if (first)
+                form.Show();
         }
 
         /// <summary>
