@@ -275,9 +275,18 @@ namespace WeifenLuo.WinFormsUI.Docking
             ApplyTheme();
         }
 
-        /// <summary>Side panes may take two thirds of the panel at most, so the middle pane keeps room.</summary>
+        /// <summary>
+        /// Side panes may take two thirds of the panel at most, so the middle pane keeps room. Not
+        /// while the panel is hidden: its size then is not the one it shows with, and the panes
+        /// would stay shrunk.
+        /// </summary>
         protected override void OnLayout(LayoutEventArgs levent)
         {
+            if (!Visible)
+            {
+                base.OnLayout(levent);
+                return;
+            }
             FitPanes(_panes.Where(p => p.Dock == DockStyle.Left || p.Dock == DockStyle.Right).Select(p => p.Tabs).ToList(),
                      Width, c => c.Width, (c, v) => c.Width = v);
             FitPanes(_panes.Where(p => p.Dock == DockStyle.Top || p.Dock == DockStyle.Bottom).Select(p => p.Tabs).ToList(),
