@@ -194,11 +194,9 @@ namespace WeifenLuo.WinFormsUI.Docking
             pane.Pages.Remove(handler);
             form.TextChanged -= pane.TextFollowers[handler];
             pane.TextFollowers.Remove(handler);
-            if (!form.IsDisposed)
-            {
-                form.Hide();
-                form.Parent = null;
-            }
+            handler.Host.Parent = null;
+            if (form.IsDisposed)
+                handler.Host.Dispose();
             handler.SetPanel(null);
             if (pane.Contents.Count > 0)
             {
@@ -237,10 +235,15 @@ namespace WeifenLuo.WinFormsUI.Docking
             handler.DockPanel = null;
             Form form = handler.Form;
             var page = new TabPage(form.Text);
-            form.TopLevel = false;
-            form.FormBorderStyle = FormBorderStyle.None;
-            form.Dock = DockStyle.Fill;
-            page.Controls.Add(form);
+            page.Controls.Add(handler.Host);
+            bool first = form.Parent != handler.Host;
+            if (first)
+            {
+                form.TopLevel = false;
+                form.FormBorderStyle = FormBorderStyle.None;
+                form.Dock = DockStyle.Fill;
+                handler.Host.Controls.Add(form);
+            }
             EventHandler follow = (s, e) => page.Text = form.Text;
             form.TextChanged += follow;
             pane.Tabs.TabPages.Add(page);
@@ -248,7 +251,8 @@ namespace WeifenLuo.WinFormsUI.Docking
             pane.Pages[handler] = page;
             pane.TextFollowers[handler] = follow;
             handler.SetPanel(this);
-            form.Show();
+            if (first)
+                form.Show();
         }
 
         /// <summary>
@@ -271,9 +275,18 @@ namespace WeifenLuo.WinFormsUI.Docking
             ApplyTheme();
         }
 
-        /// <summary>Side panes may take two thirds of the panel at most, so the middle pane keeps room.</summary>
+        /// <summary>
+        /// Side panes may take two thirds of the panel at most, so the middle pane keeps room. Not
+        /// while the panel is hidden: its size then is not the one it shows with, and the panes
+        /// would stay shrunk.
+        /// </summary>
         protected override void OnLayout(LayoutEventArgs levent)
         {
+            if (!Visible)
+            {
+                base.OnLayout(levent);
+                return;
+            }
             FitPanes(_panes.Where(p => p.Dock == DockStyle.Left || p.Dock == DockStyle.Right).Select(p => p.Tabs).ToList(),
                      Width, c => c.Width, (c, v) => c.Width = v);
             FitPanes(_panes.Where(p => p.Dock == DockStyle.Top || p.Dock == DockStyle.Bottom).Select(p => p.Tabs).ToList(),
