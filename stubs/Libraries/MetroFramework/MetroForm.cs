@@ -52,11 +52,18 @@ namespace MetroFramework.Forms
             set { _appName = value; base.Text = Caption(); }
         }
 
-        /// <summary>The window text; a main window's caption adds " - AppName" to it.</summary>
+        /// <summary>The window text; a main window's caption adds " - AppName" to it. A MetroForm draws its
+        /// title inside the window, so a caption the text brings (ControlBox off) must not eat the client area.</summary>
         public override string Text
         {
             get { return _text; }
-            set { _text = value ?? ""; base.Text = Caption(); }
+            set
+            {
+                _text = value ?? "";
+                Size clientSize = ClientSize;
+                base.Text = Caption();
+                if (!IsHandleCreated) ClientSize = clientSize;
+            }
         }
 
         private string Caption()

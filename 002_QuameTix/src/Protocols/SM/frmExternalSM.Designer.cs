@@ -308,7 +308,7 @@ namespace QuameTix.Protocols.SM
             this.l_availableUnits.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.l_availableUnits.AutoSize = true;
             this.l_availableUnits.ForeColor = System.Drawing.Color.Black;
-            this.l_availableUnits.Location = new System.Drawing.Point(158, 360);
+            this.l_availableUnits.Location = new System.Drawing.Point(190, 360);
             this.l_availableUnits.Name = "l_availableUnits";
             this.l_availableUnits.Size = new System.Drawing.Size(15, 19);
             this.l_availableUnits.TabIndex = 141;
