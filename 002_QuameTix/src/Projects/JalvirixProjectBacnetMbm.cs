@@ -1123,7 +1123,7 @@ namespace QuameTix.Projects
             if (indexRow == -1 || mInternal._bacObjects.Count == 0) {
                 mInternal.CreateBacNetObject("", BacnetType.AV, false, 95, 255, -1, -1, mInternal._bacObjects.Count, mInternal._bacObjects.Count, isFixed: false, isVirtual: false);
                 mInternal.objectsCount++;
-                mExternal.CreateMBMObject(mExternal._mbmObjects.Count, mExternal._mbmObjects.Count, 0, 0, 3, 6, 16, 0, 0, 0, 1, 0, isFixed: false, isVirtual: false);
+                mExternal.CreateMBMObject(mExternal._mbmObjects.Count, mExternal._mbmObjects.Count, 0, mExternal._rtuDevices.Count > 0 ? 0 : -1, 3, 6, 16, 0, 0, 0, 1, 0, isFixed: false, isVirtual: false);
                 mExternal.objectsCount++;
                 mInternal.PopulateRow(ref dataGridViewRow, mExternal.objectsCount - 1);
                 mExternal.PopulateRow(ref dataGridViewRow, mInternal.objectsCount - 1);
@@ -1135,7 +1135,7 @@ namespace QuameTix.Projects
             int configID = mInternal._bacObjects[indexRow].ConfigID + 1;
             mInternal.CreateBacNetObject("", BacnetType.AV, false, 95, 255, -1, -1, configID, configID, isFixed: false, isVirtual: false);
             mInternal.objectsCount++;
-            mExternal.CreateMBMObject(configID, configID, 0, 0, 3, 6, 16, 0, 0, 0, 1, 0, isFixed: false, isVirtual: false);
+            mExternal.CreateMBMObject(configID, configID, 0, mExternal._rtuDevices.Count > 0 ? 0 : -1, 3, 6, 16, 0, 0, 0, 1, 0, isFixed: false, isVirtual: false);
             mExternal.objectsCount++;
             mInternal._bacObjects = mInternal._bacObjects.OrderBy((BACNetSrvObject x) => x.ConfigID).ToList();
             mExternal._mbmObjects = mExternal._mbmObjects.OrderBy((MbmObject o) => o.configID).ToList();

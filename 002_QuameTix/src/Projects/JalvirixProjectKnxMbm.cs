@@ -841,7 +841,7 @@ namespace QuameTix.Projects
             {
                 mInternal.CreateKNXObject(mInternal._knxObjects.Count, mInternal._knxObjects.Count, "1.001: switch", "", true, false, false, true, false, true, 3, 0, null, "", false, false);
                 mInternal.objectsCount++;
-                mExternal.CreateMBMObject(mExternal._mbmObjects.Count, mExternal._mbmObjects.Count, 0, 0, 3, 6, 16, 0, 0, 0, 1, 0, false, false);
+                mExternal.CreateMBMObject(mExternal._mbmObjects.Count, mExternal._mbmObjects.Count, 0, mExternal._rtuDevices.Count > 0 ? 0 : -1, 3, 6, 16, 0, 0, 0, 1, 0, false, false);
                 mExternal.objectsCount++;
                 newRow = new DataGridViewRow();
                 // This only works because both counts were just increased together; either count
@@ -860,7 +860,7 @@ namespace QuameTix.Projects
                 int intId = mInternal._knxObjects[indexRow].ConfigID + 1;
                 mInternal.CreateKNXObject(intId, intId, "1.001: switch", "", true, false, false, true, false, true, 3, 0, null, "", false, false);
                 mInternal.objectsCount++;
-                mExternal.CreateMBMObject(intId, intId, 0, 0, 3, 6, 16, 0, 0, 0, 1, 0, false, false);
+                mExternal.CreateMBMObject(intId, intId, 0, mExternal._rtuDevices.Count > 0 ? 0 : -1, 3, 6, 16, 0, 0, 0, 1, 0, false, false);
                 mExternal.objectsCount++;
                 mInternal._knxObjects = mInternal._knxObjects.OrderBy(x => x.ConfigID).ToList();
                 mExternal._mbmObjects = mExternal._mbmObjects.OrderBy(o => o.configID).ToList();

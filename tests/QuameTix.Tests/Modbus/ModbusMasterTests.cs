@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Xml;
+using QuameTix.Projects;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using Xunit;
@@ -32,6 +34,23 @@ namespace QuameTix.Tests.Modbus
             Assert.Equal(MbmObjectType.FLOAT, signal.format);
             Assert.Equal(2, signal.byteOrder);
             Assert.Equal(100, signal.address);
+        }
+
+        [Theory]
+        [InlineData("KNX - Modbus Master")]
+        [InlineData("BACnet Server - Modbus Master")]
+        public void A_signal_inserted_before_any_rtu_device_exists_gets_no_device(string template)
+        {
+            JalvirixProject project = ProjectFiles.New(template);
+            project.CreateNewRow(-1);
+            project.CreateNewRow(0);
+
+            XmlDocument doc = new XmlDocument();
+            XmlElement node = doc.CreateElement("ExternalProtocol");
+            project.GetExternalXMLNode(ref node, doc);
+            XmlNodeList indexes = node.SelectNodes("Signals/*/DeviceIndex");
+            Assert.Equal(2, indexes.Count);
+            Assert.All(indexes.Cast<XmlNode>(), n => Assert.Equal("-1", n.InnerText));
         }
     }
 }
