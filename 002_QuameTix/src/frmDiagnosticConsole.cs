@@ -140,7 +140,8 @@ namespace QuameTix
                 // being enumerated; adding to a List<T> during foreach throws
                 // InvalidOperationException.
                 _mutex.WaitOne();
-
+                try
+                {
                 foreach (Tuple<string, MessageCategory> message in builder)
                 {
                     // This method already runs on the UI thread through the Invoke in
@@ -148,7 +149,8 @@ namespace QuameTix
                     this.Invoke(
                         new Action(() =>  { lb_consoleInfo.AddNewItemToListBox(message, cb_autoScroll.Checked);  }));
                 }
-                _mutex.ReleaseMutex();
+                }
+                finally { _mutex.ReleaseMutex(); } // a failed line no longer keeps the console's lock (the device's reader then waited for good)
             }
 
             // When the view is paused (viewEnabled false) the batch is skipped, and
