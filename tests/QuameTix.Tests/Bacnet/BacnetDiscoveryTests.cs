@@ -25,47 +25,25 @@ namespace QuameTix.Tests.Bacnet
 
         public BacnetDiscoveryTests()
         {
-            Directory.CreateDirectory(_folder);
-            string busFile = Path.Combine(_folder, "busdevices.txt");
-            File.WriteAllLines(busFile, new[]
+            string busFile = TestSupport.WriteBusDevices(_folder, new[]
             {
                 "1BC MEDIA? * IP",
                 "1BC BUSSCAN * DEVINST[1001]:MAC[7F000001BAC0]:NET[0]:VENDOR[Vendor 1]",
                 "1BC BUSSCAN * DEVINST[1002]:MAC[7F000001BAC1]:NET[0]:VENDOR[Vendor 2]",
             });
-            var settings = new DeviceSettings();
-            settings["Port"] = "0";
-            settings["UdpPort"] = "-1";
-            settings["Password"] = "admin";
-            settings["BusDevices"] = busFile;
-            settings["DataFolder"] = Path.Combine(_folder, "data");
-            _device = new Device(settings);
-            _device.Start();
+            _device = TestSupport.StartGateway(TestSupport.GatewaySettings("admin", Path.Combine(_folder, "data"), busFile));
             _comm.ConnectionStablished += (s, e) => _connected.Set();
         }
 
         public void Dispose()
         {
-            _comm.Disconnect();
-            // The link's reader leaves only after its current read; the next test shares it.
-            Thread.Sleep(1500);
-            _device.Dispose();
-            Directory.Delete(_folder, true);
+            TestSupport.StopGateway(_comm, _device, _folder);
         }
 
         [Fact]
         public void Scan_through_the_gateway_finds_the_devices_on_its_BACnet_IP_network()
         {
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                Assert.Equal(ConnectionError.None, _comm.ConnectIPTCP("127.0.0.1", _device.Port, "admin", out string error));
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            TestSupport.Connect(_comm, _device, "admin");
             Assert.True(_connected.Wait(30000));
 
             BacComm bacComm = new BacComm(_comm, "1BC");

@@ -25,49 +25,26 @@ namespace QuameTix.Tests.Dali
 
         public DaliGatewayTests()
         {
-            Directory.CreateDirectory(_folder);
-            string bus = Path.Combine(_folder, "bus.txt");
-            File.WriteAllLines(bus, new[]
+            string bus = TestSupport.WriteBusDevices(_folder, new[]
             {
                 "1DL A:BUSSCAN * SA[00];T[01];RA[00EA47]",
                 "1DL A:BUSSCAN * SA[FF];T[06];RA[3C1200]",
                 "1DL A:SETSA RA[3C1200] OK"
             });
-            DeviceSettings settings = new DeviceSettings();
-            settings["Port"] = "0";
-            settings["UdpPort"] = "-1";
-            settings["Password"] = "admin";
-            settings["DataFolder"] = _folder;
-            settings["BusDevices"] = bus;
-            _device = new Device(settings);
-            _device.Start();
+            _device = TestSupport.StartGateway(TestSupport.GatewaySettings("admin", _folder, bus));
 
             ManualResetEventSlim connected = new ManualResetEventSlim();
             _comm.NewCommMessage += (s, e) => { };
             _comm.ConnectionStablished += (s, e) => connected.Set();
             _comm.ConnectionRefused += (s, e) => { };
             _comm.ConnectionLoss += (s, e) => { };
-            // The link's reader is a BackgroundWorker, which must not start under xunit's
-            // synchronization context.
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                Assert.Equal(ConnectionError.None, _comm.ConnectIPTCP("127.0.0.1", _device.Port, "admin", out string error));
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            TestSupport.Connect(_comm, _device, "admin");
             Assert.True(connected.Wait(Timeout));
         }
 
         public void Dispose()
         {
-            _comm.Disconnect();
-            Thread.Sleep(1500);
-            _device.Dispose();
-            Directory.Delete(_folder, true);
+            TestSupport.StopGateway(_comm, _device, _folder);
         }
 
         [Fact]

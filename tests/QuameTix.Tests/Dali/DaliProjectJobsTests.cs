@@ -46,33 +46,9 @@ namespace QuameTix.Tests.Dali
         {
             string path = Path.Combine(Path.GetTempPath(), "dali_" + Guid.NewGuid().ToString("N") + ".ibmaps");
             doc.Save(path);
-            ProjectParser parser = new ProjectParser();
-            Assert.True(parser.InitializeProject(path, out Project_Error error, false));
+            JalvirixProject project = TestSupport.OpenProject(path);
             File.Delete(path);
-            JalvirixProject project = parser.Project;
-            project.UpdateSignalsGridView += (s, e) => { };
-            project.UpdateThisSignalGridView += (s, e) => { };
-            project.UpdateNeedSave += (s, e) => { };
-            project.StopUpdateSignalsGridView += (s, e) => { };
-            if (project.NeedRecreateSignals(project.HeaderVersion))
-                project.RecreateSignals(project.HeaderVersion);
             return project;
-        }
-
-        // Saved as frmMain saves: the protocol nodes written by the project replace the read ones.
-        private static XmlDocument Save(JalvirixProject project, XmlDocument read)
-        {
-            XmlDocument saved = (XmlDocument)read.Clone();
-            XmlElement root = saved.DocumentElement;
-            XmlElement internalNode = saved.CreateElement("InternalProtocol");
-            internalNode.SetAttribute("ProtocolType", project.GetInternalTabName());
-            project.GetInternalXMLNode(ref internalNode, saved);
-            root.ReplaceChild(internalNode, root.SelectSingleNode("InternalProtocol"));
-            XmlElement externalNode = saved.CreateElement("ExternalProtocol");
-            externalNode.SetAttribute("ProtocolType", project.GetExternalTabName());
-            project.GetExternalXMLNode(ref externalNode, saved);
-            root.ReplaceChild(externalNode, root.SelectSingleNode("ExternalProtocol"));
-            return saved;
         }
 
         private static int Signals(XmlDocument doc, int ecgIndex) =>
@@ -90,7 +66,7 @@ namespace QuameTix.Tests.Dali
             int firstError = -1;
             Assert.True(project.CheckProject(ref firstError, false, out ErrorCheckProject error, out string message), message + " " + firstError);
 
-            XmlDocument saved = Save(project, template);
+            XmlDocument saved = TestSupport.SaveProject(project, template);
             Assert.Equal(28, Signals(saved, 0));
             Assert.Equal(28 + 14, Signals(saved, 1));
             Assert.True(saved.SelectNodes("Project/ExternalProtocol/Signals/Signal[GroupIndex='1']").Count > 0);
@@ -99,7 +75,7 @@ namespace QuameTix.Tests.Dali
             Assert.Equal(names.Count, names.Distinct().Count());
             Assert.Contains("UA01_Actual Level", names);
 
-            XmlDocument reopened = Save(Open(saved), saved);
+            XmlDocument reopened = TestSupport.SaveProject(Open(saved), saved);
             Assert.Equal(saved.SelectSingleNode("Project/ExternalProtocol").OuterXml, reopened.SelectSingleNode("Project/ExternalProtocol").OuterXml);
             Assert.Equal(names, reopened.SelectNodes("//BACnetObject/BACName").Cast<XmlNode>().Select(n => n.InnerText).ToList());
             XmlElement unit = (XmlElement)reopened.SelectSingleNode("//ECGList/ECG[@Index='0']");
@@ -119,10 +95,10 @@ namespace QuameTix.Tests.Dali
             int firstError = -1;
             Assert.True(project.CheckProject(ref firstError, false, out ErrorCheckProject error, out string message), message + " " + firstError);
 
-            XmlDocument saved = Save(project, template);
+            XmlDocument saved = TestSupport.SaveProject(project, template);
             Assert.True(Signals(saved, 0) > Signals(saved, 1));
             Assert.True(Signals(saved, 1) > 0);
-            Assert.Equal(saved.OuterXml, Save(Open(saved), saved).OuterXml);
+            Assert.Equal(saved.OuterXml, TestSupport.SaveProject(Open(saved), saved).OuterXml);
         }
 
         [Fact]
@@ -133,7 +109,7 @@ namespace QuameTix.Tests.Dali
             AddUnit(template, 1, DaliTypeEcg.FLUORESCENT, 1, "");
             ((XmlElement)template.SelectSingleNode("//GroupList/Group[@Index='4']")).SetAttribute("Enabled", "True");
             JalvirixProjectMbsDali project = Assert.IsType<JalvirixProjectMbsDali>(Open(template));
-            XmlDocument before = Save(project, template);
+            XmlDocument before = TestSupport.SaveProject(project, template);
 
             // The handler of the DALI form's type change (ModifyECGUpdate), with unit 1 made LED.
             DaliEcg led = JalvirixDali.CreateDefaultECG(new System.Collections.Generic.List<DaliEcg>(), 1, "Lamp 1");
@@ -144,7 +120,7 @@ namespace QuameTix.Tests.Dali
             typeof(JalvirixProjectMbsDali).GetMethod("ModifyDeviceUpdate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(project, new object[] { led, new MyEventArgs(0, 1) });
 
-            XmlDocument after = Save(project, template);
+            XmlDocument after = TestSupport.SaveProject(project, template);
             Assert.Equal(Signals(before, 0), Signals(after, 0));
             Assert.Equal(Signals(before, -1), Signals(after, -1));
             Assert.Equal(Signals(before, 1) + 14, Signals(after, 1));

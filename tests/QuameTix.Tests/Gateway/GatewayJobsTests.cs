@@ -30,26 +30,15 @@ namespace QuameTix.Tests.Gateway
 
         public GatewayJobsTests()
         {
-            var settings = new DeviceSettings();
-            settings["Port"] = "0";
-            settings["UdpPort"] = "-1";
-            settings["Password"] = "s3cret";
+            var settings = TestSupport.GatewaySettings("s3cret", _dataFolder);
             settings["AdminPassword"] = "adm1n";
             settings["APPNAME"] = "IBOX-KNX-DALI";
             settings["APPVERSION"] = "1.2.0.0";
             settings["HwTests"] = "RTC;BATTERY;RAM";
             settings["HwTestsFailing"] = "BATTERY";
-            settings["DataFolder"] = _dataFolder;
-            _device = new Device(settings);
-            _device.Start();
+            _device = TestSupport.StartGateway(settings);
 
-            _comm.NewCommMessage += (s, e) =>
-            {
-                lock (_lines)
-                    _lines.Add((string)s);
-                if (((string)s).Contains("INFO:END"))
-                    _infoEnd.Set();
-            };
+            TestSupport.KeepLines(_comm, _lines, _infoEnd);
             _comm.ConnectionStablished += (s, e) => { };
             _comm.ConnectionRefused += (s, e) => { };
             _comm.ConnectionLoss += (s, e) => { };
@@ -57,29 +46,13 @@ namespace QuameTix.Tests.Gateway
             _comm.IncrementReceiveData += (s, e) => { };
             _comm.IncrementSendFirmware += (s, e) => { };
 
-            // The link's reader is a BackgroundWorker, which must not start under xunit's
-            // synchronization context.
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                string error;
-                Assert.Equal(ConnectionError.None, _comm.ConnectIPTCP("127.0.0.1", _device.Port, "s3cret", out error));
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            TestSupport.Connect(_comm, _device, "s3cret");
             Assert.True(_infoEnd.Wait(Timeout));
         }
 
         public void Dispose()
         {
-            _comm.Disconnect();
-            // The reader worker leaves only after its current read; see GatewayLinkTests.
-            Thread.Sleep(1500);
-            _device.Dispose();
-            Directory.Delete(_dataFolder, true);
+            TestSupport.StopGateway(_comm, _device, _dataFolder);
         }
 
         private static JalvirixProject OpenKnxDali()

@@ -29,23 +29,12 @@ namespace QuameTix.Tests.Gateway
 
         public GatewayLinkTests()
         {
-            var settings = new DeviceSettings();
-            settings["Port"] = "0";
-            settings["UdpPort"] = "-1";
-            settings["Password"] = "s3cret";
+            var settings = TestSupport.GatewaySettings("s3cret", _dataFolder);
             settings["APPNAME"] = "IBOX-KNX-DALI";
             settings["StoreSize"] = "300000";
-            settings["DataFolder"] = _dataFolder;
-            _device = new Device(settings);
-            _device.Start();
+            _device = TestSupport.StartGateway(settings);
 
-            _comm.NewCommMessage += (s, e) =>
-            {
-                lock (_lines)
-                    _lines.Add((string)s);
-                if (((string)s).Contains("INFO:END"))
-                    _infoEnd.Set();
-            };
+            TestSupport.KeepLines(_comm, _lines, _infoEnd);
             _comm.ConnectionStablished += (s, e) => _connected.Set();
             _comm.ConnectionRefused += (s, e) => _refused.Set();
             _comm.ConnectionLoss += (s, e) => { };
@@ -53,29 +42,12 @@ namespace QuameTix.Tests.Gateway
 
         public void Dispose()
         {
-            _comm.Disconnect();
-            // V6CommObject's reader worker leaves only after its current read (up to ~1.3 s); one
-            // still running would read the next test's link, which shares the static streams.
-            Thread.Sleep(1500);
-            _device.Dispose();
-            Directory.Delete(_dataFolder, true);
+            TestSupport.StopGateway(_comm, _device, _dataFolder);
         }
 
         private void Connect(string password)
         {
-            // The link's reader is a BackgroundWorker; started under xunit's synchronization
-            // context, the test would wait for it to end, which it does only at Disconnect.
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                string error;
-                Assert.Equal(ConnectionError.None, _comm.ConnectIPTCP("127.0.0.1", _device.Port, password, out error));
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            TestSupport.Connect(_comm, _device, password);
         }
 
         private static byte[] Zip(int size)

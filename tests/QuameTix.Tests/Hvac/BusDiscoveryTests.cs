@@ -31,9 +31,7 @@ namespace QuameTix.Tests.Hvac
 
         public BusDiscoveryTests()
         {
-            Directory.CreateDirectory(_folder);
-            string bus = Path.Combine(_folder, "bus.txt");
-            File.WriteAllLines(bus, new[]
+            string bus = TestSupport.WriteBusDevices(_folder, new[]
             {
                 "1FV BUSSCAN * REFR[2]:OU[65]:M/S[MASTER]:SYSTEM_TYPE[0]",
                 "1FV BUSSCAN * REFR[2]:IU[4]:DISPLAY_ICON[0]:CAPACITY[28]",
@@ -44,37 +42,17 @@ namespace QuameTix.Tests.Hvac
                 "1HS BUSSCAN * MODEL[IU]:OU[1]:IU[1]",
                 "1PA CABUSSCAN=BUSSCAN * LNK[0]:TYPE[VRF]:CC[40]:ADDR[842]:SLAVES[843,FEFE,FEFE,FEFE,FEFE,FEFE,FEFE]",
             });
-            var settings = new DeviceSettings();
-            settings["Port"] = "0";
-            settings["UdpPort"] = "-1";
-            settings["Password"] = "pw";
-            settings["DataFolder"] = _folder;
-            settings["BusDevices"] = bus;
-            _device = new Device(settings);
-            _device.Start();
+            _device = TestSupport.StartGateway(TestSupport.GatewaySettings("pw", _folder, bus));
             _comm.ConnectionStablished += (s, e) => _connected.Set();
             _comm.ConnectionLoss += (s, e) => { };
 
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                string error;
-                Assert.Equal(ConnectionError.None, _comm.ConnectIPTCP("127.0.0.1", _device.Port, "pw", out error));
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            TestSupport.Connect(_comm, _device, "pw");
             Assert.True(_connected.Wait(30000));
         }
 
         public void Dispose()
         {
-            _comm.Disconnect();
-            Thread.Sleep(1500);
-            _device.Dispose();
-            Directory.Delete(_folder, true);
+            TestSupport.StopGateway(_comm, _device, _folder);
         }
 
         /// <summary>

@@ -25,49 +25,28 @@ namespace QuameTix.Tests.Hvac
 
         public HsDiscoveryTests()
         {
-            Directory.CreateDirectory(_folder);
-            string bus = Path.Combine(_folder, "bus.txt");
-            File.WriteAllLines(bus, new[]
+            string bus = TestSupport.WriteBusDevices(_folder, new[]
             {
                 "1HS BUSSCAN * MODEL[OU]:OU[1]:IU[0]",
                 "1HS BUSSCAN * MODEL[IU]:OU[1]:IU[3]",
                 "1HS BUSSCAN * MODEL[IU]:OU[2]:IU[1]",
             });
-            var settings = new DeviceSettings();
-            settings["Port"] = "0";
-            settings["UdpPort"] = "-1";
-            settings["Password"] = "pw";
+            var settings = TestSupport.GatewaySettings("pw", _folder, bus);
             settings["APPNAME"] = "HS-AC-BAC";
-            settings["DataFolder"] = _folder;
-            settings["BusDevices"] = bus;
-            _device = new Device(settings);
-            _device.Start();
+            _device = TestSupport.StartGateway(settings);
             _comm.ConnectionStablished += (s, e) => _connected.Set();
             _comm.ConnectionLoss += (s, e) => { };
         }
 
         public void Dispose()
         {
-            _comm.Disconnect();
-            Thread.Sleep(1500);
-            _device.Dispose();
-            Directory.Delete(_folder, true);
+            TestSupport.StopGateway(_comm, _device, _folder);
         }
 
         [Fact]
         public void A_scan_lists_the_indoor_units_the_bus_reports()
         {
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                string error;
-                Assert.Equal(ConnectionError.None, _comm.ConnectIPTCP("127.0.0.1", _device.Port, "pw", out error));
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            TestSupport.Connect(_comm, _device, "pw");
 
             Assert.True(_connected.Wait(30000));
             using (frmDiscoverHs form = new frmDiscoverHs(_comm, 64, false))

@@ -23,36 +23,11 @@ namespace QuameTix.Tests.Hvac
     {
         private static readonly string Templates = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates");
 
-        // Opened the way frmMain opens a project: read, then the signals of the version rebuilt.
-        private static JalvirixProject Open(string path)
-        {
-            ProjectParser parser = new ProjectParser();
-            Project_Error error;
-            Assert.True(parser.InitializeProject(path, out error, false));
-            JalvirixProject project = parser.Project;
-            project.UpdateSignalsGridView += (s, e) => { };
-            project.UpdateThisSignalGridView += (s, e) => { };
-            project.UpdateNeedSave += (s, e) => { };
-            project.StopUpdateSignalsGridView += (s, e) => { };
-            if (project.NeedRecreateSignals(project.HeaderVersion))
-                project.RecreateSignals(project.HeaderVersion);
-            return project;
-        }
-
         private static XmlDocument Save(JalvirixProject project, string templatePath)
         {
-            XmlDocument saved = new XmlDocument();
-            saved.Load(templatePath);
-            XmlElement root = saved.DocumentElement;
-            XmlElement internalNode = saved.CreateElement("InternalProtocol");
-            internalNode.SetAttribute("ProtocolType", project.GetInternalTabName());
-            project.GetInternalXMLNode(ref internalNode, saved);
-            root.ReplaceChild(internalNode, root.SelectSingleNode("InternalProtocol"));
-            XmlElement externalNode = saved.CreateElement("ExternalProtocol");
-            externalNode.SetAttribute("ProtocolType", project.GetExternalTabName());
-            project.GetExternalXMLNode(ref externalNode, saved);
-            root.ReplaceChild(externalNode, root.SelectSingleNode("ExternalProtocol"));
-            return saved;
+            XmlDocument read = new XmlDocument();
+            read.Load(templatePath);
+            return TestSupport.SaveProject(project, read);
         }
 
         private static void AssertChecked(JalvirixProject project)
@@ -73,7 +48,7 @@ namespace QuameTix.Tests.Hvac
                 // Saved by this version: opening it rebuilds no signals.
                 ((XmlElement)saved.SelectSingleNode("/Project/Header")).SetAttribute("Version", QuameTix.JalvirixUtils.VersioningUtils.GetSWVersion());
                 saved.Save(path);
-                T reopened = Assert.IsType<T>(Open(path));
+                T reopened = Assert.IsType<T>(TestSupport.OpenProject(path));
                 Assert.Equal(saved.OuterXml, Save(reopened, path).OuterXml);
                 return reopened;
             }
@@ -103,7 +78,7 @@ namespace QuameTix.Tests.Hvac
         public void Knx_fujitsu_units_from_a_scan_get_their_signals_and_are_saved_and_opened_again()
         {
             string template = Path.Combine(Templates, "KNX - Fujitsu VRF.tmpl");
-            JalvirixProjectKnxFj project = Assert.IsType<JalvirixProjectKnxFj>(Open(template));
+            JalvirixProjectKnxFj project = Assert.IsType<JalvirixProjectKnxFj>(TestSupport.OpenProject(template));
             int general = project.mInternal._knxObjects.Count;
             List<FjAirUnit> units = new List<FjAirUnit>
             {
@@ -132,7 +107,7 @@ namespace QuameTix.Tests.Hvac
         public void Knx_mitsubishi_group_checked_in_the_tree_gets_its_signals_and_is_saved_and_opened_again()
         {
             string template = Path.Combine(Templates, "KNX - Mitsubishi Electric.tmpl");
-            JalvirixProjectKnxMe project = Assert.IsType<JalvirixProjectKnxMe>(Open(template));
+            JalvirixProjectKnxMe project = Assert.IsType<JalvirixProjectKnxMe>(TestSupport.OpenProject(template));
 
             using (Form form = project.LoadExternalForm())
             {
@@ -156,7 +131,7 @@ namespace QuameTix.Tests.Hvac
         public void Knx_panasonic_line_units_from_a_scan_get_their_signals_are_edited_and_saved_and_opened_again()
         {
             string template = Path.Combine(Templates, "KNX - Panasonic.tmpl");
-            JalvirixProjectKnxPA project = Assert.IsType<JalvirixProjectKnxPA>(Open(template));
+            JalvirixProjectKnxPA project = Assert.IsType<JalvirixProjectKnxPA>(TestSupport.OpenProject(template));
 
             using (Form form = project.LoadExternalForm())
             {
@@ -189,7 +164,7 @@ namespace QuameTix.Tests.Hvac
         public void Knx_samsung_unit_typed_in_the_form_gets_its_signals_and_is_saved_and_opened_again()
         {
             string template = Path.Combine(Templates, "KNX - Samsung NASA.tmpl");
-            JalvirixProjectKnxSm project = Assert.IsType<JalvirixProjectKnxSm>(Open(template));
+            JalvirixProjectKnxSm project = Assert.IsType<JalvirixProjectKnxSm>(TestSupport.OpenProject(template));
             int broadcast = project.mInternal._knxObjects.Count;
 
             using (Form form = project.LoadExternalForm())

@@ -30,39 +30,6 @@ namespace QuameTix.Tests.Hvac
             return doc;
         }
 
-        // Opened the way frmMain opens a project: read, then the signals of the version rebuilt.
-        private static JalvirixProject Open(string path)
-        {
-            ProjectParser parser = new ProjectParser();
-            Project_Error error;
-            Assert.True(parser.InitializeProject(path, out error, false));
-            JalvirixProject project = parser.Project;
-            project.UpdateSignalsGridView += (s, e) => { };
-            project.UpdateThisSignalGridView += (s, e) => { };
-            project.UpdateNeedSave += (s, e) => { };
-            project.StopUpdateSignalsGridView += (s, e) => { };
-            if (project.NeedRecreateSignals(project.HeaderVersion))
-            {
-                project.RecreateSignals(project.HeaderVersion);
-            }
-            return project;
-        }
-
-        private static XmlDocument Save(JalvirixProject project, XmlDocument read)
-        {
-            XmlDocument saved = (XmlDocument)read.Clone();
-            XmlElement root = saved.DocumentElement;
-            XmlElement internalNode = saved.CreateElement("InternalProtocol");
-            internalNode.SetAttribute("ProtocolType", project.GetInternalTabName());
-            project.GetInternalXMLNode(ref internalNode, saved);
-            root.ReplaceChild(internalNode, root.SelectSingleNode("InternalProtocol"));
-            XmlElement externalNode = saved.CreateElement("ExternalProtocol");
-            externalNode.SetAttribute("ProtocolType", project.GetExternalTabName());
-            project.GetExternalXMLNode(ref externalNode, saved);
-            root.ReplaceChild(externalNode, root.SelectSingleNode("ExternalProtocol"));
-            return saved;
-        }
-
         [Fact]
         public void Unit_enabled_in_the_hisense_form_gets_its_signals_which_are_saved_and_opened_again()
         {
@@ -70,7 +37,7 @@ namespace QuameTix.Tests.Hvac
             string path = Path.Combine(Path.GetTempPath(), "mbshs_" + Guid.NewGuid().ToString("N") + ".ibmaps");
             template.Save(path);
 
-            JalvirixProjectMbsHs project = Assert.IsType<JalvirixProjectMbsHs>(Open(path));
+            JalvirixProjectMbsHs project = Assert.IsType<JalvirixProjectMbsHs>(TestSupport.OpenProject(path));
             Assert.Equal(CompId.HS_AC_MBS, project.CompatibilityID);
             // The five broadcast signals come first.
             Assert.Equal(5, project.mInternal.MbsObjects.Count);
@@ -94,10 +61,10 @@ namespace QuameTix.Tests.Hvac
             string message;
             Assert.True(project.CheckProject(ref firstError, false, out checkError, out message), message);
 
-            XmlDocument saved = Save(project, template);
+            XmlDocument saved = TestSupport.SaveProject(project, template);
             string again = Path.ChangeExtension(path, ".again.ibmaps");
             saved.Save(again);
-            XmlDocument savedAgain = Save(Open(again), saved);
+            XmlDocument savedAgain = TestSupport.SaveProject(TestSupport.OpenProject(again), saved);
             Assert.Equal(saved.OuterXml, savedAgain.OuterXml);
         }
 
@@ -106,7 +73,7 @@ namespace QuameTix.Tests.Hvac
         {
             string path = Path.Combine(Path.GetTempPath(), "mbshs_" + Guid.NewGuid().ToString("N") + ".ibmaps");
             TemplateWithUnits().Save(path);
-            JalvirixProjectMbsHs project = (JalvirixProjectMbsHs)Open(path);
+            JalvirixProjectMbsHs project = (JalvirixProjectMbsHs)TestSupport.OpenProject(path);
             using (frmExternalHs form = (frmExternalHs)project.LoadExternalForm())
             {
                 project.LoadExternalConfigOptions(form);
@@ -137,7 +104,7 @@ namespace QuameTix.Tests.Hvac
         {
             string path = Path.Combine(Path.GetTempPath(), "mbshs_" + Guid.NewGuid().ToString("N") + ".ibmaps");
             TemplateWithUnits().Save(path);
-            JalvirixProjectMbsHs project = (JalvirixProjectMbsHs)Open(path);
+            JalvirixProjectMbsHs project = (JalvirixProjectMbsHs)TestSupport.OpenProject(path);
             using (frmExternalHs form = (frmExternalHs)project.LoadExternalForm())
             {
                 project.LoadExternalConfigOptions(form);

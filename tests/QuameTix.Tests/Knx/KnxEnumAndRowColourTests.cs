@@ -45,22 +45,7 @@ namespace QuameTix.Tests.Knx
         [Fact]
         public void Knx_modbus_rows_on_no_device_are_drawn_in_a_visible_grey()
         {
-            XmlDocument doc = new XmlDocument();
-            doc.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - Modbus Master.tmpl"));
-            XmlElement device = doc.CreateElement("Device");
-            device.SetAttribute("Index", "0");
-            device.SetAttribute("Name", "Device 1");
-            device.SetAttribute("SlaveNum", "1");
-            device.SetAttribute("Timeout", "1000");
-            device.SetAttribute("Enabled", "True");
-            doc.SelectSingleNode("Project/ExternalProtocol/RTUDevices").AppendChild(device);
-            string path = Path.Combine(Path.GetTempPath(), "knxmbm_" + Guid.NewGuid().ToString("N") + ".tmpl");
-            doc.Save(path);
-            ProjectParser parser = new ProjectParser();
-            Project_Error error;
-            Assert.True(parser.InitializeProject(path, out error, false));
-            File.Delete(path);
-            JalvirixProject project = parser.Project;
+            JalvirixProject project = KnxMbmProjectTests.OpenTemplate();
 
             // The first row is on the device; the rows inserted after it are on none yet.
             project.CreateNewRow();

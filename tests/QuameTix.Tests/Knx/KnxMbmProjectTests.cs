@@ -9,7 +9,7 @@ namespace QuameTix.Tests.Knx
     [Collection("WinForms")]
     public class KnxMbmProjectTests
     {
-        private static JalvirixProject OpenTemplate()
+        internal static JalvirixProject OpenTemplate()
         {
             string template = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - Modbus Master.tmpl");
             // A new signal row points at the first RTU device, so the project gets one first, as a

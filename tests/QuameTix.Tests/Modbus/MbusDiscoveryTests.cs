@@ -29,9 +29,7 @@ namespace QuameTix.Tests.Modbus
 
         public MbusDiscoveryTests()
         {
-            Directory.CreateDirectory(_folder);
-            string bus = Path.Combine(_folder, "bus.txt");
-            File.WriteAllLines(bus, new[]
+            string bus = TestSupport.WriteBusDevices(_folder, new[]
             {
                 "1MU BUSSCAN * TYPE[P]:ADDR[5]:ID[12345678]:MAN[ELS]:VER[30]:MED[04]",
                 "1MU BUSSCAN * TYPE[P]:ADDR[12]:ID[87654321]:MAN[KAM]:VER[1A]:MED[07]",
@@ -41,25 +39,16 @@ namespace QuameTix.Tests.Modbus
                 "1MU DISCOVER P,12 TYPE[P]:ADDR[12]:ID[87654321]:MAN[KAM]:VER[1A]:MED[07]:NUM[0]:DESC[Volume]:SCALE[m3]:UNITS[m3]",
                 "1MU DISCOVER P,12 TYPE[P]:ADDR[12]:ID[87654321]:MAN[KAM]:VER[1A]:MED[07]:NUM[1]:DESC[Flow]:SCALE[INST]:UNITS[m3/h]",
             });
-            var settings = new DeviceSettings();
-            settings["Port"] = "0";
-            settings["UdpPort"] = "-1";
-            settings["Password"] = "pw";
+            var settings = TestSupport.GatewaySettings("pw", _folder, bus);
             settings["APPNAME"] = "IBOX-KNX-MBUS";
-            settings["DataFolder"] = _folder;
-            settings["BusDevices"] = bus;
-            _device = new Device(settings);
-            _device.Start();
+            _device = TestSupport.StartGateway(settings);
             _comm.ConnectionStablished += (s, e) => _connected.Set();
             _comm.ConnectionLoss += (s, e) => { };
         }
 
         public void Dispose()
         {
-            _comm.Disconnect();
-            Thread.Sleep(1500);
-            _device.Dispose();
-            Directory.Delete(_folder, true);
+            TestSupport.StopGateway(_comm, _device, _folder);
         }
 
         private static void Click(frmDiscoverMbus form, string handler)
@@ -70,17 +59,7 @@ namespace QuameTix.Tests.Modbus
         [Fact]
         public void The_meters_a_scan_finds_are_imported_with_their_registers()
         {
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                string error;
-                Assert.Equal(ConnectionError.None, _comm.ConnectIPTCP("127.0.0.1", _device.Port, "pw", out error));
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            TestSupport.Connect(_comm, _device, "pw");
             Assert.True(_connected.Wait(30000));
 
             ProjectParser parser = new ProjectParser();

@@ -49,22 +49,6 @@ namespace QuameTix.Tests.Spine
             return path;
         }
 
-        // The protocol sections of a read project, written again the way the program saves them.
-        private static XmlDocument Save(JalvirixProject project, XmlDocument read)
-        {
-            XmlDocument saved = (XmlDocument)read.Clone();
-            XmlElement root = saved.DocumentElement;
-            XmlElement internalNode = saved.CreateElement("InternalProtocol");
-            internalNode.SetAttribute("ProtocolType", project.GetInternalTabName());
-            project.GetInternalXMLNode(ref internalNode, saved);
-            root.ReplaceChild(internalNode, root.SelectSingleNode("InternalProtocol"));
-            XmlElement externalNode = saved.CreateElement("ExternalProtocol");
-            externalNode.SetAttribute("ProtocolType", project.GetExternalTabName());
-            project.GetExternalXMLNode(ref externalNode, saved);
-            root.ReplaceChild(externalNode, root.SelectSingleNode("ExternalProtocol"));
-            return saved;
-        }
-
         private static JalvirixProject Read(string path)
         {
             ProjectParser parser = new ProjectParser();
@@ -86,14 +70,14 @@ namespace QuameTix.Tests.Spine
             Assert.Equal("plant_room", project.ProjectName);
             Assert.Equal("RoomGW", project.ConfigName);
 
-            XmlDocument saved = Save(project, read);
+            XmlDocument saved = TestSupport.SaveProject(project, read);
             Assert.Equal(read.DocumentElement.SelectSingleNode("InternalProtocol").OuterXml, saved.DocumentElement.SelectSingleNode("InternalProtocol").OuterXml);
             Assert.Equal(read.DocumentElement.SelectSingleNode("ExternalProtocol").OuterXml, saved.DocumentElement.SelectSingleNode("ExternalProtocol").OuterXml);
 
             // The saved file reads back to the same project again.
             string again = Path.ChangeExtension(path, ".again.ibmaps");
             saved.Save(again);
-            XmlDocument savedAgain = Save(Read(again), saved);
+            XmlDocument savedAgain = TestSupport.SaveProject(Read(again), saved);
             Assert.Equal(saved.OuterXml, savedAgain.OuterXml);
         }
 
