@@ -77,5 +77,27 @@ namespace QuameTix.Tests.Dali
             Assert.True(changed.Wait(Timeout));
             dali.StopComms();
         }
+
+        [Fact]
+        public void ScanStartsWhenTheReplyComesAtOnce()
+        {
+            DaliComm dali = new DaliComm(_comm, DaliPortType.A);
+            dali.InitializeComms(_comm);
+            ManualResetEventSlim scanned = new ManualResetEventSlim();
+            dali.ScannedECG += (s, e) => { };
+            dali.ScanFailed += (s, e) => { };
+            dali.ScanFinished += (s, e) => scanned.Set();
+            // The command goes out, and its whole reply is handed up, before StartScan's own send returns.
+            bool finishedInSend = false;
+            _comm.ShowConsole += (s, e) =>
+            {
+                _comm.SendString((string)s);
+                finishedInSend = scanned.Wait(Timeout);
+            };
+
+            Assert.True(dali.StartScan(DaliPortType.A));
+            Assert.True(finishedInSend);
+            dali.StopComms();
+        }
     }
 }

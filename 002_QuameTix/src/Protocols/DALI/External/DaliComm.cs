@@ -549,10 +549,9 @@ namespace QuameTix.Protocols.DALI.External
             // _port, so both must name the same port.
             string sendMessage = "1DL:" + DALI_COMM_HEADER +":"+ JalvirixDali.GetPortTypeString(portType) + ":BUSSCAN";
 
-            _mComm.SendString(sendMessage, true);
-
             // Sets the flag that lets the next acknowledgement start collecting scan results.
             startingScan = true;
+            _mComm.SendString(sendMessage, true);
 
             return true;
         }
