@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Projects;
@@ -72,6 +74,39 @@ namespace QuameTix.Tests.Lon
             Assert.Equal(2 + switchItems, opened._lonObjects.Count);
             Assert.True(opened._lonObjects[0].isVirtual);
             Assert.All(opened._lonObjects, o => Assert.Equal(0, o.deviceIndex));
+        }
+
+        [Fact]
+        public void Xif_imported_on_the_form_of_a_new_project_is_saved_with_it()
+        {
+            JalvirixProject project = ProjectFiles.New("BACnet Server - LON");
+            project.UpdateNeedSave += (s, e) => { };
+            project.UpdateSignalsGridView += (s, e) => { };
+            Form form = project.LoadExternalForm();
+            project.LoadExternalConfigOptions(form);
+            string xif = WriteXif(Xif);
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            using (Timer timer = new Timer { Interval = 50 })
+            {
+                // The import dialog loads the file as its Browse does, then saves.
+                timer.Tick += (s, e) =>
+                {
+                    frmXifTemplates dialog = Application.OpenForms.OfType<frmXifTemplates>().FirstOrDefault(f => f.Modal);
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    typeof(frmXifTemplates).GetMethod("LoadXIFFile", flags).Invoke(dialog, new object[] { xif });
+                    typeof(frmXifTemplates).GetMethod("b_save_Click", flags).Invoke(dialog, new object[] { null, EventArgs.Empty });
+                };
+                timer.Start();
+                typeof(frmExternalLon).GetMethod("b_importXIF_Click", flags).Invoke(form, new object[] { null, EventArgs.Empty });
+            }
+
+            JalvirixProject reopened = ProjectFiles.SaveAndOpen(project, "BACnet Server - LON");
+            reopened.StopUpdateSignalsGridView += (s, e) => { };
+            Form external = reopened.LoadExternalForm();
+            reopened.LoadExternalConfigOptions(external);
+            Assert.Equal(Path.GetFileNameWithoutExtension(xif), ((frmExternalLon)external).tv_devices.Nodes[0].Nodes[0].Text);
         }
 
         [Theory]

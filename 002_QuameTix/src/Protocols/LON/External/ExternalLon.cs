@@ -224,6 +224,8 @@ namespace QuameTix.Protocols.LON.External
 
             //Expand parent nodes
             externalForm.tv_devices.ExpandAll();
+            // The root starts selected, so the import panel shows and devices are added under it.
+            externalForm.tv_devices.SelectedNode = externalForm.tv_devices.Nodes[0];
             externalForm.autoCheckNode = false;
             return;
         }
