@@ -101,9 +101,8 @@ namespace QuameTix
         /// </summary>
         public static void InitializeMessageManager()
         {
-            // A fresh buffer replaces the old one, so text appended to the previous instance but
-            // not yet copied is dropped.
-            JalvirixLog.Messages = new System.Text.StringBuilder();
+            // The buffer is kept, so text appended before the worker starts is written.
+            JalvirixLog.Messages = JalvirixLog.Messages ?? new System.Text.StringBuilder();
             JalvirixLog.MessagesManager = new JalvirixLog.MessageManager();
             // A foreground thread, so the process waits for the pending text to be flushed before
             // it exits.
@@ -591,13 +590,15 @@ namespace QuameTix
                     finalTextToWrite.AppendFormat("[{0}]{1}{2}{3}", DateTime.Now.ToString("HH:mm:ss.fff"), '\t', line, System.Environment.NewLine);
                 }
             }
-            // An empty buffer means no worker is draining, so a new one is started before
-            // appending. The check and the append are not under the lock.
-            if (Messages == null || Messages.Length == 0)
+            // An empty buffer means no worker is draining, so a new one is started after
+            // appending, to find the text there. The check and the append are not under the lock.
+            bool startWorker = Messages == null || Messages.Length == 0;
+            Messages = Messages ?? new System.Text.StringBuilder();
+            Messages.Append(finalTextToWrite.ToString());
+            if (startWorker)
             {
                 InitializeMessageManager();
             }
-            Messages.Append(finalTextToWrite.ToString());
         }
 
 
