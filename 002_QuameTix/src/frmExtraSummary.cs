@@ -76,18 +76,25 @@ namespace QuameTix
             foreach (DataGridViewColumn column in colInternal)
             {
                 // The clone is added rather than the project's column, because a
-                // DataGridViewColumn can belong to only one grid at a time.
-                dgv_summary.Columns.Add((DataGridViewColumn)column.Clone());
+                // DataGridViewColumn can belong to only one grid at a time. Mono's clone keeps
+                // the same header cell, so the clone gets a copy of its own.
+                DataGridViewColumn clone = (DataGridViewColumn)column.Clone();
+                clone.HeaderCell = (DataGridViewColumnHeaderCell)column.HeaderCell.Clone();
+                dgv_summary.Columns.Add(clone);
             }
 
             foreach (DataGridViewColumn column in colExternal)
             {
-                dgv_summary.Columns.Add((DataGridViewColumn)column.Clone());
+                DataGridViewColumn clone = (DataGridViewColumn)column.Clone();
+                clone.HeaderCell = (DataGridViewColumnHeaderCell)column.HeaderCell.Clone();
+                dgv_summary.Columns.Add(clone);
             }
 
             foreach (DataGridViewColumn column in colExtra)
             {
-                dgv_summary.Columns.Add((DataGridViewColumn)column.Clone());
+                DataGridViewColumn clone = (DataGridViewColumn)column.Clone();
+                clone.HeaderCell = (DataGridViewColumnHeaderCell)column.HeaderCell.Clone();
+                dgv_summary.Columns.Add(clone);
             }
 
             // Groups are identified purely by index ranges: internal columns are [0, nI), external

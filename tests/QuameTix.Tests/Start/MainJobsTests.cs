@@ -384,7 +384,7 @@ namespace QuameTix.Tests.Start
         }
 
         [Fact]
-        public void The_extra_protocol_adds_its_tab_and_its_summary()
+        public void The_extra_protocol_adds_its_tab_and_its_summary_which_leaves_the_main_grid_its_header_cells()
         {
             frmMain main = Open(FromTemplate("BACnet Server - KNX"));
             TabControl config = (TabControl)Get(main, "ct_configControlTab");
@@ -399,8 +399,11 @@ namespace QuameTix.Tests.Start
                 Assert.Equal(Extra_Protocol.MBS, Project(main).ExtraProtocol);
                 Assert.Equal(pages + 1, config.TabPages.Count);
 
+                List<DataGridView> owners = Grid(main).Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderCell.DataGridView).ToList();
                 Click(main, "b_internalExtraSummary_Click");
                 Assert.Contains(dialogs.Shown, f => f is frmExtraSummary);
+                // The summary's columns have header cells of their own: the main grid's stay where they were.
+                Assert.Equal(owners, Grid(main).Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderCell.DataGridView));
             }
         }
 
