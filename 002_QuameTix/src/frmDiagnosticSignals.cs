@@ -620,9 +620,9 @@ namespace QuameTix
 
 
                 string value = "";
-                if (dgv_signals.Rows[e.RowIndex].Cells[e.ColumnIndex].Value != null)
+                if (dgv_signals.Rows[e.RowIndex].Cells[e.ColumnIndex].EditedFormattedValue != null)
                 {
-                    value = dgv_signals.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
+                    value = dgv_signals.Rows[e.RowIndex].Cells[e.ColumnIndex].EditedFormattedValue.ToString();
                 }
 
 
