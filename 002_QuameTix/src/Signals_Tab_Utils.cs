@@ -54,13 +54,11 @@ namespace QuameTix
 			cb_autoBacName.Focus();
 		}
 
-		/// <summary>
-		/// The sender is cast to AutoEnumStruct, so this handler throws if it is wired to a plain
-		/// button click.
-		/// </summary>
 		private void b_enum_Click(object sender, EventArgs e)
 		{
-			AutoEnumStruct autoEnumStruct = (AutoEnumStruct)sender;
+			AutoEnumStruct autoEnumStruct = new AutoEnumStruct();
+			autoEnumStruct.StartIndex = 0;
+			autoEnumStruct.Increment = 1;
 
 			ApplyAutoEnum(autoEnumStruct);
 		}

@@ -1378,6 +1378,7 @@ namespace QuameTix.Projects
             dgv.AutoEnumBacInstance += new EventHandler(AutoEnumBacInstance);
             dgv.cb_autoBacName.Checked = mInternal.autoBacName;
             dgv.AutoEnumKNX += AutoEnumKNX;
+            dgv.AutoEnumRegister += AutoEnumRegister;
             return dgv;
         }
 
@@ -1442,6 +1443,17 @@ namespace QuameTix.Projects
 
             mInternal.AutoEnumBACInstance(autoEnumConfig.StartIndex, autoEnumConfig.Increment);
             UpdateNeedSave(sender, e);
+        }
+
+        public void AutoEnumRegister(object sender, MyEventArgs e)
+        {
+            AutoEnumStruct autoEnumConfig = (AutoEnumStruct)sender;
+            DataGridViewSelectedCellCollection selectedCells = (DataGridViewSelectedCellCollection)e.Args[0];
+
+            if (mInternal.AutoEnumRegisters(autoEnumConfig.StartIndex, autoEnumConfig.Increment, selectedCells, 0))
+            {
+                UpdateNeedSave(sender, e);
+            }
         }
 
         public void AutoEnumKNX(object sender, MyEventArgs e)

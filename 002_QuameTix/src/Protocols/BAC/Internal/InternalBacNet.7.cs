@@ -1331,5 +1331,27 @@ namespace QuameTix.Protocols.BAC.Internal
                 eventHandler.Invoke(cellModificationModel, new EventArgs());
             }
         }
+
+        /// <summary>
+        /// Numbers the instances of the selected instance cells from startIndex by increment, in
+        /// the order of the signals table.
+        /// </summary>
+        internal bool AutoEnumRegisters(int startIndex, int increment, DataGridViewSelectedCellCollection cellCollection, int colOffset)
+        {
+            List<DataGridViewCell> cells = cellCollection.Cast<DataGridViewCell>()
+                .Where(c => c.ColumnIndex == COL_BACID + colOffset).OrderBy(c => c.RowIndex).ToList();
+            int instance = startIndex;
+            foreach (DataGridViewCell cell in cells)
+            {
+                int index = Convert.ToInt32(cell.OwningRow.Cells[0].Value) - 1;
+                BACNetSrvObject tempobj = new BACNetSrvObject(_bacObjects[index]);
+                tempobj.BacInstance = instance;
+                tempobj.ObjectID = JalvirixBACnet.GetObjectID(tempobj.TypeIndex, tempobj.BacInstance);
+                _bacObjects[index] = tempobj;
+                UpdateObjectInDataGridView(new CellModificationModel { ColIndex = COL_BACID, ObjIndex = tempobj.ConfigID, NewValue = instance.ToString() }, new EventArgs());
+                instance += increment;
+            }
+            return cells.Count > 0;
+        }
     }
 }
