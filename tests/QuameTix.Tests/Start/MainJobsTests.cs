@@ -250,6 +250,50 @@ namespace QuameTix.Tests.Start
             Assert.Equal(9f, grid.DefaultCellStyle.Font.Size);
         }
 
+        /// <summary>Answers the numbering dialogs: the first numbers from 10 by 1, any later one is cancelled.</summary>
+        private static Dialogs NumberFromTen()
+        {
+            int shown = 0;
+            return new Dialogs().On<frmAutoEnum>(f =>
+            {
+                ((NumericUpDown)f.Controls.Find("nb_startValue", true)[0]).Value = 10;
+                ((Button)f.Controls.Find(shown++ == 0 ? "b_save" : "b_cancel", true)[0]).PerformClick();
+            });
+        }
+
+        /// <summary>Selects the cells of a column in every row and clicks the Signals tab's Enum button.</summary>
+        private static void Enumerate(frmMain main, int column)
+        {
+            ((NumericUpDown)Get(main, "n_rowsAdd")).Value = 2;
+            Click(main, "b_insertMultipleRows_Click");
+            Pump(() => Grid(main).Rows.Count == 2);
+            WaitSignals(main);
+            Grid(main).ClearSelection();
+            foreach (DataGridViewRow row in Grid(main).Rows)
+                row.Cells[column].Selected = true;
+            using (NumberFromTen())
+                Click(((Control)Get(main, "fl_specific_controls")).Controls[0], "b_enum_Click");
+            WaitSignals(main);
+        }
+
+        [Fact]
+        public void The_Enum_button_numbers_the_selected_BACnet_server_instances()
+        {
+            frmMain main = Open(FromTemplate("BACnet Server - KNX"));
+            Protocols.BAC.Internal.InternalBacNet server = (Protocols.BAC.Internal.InternalBacNet)Project(main).GetInternalProtocol();
+            Enumerate(main, server.COL_BACID);
+            Assert.Equal(new[] { 10, 11 }, server._bacObjects.Select(o => o.BacInstance));
+        }
+
+        [Fact]
+        public void The_BACnet_client_numbering_reaches_the_main_form()
+        {
+            frmMain main = Open(FromTemplate("KNX - BACnet Client"));
+            Protocols.BAC.External.ExternalBacNet client = (Protocols.BAC.External.ExternalBacNet)Get(Project(main), "mExternal");
+            Enumerate(main, ((Protocols.KNX.Internal.InternalKnx)Project(main).GetInternalProtocol()).columnsCount + client.COL_INSTANCE);
+            Assert.Equal(new[] { 10, 11 }, client._bacObjects.Select(o => o.bacInstance));
+        }
+
         [Fact]
         public void Signals_configuration_hides_the_columns_unticked()
         {

@@ -680,7 +680,7 @@ namespace QuameTix.Protocols.BAC.External
                 UpdateObjectInDataGridView?.Invoke(model, new EventArgs());
                 instance += increment;
             }
-            AutoEnumRegistersHandler?.Invoke(this, new EventArgs());
+            AutoEnumRegistersHandler?.Invoke(new QuameTix.Common.AutoEnumStruct { StartIndex = startIndex, Increment = increment }, new EventArgs());
             return true;
         }
 
