@@ -1792,6 +1792,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void ExceptionTypeValidated(object sender, EventArgs e)
         {
+            if (currentSelectedException == -1) return;
             SavecurrentException(currentSelectedException);
         }
 
@@ -1801,6 +1802,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void rb_excCalendarID_Validating(object sender, CancelEventArgs e)
         {
+            if (currentSelectedException == -1) return;
             if (_schedules[currentSelectedSchedule].ExceptionEventList[currentSelectedException].CalendarId == -1)
             {
                 cb_calendarID.SelectedIndex = 0;
@@ -2397,6 +2399,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void WeekSchedValidated(object sender, EventArgs e)
         {
+            if (lb_weekSchedTimeValues.SelectedIndex == -1) return;
             SaveWeekTimeValue(cb_weekSchedDay.SelectedIndex,lb_weekSchedTimeValues.SelectedIndex);
             LoadWeekDayTimeValueInfo(lb_weekSchedTimeValues.SelectedIndex, cb_weekSchedDay.SelectedIndex);
             lb_weekSchedTimeValues.Items.Clear();
