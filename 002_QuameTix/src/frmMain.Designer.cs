@@ -1994,7 +1994,6 @@ namespace QuameTix {
             // 
             this.tp_signalsTab.BackColor = System.Drawing.Color.White;
             this.tp_signalsTab.Controls.Add(this.tableLayoutPanel1);
-            this.tp_signalsTab.Controls.Add(this.b_insertRow);
             resources.ApplyResources(this.tp_signalsTab, "tp_signalsTab");
             this.tp_signalsTab.ForeColor = System.Drawing.Color.Black;
             this.tp_signalsTab.Name = "tp_signalsTab";
@@ -2126,6 +2125,7 @@ namespace QuameTix {
             this.fl_signals.Controls.Add(this.b_signalsFontSize);
             this.fl_signals.Controls.Add(this.b_export);
             this.fl_signals.Controls.Add(this.b_import);
+            this.fl_signals.Controls.Add(this.b_insertRow);
             this.fl_signals.Controls.Add(this.b_signalsConfig);
             this.fl_signals.Controls.Add(this.cb_signalsHideDisabled);
             this.fl_signals.Name = "fl_signals";
