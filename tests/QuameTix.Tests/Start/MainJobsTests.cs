@@ -261,8 +261,9 @@ namespace QuameTix.Tests.Start
             });
         }
 
-        /// <summary>Selects the cells of a column in every row and clicks the Signals tab's Enum button.</summary>
-        private static void Enumerate(frmMain main, int column)
+        /// <summary>Selects the cells of a column in every row and clicks the Signals tab's Enum button, or the cell's own
+        /// button; returns how many dialogs showed.</summary>
+        private static int Enumerate(frmMain main, int column, bool cellButton = false)
         {
             ((NumericUpDown)Get(main, "n_rowsAdd")).Value = 2;
             Click(main, "b_insertMultipleRows_Click");
@@ -271,9 +272,15 @@ namespace QuameTix.Tests.Start
             Grid(main).ClearSelection();
             foreach (DataGridViewRow row in Grid(main).Rows)
                 row.Cells[column].Selected = true;
-            using (NumberFromTen())
-                Click(((Control)Get(main, "fl_specific_controls")).Controls[0], "b_enum_Click");
-            WaitSignals(main);
+            using (Dialogs dialogs = NumberFromTen())
+            {
+                if (cellButton)
+                    ((DataGridViewOptionsButtonCell)Grid(main).Rows[0].Cells[column]).ButtonClickHandler(null, null);
+                else
+                    Click(((Control)Get(main, "fl_specific_controls")).Controls[0], "b_enum_Click");
+                WaitSignals(main);
+                return dialogs.Shown.Count;
+            }
         }
 
         [Fact]
@@ -290,7 +297,7 @@ namespace QuameTix.Tests.Start
         {
             frmMain main = Open(FromTemplate("KNX - BACnet Client"));
             Protocols.BAC.External.ExternalBacNet client = (Protocols.BAC.External.ExternalBacNet)Get(Project(main), "mExternal");
-            Enumerate(main, ((Protocols.KNX.Internal.InternalKnx)Project(main).GetInternalProtocol()).columnsCount + client.COL_INSTANCE);
+            Assert.Equal(1, Enumerate(main, ((Protocols.KNX.Internal.InternalKnx)Project(main).GetInternalProtocol()).columnsCount + client.COL_INSTANCE, true));
             Assert.Equal(new[] { 10, 11 }, client._bacObjects.Select(o => o.bacInstance));
         }
 

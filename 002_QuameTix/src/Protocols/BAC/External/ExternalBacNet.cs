@@ -484,10 +484,12 @@ namespace QuameTix.Protocols.BAC.External
             row.Cells.Add(typeCell);
             typeCell.ReadOnly = obj.isFixed || obj.isVirtual;
 
-            cell = new DataGridViewTextBoxCell();
-            cell.Value = JalvirixBACnet.GetInstanceString(obj.bacInstance);
-            row.Cells.Add(cell);
-            cell.ReadOnly = obj.isFixed || obj.isVirtual;
+            // The instance cell's button asks frmMain for the numbering of the selected instances.
+            DataGridViewOptionsButtonCell cellButton = new DataGridViewOptionsButtonCell();
+            cellButton.ButtonClickHandler = (o, e) => AutoEnumRegistersHandler?.Invoke(new QuameTix.Common.AutoEnumStruct { Increment = 1, StartIndex = 0, MaxValue = JalvirixBACnet.MAX_BACINSTANCE }, e);
+            cellButton.Value = JalvirixBACnet.GetInstanceString(obj.bacInstance);
+            row.Cells.Add(cellButton);
+            cellButton.ReadOnly = obj.isFixed || obj.isVirtual;
         }
 
         /// <summary>
@@ -680,7 +682,6 @@ namespace QuameTix.Protocols.BAC.External
                 UpdateObjectInDataGridView?.Invoke(model, new EventArgs());
                 instance += increment;
             }
-            AutoEnumRegistersHandler?.Invoke(new QuameTix.Common.AutoEnumStruct { StartIndex = startIndex, Increment = increment }, new EventArgs());
             return true;
         }
 
