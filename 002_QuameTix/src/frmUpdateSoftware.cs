@@ -40,7 +40,17 @@ namespace QuameTix
             l_title.Text = string.Format("A new version of {0} is available", JalvirixUpdater.AppTitle);
             l_versions.Text = string.Format("Version {0} is available. You have version {1}.",
                 JalvirixUpdater.CurrentVersion, JalvirixUpdater.InstalledVersion);
-            tb_changelog.Text = JalvirixUpdater.ChangeLogURL ?? "";
+            // The box shows the change log's text, fetched from its address on the web service;
+            // without it the offer still shows, with the box empty.
+            try
+            {
+                using (JalvirixWebClient client = new JalvirixWebClient { Timeout = 10000 })
+                    tb_changelog.Text = client.DownloadString(JalvirixUpdater.ChangeLogURL);
+            }
+            catch (Exception)
+            {
+                tb_changelog.Text = "";
+            }
 
             cb_remindLater.Items.Clear();
             cb_remindLater.Items.Add("In 1 hour");
