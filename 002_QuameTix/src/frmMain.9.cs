@@ -527,6 +527,7 @@ namespace QuameTix
                     {
                         DisconnectFromDevice();
                     }
+                    saveProjectPath = null;
                     while (dgv_signals.Rows.Count > 0)
                     {
                         dgv_signals.Rows.RemoveAt(0);

@@ -348,10 +348,9 @@ namespace QuameTix.Tests.Start
             Assert.True(new FileInfo(ede).Length > 0);
         }
 
-        [Fact]
-        public void A_V4_folder_opens_as_a_project_whose_disabled_device_rows_hide()
+        /// <summary>A V4 project folder (KNX to Modbus master, one signal) read as frmImportV4 reads it.</summary>
+        private V4Project V4Folder()
         {
-            frmMain main = Open(MbsKnxProject(1));
             string folder = Path.Combine(_dir, "v4");
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "Project.ini"), "[Project]\r\nDesc=Boiler room\r\nModified=2015-03-20 10:11:12\r\nSent=-\r\nModifiedVersion=4.2\r\nProt=Modbus\r\n[EIB]\r\nIP=127.0.0.1\r\nNetMask=255.255.255.0\r\nGateway=0.0.0.0\r\n");
@@ -359,6 +358,14 @@ namespace QuameTix.Tests.Start
             File.WriteAllText(Path.Combine(folder, "Modbus.dat"), "LinkBox signals\r\n\r\nObjetos=1\r\n\r\n1\t1\t3-Read holding registers\t-\t10\t-\tBoiler temperature\t5-Float 2 bytes\t1/1/1\t\tR\tW\tT\t\t0\r\n");
             V4Project v4 = new V4Project();
             Assert.True(JalvirixV4.LoadV4ProjectFromPath(ref v4, folder));
+            return v4;
+        }
+
+        [Fact]
+        public void A_V4_folder_opens_as_a_project_whose_disabled_device_rows_hide()
+        {
+            frmMain main = Open(MbsKnxProject(1));
+            V4Project v4 = V4Folder();
 
             // As LoadProjectFromV4 does once the folder is chosen.
             Grid(main).Rows.Clear();
@@ -381,6 +388,26 @@ namespace QuameTix.Tests.Start
             }
             ((CheckBox)Get(main, "cb_signalsHideDisabled")).Checked = false;
             Assert.All(Grid(main).Rows.Cast<DataGridViewRow>(), r => Assert.True(r.Visible));
+        }
+
+        [Fact]
+        public void A_V4_import_leaves_no_save_path()
+        {
+            // The file of the project open before is not where the imported one saves. (The test
+            // host has no entry assembly, beside which a new project's default dock layout is read:
+            // the import reads the project, then reports that layout and stops.)
+            frmMain main = Open(MbsKnxProject(1));
+            using (new Dialogs().On<frmImportV4>(f =>
+            {
+                typeof(frmImportV4).GetField("_v4Proj", All).SetValue(f, V4Folder());
+                Click(f, "b_save_Click");
+            }))
+            {
+                Call(main, "LoadProjectFromV4", "");
+            }
+            WaitSignals(main);
+            Assert.Equal(External_Protocol.MBM, Project(main)._externalProtocol);
+            Assert.Null(Get(main, "saveProjectPath"));
         }
 
         [Fact]
@@ -465,6 +492,28 @@ namespace QuameTix.Tests.Start
         private static string VersioningUtilsVersion()
         {
             return "Version " + JalvirixUtils.VersioningUtils.GetSWVersion();
+        }
+
+        [Fact]
+        public void A_KNX_Modbus_Master_project_closes()
+        {
+            // Mono validates every control on close, the Modbus master form's TCP node fields too.
+            frmMain main = Open(FromTemplate("KNX - Modbus Master"));
+            Exception unhandled = null;
+            ThreadExceptionEventHandler handler = (s, e) => unhandled = e.Exception;
+            Application.ThreadException += handler;
+            try
+            {
+                using (new Dialogs { Answer = DialogResult.No })
+                    main.Close();
+            }
+            finally
+            {
+                Application.ThreadException -= handler;
+            }
+            Assert.Null(unhandled);
+            Assert.True(main.IsDisposed);
+            _forms.Remove(main);
         }
 
         [Fact]

@@ -398,8 +398,17 @@ namespace QuameTix.Protocols.MB.External
             UpdateDevicesTreeView(Convert.ToInt32(l_devID.Text), parentNodeIndex);
         }
 
+        /// <summary>
+        /// The TCP node fields hold a node only while a TCP root is selected. Mono validates every
+        /// control on close, these fields too when no TCP node is selected.
+        /// </summary>
+        private bool IsTCPNodeSelected => tv_devices.SelectedNode != null && tv_devices.SelectedNode.Parent == null && tv_devices.SelectedNode.Index > 0;
+
         private void UpdateTCPNode(object sender, EventArgs e)
         {
+            if (!IsTCPNodeSelected)
+                return;
+
             SaveThisTCPNode(Convert.ToInt32(tv_devices.SelectedNode.Index - 1));
 
             // Listeners receive a shallow copy of the whole node list, not just the changed node.
@@ -414,6 +423,9 @@ namespace QuameTix.Protocols.MB.External
         /// </summary>
         private void UpdateTCPNodeNoRefresh(object sender, EventArgs e)
         {
+            if (!IsTCPNodeSelected)
+                return;
+
             SaveThisTCPNode(Convert.ToInt32(tv_devices.SelectedNode.Index - 1));
 
             ModifyTCPNode?.Invoke(tcpNodes.ToList(), e);
@@ -974,6 +986,9 @@ namespace QuameTix.Protocols.MB.External
 
         private void tb_tcpIP_Validating(object sender, CancelEventArgs e)
         {
+            if (!IsTCPNodeSelected)
+                return;
+
             MetroTextBox tb = (MetroTextBox)sender;
             IPAddress ipAddress;
             // Cancelling keeps the focus in the box and stops Validated, so UpdateTCPNode never
@@ -1275,7 +1290,7 @@ namespace QuameTix.Protocols.MB.External
 
         private void tb_tcpName_Validating(object sender, CancelEventArgs e)
         {
-            if (tv_devices.SelectedNode == null)
+            if (!IsTCPNodeSelected)
                 return;
 
             int tcpNodeIndex = tv_devices.SelectedNode.Index;
