@@ -196,7 +196,7 @@ namespace QuameTix
         {
             try
             {
-                string usbProjectPath = JalvirixUtils.FileUtils.OpenFileDialog("", JalvirixUtils.FileUtils.EDialogFilter.ProjectFile, "Open file", false);
+                string usbProjectPath = JalvirixUtils.FileUtils.OpenFileDialog("", JalvirixUtils.FileUtils.EDialogFilter.UsbMapsProject, "Open file", false);
 
                 if (File.Exists(usbProjectPath))
                 {
