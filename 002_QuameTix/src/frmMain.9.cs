@@ -196,7 +196,7 @@ namespace QuameTix
         {
             try
             {
-                string usbProjectPath = JalvirixUtils.FileUtils.OpenFileDialog("", JalvirixUtils.FileUtils.EDialogFilter.ProjectFile, "Open file", false);
+                string usbProjectPath = JalvirixUtils.FileUtils.OpenFileDialog("", JalvirixUtils.FileUtils.EDialogFilter.UsbMapsProject, "Open file", false);
 
                 if (File.Exists(usbProjectPath))
                 {
@@ -527,6 +527,7 @@ namespace QuameTix
                     {
                         DisconnectFromDevice();
                     }
+                    saveProjectPath = null;
                     while (dgv_signals.Rows.Count > 0)
                     {
                         dgv_signals.Rows.RemoveAt(0);
