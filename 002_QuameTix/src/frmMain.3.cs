@@ -615,7 +615,7 @@ namespace QuameTix
             File.Move(newProjectTempPath, saveProjectPath);
             // "Y" marks an external configuration uploaded to the device. Its XBL data is then
             // merged into the project, saved and reloaded.
-            bool externalUploaded = (connectedDevice.externalChanged == "Y");
+            bool externalUploaded = (connectedDevice?.externalChanged == "Y");
 
             NeedSave = false;
             bool projectLoaded = false;
