@@ -603,18 +603,16 @@ namespace SelroTor
             int j = 0;
             foreach (string item in serialPortsNames)
             {
-                // Names that do not start with "COM" leave a null entry, because j still advances.
-                // Trailing non-digits such as "COM3\0" are dropped. Callers must tolerate null
-                // entries.
+                // Names that do not start with "COM" are skipped; only the COM ports found are
+                // returned. Trailing non-digits such as "COM3\0" are dropped.
                 if (item.StartsWith("COM"))
                 {
                     string parsedNumberPort = item.Substring(3);
                     parsedNumberPort = new string(parsedNumberPort.TakeWhile(char.IsDigit).ToArray());
-                    availablePorts[j] = "COM" + parsedNumberPort;
+                    availablePorts[j++] = "COM" + parsedNumberPort;
                 }
-                j++;
             }
-            return availablePorts;
+            return availablePorts.Take(j).ToArray();
         }
 
         /// <summary>
