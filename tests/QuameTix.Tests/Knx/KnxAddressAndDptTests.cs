@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using System.Xml;
+using QuameTix.Projects;
 using QuameTix.Protocols.KNX;
 using Xunit;
 
@@ -25,6 +29,21 @@ namespace QuameTix.Tests.Knx
             // A listening list is valid only if every entry is.
             Assert.True(JalvirixKnx.CheckKNXAddresses("1/2/3,1/2/4"));
             Assert.False(JalvirixKnx.CheckKNXAddresses("1/2/3,1/9/4"));
+        }
+
+        [Fact]
+        public void The_physical_address_read_back_from_the_xbl_keeps_its_value()
+        {
+            // The template's physical address is 1.1.1 (4353), two different bytes.
+            string template = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "BACnet Server - KNX.tmpl");
+            JalvirixProject project = TestSupport.OpenProject(template);
+            byte[] xbl = JalvirixXBL.GenerateXBLFile(project);
+
+            JalvirixXBL.UpdateProjectInfoFromXBL(xbl, ref project);
+
+            XmlDocument read = new XmlDocument();
+            read.Load(template);
+            Assert.Equal("4353", TestSupport.SaveProject(project, read).SelectSingleNode("/Project/ExternalProtocol/IndAddress").InnerText);
         }
 
         [Fact]

@@ -1367,10 +1367,9 @@ namespace QuameTix.Protocols.KNX.External
         }
         internal void UpdateKNXParametersFromXBL(XBL.XblNode knxXBL)
         {
-            // The physical address is read with the bytes in stored order, without the reversal
-            // applied to the manufacturer ID below. CreateExternalXBLNode writes it byte-reversed,
-            // so a value written there only reads back unchanged when both bytes are equal.
-            physicalAddress = BitConverter.ToInt16(knxXBL.Items[0].rawContent, 0);
+            // The physical address is stored big-endian, as CreateExternalXBLNode writes it, so its
+            // bytes are reversed back.
+            physicalAddress = XBL.XBLParser.ReverseBytes(BitConverter.ToUInt16(knxXBL.Items[0].rawContent, 0));
 
             // Each key occupies exactly 4 bytes of a 12-byte block, in order key1, key2, key3.
             // This mirrors the layout written in CreateExternalXBLNode.
