@@ -460,8 +460,20 @@ namespace QuameTix
 			if (!string.IsNullOrEmpty(text))
 			{
 				byte[] xBLData = File.ReadAllBytes(text);
-				JalvirixXBL.UpdateProjectInfoFromXBL(xBLData, ref mProject);
+				LoadXBL(xBLData);
 			}
+		}
+
+		private void LoadXBL(byte[] xBLData)
+		{
+			JalvirixXBL.UpdateProjectInfoFromXBL(xBLData, ref mProject);
+			// The config forms show what the XBL brought, as when a project opens.
+			mProject.LoadInternalConfigOptions(p_configInternal.Controls[0]);
+			if (p_configExternal.Controls.Count > 0)
+			{
+				mProject.LoadExternalConfigOptions(p_configExternal.Controls[0]);
+			}
+			UpdateNeedSaveStatus(ct_mainControlTab.SelectedTab, true);
 		}
 
 		private void b_configConversions_Click(object sender, EventArgs e)

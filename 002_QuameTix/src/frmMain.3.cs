@@ -537,6 +537,15 @@ namespace QuameTix
 
         }
 
+        private void XBLReceivedOK(object sender, EventArgs e)
+        {
+            // The sender carries the XBL bytes. The receive ends as the others do.
+            this.Invoke(new Action(() => LoadXBL((byte[])sender)));
+            SetControlProperties(p_status, p_status.BackColor, p_status.Enabled, false);
+            SetSendReceiveButtonsConnected(_mComm.Connected);
+            DisconnectFromDevice();
+        }
+
         private void CompleteReceivedNOK(object sender, EventArgs e)
         {
             string messageError;

@@ -674,7 +674,7 @@ namespace QuameTix
             // A project alone is a complete file with an empty XBL block; a received XBL updates the open project.
             _mComm.ProjectReceivedOK += (s, e) => CompleteReceivedOK(new byte[8].Concat((byte[])s).ToArray(), e);
             _mComm.ProjectReceivedNOK += new EventHandler(CompleteReceivedNOK);
-            _mComm.XBLReceivedOK += (s, e) => { JalvirixXBL.UpdateProjectInfoFromXBL((byte[])s, ref mProject); CompleteSentOK(s, e); };
+            _mComm.XBLReceivedOK += new EventHandler(XBLReceivedOK);
             _mComm.XBLReceivedNOK += new EventHandler(CompleteReceivedNOK);
             _mComm.SendSponsStatus += new EventHandler(SendSponsStatus);
             _mComm.AppNameReceived += new EventHandler(AppNameReceived);

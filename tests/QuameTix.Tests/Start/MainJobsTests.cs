@@ -11,6 +11,8 @@ using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Enums;
 using QuameTix.Projects;
+using SelroTor;
+using SelroTor.Enums;
 using Xunit;
 
 namespace QuameTix.Tests.Start
@@ -309,6 +311,39 @@ namespace QuameTix.Tests.Start
             string imported = "";
             Assert.True(JalvirixUtils.ProjectUtils.SaveProjectFileData((byte[])import[1], ref imported));
             Assert.Equal(File.ReadAllText(path), File.ReadAllText(imported));
+        }
+
+        [Fact]
+        public void Receive_XBL_ends_without_a_reconnect_and_keeps_the_connection_password()
+        {
+            string data = Path.Combine(_dir, "gateway");
+            GatewayDevice.DeviceSettings settings = TestSupport.GatewaySettings("admin", data);
+            settings["APPNAME"] = "IBOX-BAC-KNX";
+            GatewayDevice.Device device = TestSupport.StartGateway(settings);
+            frmMain main = Open(FromTemplate("BACnet Server - KNX"));
+            V6CommObject comm = (V6CommObject)Get(main, "_mComm");
+            try
+            {
+                File.WriteAllBytes(Path.Combine(data, "config.xbl"), JalvirixXBL.GenerateXBLFile(Project(main)));
+                ((Control)Get(main, "tb_configPwd")).Text = "other1";
+                ((Control)Get(main, "tb_connectionDevice")).Text = "127.0.0.1:" + device.Port;
+                Call(main, "ConnectToDevice", ConnMode.TCP);
+                Pump(() => Get(main, "connectedDevice") != null);
+                ((RadioButton)Get(main, "rb_receiveXBL")).Checked = true;
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    Click(main, "b_receive_Click");
+                    Pump(() => !comm.Connected);
+                    // A message after the disconnect would show within this time.
+                    for (int i = 0; i < 200; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                    Assert.Empty(dialogs.Messages);
+                }
+                Assert.Equal("admin", ((Control)Get(main, "tb_connectionPwd")).Text);
+            }
+            finally
+            {
+                TestSupport.StopGateway(comm, device, data);
+            }
         }
 
         [Fact]
