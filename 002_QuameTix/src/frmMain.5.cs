@@ -419,12 +419,12 @@ namespace QuameTix
 
                 if (rowIndex != -1)
                 {
-                    if (dgv_signals.Rows[rowIndex].Cells[modifModel.ColIndex].IsInEditMode)
-                    {
-                        dgv_signals.Rows[rowIndex].Cells[modifModel.ColIndex].DetachEditingControl();
-                    }
                     dgv_signals.Rows[rowIndex].Cells[modifModel.ColIndex].Value = modifModel.NewValue;
                     dgv_signals.Rows[rowIndex].Cells[modifModel.ColIndex].ReadOnly = modifModel.ReadOnly;
+                    if (dgv_signals.Rows[rowIndex].Cells[modifModel.ColIndex].IsInEditMode)
+                    {
+                        dgv_signals.RefreshEdit(); // as below: a detached editor stayed blank on Mono
+                    }
                 }
             }
             else if (modifModel.RowIndex != -1)

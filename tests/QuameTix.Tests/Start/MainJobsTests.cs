@@ -261,21 +261,26 @@ namespace QuameTix.Tests.Start
             });
         }
 
-        /// <summary>Selects the cells of a column in every row and clicks the Signals tab's Enum button, or the cell's own
-        /// button; returns how many dialogs showed.</summary>
+        /// <summary>Selects the cells of a column in every row and clicks the Signals tab's Enum button, or, editing the
+        /// second cell, the cell's own button; returns how many dialogs showed.</summary>
         private static int Enumerate(frmMain main, int column, bool cellButton = false)
         {
             ((NumericUpDown)Get(main, "n_rowsAdd")).Value = 2;
             Click(main, "b_insertMultipleRows_Click");
             Pump(() => Grid(main).Rows.Count == 2);
             WaitSignals(main);
+            if (cellButton)
+            {
+                Grid(main).CurrentCell = Grid(main).Rows[1].Cells[column];
+                Grid(main).BeginEdit(true);
+            }
             Grid(main).ClearSelection();
             foreach (DataGridViewRow row in Grid(main).Rows)
                 row.Cells[column].Selected = true;
             using (Dialogs dialogs = NumberFromTen())
             {
                 if (cellButton)
-                    ((DataGridViewOptionsButtonCell)Grid(main).Rows[0].Cells[column]).ButtonClickHandler(null, null);
+                    ((DataGridViewOptionsButtonCell)Grid(main).Rows[1].Cells[column]).ButtonClickHandler(null, null);
                 else
                     Click(((Control)Get(main, "fl_specific_controls")).Controls[0], "b_enum_Click");
                 WaitSignals(main);
@@ -299,6 +304,8 @@ namespace QuameTix.Tests.Start
             Protocols.BAC.External.ExternalBacNet client = (Protocols.BAC.External.ExternalBacNet)Get(Project(main), "mExternal");
             Assert.Equal(1, Enumerate(main, ((Protocols.KNX.Internal.InternalKnx)Project(main).GetInternalProtocol()).columnsCount + client.COL_INSTANCE, true));
             Assert.Equal(new[] { 10, 11 }, client._bacObjects.Select(o => o.bacInstance));
+            Assert.Equal("11", Grid(main).EditingControl.Text);
+            Assert.True(Grid(main).EndEdit());
         }
 
         [Fact]
