@@ -1445,7 +1445,7 @@ namespace QuameTix.Projects
         private void InitializeUnits(object sender, EventArgs e)
         {
             List<FjAirUnit> unitList = (List<FjAirUnit>)sender;
-            this.mExternal._airUnits = unitList;
+            this.mExternal._airUnits = unitList.ConvertAll(x => new FjAirUnit(x));
             // Every unit signal is removed and only broadcast signals (airUnitID -1) are kept.
             // Deletion runs from the highest ConfigID down, because DeleteObject renumbers.
             foreach (FJObject signal in this.mExternal._fjObjects.Where(x => x.airUnitID != -1).ToList().OrderByDescending(x => x.configID).ToList())

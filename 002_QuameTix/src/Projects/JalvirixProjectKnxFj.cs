@@ -2153,7 +2153,7 @@ namespace QuameTix.Projects
         private void InitializeUnits(object sender, EventArgs e)
         {
             List<FjAirUnit> temp = (List<FjAirUnit>)sender;
-            mExternal._airUnits = temp;
+            mExternal._airUnits = temp.ConvertAll(x => new FjAirUnit(x));
             var tempObjectsUnits = mExternal._fjObjects.Where(x => x.airUnitID != -1).OrderByDescending(x => x.configID).ToList();
             foreach (var temp3 in tempObjectsUnits)
             {

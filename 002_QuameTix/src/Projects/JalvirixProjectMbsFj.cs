@@ -1434,7 +1434,7 @@ namespace QuameTix.Projects
         private void InitializeUnits(object sender, EventArgs e)
         {
             List<FjAirUnit> units = (List<FjAirUnit>)sender;
-            mExternal._airUnits = units;
+            mExternal._airUnits = units.ConvertAll(x => new FjAirUnit(x));
             foreach (FJObject o in mExternal._fjObjects.Where(x => x.airUnitID != -1).ToList().OrderByDescending(x => x.configID).ToList())
             {
                 DeleteObject(o.configID);

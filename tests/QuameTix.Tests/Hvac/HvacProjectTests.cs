@@ -104,6 +104,31 @@ namespace QuameTix.Tests.Hvac
         }
 
         [Fact]
+        public void Knx_fujitsu_unit_added_after_a_scan_is_stored_once()
+        {
+            string template = Path.Combine(Templates, "KNX - Fujitsu VRF.tmpl");
+            JalvirixProjectKnxFj project = Assert.IsType<JalvirixProjectKnxFj>(TestSupport.OpenProject(template));
+            List<FjAirUnit> units = new List<FjAirUnit>
+            {
+                new FjAirUnit { idx = 0, enabled = true, refrigID = 1, unitID = 0, isIndoor = false, isMaster = true, description = "0", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() },
+                new FjAirUnit { idx = 1, enabled = true, refrigID = 1, unitID = 0, isIndoor = true, description = "1", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() },
+            };
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                // The form keeps the scanned list as its own and adds the new unit to it before it
+                // hands the unit to the project, as Discover units and Add unit do.
+                Raise(form, "InitializeUnits", units, EventArgs.Empty);
+                FjAirUnit added = new FjAirUnit { idx = 2, refrigID = 1, unitID = 2, isIndoor = true, isManual = true, description = "Meeting", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() };
+                units.Add(added);
+                Raise(form, "AddUnit", added, EventArgs.Empty);
+            }
+
+            Assert.Equal(3, Save(project, template).SelectNodes("/Project/ExternalProtocol//Unit").Count);
+        }
+
+        [Fact]
         public void Knx_mitsubishi_group_checked_in_the_tree_gets_its_signals_and_is_saved_and_opened_again()
         {
             string template = Path.Combine(Templates, "KNX - Mitsubishi Electric.tmpl");
