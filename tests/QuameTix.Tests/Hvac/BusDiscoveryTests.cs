@@ -5,7 +5,9 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using GatewayDevice;
+using QuameTix.Projects;
 using QuameTix.Protocols.FJ;
 using QuameTix.Protocols.HS;
 using QuameTix.Protocols.ME;
@@ -163,6 +165,38 @@ namespace QuameTix.Tests.Hvac
                 Assert.Contains(form._scannedUnits, u => u.isMaster && u.ccAddress == "40" && u.outdoorUnit == 1 && u.indoorUnit == 2);
                 Assert.Contains(form._scannedUnits, u => !u.isMaster && u.outdoorUnit == 1 && u.indoorUnit == 3);
             }
+        }
+
+        [Fact]
+        public void Panasonic_units_imported_from_the_scan_keep_the_cc_address_in_the_saved_project()
+        {
+            string template = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - Panasonic.tmpl");
+            JalvirixProjectKnxPA project = Assert.IsType<JalvirixProjectKnxPA>(TestSupport.OpenProject(template));
+            using (Form form = project.LoadExternalForm())
+            using (System.Windows.Forms.Timer opener = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                project.LoadExternalConfigOptions(form);
+                // On connect frmMain sets the device's licence, then hands the link to the form.
+                project.UpdateProjectLicense("64");
+                project.InitializeExternalComms(_comm, form);
+                form.Show();
+                // Discover units opens the scan dialog modal; it is scanned and saved once it shows.
+                opener.Tick += (s, e) =>
+                {
+                    frmDiscoverPA discover = Application.OpenForms.OfType<frmDiscoverPA>().SingleOrDefault();
+                    if (discover == null)
+                        return;
+                    opener.Stop();
+                    ScanAndSave(discover, "b_scanStart_Click", "dgv_units", 2);
+                };
+                opener.Start();
+                Invoke(form, "b_discoverUnits_Click");
+            }
+
+            XmlDocument read = new XmlDocument();
+            read.Load(template);
+            XmlElement master = (XmlElement)TestSupport.SaveProject(project, read).SelectSingleNode("//Unit[@IsMaster='True']");
+            Assert.Equal("40", master.GetAttribute("CCAddress"));
         }
     }
 }

@@ -16,8 +16,7 @@ namespace QuameTix.Protocols.PA
         public PAUnitType type;
 
         /// <summary>
-        /// Returns a new object with the fields copied. ccAddress is not among them, so the copy
-        /// keeps its default value.
+        /// Returns a new object with the fields copied.
         /// </summary>
         public PAUnit CopyTo()
         {
@@ -29,6 +28,7 @@ namespace QuameTix.Protocols.PA
                 outdoorUnit = this.outdoorUnit,
                 description = this.description,
                 isMaster = this.isMaster,
+                ccAddress = this.ccAddress,
                 type = this.type
             };
 
@@ -46,6 +46,7 @@ namespace QuameTix.Protocols.PA
             this.outdoorUnit = baseObject.outdoorUnit;
             this.description = baseObject.description;
             this.isMaster = baseObject.isMaster;
+            this.ccAddress = baseObject.ccAddress;
             this.type = baseObject.type;
         }
 
