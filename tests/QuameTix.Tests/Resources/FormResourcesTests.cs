@@ -1,13 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
-using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using Xunit.Abstractions;
@@ -84,32 +80,6 @@ namespace QuameTix.Tests.Resources
         public void A_message_of_the_program_has_its_text()
         {
             Assert.False(string.IsNullOrWhiteSpace(QuameTix.Properties.Resources.ResourceManager.GetString("message_FirmUpToDate")));
-        }
-
-        [Fact]
-        public void The_main_window_built_in_the_Spanish_kept_reads_its_menus_in_Spanish()
-        {
-            string config = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, "config.ini");
-            string before = File.Exists(config) ? File.ReadAllText(config) : null;
-            CultureInfo ui = Thread.CurrentThread.CurrentUICulture, culture = Thread.CurrentThread.CurrentCulture;
-            try
-            {
-                // Kept as Options > Language > Español keeps it; frmMain reads it before its controls.
-                new JalvirixConfig().SaveConfigParam("Language", "es", "SW");
-                using (frmMain main = new frmMain(new string[0]))
-                {
-                    var project = (ToolStripMenuItem)typeof(frmMain).GetField("projectToolStripMenuItem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
-                    Assert.Equal("Proyecto", project.Text);
-                }
-            }
-            finally
-            {
-                if (before == null) File.Delete(config); else File.WriteAllText(config, before, Encoding.UTF8);
-                Thread.CurrentThread.CurrentUICulture = ui;
-                Thread.CurrentThread.CurrentCulture = culture;
-                CultureInfo.DefaultThreadCurrentUICulture = null;
-                CultureInfo.DefaultThreadCurrentCulture = null;
-            }
         }
     }
 }

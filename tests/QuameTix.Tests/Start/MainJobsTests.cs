@@ -546,7 +546,7 @@ namespace QuameTix.Tests.Start
         }
 
         [Fact]
-        public void The_language_chosen_is_kept_for_the_next_start_and_About_names_the_tool()
+        public void The_language_chosen_is_kept_for_the_next_start_which_reads_in_it_and_About_names_the_tool()
         {
             string config = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, "config.ini");
             string before = File.Exists(config) ? File.ReadAllText(config) : null;
@@ -563,6 +563,7 @@ namespace QuameTix.Tests.Start
                 using (frmMain restarted = new frmMain(new string[0]))
                 {
                     Assert.Equal("es", Thread.CurrentThread.CurrentUICulture.Name);
+                    Assert.Equal("Proyecto", ((ToolStripMenuItem)Get(restarted, "projectToolStripMenuItem")).Text);
                     // Only the language kept gets the check mark.
                     Assert.NotNull(((ToolStripMenuItem)Get(restarted, "españolToolStripMenuItem")).Image);
                     Assert.Null(((ToolStripMenuItem)Get(restarted, "englishToolStripMenuItem")).Image);
