@@ -75,7 +75,7 @@ namespace QuameTix.Tests.Hvac
         }
 
         [Fact]
-        public void Knx_fujitsu_units_from_a_scan_get_their_signals_and_are_saved_and_opened_again()
+        public void Knx_fujitsu_units_from_a_scan_and_one_added_after_get_their_signals_and_are_saved_once_and_opened_again()
         {
             string template = Path.Combine(Templates, "KNX - Fujitsu VRF.tmpl");
             JalvirixProjectKnxFj project = Assert.IsType<JalvirixProjectKnxFj>(TestSupport.OpenProject(template));
@@ -90,6 +90,11 @@ namespace QuameTix.Tests.Hvac
             {
                 project.LoadExternalConfigOptions(form);
                 Raise(form, "InitializeUnits", units, EventArgs.Empty);
+                // The form keeps the scanned list as its own and adds a new unit to it before it
+                // hands the unit to the project, as Add unit does after Discover units.
+                FjAirUnit added = new FjAirUnit { idx = 2, refrigID = 1, unitID = 2, isIndoor = true, isManual = true, description = "Meeting", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() };
+                units.Add(added);
+                Raise(form, "AddUnit", added, EventArgs.Empty);
             }
 
             Assert.True(project.mExternal._fjObjects.Count(x => x.airUnitID == 1) > 0);
@@ -100,32 +105,8 @@ namespace QuameTix.Tests.Hvac
 
             JalvirixProjectKnxFj reopened = SaveAndOpenAgain(project, template);
             Assert.Equal("Hall", reopened.mExternal._airUnits[1].description);
+            Assert.Equal(3, reopened.mExternal._airUnits.Count);
             Assert.Equal(project.mInternal._knxObjects.Count, reopened.mInternal._knxObjects.Count);
-        }
-
-        [Fact]
-        public void Knx_fujitsu_unit_added_after_a_scan_is_stored_once()
-        {
-            string template = Path.Combine(Templates, "KNX - Fujitsu VRF.tmpl");
-            JalvirixProjectKnxFj project = Assert.IsType<JalvirixProjectKnxFj>(TestSupport.OpenProject(template));
-            List<FjAirUnit> units = new List<FjAirUnit>
-            {
-                new FjAirUnit { idx = 0, enabled = true, refrigID = 1, unitID = 0, isIndoor = false, isMaster = true, description = "0", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() },
-                new FjAirUnit { idx = 1, enabled = true, refrigID = 1, unitID = 0, isIndoor = true, description = "1", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() },
-            };
-
-            using (Form form = project.LoadExternalForm())
-            {
-                project.LoadExternalConfigOptions(form);
-                // The form keeps the scanned list as its own and adds the new unit to it before it
-                // hands the unit to the project, as Discover units and Add unit do.
-                Raise(form, "InitializeUnits", units, EventArgs.Empty);
-                FjAirUnit added = new FjAirUnit { idx = 2, refrigID = 1, unitID = 2, isIndoor = true, isManual = true, description = "Meeting", extraParameters = project.mExternal.defAirUnit.LoadDefaultParams() };
-                units.Add(added);
-                Raise(form, "AddUnit", added, EventArgs.Empty);
-            }
-
-            Assert.Equal(3, Save(project, template).SelectNodes("/Project/ExternalProtocol//Unit").Count);
         }
 
         [Fact]
