@@ -639,5 +639,37 @@ namespace QuameTix.Tests.Start
             _forms.Remove(main);
             if (before == null) File.Delete(recent); else File.WriteAllText(recent, before);
         }
+
+        [Fact]
+        public void Schedulers_Save_after_switching_to_a_schedule_without_exceptions_keeps_the_edit()
+        {
+            // Mono validates every control on close, the exception fields of the schedule left too.
+            frmMain main = Open(FromTemplate("BACnet Server - KNX"));
+            Exception unhandled = null;
+            ThreadExceptionEventHandler handler = (s, e) => unhandled = e.Exception;
+            Application.ThreadException += handler;
+            try
+            {
+                using (new Dialogs().On<Protocols.BAC.Internal.frmSchedulers>(f =>
+                {
+                    Click(f, "b_addScheduler_Click");
+                    Click(f, "b_addException_Click_1");
+                    Click(f, "b_addException_Click_1");
+                    // The new schedule, without exceptions, is selected.
+                    Click(f, "b_addScheduler_Click");
+                    ((Control)Get(f, "tb_schName")).Text = "Lobby";
+                    Click(f, "b_save_Click");
+                }))
+                    Click(((Control)Get(main, "p_configInternal")).Controls[0], "b_schedulers_Click");
+            }
+            finally
+            {
+                Application.ThreadException -= handler;
+            }
+            Assert.Null(unhandled);
+            List<Protocols.BAC.BacSchedule> schedules = ((Protocols.BAC.Internal.InternalBacNet)Project(main).GetInternalProtocol())._schedules;
+            Assert.Equal(new[] { 2, 0 }, schedules.Select(s => s.ExceptionEventList.Count));
+            Assert.Equal("Lobby", schedules[1].Name);
+        }
     }
 }

@@ -838,6 +838,7 @@ namespace QuameTix.Protocols.BAC.Internal
             else
             {
                 p_exception.Visible = false;
+                currentSelectedException = -1;
             }
         }
 
@@ -1802,7 +1803,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void rb_excCalendarID_Validating(object sender, CancelEventArgs e)
         {
-            if (currentSelectedException == -1) return;
+            if (currentSelectedException == -1 || !rb_excCalendarID.Checked) return;
             if (_schedules[currentSelectedSchedule].ExceptionEventList[currentSelectedException].CalendarId == -1)
             {
                 cb_calendarID.SelectedIndex = 0;
@@ -2645,6 +2646,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void nb_schInstance_Validated(object sender, EventArgs e)
         {
+            if (currentSelectedSchedule == -1) return;
             SaveCurrentSchedule(currentSelectedSchedule);
         }
 
