@@ -1454,8 +1454,9 @@ namespace QuameTix.Projects
             }
             foreach (FjAirUnit unit in this.mExternal._airUnits)
             {
-                // Signals are created for every unit in the list, whether or not it is enabled.
-                this.CreateUnitSignals(unit);
+                // Signals are created for the enabled units only.
+                if (unit.enabled)
+                    this.CreateUnitSignals(unit);
             }
             this.UpdateSignalsGridView.Invoke("", e);
         }

@@ -2147,8 +2147,7 @@ namespace QuameTix.Projects
 
         /// <summary>
         /// Takes the new unit list from the sender, deletes every unit signal (the general signals
-        /// have airUnitID -1 and are kept), then creates signals for every unit in the list,
-        /// enabled or not.
+        /// have airUnitID -1 and are kept), then creates signals for every enabled unit in the list.
         /// </summary>
         private void InitializeUnits(object sender, EventArgs e)
         {
@@ -2162,7 +2161,8 @@ namespace QuameTix.Projects
 
             foreach (FjAirUnit unit in mExternal._airUnits)
             {
-                CreateUnitSignals(unit);
+                if (unit.enabled)
+                    CreateUnitSignals(unit);
             }
             UpdateSignalsGridView(string.Empty, e);
         }

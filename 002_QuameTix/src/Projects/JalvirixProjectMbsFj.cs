@@ -1428,8 +1428,8 @@ namespace QuameTix.Projects
 
         /// <summary>
         /// Replaces the whole unit list. Every unit signal is deleted and the blocks are rebuilt,
-        /// while gateway-wide signals (airUnitID -1) are kept. Signals are created for every unit,
-        /// enabled or not.
+        /// while gateway-wide signals (airUnitID -1) are kept. Signals are created for the enabled
+        /// units only.
         /// </summary>
         private void InitializeUnits(object sender, EventArgs e)
         {
@@ -1442,7 +1442,8 @@ namespace QuameTix.Projects
 
             foreach (FjAirUnit unit in mExternal._airUnits)
             {
-                CreateUnitSignals(unit);
+                if (unit.enabled)
+                    CreateUnitSignals(unit);
             }
             UpdateSignalsGridView.Invoke("", e);
         }

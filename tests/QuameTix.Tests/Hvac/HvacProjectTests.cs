@@ -75,7 +75,7 @@ namespace QuameTix.Tests.Hvac
         }
 
         [Fact]
-        public void Knx_fujitsu_units_from_a_scan_and_one_added_after_get_their_signals_and_are_saved_once_and_opened_again()
+        public void Knx_fujitsu_units_from_a_scan_and_one_added_after_get_their_signals_build_the_XBL_and_are_saved_once_and_opened_again()
         {
             string template = Path.Combine(Templates, "KNX - Fujitsu VRF.tmpl");
             JalvirixProjectKnxFj project = Assert.IsType<JalvirixProjectKnxFj>(TestSupport.OpenProject(template));
@@ -102,6 +102,8 @@ namespace QuameTix.Tests.Hvac
             Assert.Equal(project.mInternal._knxObjects.Count, project.mExternal._fjObjects.Count);
             Assert.True(project.mInternal._knxObjects.Count > general);
             AssertChecked(project);
+            // The XBL writer reads every unit's extra parameters, which come from the template's defaults.
+            Assert.NotNull(JalvirixXBL.GenerateXBLFile(project));
 
             JalvirixProjectKnxFj reopened = SaveAndOpenAgain(project, template);
             Assert.Equal("Hall", reopened.mExternal._airUnits[1].description);

@@ -626,6 +626,7 @@ namespace QuameTix.Protocols.FJ
                                 foreach (FjAirUnit item in frmDiscoverFj._airUnits)
                                 {
                                     int num2 = _airUnits.FindIndex((FjAirUnit x) => x.refrigID == item.refrigID && x.unitID == item.unitID && x.isIndoor == item.isIndoor);
+                                    item.idx = num2 == -1 ? _airUnits.Count : num2;
                                     if (num2 == -1)
                                     {
                                         _airUnits.Add(item);
