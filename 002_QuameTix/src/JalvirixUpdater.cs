@@ -94,12 +94,12 @@ namespace QuameTix
             // has no message loop of its own.
             IsWinFormsApplication = Application.MessageLoop;
             AppCastURL = appCast;     
+            ForceUpdate = forceUpdate;
             // The check runs on a background worker so the network call and registry reads do not
             // block the caller.
             var updateXmlWorker = new BackgroundWorker();
             updateXmlWorker.DoWork += BackgroundWorkerDoWork;
             updateXmlWorker.RunWorkerAsync();
-            ForceUpdate = forceUpdate;
         }
 
         /// <summary>
