@@ -1576,7 +1576,7 @@ namespace QuameTix.Projects
 
         public override Signals_Tab_Utils GetSpecificSignalsHandlers(Signals_Tab_Utils control)
         {
-            control.cb_autoBacName.Visible = false; control.b_autoEnumBacInstance.Visible = false; control.cb_autoASCIIString.Visible = false;
+            control.cb_autoBacName.Visible = false; control.b_autoEnumBacInstance.Visible = false; control.cb_autoASCIIString.Visible = false; control.b_enum.Visible = false;
             control.AutoEnumASCII += AutoEnumASCII; control.AutoEnumKNX += AutoEnumKNX;
 
             return control;

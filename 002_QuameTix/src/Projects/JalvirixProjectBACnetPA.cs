@@ -920,9 +920,20 @@ namespace QuameTix.Projects
             control.b_autoEnumBacInstance.Visible = false;
             control.AutoBacNameEnabledChanged += UpdateAutoBacName;
             control.cb_autoBacName.Checked = mInternal.autoBacName;
+            control.AutoEnumRegister += AutoEnumRegister;
             // useDefaultName always follows autoBacName.
             mInternal.useDefaultName = mInternal.autoBacName;
             return control;
+        }
+
+        public void AutoEnumRegister(object sender, MyEventArgs e)
+        {
+            Common.AutoEnumStruct autoEnum = (Common.AutoEnumStruct)sender;
+            DataGridViewSelectedCellCollection cells = (DataGridViewSelectedCellCollection)e.Args[0];
+            if (!mInternal.AutoEnumRegisters(autoEnum.StartIndex, autoEnum.Increment, cells, 0)) return;
+            foreach (DataGridViewCell cell in cells)
+                StoreUserAddress(Convert.ToInt32(cell.OwningRow.Cells[0].Value) - 1);
+            UpdateNeedSave(sender, e);
         }
 
         /// <summary>

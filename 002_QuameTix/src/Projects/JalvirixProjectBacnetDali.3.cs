@@ -339,10 +339,11 @@ namespace QuameTix.Projects
 
         public override Signals_Tab_Utils GetSpecificSignalsHandlers(Signals_Tab_Utils control)
         {
-            // Automatic BACnet naming and instance numbering are hidden for this project type.
-            // Only the register auto-enumeration is wired.
+            // Automatic BACnet naming and instance numbering are hidden for this project type, and
+            // so is Enum: its instances are fixed.
             control.cb_autoBacName.Visible = false;
             control.b_autoEnumBacInstance.Visible = false;
+            control.b_enum.Visible = false;
             control.AutoEnumRegister += AutoEnumRegister;
             return control;
         }

@@ -914,9 +914,20 @@ namespace QuameTix.Projects
             dgv.b_autoEnumBacInstance.Visible = false;
             dgv.AutoBacNameEnabledChanged += UpdateAutoBacName;
             dgv.cb_autoBacName.Checked = mInternal.autoBacName;
+            dgv.AutoEnumRegister += AutoEnumRegister;
             // The default-name flag follows the auto-name checkbox.
             mInternal.useDefaultName = mInternal.autoBacName;
             return dgv;
+        }
+
+        public void AutoEnumRegister(object sender, MyEventArgs e)
+        {
+            Common.AutoEnumStruct autoEnum = (Common.AutoEnumStruct)sender;
+            DataGridViewSelectedCellCollection cells = (DataGridViewSelectedCellCollection)e.Args[0];
+            if (!mInternal.AutoEnumRegisters(autoEnum.StartIndex, autoEnum.Increment, cells, 0)) return;
+            foreach (DataGridViewCell cell in cells)
+                StoreUserAddress(Convert.ToInt32(cell.OwningRow.Cells[0].Value) - 1);
+            UpdateNeedSave(sender, e);
         }
 
         public override bool RowModificationPostActions(out string changeMessage, Signals_Tab_Utils control = null)

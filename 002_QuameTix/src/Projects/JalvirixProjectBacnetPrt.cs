@@ -736,6 +736,7 @@ namespace QuameTix.Projects
 			control.b_autoEnumBacInstance.Visible = true;
 			control.AutoBacNameEnabledChanged += this.UpdateAutoBacName;
 			control.AutoEnumBacInstance += this.AutoEnumBacInstance;
+			control.AutoEnumRegister += this.AutoEnumRegister;
 			control.cb_autoBacName.Checked = this.mInternal.autoBacName;
 			control.l_prtInputBlob.Visible = true;
 			control.l_prtOutputBlob.Visible = true;
@@ -762,6 +763,15 @@ namespace QuameTix.Projects
 			AutoEnumStruct autoEnumStruct = (AutoEnumStruct)sender;
 			this.mInternal.AutoEnumBACInstance(autoEnumStruct.StartIndex, autoEnumStruct.Increment);
 			this.UpdateNeedSave(sender, e);
+		}
+
+		public void AutoEnumRegister(object sender, MyEventArgs e)
+		{
+			AutoEnumStruct autoEnumStruct = (AutoEnumStruct)sender;
+			if (this.mInternal.AutoEnumRegisters(autoEnumStruct.StartIndex, autoEnumStruct.Increment, (DataGridViewSelectedCellCollection)e.Args[0], 0))
+			{
+				this.UpdateNeedSave(sender, e);
+			}
 		}
 
 		public override int GetActiveSignals()

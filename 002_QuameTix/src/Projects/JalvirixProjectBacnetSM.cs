@@ -1034,9 +1034,20 @@ namespace QuameTix.Projects
 
             control.AutoBacNameEnabledChanged += new EventHandler(this.UpdateAutoBacName);
             control.cb_autoBacName.Checked = this.mInternal.autoBacName;
+            control.AutoEnumRegister += this.AutoEnumRegister;
             this.mInternal.useDefaultName = this.mInternal.autoBacName;
 
             return control;
+        }
+
+        public void AutoEnumRegister(object sender, MyEventArgs e)
+        {
+            Common.AutoEnumStruct autoEnum = (Common.AutoEnumStruct)sender;
+            DataGridViewSelectedCellCollection cells = (DataGridViewSelectedCellCollection)e.Args[0];
+            if (!this.mInternal.AutoEnumRegisters(autoEnum.StartIndex, autoEnum.Increment, cells, 0)) return;
+            foreach (DataGridViewCell cell in cells)
+                this.StoreUserAddress(Convert.ToInt32(cell.OwningRow.Cells[0].Value) - 1);
+            this.UpdateNeedSave(sender, e);
         }
 
         /// <summary>

@@ -1158,6 +1158,7 @@ namespace QuameTix.Projects
         {
             control.cb_autoBacName.Visible = false;
             control.b_autoEnumBacInstance.Visible = false;
+            control.b_enum.Visible = false;
 
             control.AutoEnumKNX += AutoEnumKNX;
 

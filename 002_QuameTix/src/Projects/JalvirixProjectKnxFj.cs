@@ -4145,6 +4145,7 @@ namespace QuameTix.Projects
         {
             dgv.cb_autoBacName.Visible = false;
             dgv.b_autoEnumBacInstance.Visible = false;
+            dgv.b_enum.Visible = false;
 
             dgv.AutoEnumKNX += AutoEnumKNX;
             return dgv;

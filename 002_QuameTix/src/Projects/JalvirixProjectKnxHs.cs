@@ -842,6 +842,7 @@ namespace QuameTix.Projects
         {
             control.cb_autoBacName.Visible = false;
             control.b_autoEnumBacInstance.Visible = false;
+            control.b_enum.Visible = false;
             control.AutoEnumKNX += new EventHandler<MyEventArgs>(AutoEnumKNX);
             return control;
         }

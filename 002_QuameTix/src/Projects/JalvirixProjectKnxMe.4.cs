@@ -387,6 +387,7 @@ namespace QuameTix.Projects
 		{
 			control.cb_autoBacName.Visible = false;
 			control.b_autoEnumBacInstance.Visible = false;
+			control.b_enum.Visible = false;
 
 			control.AutoEnumKNX += AutoEnumKNX;
 

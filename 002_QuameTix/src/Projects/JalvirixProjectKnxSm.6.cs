@@ -254,6 +254,7 @@ namespace QuameTix.Projects
         {
             control.cb_autoBacName.Visible = false;
             control.b_autoEnumBacInstance.Visible = false;
+            control.b_enum.Visible = false;
             control.AutoEnumKNX += new EventHandler<MyEventArgs>(this.AutoEnumKNX);
             return control;
         }

@@ -980,7 +980,17 @@ namespace QuameTix.Projects
         {
             control.cb_autoBacName.Visible = false;
             control.b_autoEnumBacInstance.Visible = false;
+            control.AutoEnumRegister += AutoEnumRegister;
             return control;
+        }
+
+        public void AutoEnumRegister(object sender, MyEventArgs e)
+        {
+            Common.AutoEnumStruct autoEnum = (Common.AutoEnumStruct)sender;
+            if (mInternal.AutoEnumRegisters(autoEnum.StartIndex, autoEnum.Increment, (DataGridViewSelectedCellCollection)e.Args[0], 0))
+            {
+                UpdateNeedSave(sender, e);
+            }
         }
 
         /// <summary>

@@ -639,5 +639,15 @@ namespace QuameTix.Tests.Start
             _forms.Remove(main);
             if (before == null) File.Delete(recent); else File.WriteAllText(recent, before);
         }
+
+        [Fact]
+        public void The_Enum_button_numbers_the_BACnet_server_instances_of_a_PROFINET_project()
+        {
+            frmMain main = Open(FromTemplate("BACnet Server - PROFINET"));
+            Protocols.BAC.Internal.InternalBacNet server = (Protocols.BAC.Internal.InternalBacNet)Project(main).GetInternalProtocol();
+            Enumerate(main, server.COL_BACID);
+            Assert.Equal(new[] { 10, 11 }, server._bacObjects.Select(o => o.BacInstance));
+            Assert.Equal("11", Convert.ToString(Grid(main).Rows[1].Cells[server.COL_BACID].Value));
+        }
     }
 }
