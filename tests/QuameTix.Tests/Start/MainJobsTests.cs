@@ -290,13 +290,16 @@ namespace QuameTix.Tests.Start
             }
         }
 
-        [Fact]
-        public void The_Enum_button_numbers_the_selected_BACnet_server_instances()
+        [Theory]
+        [InlineData("BACnet Server - KNX")]
+        [InlineData("BACnet Server - PROFINET")]
+        public void The_Enum_button_numbers_the_selected_BACnet_server_instances(string template)
         {
-            frmMain main = Open(FromTemplate("BACnet Server - KNX"));
+            frmMain main = Open(FromTemplate(template));
             Protocols.BAC.Internal.InternalBacNet server = (Protocols.BAC.Internal.InternalBacNet)Project(main).GetInternalProtocol();
             Enumerate(main, server.COL_BACID);
             Assert.Equal(new[] { 10, 11 }, server._bacObjects.Select(o => o.BacInstance));
+            Assert.Equal("11", Convert.ToString(Grid(main).Rows[1].Cells[server.COL_BACID].Value));
         }
 
         [Fact]
