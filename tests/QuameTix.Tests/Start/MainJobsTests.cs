@@ -639,5 +639,28 @@ namespace QuameTix.Tests.Start
             _forms.Remove(main);
             if (before == null) File.Delete(recent); else File.WriteAllText(recent, before);
         }
+
+        [Fact]
+        public void A_DALI_project_closes()
+        {
+            // Mono validates every control on close, the DALI form's device fields too while the
+            // channel node is selected.
+            frmMain main = Open(FromTemplate("Modbus Slave - DALI"));
+            Exception unhandled = null;
+            ThreadExceptionEventHandler handler = (s, e) => unhandled = e.Exception;
+            Application.ThreadException += handler;
+            try
+            {
+                using (new Dialogs { Answer = DialogResult.No })
+                    main.Close();
+            }
+            finally
+            {
+                Application.ThreadException -= handler;
+            }
+            Assert.Null(unhandled);
+            Assert.True(main.IsDisposed);
+            _forms.Remove(main);
+        }
     }
 }

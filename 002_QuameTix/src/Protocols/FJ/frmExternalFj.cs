@@ -215,6 +215,7 @@ namespace QuameTix.Protocols.FJ
 
         private void tb_refID_Validating(object sender, CancelEventArgs e)
         {
+            if (tv_airUnits.SelectedNode == null || tv_airUnits.SelectedNode.Parent == null) return;
             // When parsing fails, result is 0, which lies inside the range, so only the number
             // message is shown.
             if (!int.TryParse(((MetroTextBox)sender).Text, out var result))
@@ -232,6 +233,7 @@ namespace QuameTix.Protocols.FJ
 
         private void tb_unitID_Validating(object sender, CancelEventArgs e)
         {
+            if (tv_airUnits.SelectedNode == null || tv_airUnits.SelectedNode.Parent == null) return;
             if (!int.TryParse(((MetroTextBox)sender).Text, out var result))
             {
                 MetroMessageBox.Show(((Control)this).TopLevelControl, Resources.message_validNumber, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

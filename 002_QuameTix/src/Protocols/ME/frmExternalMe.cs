@@ -344,9 +344,8 @@ namespace QuameTix.Protocols.ME
 
         private void tb_groupDescription_Validated(object sender, EventArgs e)
         {
-            if (tv_g50.SelectedNode != null)
+            if (tv_g50.SelectedNode != null && tv_g50.SelectedNode.Parent != null)
             {
-                // Assumes a group node is selected; Parent is read without a null check.
                 int controller = tv_g50.SelectedNode.Parent.Index;
                 int group = tv_g50.SelectedNode.Index;
 
@@ -365,7 +364,7 @@ namespace QuameTix.Protocols.ME
 
         private void cb_groupFanSpeed_Validated(object sender, EventArgs e)
         {
-            if (tv_g50.SelectedNode != null)
+            if (tv_g50.SelectedNode != null && tv_g50.SelectedNode.Parent != null)
             {
                 int controller = tv_g50.SelectedNode.Parent.Index;
                 int group = tv_g50.SelectedNode.Index;
@@ -382,7 +381,7 @@ namespace QuameTix.Protocols.ME
 
         private void cb_g50Setpoint_Validated(object sender, EventArgs e)
         {
-            if (tv_g50.SelectedNode != null)
+            if (tv_g50.SelectedNode != null && tv_g50.SelectedNode.Parent != null)
             {
                 int controller = tv_g50.SelectedNode.Parent.Index;
                 int group = tv_g50.SelectedNode.Index;
@@ -398,7 +397,7 @@ namespace QuameTix.Protocols.ME
 
         private void cb_g50URC_Validated(object sender, EventArgs e)
         {
-            if (tv_g50.SelectedNode != null)
+            if (tv_g50.SelectedNode != null && tv_g50.SelectedNode.Parent != null)
             {
                 int controller = tv_g50.SelectedNode.Parent.Index;
                 int group = tv_g50.SelectedNode.Index;
@@ -414,7 +413,7 @@ namespace QuameTix.Protocols.ME
 
         private void cb_groupType_Validated(object sender, EventArgs e)
         {
-            if (tv_g50.SelectedNode != null)
+            if (tv_g50.SelectedNode != null && tv_g50.SelectedNode.Parent != null)
             {
                 int controller = tv_g50.SelectedNode.Parent.Index;
                 int group = tv_g50.SelectedNode.Index;
@@ -663,6 +662,7 @@ namespace QuameTix.Protocols.ME
         #region TEXTBOX ACTIONS
         private void tb_tcpIP_Validating(object sender, CancelEventArgs e)
         {
+            if (tv_g50.SelectedNode == null || tv_g50.SelectedNode.Parent != null) return;
             IPAddress ip;
             int auxInt;
             MetroTextBox currentBox = (MetroTextBox) sender;

@@ -341,6 +341,7 @@ namespace QuameTix.Protocols.BAC.External
 
         private void tb_bbmdIP_Validating(object sender, CancelEventArgs e)
         {
+            if (cb_networkRole.SelectedIndex != 1) return;
             IPAddress address;
             MetroFramework.Controls.MetroTextBox tb = (MetroFramework.Controls.MetroTextBox)sender;
             if (!IPAddress.TryParse(tb.Text, out address) || HasPaddingZeros(tb.Text))
@@ -1018,7 +1019,7 @@ namespace QuameTix.Protocols.BAC.External
         /// </summary>
         private void UpdateDeviceNoRefresh(object sender, EventArgs e)
         {
-            if (tv_devices.SelectedNode != null)
+            if (tv_devices.SelectedNode != null && tv_devices.SelectedNode.Parent != null)
             {
                 foreach (var node in tv_devices.SelectedNodes)
                 {
@@ -1032,7 +1033,7 @@ namespace QuameTix.Protocols.BAC.External
 
         private void ChangeDeviceName(object sender, EventArgs e)
         {
-            if (tv_devices.SelectedNode != null)
+            if (tv_devices.SelectedNode != null && tv_devices.SelectedNode.Parent != null)
             {
                 int index = tv_devices.SelectedNode.Index;
                 // An unchanged name returns early, so no ModifyDeviceUpdate is raised.
@@ -1141,6 +1142,7 @@ namespace QuameTix.Protocols.BAC.External
 
         private void tb_destOtherAddress_Validating(object sender, CancelEventArgs e)
         {
+            if (tv_devices.SelectedNode == null || tv_devices.SelectedNode.Parent == null) return;
             // Twelve hex characters is at most six bytes. This matches the box's MaxLength of 12,
             // which guards against pasted text too.
             if (tb_destOtherAddress.Text.Length > 12 || !TypeUtils.IsValidHexByteArray(tb_destOtherAddress.Text))
@@ -1152,6 +1154,7 @@ namespace QuameTix.Protocols.BAC.External
 
         private void tb_devDescription_Validating(object sender, CancelEventArgs e)
         {
+            if (tv_devices.SelectedNode == null || tv_devices.SelectedNode.Parent == null) return;
             foreach (var device in _devices)
             {
                 // Names must be unique. The device being edited is skipped by matching its Index
@@ -1167,7 +1170,7 @@ namespace QuameTix.Protocols.BAC.External
 
         private void nb_devObjInstance_Validated(object sender, EventArgs e)
         {
-            if (tv_devices.SelectedNode != null)
+            if (tv_devices.SelectedNode != null && tv_devices.SelectedNode.Parent != null)
             {
                 int index = tv_devices.SelectedNode.Index;
                 // An unchanged instance returns early, so no ModifyDeviceUpdate is raised.

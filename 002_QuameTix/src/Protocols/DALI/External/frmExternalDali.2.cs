@@ -351,7 +351,7 @@ namespace QuameTix.Protocols.DALI.External {
         /// parameters to this.
         /// </summary>
         private void cb_ecgType_Validated(object sender, EventArgs e) {
-            if (tv_devices.SelectedNode != null) {
+            if (tv_devices.SelectedNode != null && tv_devices.SelectedNode.Parent != null) {
                 int selectedID = tv_devices.SelectedNode.Index;
                 int portIndex = tv_devices.SelectedNode.Parent.Index;
 

@@ -93,11 +93,10 @@ namespace QuameTix.Protocols.DALI.External
         }
         private void tb_groupName_Validated(object sender, EventArgs e)
         {
-            if (tv_devices.SelectedNode != null)
+            // The group fields hold a group only while the group panel shows.
+            if (tv_devices.SelectedNode != null && p_group.Visible)
             {
                 int selectedIndex = tv_devices.SelectedNode.Index;
-                // Assumes the selected node is a group under a port; a top-level node here would
-                // have a null Parent.
                 int portIndex = tv_devices.SelectedNode.Parent.Index;
                 if (tb_groupName.Text != _portList[portIndex].groupList[selectedIndex].description)
                 {

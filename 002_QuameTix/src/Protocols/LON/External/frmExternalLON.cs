@@ -175,7 +175,7 @@ namespace QuameTix.Protocols.LON.External
         }
         private void UpdateThisDevice(object sender, EventArgs e)
         {
-            if (tv_devices.SelectedNode != null)
+            if (tv_devices.SelectedNode != null && tv_devices.SelectedNode.Parent != null)
             {
                 int selectedID = tv_devices.SelectedNode.Index;
                 SaveThisDevice(selectedID);
@@ -508,7 +508,7 @@ namespace QuameTix.Protocols.LON.External
 
         private void tb_devName_Validated(object sender, EventArgs e)
         {
-            if (tv_devices.SelectedNode != null)
+            if (tv_devices.SelectedNode != null && tv_devices.SelectedNode.Parent != null)
             {
                 var selectedID = tv_devices.SelectedNode.Index;
                 // An unchanged name returns early, so no ModifyDevice event or tree refresh is
@@ -550,6 +550,7 @@ namespace QuameTix.Protocols.LON.External
 
         private void tb_devNeuronID_Validating(object sender, CancelEventArgs e)
         {
+            if (tv_devices.SelectedNode == null || tv_devices.SelectedNode.Parent == null) return;
             // A Neuron ID must be exactly 12 hex characters, which is 6 bytes. The text box
             // MaxLength is also 12.
             if ((!TypeUtils.OnlyHexInString(tb_devNeuronID.Text)) || (tb_devNeuronID.Text.Length != 12))
@@ -562,8 +563,8 @@ namespace QuameTix.Protocols.LON.External
         private void tb_domain_Validating(object sender, CancelEventArgs e)
         {
             // The domain length chosen in the combo is in bytes, and the hex text needs two
-            // characters per byte. For example, length 3 needs 6 characters.
-            if ((!TypeUtils.OnlyHexInString(tb_domain.Text)) || (tb_domain.Text.Length != Convert.ToInt32(cb_domainLength.Text) * 2))
+            // characters per byte. For example, length 3 needs 6 characters, and length 0 none.
+            if ((tb_domain.Text != "" && !TypeUtils.OnlyHexInString(tb_domain.Text)) || (tb_domain.Text.Length != Convert.ToInt32(cb_domainLength.Text) * 2))
             {
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], "Please, ensure domain is a valid string", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;

@@ -731,6 +731,7 @@ namespace QuameTix.Protocols.MBUS.External
         /// </summary>
         private void UpdateNoRefresh(object sender, EventArgs e)
         {
+            if (tv_devices.SelectedNode == null || tv_devices.SelectedNode.Parent == null) return;
             int selectedID = this.tv_devices.SelectedNode.Index;
             int selectedIndex = _devicesList[selectedID].Index;
 
@@ -744,6 +745,7 @@ namespace QuameTix.Protocols.MBUS.External
         /// </summary>
         private void HexaValidation(object sender, CancelEventArgs e)
         {
+            if (tv_devices.SelectedNode == null || tv_devices.SelectedNode.Parent == null) return;
             if (((MetroFramework.Controls.MetroTextBox)sender).Text.Length != 3)
             {
                 MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_errorHex, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -934,6 +936,7 @@ namespace QuameTix.Protocols.MBUS.External
         /// </summary>
         private void ValidateIdentifier(object sender, CancelEventArgs e)
         {
+            if (tv_devices.SelectedNode == null || tv_devices.SelectedNode.Parent == null) return;
             if (!TypeUtils.OnlyHexInString(((Control)sender).Text, 8))
             {
                 e.Cancel = true;
