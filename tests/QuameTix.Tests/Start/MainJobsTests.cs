@@ -594,11 +594,14 @@ namespace QuameTix.Tests.Start
             return "Version " + JalvirixUtils.VersioningUtils.GetSWVersion();
         }
 
-        [Fact]
-        public void A_KNX_Modbus_Master_project_closes()
+        [Theory]
+        [InlineData("KNX - Modbus Master")]
+        [InlineData("Modbus Slave - DALI")]
+        public void A_project_closes(string template)
         {
-            // Mono validates every control on close, the Modbus master form's TCP node fields too.
-            frmMain main = Open(FromTemplate("KNX - Modbus Master"));
+            // Mono validates every control on close: the Modbus master form's TCP node fields, and
+            // the DALI form's device fields while the channel node is selected.
+            frmMain main = Open(FromTemplate(template));
             Exception unhandled = null;
             ThreadExceptionEventHandler handler = (s, e) => unhandled = e.Exception;
             Application.ThreadException += handler;
