@@ -201,10 +201,12 @@ namespace QuameTix
         private void frmDiagnosticConsole_KeyDown(object sender, KeyEventArgs e)
         {
             // KeyPreview is set on the form, so Enter sends from whichever child control has
-            // focus.
+            // focus. Handled: else Mono's combo box hands the key on to its text box, whose
+            // preview brings it here a second time.
             if (e.KeyCode == Keys.Enter)
             {
                 SendInfoCallback.Invoke(cb_consoleText.Text, e);
+                e.Handled = true;
             }
         }
 
