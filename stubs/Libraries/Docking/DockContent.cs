@@ -86,6 +86,19 @@ namespace WeifenLuo.WinFormsUI.Docking
             DockHandler.DockPanel = dockPanel;
         }
 
+        /// <summary>
+        /// A mouse button pressed on the window or on a control in it activates the window, as the
+        /// docking library does: unless a control in it took the focus, the window takes it.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            const int WM_LBUTTONDOWN = 0x0201, WM_RBUTTONDOWN = 0x0204, WM_MBUTTONDOWN = 0x0207, WM_PARENTNOTIFY = 0x0210;
+            int msg = m.Msg == WM_PARENTNOTIFY ? m.WParam.ToInt32() & 0xFFFF : m.Msg;
+            if (msg == WM_LBUTTONDOWN || msg == WM_RBUTTONDOWN || msg == WM_MBUTTONDOWN)
+                BeginInvoke((MethodInvoker)(() => { if (!ContainsFocus) Focus(); }));
+            base.WndProc(ref m);
+        }
+
         protected virtual string GetPersistString()
         {
             return GetType().ToString();
