@@ -791,9 +791,15 @@ namespace QuameTix
 
 		private void tb_configIP_Validated(object sender, EventArgs e)
 		{
+			// Mono validates every control on close: an IP the user did not edit changes nothing.
+			if (!tb_configIP.Modified)
+			{
+				return;
+			}
+			tb_configIP.Modified = false;
 			if (mProject.ChangedIPDetected(tb_configIP.Text))
 			{
-				// Config options are reloaded only when the project detects a changed IP. The
+				// Config options are reloaded when the project takes the edited IP. The
 				// external panel may hold no control.
 				mProject.LoadInternalConfigOptions(p_configInternal.Controls[0]);
 				if (p_configExternal.Controls.Count > 0)

@@ -677,5 +677,25 @@ namespace QuameTix.Tests.Start
             Assert.Equal(new[] { 2, 0 }, schedules.Select(s => s.ExceptionEventList.Count));
             Assert.Equal("Lobby", schedules[1].Name);
         }
+
+        [Fact]
+        public void A_BACnet_Server_DALI_edit_is_kept_when_the_window_closes()
+        {
+            // Mono validates every control on close, the General page's IP first: left unedited, it
+            // must not reload the DALI page before its channel's power bus edit is stored.
+            string path = FromTemplate("BACnet Server - DALI");
+            string recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode + ".recent.xml");
+            string before = File.Exists(recent) ? File.ReadAllText(recent) : null;
+            frmMain main = Open(path);
+            ((CheckBox)Get(((Control)Get(main, "p_configExternal")).Controls[0], "cb_powerBus")).Checked = false;
+            using (new Dialogs { Answer = DialogResult.Yes })
+                main.Close();
+            Assert.True(main.IsDisposed);
+            _forms.Remove(main);
+            if (before == null) File.Delete(recent); else File.WriteAllText(recent, before);
+            XmlDocument saved = new XmlDocument();
+            saved.Load(path);
+            Assert.Equal("False", saved.SelectSingleNode("//PowerBus").InnerText);
+        }
     }
 }
