@@ -622,13 +622,15 @@ namespace QuameTix.Tests.Start
         [Fact]
         public void Closing_offers_to_save_and_Cancel_keeps_the_window()
         {
-            // A new BACnet server: Mono validates every control on close, its BBMD address too.
-            string path = FromTemplate("BACnet Server - KNX");
+            // A new BACnet server: Mono validates every control on close, its BBMD address too, and the
+            // General page's IP first: left unedited, it must not reload the DALI page before its edit is stored.
+            string path = FromTemplate("BACnet Server - DALI");
             // Saving puts the project on the user's recent list.
             string recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode + ".recent.xml");
             string before = File.Exists(recent) ? File.ReadAllText(recent) : null;
             frmMain main = Open(path);
             main.NeedSave = true;
+            ((CheckBox)Get(((Control)Get(main, "p_configExternal")).Controls[0], "cb_powerBus")).Checked = false;
             using (Dialogs dialogs = new Dialogs { Answer = DialogResult.Cancel })
             {
                 main.Close();
@@ -640,8 +642,10 @@ namespace QuameTix.Tests.Start
                 main.Close();
             }
             Assert.True(main.IsDisposed);
-            // Yes saved the project before the window closed.
-            Assert.True(File.Exists(path));
+            // Yes saved the project, with the edit, before the window closed.
+            XmlDocument saved = new XmlDocument();
+            saved.Load(path);
+            Assert.Equal("False", saved.SelectSingleNode("//PowerBus").InnerText);
             _forms.Remove(main);
             if (before == null) File.Delete(recent); else File.WriteAllText(recent, before);
         }
@@ -676,26 +680,6 @@ namespace QuameTix.Tests.Start
             List<Protocols.BAC.BacSchedule> schedules = ((Protocols.BAC.Internal.InternalBacNet)Project(main).GetInternalProtocol())._schedules;
             Assert.Equal(new[] { 2, 0 }, schedules.Select(s => s.ExceptionEventList.Count));
             Assert.Equal("Lobby", schedules[1].Name);
-        }
-
-        [Fact]
-        public void A_BACnet_Server_DALI_edit_is_kept_when_the_window_closes()
-        {
-            // Mono validates every control on close, the General page's IP first: left unedited, it
-            // must not reload the DALI page before its channel's power bus edit is stored.
-            string path = FromTemplate("BACnet Server - DALI");
-            string recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode + ".recent.xml");
-            string before = File.Exists(recent) ? File.ReadAllText(recent) : null;
-            frmMain main = Open(path);
-            ((CheckBox)Get(((Control)Get(main, "p_configExternal")).Controls[0], "cb_powerBus")).Checked = false;
-            using (new Dialogs { Answer = DialogResult.Yes })
-                main.Close();
-            Assert.True(main.IsDisposed);
-            _forms.Remove(main);
-            if (before == null) File.Delete(recent); else File.WriteAllText(recent, before);
-            XmlDocument saved = new XmlDocument();
-            saved.Load(path);
-            Assert.Equal("False", saved.SelectSingleNode("//PowerBus").InnerText);
         }
     }
 }
