@@ -122,6 +122,7 @@ namespace QuameTix
             this.ShowInTaskbar = false;
             this.Load += new System.EventHandler(this.frmReceive_Load);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.frmReceive_KeyDown);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmReceive_FormClosing);
             this.p_discover.ResumeLayout(false);
             this.p_discover.PerformLayout();
             this.ResumeLayout(false);

@@ -322,5 +322,13 @@ namespace QuameTix
             if (e.KeyCode == Keys.Escape && e.Modifiers == Keys.None)
                 b_cancel_Click(null, null);
         }
+
+        private void frmReceive_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // The comm object outlives the dialog, so its handlers leave it however the dialog ends.
+            _mComm.CompleteReceivedNOK -= new EventHandler(CompleteReceivedNOK);
+            _mComm.CompleteReceivedOK -= new EventHandler(CompleteReceivedOK);
+            _mComm.IncrementReceiveData -= new EventHandler(UpdateReceptionProgressBar);
+        }
     }
 }
