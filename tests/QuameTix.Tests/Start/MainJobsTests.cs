@@ -677,5 +677,51 @@ namespace QuameTix.Tests.Start
             Assert.Equal(new[] { 2, 0 }, schedules.Select(s => s.ExceptionEventList.Count));
             Assert.Equal("Lobby", schedules[1].Name);
         }
+
+        [Fact]
+        public void Two_log_captures_on_one_connection_each_receive_the_project_and_the_XBL()
+        {
+            string data = Path.Combine(_dir, "gateway");
+            GatewayDevice.DeviceSettings settings = TestSupport.GatewaySettings("admin", data);
+            settings["APPNAME"] = "IBOX-BAC-KNX";
+            GatewayDevice.Device device = TestSupport.StartGateway(settings);
+            string path = FromTemplate("BACnet Server - KNX");
+            frmMain main = Open(path);
+            V6CommObject comm = (V6CommObject)Get(main, "_mComm");
+            try
+            {
+                File.WriteAllBytes(Path.Combine(data, "config.xbl"), JalvirixXBL.GenerateXBLFile(Project(main)));
+                using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(data, "project.zip")), System.IO.Compression.ZipArchiveMode.Create))
+                using (Stream entry = zip.CreateEntry(Path.GetFileName(path)).Open())
+                using (Stream file = File.OpenRead(path))
+                    file.CopyTo(entry);
+                ((Control)Get(main, "tb_connectionDevice")).Text = "127.0.0.1:" + device.Port;
+                Call(main, "ConnectToDevice", ConnMode.TCP);
+                Pump(() => Get(main, "connectedDevice") != null);
+                SelroTorLog log = (SelroTorLog)Get(main, "mLog");
+                log.InitializeLogFiles();
+                for (int i = 1; i <= 2; i++)
+                {
+                    log.zipFilePath = Path.Combine(_dir, "capture" + i + ".zip");
+                    // The receive dialog ends by itself, or is ended after 15 s; any other dialog is an error message.
+                    using (Dialogs dialogs = new Dialogs().On<frmReceive>(f =>
+                    {
+                        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 15000 };
+                        timer.Tick += (s, e) => { timer.Dispose(); if (!f.IsDisposed) f.DialogResult = DialogResult.Abort; };
+                        timer.Start();
+                    }))
+                    {
+                        Call(main, "DisableConsoleLogs", false, EventArgs.Empty);
+                        Assert.Empty(dialogs.Messages);
+                    }
+                    using (var zip = new System.IO.Compression.ZipArchive(File.OpenRead(log.zipFilePath)))
+                        Assert.Subset(new HashSet<string>(zip.Entries.Select(e => e.Name)), new HashSet<string> { Path.GetFileName(path), "xblConfig.xbl" });
+                }
+            }
+            finally
+            {
+                TestSupport.StopGateway(comm, device, data);
+            }
+        }
     }
 }
