@@ -80,7 +80,8 @@ namespace QuameTix.Tests.Hvac
                     Application.DoEvents();
                     Thread.Sleep(20);
                 }
-                for (int i = 0; i < 30; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                // The dialog's 500 ms watch of the scan's start ends before it is saved and disposed.
+                for (int i = 0; i < 60; i++) { Application.DoEvents(); Thread.Sleep(10); }
                 Assert.Equal(rows, view.Rows.Count);
                 Invoke(form, "b_save_Click");
             }

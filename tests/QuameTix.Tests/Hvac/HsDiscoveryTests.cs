@@ -59,8 +59,9 @@ namespace QuameTix.Tests.Hvac
                     Application.DoEvents();
                     Thread.Sleep(20);
                 }
-                // A little longer, so an outdoor unit wrongly listed would show in the count.
-                for (int i = 0; i < 50; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                // A little longer, so an outdoor unit wrongly listed would show in the count, and the
+                // dialog's 500 ms watch of the scan's start ends before it is disposed.
+                for (int i = 0; i < 60; i++) { Application.DoEvents(); Thread.Sleep(10); }
 
                 // The outdoor unit is not listed; numbers come 1-based from the bus and are kept 0-based.
                 Assert.Equal(2, form._scannedUnits.Count);
