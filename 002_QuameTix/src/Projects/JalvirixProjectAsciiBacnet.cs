@@ -1469,6 +1469,7 @@ namespace QuameTix.Projects
                     break;
                 case ("cb_dataType"):
                     ComboBox cb_dataType = (ComboBox)sender;
+                    int oldDataBits = mInternal.dataBits, oldStopBits = mInternal.stopBits, oldParity = mInternal.parity;
                     // Data-type presets: 0 sets 8 data bits, 1 stop bit and parity 0; 1 sets
                     // parity 2; 2 sets parity 1; 3 sets 2 stop bits with parity 0.
                     if (cb_dataType.SelectedIndex == 0)
@@ -1495,7 +1496,10 @@ namespace QuameTix.Projects
                         mInternal.stopBits = 2;
                         mInternal.parity = 0;
                     }
-                    updateNeed = true;
+                    if (mInternal.dataBits != oldDataBits || mInternal.stopBits != oldStopBits || mInternal.parity != oldParity)
+                    {
+                        updateNeed = true;
+                    }
                     break;
                 case ("nb_tcpPort"):
                     NumericUpDown nb_tcpPort = (NumericUpDown)sender;

@@ -1407,9 +1407,10 @@ namespace QuameTix.Projects
                 case "cb_dataType":
                     {
                         ComboBox auxCB = (ComboBox)indexControl;
+                        int oldDataBits = mInternal.dataBits, oldStopBits = mInternal.stopBits, oldParity = mInternal.parity;
 
                         // Data format presets. Parity 0 is none, 2 even and 1 odd, as the labels
-                        // show. Picking a preset always counts as a change.
+                        // show. A preset counts as a change when one of its values differs.
                         switch (auxCB.SelectedIndex)
                         {
                             //8N1
@@ -1438,7 +1439,8 @@ namespace QuameTix.Projects
                                 break;
                         }
 
-                        hasChanged = true;
+                        if (mInternal.dataBits != oldDataBits || mInternal.stopBits != oldStopBits || mInternal.parity != oldParity)
+                            hasChanged = true;
                     }
                     break;
                 case "nb_tcpPort":

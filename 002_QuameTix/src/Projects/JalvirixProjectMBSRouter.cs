@@ -773,6 +773,7 @@ namespace QuameTix.Projects
                     break;
                 case "cb_dataType":
                     ComboBox cb_dataType = (ComboBox)auxControl;
+                    int oldDataBits = mInternal.DataBits, oldStopBits = mInternal.StopBits, oldParity = mInternal.Parity;
                     //8/N/1, 8/E/1, 8/O, 8/N/2
                     if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DNP_8N1)
                     {
@@ -798,7 +799,7 @@ namespace QuameTix.Projects
                         mInternal.StopBits = (int)InternalMbs.RtuStopBits.DN2;
                         mInternal.Parity = (int)InternalMbs.DataParity.NP;
                     }
-                    needUpdate = true;
+                    if (mInternal.DataBits != oldDataBits || mInternal.StopBits != oldStopBits || mInternal.Parity != oldParity) needUpdate = true;
                     break;
                 case "nb_slaveNumber":
                     NumericUpDown nb_slaveNumber = (NumericUpDown)auxControl;

@@ -220,10 +220,12 @@ namespace QuameTix.Protocols.BAC.Internal
                     break;
                 case "dgv_bdt":
                     DataGridView dgv = (DataGridView)ctrl;
+                    // The table is compared as the project file holds it, before and after.
+                    Func<string> bdtXml = () => string.Concat(_BDTTable.Select((b, i) => CreateBDTNode(i, new XmlDocument()).OuterXml));
+                    string oldBdt = bdtXml();
                     UpdateBDTValues(dgv);
-                    // Grid edits always count as a change, since there is no comparison against
-                    // the old table.
-                    hasChanged = true;
+                    if (oldBdt != bdtXml())
+                        hasChanged = true;
                     break;
             }
         }

@@ -1328,8 +1328,9 @@ namespace QuameTix.Protocols.MB.Internal
                 case "cb_dataType":
                     {
                         ComboBox cb_dataType = (ComboBox)sender;
-                        // The preset sets bits, stop bits and parity together and always counts as
-                        // a change; parity 1 is odd and 2 is even.
+                        // The preset sets bits, stop bits and parity together and counts as a
+                        // change when one of them differs; parity 1 is odd and 2 is even.
+                        int oldDataBits = DataBits, oldStopBits = StopBits, oldParity = Parity;
                         if (cb_dataType.SelectedIndex == 0) //8N1
                         {
                             DataBits = 8;
@@ -1354,7 +1355,10 @@ namespace QuameTix.Protocols.MB.Internal
                             StopBits = 2;
                             Parity = 0;
                         }
-                        hasChanged = true;
+                        if (DataBits != oldDataBits || StopBits != oldStopBits || Parity != oldParity)
+                        {
+                            hasChanged = true;
+                        }
                         break;
                     }
 

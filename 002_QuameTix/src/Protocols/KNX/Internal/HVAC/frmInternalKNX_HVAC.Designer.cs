@@ -238,7 +238,6 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             this.cb_tempSensorEnabled.Name = "cb_tempSensorEnabled";
             this.cb_tempSensorEnabled.UseSelectable = true;
             this.cb_tempSensorEnabled.CheckedChanged += new System.EventHandler(this.TempSensor_Validated);
-            this.cb_tempSensorEnabled.Validated += new System.EventHandler(this.TempSensor_Validated);
             // 
             // panel4
             // 
@@ -399,7 +398,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             resources.GetString("cb_opModeBaseDPT.Items"),
             resources.GetString("cb_opModeBaseDPT.Items1")});
             this.cb_opModeBaseDPT.Name = "cb_opModeBaseDPT";
-            this.cb_opModeBaseDPT.Validated += new System.EventHandler(this.OpMode_Validated);
+            this.cb_opModeBaseDPT.SelectedIndexChanged += new System.EventHandler(this.OpMode_Validated);
             // 
             // cb_vanePositionDPT
             // 
@@ -411,7 +410,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             resources.GetString("cb_vanePositionDPT.Items"),
             resources.GetString("cb_vanePositionDPT.Items1")});
             this.cb_vanePositionDPT.Name = "cb_vanePositionDPT";
-            this.cb_vanePositionDPT.Validated += new System.EventHandler(this.VanePos_Validated);
+            this.cb_vanePositionDPT.SelectedIndexChanged += new System.EventHandler(this.VanePos_Validated);
             // 
             // cb_fanSpeedDPT
             // 
@@ -423,7 +422,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             resources.GetString("cb_fanSpeedDPT.Items"),
             resources.GetString("cb_fanSpeedDPT.Items1")});
             this.cb_fanSpeedDPT.Name = "cb_fanSpeedDPT";
-            this.cb_fanSpeedDPT.Validated += new System.EventHandler(this.FanSpeed_Validated);
+            this.cb_fanSpeedDPT.SelectedIndexChanged += new System.EventHandler(this.FanSpeed_Validated);
             // 
             // p_vanesPosition
             // 

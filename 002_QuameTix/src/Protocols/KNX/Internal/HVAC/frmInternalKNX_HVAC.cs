@@ -116,7 +116,8 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
         private void OpMode_Validated(object sender, EventArgs e)
         {
             // While autocheckNode is set, programmatic changes to the boxes raise CheckedChanged
-            // without reporting to the host; the host sets the flag around bulk loads.
+            // (SelectedIndexChanged for the DPT combos) without reporting to the host; the host
+            // sets the flag around bulk loads, so only a user's change reports.
             if (!autocheckNode)
             {
                 OperatingMode opMode = new OperatingMode();
@@ -143,8 +144,6 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             {
                 KnxTempSensor tempSensor = new KnxTempSensor();
                 tempSensor.Enabled = cb_tempSensorEnabled.Checked;
-                // Wired to both CheckedChanged and Validated, so one click can report the same
-                // state twice; handlers must tolerate duplicates.
                 UpdateTempSensor.Invoke(tempSensor, new EventArgs());
             }
         }
