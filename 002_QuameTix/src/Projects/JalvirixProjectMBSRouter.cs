@@ -863,6 +863,7 @@ namespace QuameTix.Projects
                     break;
                 case "cb_dataType":
                     ComboBox cb_dataType = (ComboBox)auxControl;
+                    int oldDataBits = mExternal.dataBits, oldStopBits = mExternal.stopBits, oldParity = mExternal.parity;
                     //8/N/1, 8/E/1, 8/O, 8/N/2
                     if (cb_dataType.SelectedIndex == (int)InternalMbs.DataType.DNP_8N1)
                     {
@@ -888,7 +889,7 @@ namespace QuameTix.Projects
                         mExternal.stopBits = (int)InternalMbs.RtuStopBits.DN2;
                         mExternal.parity = (int)InternalMbs.DataParity.NP;
                     }
-                    needUpdate = true;
+                    if (mExternal.dataBits != oldDataBits || mExternal.stopBits != oldStopBits || mExternal.parity != oldParity) needUpdate = true;
                     break;
                 case "nb_timeInterFrame":
                     NumericUpDown nb_timeInterFrame = (NumericUpDown)auxControl;

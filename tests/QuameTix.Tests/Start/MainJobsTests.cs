@@ -681,5 +681,26 @@ namespace QuameTix.Tests.Start
             Assert.Equal(new[] { 2, 0 }, schedules.Select(s => s.ExceptionEventList.Count));
             Assert.Equal("Lobby", schedules[1].Name);
         }
+
+        [Theory]
+        [InlineData("KNX - DALI")]
+        [InlineData("KNX - BACnet Client")]
+        public void A_project_just_saved_closes_without_asking(string template)
+        {
+            // Mono validates every control on close: the external page's fields, left unedited,
+            // must not mark the project changed (the DALI fail signal mode, the BDT grid).
+            string recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode + ".recent.xml");
+            string before = File.Exists(recent) ? File.ReadAllText(recent) : null;
+            frmMain main = Open(FromTemplate(template));
+            Click(main, "ts_save_Click");
+            using (Dialogs dialogs = new Dialogs { Answer = DialogResult.Cancel })
+            {
+                main.Close();
+                Assert.Empty(dialogs.Messages);
+            }
+            Assert.True(main.IsDisposed);
+            _forms.Remove(main);
+            if (before == null) File.Delete(recent); else File.WriteAllText(recent, before);
+        }
     }
 }

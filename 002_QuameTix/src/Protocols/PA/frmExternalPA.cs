@@ -219,10 +219,12 @@ namespace QuameTix.Protocols.PA
                 return;
             int value;
             PALine line = _lines[_selectedLine];
+            int baudrate = line.baudrate, dataBits = line.dataBits, parity = line.parity;
             if (int.TryParse(tb_baudrate.Text, out value)) line.baudrate = value;
             if (int.TryParse(tb_dataBits.Text, out value)) line.dataBits = value;
             if (int.TryParse(tb_parity.Text, out value)) line.parity = value;
-            ModifyLineNoUpdate?.Invoke(line, new MyEventArgs());
+            if (line.baudrate != baudrate || line.dataBits != dataBits || line.parity != parity)
+                ModifyLineNoUpdate?.Invoke(line, new MyEventArgs());
         }
 
         private void cb_tempMode_SelectedIndexChanged(object sender, EventArgs e)
@@ -238,6 +240,7 @@ namespace QuameTix.Protocols.PA
             if (autoChangeTable || loadingForm || _occConfig == null)
                 return;
             float value;
+            PAOccupancyConfig stored = new PAOccupancyConfig(_occConfig);
             _occConfig.Enabled = cb_occEnabled.Checked;
             if (float.TryParse(tb_occCool.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) _occConfig.Occ_coolSetpoint = value;
             if (float.TryParse(tb_occHeat.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) _occConfig.Occ_heatSetpoint = value;
@@ -246,6 +249,12 @@ namespace QuameTix.Protocols.PA
             _occConfig.ContCheck = cb_contCheck.Checked;
             _occConfig.StandbyUnoc = cb_standbyUnocc.Checked;
             _occConfig.ForceStartup = cb_forceStartup.Checked;
+            // Only settings that differ from the stored ones are handed to the project.
+            if (_occConfig.Enabled == stored.Enabled && _occConfig.ContCheck == stored.ContCheck &&
+                _occConfig.StandbyUnoc == stored.StandbyUnoc && _occConfig.ForceStartup == stored.ForceStartup &&
+                _occConfig.Occ_coolSetpoint == stored.Occ_coolSetpoint && _occConfig.Occ_heatSetpoint == stored.Occ_heatSetpoint &&
+                _occConfig.Unocc_coolSetpoint == stored.Unocc_coolSetpoint && _occConfig.Unocc_heatSetpoint == stored.Unocc_heatSetpoint)
+                return;
             UpdateOccupancyConfig?.Invoke(new PAOccupancyConfig(_occConfig), new MyEventArgs());
         }
 

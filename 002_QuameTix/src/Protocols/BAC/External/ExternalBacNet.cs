@@ -276,8 +276,10 @@ namespace QuameTix.Protocols.BAC.External
                     isBBMD = newBBMD;
                     break;
                 case "dgv_bdt":
+                    Func<string> bdt = () => string.Join(";", _BDTTable.Select(x => string.Join(",", x.Enabled, x.Ip, x.Port, x.Mask, x.Description)));
+                    string oldBdt = bdt();
                     UpdateBDTValues((DataGridView)ctrl);
-                    hasChanged = true;
+                    if (bdt() != oldBdt) hasChanged = true;
                     break;
                 case "rb_IP":
                     if (media != ((RadioButton)ctrl).Checked) hasChanged = true;

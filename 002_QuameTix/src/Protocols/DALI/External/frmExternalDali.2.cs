@@ -644,10 +644,12 @@ namespace QuameTix.Protocols.DALI.External {
         private void cb_enableFailsafe_Validated(object sender, EventArgs e) {
             if (tv_devices.SelectedNode != null && tv_devices.SelectedNode.Parent == null) {
                 int portIndex = tv_devices.SelectedNode.Index;
+                bool modeChanged = (int)_portList[portIndex].failSignalMode != cb_failSignalMode.SelectedIndex;
                 // The port is saved first, so FailSignalModeChanged reads the fail signal mode
-                // that was just stored.
+                // that was just stored; it is raised only when the mode differs from the stored one.
                 PortConfigurationChanged(null, e);
-                FailSignalModeChanged(_portList[portIndex].failSignalMode, new MyEventArgs(portIndex));
+                if (modeChanged)
+                    FailSignalModeChanged(_portList[portIndex].failSignalMode, new MyEventArgs(portIndex));
             }
         }
 
