@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Xml;
+using QuameTix.Projects;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal.HVAC;
 using Xunit;
@@ -48,6 +51,31 @@ namespace QuameTix.Tests.Knx
             node.SetAttribute("DPT20105", "False");
             node.SetAttribute("DPT5010", "True");
             Assert.Equal(Base_Dpt_Hvac.DPT_5X, new OperatingMode(node).OpmodeDpt);
+        }
+
+        [Theory]
+        [InlineData("KNX - Hitachi")]
+        [InlineData("KNX - Mitsubishi Electric")]
+        public void A_project_saved_with_the_temperature_sensor_enabled_opens_with_it_enabled(string template)
+        {
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", template + ".tmpl");
+            JalvirixProject project = TestSupport.OpenProject(path);
+            using (frmInternalKNX_HVAC form = (frmInternalKNX_HVAC)project.LoadInternalForm())
+            {
+                project.LoadInternalConfigOptions(form);
+                form.cb_tempSensorEnabled.Checked = true;
+            }
+            XmlDocument read = new XmlDocument();
+            read.Load(path);
+            string saved = Path.Combine(Path.GetTempPath(), "knxhvac-" + Guid.NewGuid().ToString("N") + ".ibmaps");
+            TestSupport.SaveProject(project, read).Save(saved);
+            JalvirixProject reopened = TestSupport.OpenProject(saved);
+            File.Delete(saved);
+            using (frmInternalKNX_HVAC form = (frmInternalKNX_HVAC)reopened.LoadInternalForm())
+            {
+                reopened.LoadInternalConfigOptions(form);
+                Assert.True(form.cb_tempSensorEnabled.Checked);
+            }
         }
     }
 }

@@ -602,14 +602,9 @@ namespace QuameTix.Protocols.KNX
         {
 
         }
-        /// <summary>
-        /// Reads the "TemperatureSensor" attribute, but ToXML writes the flag as "Enabled" on a
-        /// "TemperatureSensor" element. A saved true flag therefore loads as false unless that
-        /// attribute is also present.
-        /// </summary>
         public KnxTempSensor(XmlNode tempSensorNode)
         {
-            Enabled = JalvirixXML.GetAttributeWithDefault(tempSensorNode, "TemperatureSensor", false);
+            Enabled = JalvirixXML.GetAttributeWithDefault(tempSensorNode, "Enabled", false);
         }
 
         internal XmlElement ToXML(XmlDocument xDoc)
