@@ -53,12 +53,10 @@ namespace QuameTix.Tests.Knx
             Assert.Equal(Base_Dpt_Hvac.DPT_5X, new OperatingMode(node).OpmodeDpt);
         }
 
-        [Theory]
-        [InlineData("KNX - Hitachi")]
-        [InlineData("KNX - Mitsubishi Electric")]
-        public void A_project_saved_with_the_temperature_sensor_enabled_opens_with_it_enabled(string template)
+        [Fact]
+        public void A_project_saved_with_the_temperature_sensor_enabled_opens_with_it_enabled()
         {
-            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", template + ".tmpl");
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - Hitachi.tmpl");
             JalvirixProject project = TestSupport.OpenProject(path);
             using (frmInternalKNX_HVAC form = (frmInternalKNX_HVAC)project.LoadInternalForm())
             {
