@@ -495,6 +495,12 @@ namespace QuameTix
 
             MetroTextBox tb = (MetroTextBox)sender;
 
+            // Mono validates every control on close: an IP the user did not edit stops nothing.
+            if (!tb.Modified)
+            {
+                return;
+            }
+
             // Empty text fails TryParse, so the address and the mask are required.
             if (!IPAddress.TryParse(tb.Text, out ip) || HasPaddingZeros(tb.Text))
             {
@@ -534,6 +540,12 @@ namespace QuameTix
         {
             IPAddress ip;
             MetroTextBox tb = (MetroTextBox)sender;
+
+            // Mono validates every control on close: a mask the user did not edit stops nothing.
+            if (!tb.Modified)
+            {
+                return;
+            }
 
             if (!IPAddress.TryParse(tb.Text, out ip) || HasPaddingZeros(tb.Text))
             {

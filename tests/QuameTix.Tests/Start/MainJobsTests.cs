@@ -752,5 +752,21 @@ namespace QuameTix.Tests.Start
             _forms.Remove(main);
             if (before == null) File.Delete(recent); else File.WriteAllText(recent, before);
         }
+
+        [Fact]
+        public void The_window_with_no_project_open_closes()
+        {
+            // Mono validates every control on close: the empty IP box, never edited, must not cancel it.
+            frmMain main = new frmMain(new string[0]);
+            _forms.Add(main);
+            main.Show();
+            using (Dialogs dialogs = new Dialogs())
+            {
+                main.Close();
+                Assert.Empty(dialogs.Messages);
+            }
+            Assert.True(main.IsDisposed);
+            _forms.Remove(main);
+        }
     }
 }
