@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using System.Xml;
 using ClosedXML.Excel;
+using QuameTix.Projects;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.Internal;
 using Xunit;
@@ -88,6 +91,43 @@ namespace QuameTix.Tests.Bacnet
             Assert.True(server.CheckAllowedValue(server.COL_BACID, "4194302", out _, out _));
             Assert.False(server.CheckAllowedValue(server.COL_MAPVALUE, "0: on; off", out _, out RowValidation map, new List<object> { BacnetType.AV }));
             Assert.Equal(RowValidation.ERROR_FORMAT, map);
+        }
+
+        [Fact]
+        public void A_BDT_entry_typed_into_a_new_project_is_saved_in_the_project_file_and_read_back()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "bdt_" + Guid.NewGuid().ToString("N") + ".ibmaps");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "BACnet Server - DALI.tmpl"), path);
+            JalvirixProject project = TestSupport.OpenProject(path);
+            frmInternalBacnet page = (frmInternalBacnet)project.LoadInternalForm();
+            using (Form window = new Form())
+            {
+                window.Controls.Add(page);
+                window.Show();
+                project.LoadInternalConfigOptions(page);
+                page.rb_IP.Checked = true;
+                page.cb_networkRole.SelectedIndex = 2;
+                DataGridView grid = page.dgv_bdt;
+                grid.Focus();
+                // Row 2 typed cell by cell; the description is still being typed when the window closes.
+                object[] typed = { true, "10.0.0.7", "47808", "255.255.255.255", "Peer BBMD" };
+                for (int column = 0; column < typed.Length; column++)
+                {
+                    grid.CurrentCell = grid[column, 1];
+                    grid.BeginEdit(false);
+                    if (column == 0) ((IDataGridViewEditingCell)grid.CurrentCell).EditingCellFormattedValue = typed[0];
+                    else grid.EditingControl.Text = (string)typed[column];
+                    grid.NotifyCurrentCellDirty(true);
+                }
+                window.Close();
+            }
+            XmlDocument read = new XmlDocument();
+            read.Load(path);
+            TestSupport.SaveProject(project, read).Save(path);
+
+            BacBDTObject entry = ((InternalBacNet)TestSupport.OpenProject(path).GetInternalProtocol())._BDTTable[1];
+            Assert.Equal(new object[] { true, "10.0.0.7", 47808, "255.255.255.255", "Peer BBMD" }, new object[] { entry.Enabled, entry.Ip, entry.Port, entry.Mask, entry.Description });
+            File.Delete(path);
         }
     }
 }

@@ -88,6 +88,9 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void control_Leave(object sender, EventArgs e)
         {
+            // Mono validates the BDT grid on close before it takes the value still being edited:
+            // the edit is ended (its cell checked) first, as the DALI tables do before they are read.
+            if (sender == dgv_bdt) dgv_bdt.EndEdit();
             UpdateInfo(sender, e);
         }
 
