@@ -57,12 +57,12 @@ namespace QuameTix.Tests.Start
             return o.GetType().GetMethods(All).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
         }
 
-        private static void Click(object o, string handler)
+        internal static void Click(object o, string handler)
         {
             Call(o, handler, o, EventArgs.Empty);
         }
 
-        private static void Pump(Func<bool> until)
+        internal static void Pump(Func<bool> until)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!until())
@@ -74,18 +74,18 @@ namespace QuameTix.Tests.Start
         }
 
         /// <summary>Lets the reloads the grid runs on worker threads finish.</summary>
-        private static void WaitSignals(frmMain main)
+        internal static void WaitSignals(frmMain main)
         {
             Pump(() => (int)Get(main, "_threadsWaiting") == 0 && (bool)Get(main, "isReadyForUpdate"));
             for (int i = 0; i < 30; i++) { Application.DoEvents(); Thread.Sleep(10); }
         }
 
-        private static DataGridView Grid(frmMain main)
+        internal static DataGridView Grid(frmMain main)
         {
             return (DataGridView)Get(main, "dgv_signals");
         }
 
-        private static JalvirixProject Project(frmMain main)
+        internal static JalvirixProject Project(frmMain main)
         {
             return (JalvirixProject)Get(main, "mProject");
         }
@@ -113,7 +113,7 @@ namespace QuameTix.Tests.Start
             return path;
         }
 
-        private string FromTemplate(string template)
+        internal string FromTemplate(string template)
         {
             string path = Path.Combine(_dir, template.Replace(" ", "") + ".ibmaps");
             File.Copy(Path.Combine(Templates, template + ".tmpl"), path);
@@ -134,7 +134,7 @@ namespace QuameTix.Tests.Start
         }
 
         /// <summary>The program started with a project file on its command line, and shown.</summary>
-        private frmMain Open(string path)
+        internal frmMain Open(string path)
         {
             Layout(path);
             frmMain main = new frmMain(new[] { path });
@@ -155,7 +155,7 @@ namespace QuameTix.Tests.Start
         /// Answers the modal dialogs shown while it lives: a message box gets Answer and its text is
         /// kept; any other dialog goes to the handler given for its type.
         /// </summary>
-        private sealed class Dialogs : IDisposable
+        internal sealed class Dialogs : IDisposable
         {
             private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 50 };
             private readonly Dictionary<Type, Action<Form>> _handlers = new Dictionary<Type, Action<Form>>();

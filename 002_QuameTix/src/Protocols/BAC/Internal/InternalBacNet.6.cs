@@ -812,16 +812,46 @@ namespace QuameTix.Protocols.BAC.Internal
             cell.Value = ParseRDFromString(bacObject.RelinquishDefault);
             cell.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
             row.Cells.Add(cell);
-            // Relinquish default is read-only for value and input objects.
-            if (JalvirixBACnet.ObjectIsValue(bacObject) || JalvirixBACnet.ObjectIsInput(bacObject))
-            {
-                cell.ReadOnly = true;
-            }
-            else
-            {
-                cell.ReadOnly = false;
-            }
+            cell.ReadOnly = RelinquishIsReadOnly(bacObject);
+        }
 
+        /// <summary>
+        /// Relinquish default is read-only for value and input objects.
+        /// </summary>
+        private static bool RelinquishIsReadOnly(BACNetSrvObject bacObject)
+        {
+            return JalvirixBACnet.ObjectIsValue(bacObject) || JalvirixBACnet.ObjectIsInput(bacObject);
+        }
+
+        /// <summary>
+        /// The relinquish default a new object of this type gets. Only outputs get a usable one: 1
+        /// for multistate, because its states are numbered from 1 in this code's defaults, and 0
+        /// otherwise. Non-outputs get -1.
+        /// </summary>
+        private static float DefaultRelinquish(BACNetSrvObject bacObject)
+        {
+            if (JalvirixBACnet.ObjectIsOutput(bacObject))
+            {
+                if (JalvirixBACnet.ObjectIsMultistate(bacObject))
+                {
+                    return 1.0f;
+                }
+                return 0.0f;
+            }
+            return -1.0f;
+        }
+
+        /// <summary>
+        /// The COV increment a new object of this type gets: binary and multistate objects get
+        /// -1, and all other objects get 0.
+        /// </summary>
+        private static float DefaultCov(BACNetSrvObject bacObject)
+        {
+            if (JalvirixBACnet.ObjectIsBinary(bacObject) || JalvirixBACnet.ObjectIsMultistate(bacObject))
+            {
+                return -1.0f;
+            }
+            return 0.0f;
         }
 
         void PopulateCellCOVIncrement(BACNetSrvObject bacObject, DataGridViewRow row)

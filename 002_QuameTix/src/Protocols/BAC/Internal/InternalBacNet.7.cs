@@ -1246,7 +1246,9 @@ namespace QuameTix.Protocols.BAC.Internal
 
         /// <summary>
         /// Sets which cells of an edited row can be typed in, by the row's object type, the way
-        /// PopulateRow builds them. Values are checked cell by cell in CheckAllowedValue.
+        /// PopulateRow builds them. A type changed in the grid gives the row the relinquish default
+        /// and COV increment a new object of that type gets. Values are checked cell by cell in
+        /// CheckAllowedValue.
         /// </summary>
         public override DataGridViewRow CheckThisRow(DataGridViewRow dataGridViewRow, int indexChanged, ref bool isCorrect)
         {
@@ -1256,6 +1258,16 @@ namespace QuameTix.Protocols.BAC.Internal
             // Units belong to analog objects, state texts to binary and multistate ones.
             dataGridViewRow.Cells[COL_UNITS].ReadOnly = !JalvirixBACnet.TypeIsAnalog(type);
             dataGridViewRow.Cells[COL_MAPVALUE].ReadOnly = JalvirixBACnet.TypeIsAnalog(type);
+            // Cell 0 shows the object's config id plus one.
+            BACNetSrvObject typed = new BACNetSrvObject(_bacObjects[Convert.ToInt32(dataGridViewRow.Cells[COL_CONFIGID].Value) - 1]);
+            if (typed.TypeIndex != type)
+            {
+                typed.TypeIndex = type;
+                dataGridViewRow.Cells[COL_RELDEFAULT].Value = ParseRDFromString(DefaultRelinquish(typed));
+                dataGridViewRow.Cells[COL_COVINCREMENT].Value = ParseCOVFromString(DefaultCov(typed));
+            }
+            dataGridViewRow.Cells[COL_RELDEFAULT].ReadOnly = RelinquishIsReadOnly(typed);
+            dataGridViewRow.Cells[COL_COVINCREMENT].ReadOnly = !JalvirixBACnet.TypeIsAnalog(type);
             return dataGridViewRow;
         }
 

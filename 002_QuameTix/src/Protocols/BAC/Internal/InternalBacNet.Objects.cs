@@ -260,33 +260,8 @@ namespace QuameTix.Protocols.BAC.Internal
                 newObj.LutIndex = -1;
             }
             newObj.MapIndex = mapIndex;
-            if (JalvirixBACnet.ObjectIsBinary(newObj) || JalvirixBACnet.ObjectIsMultistate(newObj))
-            {
-                // Binary and multistate objects get -1 as their COV value, and all other objects
-                // get 0.
-                newObj.Cov = -1.0f;
-            }
-            else
-            {
-                newObj.Cov = 0.0f;
-            }
-            // Only outputs get a usable relinquish default: 1 for multistate, because its states
-            // are numbered from 1 in this code's defaults, and 0 otherwise. Non-outputs get -1.
-            if (JalvirixBACnet.ObjectIsOutput(newObj))
-            {
-                if (JalvirixBACnet.ObjectIsMultistate(newObj))
-                {
-                    newObj.RelinquishDefault = 1.0f;
-                }
-                else
-                {
-                    newObj.RelinquishDefault = 0.0f;
-                }
-            }
-            else
-            {
-                newObj.RelinquishDefault = -1.0f;
-            }
+            newObj.Cov = DefaultCov(newObj);
+            newObj.RelinquishDefault = DefaultRelinquish(newObj);
 
             // A multistate object with no state count and no lookup table gets 65535 states. If it
             // has a table, the table's element count is used. The Count check guards against an
