@@ -1197,11 +1197,11 @@ namespace QuameTix.Projects
                     }
                     this.mExternal.temperatureCelsius = Convert.ToBoolean(cb.SelectedIndex);
                     // Modify Units of IU_XX_XXX_SpaceTemp_Status and IU_XX_XXX_SetTemp_Setting and IU_XX_XXX_SetTemp_Status
-                    if (this.mExternal.temperatureCelsius)
+                    if (changedParameter && this.mExternal.temperatureCelsius)
                     {
                         ModifyUnitsInSignals(true);
                     }
-                    else
+                    else if (changedParameter)
                     {
                         ModifyUnitsInSignals(false);
                     }

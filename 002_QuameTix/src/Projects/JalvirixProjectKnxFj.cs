@@ -1633,7 +1633,7 @@ namespace QuameTix.Projects
                     }
                     mExternal.temperatureCelsius = Convert.ToBoolean(tempCombobox.SelectedIndex);
                     // Only asks the grid to redraw. The changeToCelsius argument is not used.
-                    ModifyUnitsInSignals(mExternal.temperatureCelsius);
+                    if (needForceSave) ModifyUnitsInSignals(mExternal.temperatureCelsius);
                     break;
             }
 

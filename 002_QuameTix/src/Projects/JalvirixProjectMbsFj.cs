@@ -1261,7 +1261,7 @@ namespace QuameTix.Projects
                         signalsChanged = true;
                     }
                     mExternal.temperatureCelsius = Convert.ToBoolean(selected_2.SelectedIndex);
-                    ModifyUnitsInSignals();
+                    if (signalsChanged) ModifyUnitsInSignals();
                     break;
             }
             if (signalsChanged)

@@ -735,10 +735,14 @@ namespace QuameTix.Tests.Start
         [InlineData("KNX - Hitachi")]
         [InlineData("KNX - DALI")]
         [InlineData("KNX - BACnet Client")]
+        [InlineData("BACnet Server - Fujitsu VRF")]
+        [InlineData("KNX - Fujitsu VRF")]
+        [InlineData("Modbus Slave - Fujitsu VRF")]
         public void A_project_just_saved_closes_without_the_save_question(string template)
         {
             // Mono validates every control on close: the BDT grids, the data type preset, the HVAC DPT
-            // boxes and the DALI fail signal mode, left unedited, must not mark the project changed.
+            // boxes, the DALI fail signal mode and the Fujitsu temperature mode, left unedited, must not
+            // mark the project changed or reload its signals.
             string recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName, JalvirixOem.RecentFilesCode + ".recent.xml");
             string before = File.Exists(recent) ? File.ReadAllText(recent) : null;
             frmMain main = Open(FromTemplate(template));
@@ -749,6 +753,9 @@ namespace QuameTix.Tests.Start
                 Assert.Empty(dialogs.Messages);
             }
             Assert.True(main.IsDisposed);
+            // Nor is a signals reload left behind, on a thread that outlives the window.
+            WaitSignals(main);
+            Assert.Equal(0, (int)Get(main, "_threadsWaiting"));
             _forms.Remove(main);
             if (before == null) File.Delete(recent); else File.WriteAllText(recent, before);
         }
