@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Projects;
 using QuameTix.Protocols.BAC;
+using QuameTix.Protocols.BAC.External;
 using QuameTix.Protocols.BAC.Internal;
 using Xunit;
 
@@ -202,6 +205,42 @@ namespace QuameTix.Tests.Bacnet
                 Assert.Equal(255, form._exception.WeekMonth);
                 Assert.Equal(255, form._exception.Month);
             }
+        }
+
+        [Theory]
+        [InlineData("KNX - BACnet Client")]
+        [InlineData("Modbus Slave - BACnet Client")]
+        public void Client_row_inserted_takes_its_type_and_instance_from_the_grid_and_keeps_them_through_save_and_open(string name)
+        {
+            string template = Template(name);
+            JalvirixProject project = Open(template);
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                Call(form, "b_addDevice_Click");
+            }
+            project.CreateNewRow();
+            ExternalBacNet client = Control<ExternalBacNet>(project, "mExternal");
+            int offset = project.GetInternalColumnHeaders().Count;
+            List<DataGridViewRow> rows;
+            string message;
+            Assert.True(project.PopulateSignalsGridView(out rows, out message), message);
+            DataGridViewRow row = rows[rows.Count - 1];
+
+            // Each cell is typed only where the grid lets it, and then checked and kept as frmMain does.
+            foreach (var typed in new[] { new { Col = client.COL_DEVINDEX, Text = "0" }, new { Col = client.COL_INSTANCE, Text = "5" },
+                new { Col = client.COL_TYPE, Text = JalvirixBACnet.ParseBacTypeString(BacnetType.BO) } })
+            {
+                Assert.False(row.Cells[offset + typed.Col].ReadOnly);
+                row.Cells[offset + typed.Col].Value = typed.Text;
+                bool isCorrect = true;
+                Assert.NotNull(project.CheckThisRow(row, ref isCorrect, offset + typed.Col));
+                project.UpdateObjectsFromRowInfo(row, rows.Count - 1);
+            }
+
+            Assert.True(SaveAndOpen(project, template).PopulateSignalsGridView(out rows, out message), message);
+            DataGridViewCellCollection cells = rows[rows.Count - 1].Cells;
+            Assert.Equal(new[] { "0", "4: BO", "5" }, new[] { cells[offset + client.COL_DEVINDEX].Value, cells[offset + client.COL_TYPE].Value, cells[offset + client.COL_INSTANCE].Value }.Select(Convert.ToString));
         }
     }
 }

@@ -527,7 +527,8 @@ namespace QuameTix.Protocols.BAC.External
                 isCorrect = false;
 
             // A device's error signal has no instance, and its type and instance stay fixed.
-            if (Convert.ToString(dataGridViewRow.Cells[COL_INSTANCE].Value) == "-")
+            BACNetClientObject obj = _bacObjects[Convert.ToInt32(dataGridViewRow.Cells[COL_INDEX].Value) - 1];
+            if (obj.isFixed || obj.isVirtual)
             {
                 dataGridViewRow.Cells[COL_TYPE].ReadOnly = true;
                 dataGridViewRow.Cells[COL_INSTANCE].ReadOnly = true;
