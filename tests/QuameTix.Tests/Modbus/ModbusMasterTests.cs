@@ -1,8 +1,13 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Projects;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
+using QuameTix.Tests.Start;
 using Xunit;
 
 namespace QuameTix.Tests.Modbus
@@ -51,6 +56,42 @@ namespace QuameTix.Tests.Modbus
             XmlNodeList indexes = node.SelectNodes("Signals/*/DeviceIndex");
             Assert.Equal(2, indexes.Count);
             Assert.All(indexes.Cast<XmlNode>(), n => Assert.Equal("-1", n.InnerText));
+        }
+
+        [Theory]
+        [InlineData("KNX - Modbus Master")]
+        [InlineData("BACnet Server - Modbus Master")]
+        public void Signals_exported_to_Excel_are_imported_back_into_a_new_project(string template)
+        {
+            using (MainJobsTests jobs = new MainJobsTests())
+            {
+                string path = jobs.FromTemplate(template);
+                string other = Path.ChangeExtension(path, ".2.ibmaps");
+                File.Copy(path, other);
+                frmMain main = jobs.Open(path);
+                MainJobsTests.Click(main, "b_insertRow_Click");
+                MainJobsTests.Click(main, "b_insertRow_Click");
+                MainJobsTests.Pump(() => MainJobsTests.Grid(main).Rows.Count == 2);
+                MainJobsTests.WaitSignals(main);
+
+                string excel = Path.Combine(Path.GetDirectoryName(path), "signals.xlsx");
+                Common_classes.Enums.Errors.ExcelExportError error;
+                new JalvirixExcel(excel, MainJobsTests.Grid(main), MainJobsTests.Project(main)).Generate(out error);
+                frmMain imported = jobs.Open(other);
+                using (new MainJobsTests.Dialogs().On<frmImport>(f =>
+                {
+                    string message;
+                    Assert.True(f.ReadExcelFile(excel, out message), message);
+                    f.GetType().GetMethod("b_ok_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { f, EventArgs.Empty });
+                }))
+                {
+                    MainJobsTests.Click(imported, "b_import_Click");
+                    MainJobsTests.Pump(() => MainJobsTests.Grid(imported).Rows.Count == 2);
+                }
+                MainJobsTests.WaitSignals(imported);
+                Func<DataGridView, string[]> texts = g => g.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value))).ToArray();
+                Assert.Equal(texts(MainJobsTests.Grid(main)), texts(MainJobsTests.Grid(imported)));
+            }
         }
     }
 }

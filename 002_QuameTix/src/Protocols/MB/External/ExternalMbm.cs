@@ -3566,6 +3566,11 @@ namespace QuameTix.Protocols.MB.External
 
             switch (columnIndex)
             {
+                //Config Index doesn't need to be validated, it's computed in code
+                case _COL_INDEX:
+                    error = RowValidation.OK;
+                    return true;
+
                 case _COL_DEVICE:
                     {
                         Int16 auxPort = GetPortFromDeviceName((string)value);
