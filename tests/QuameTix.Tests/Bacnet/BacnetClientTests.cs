@@ -1,4 +1,9 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
+using QuameTix.Projects;
 using QuameTix.Protocols.BAC;
 using QuameTix.Protocols.BAC.External;
 using Xunit;
@@ -49,6 +54,47 @@ namespace QuameTix.Tests.Bacnet
             Assert.Equal(2, opened._bacObjects.Count);
             Assert.Equal(JalvirixBACnet.GetObjectID(BacnetType.AV, 12), opened._bacObjects[0].objectID);
             Assert.True(opened._bacObjects[1].isVirtual);
+        }
+
+        [Fact]
+        public void A_BDT_entry_typed_into_the_grid_of_a_new_client_project_is_saved_in_the_project_file_and_read_back()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "bdt_" + Guid.NewGuid().ToString("N") + ".ibmaps");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - BACnet Client.tmpl"), path);
+            JalvirixProject project = TestSupport.OpenProject(path);
+            frmExternalBacnet page = (frmExternalBacnet)project.LoadExternalForm();
+            using (Form window = new Form())
+            {
+                window.Controls.Add(page);
+                window.Show();
+                project.LoadExternalConfigOptions(page);
+                page.cb_networkRole.SelectedIndex = 2;
+                DataGridView grid = page.dgv_bdt;
+                grid.Focus();
+                // Row 2 typed cell by cell; the description is still being typed when the window closes.
+                object[] typed = { true, "10.0.0.7", "47808", "255.255.255.255", "Peer BBMD" };
+                for (int column = 0; column < typed.Length; column++)
+                {
+                    grid.CurrentCell = grid[column, 1];
+                    grid.BeginEdit(false);
+                    if (column == 0) ((IDataGridViewEditingCell)grid.CurrentCell).EditingCellFormattedValue = typed[0];
+                    else grid.EditingControl.Text = (string)typed[column];
+                    grid.NotifyCurrentCellDirty(true);
+                }
+                window.Close();
+            }
+            XmlDocument read = new XmlDocument();
+            read.Load(path);
+            TestSupport.SaveProject(project, read).Save(path);
+
+            JalvirixProject reopened = TestSupport.OpenProject(path);
+            using (Form form = reopened.LoadExternalForm())
+            {
+                reopened.LoadExternalConfigOptions(form);
+                DataGridViewRow entry = ((frmExternalBacnet)form).dgv_bdt.Rows[1];
+                Assert.Equal(new object[] { true, "10.0.0.7", "47808", "255.255.255.255", "Peer BBMD" }, entry.Cells.Cast<DataGridViewCell>().Select(x => x.Value));
+            }
+            File.Delete(path);
         }
     }
 }

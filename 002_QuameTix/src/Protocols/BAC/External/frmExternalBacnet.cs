@@ -304,6 +304,9 @@ namespace QuameTix.Protocols.BAC.External
 
         private void control_Leave(object sender, EventArgs e)
         {
+            // Mono validates the BDT grid on close before it takes the value still being edited:
+            // the edit is ended (its cell checked) first, as the server and router pages do.
+            if (sender == dgv_bdt) dgv_bdt.EndEdit();
             // The owner must subscribe to UpdateInfo; the event is raised without a null check, so
             // an unsubscribed event throws here.
             UpdateInfo(sender, e);
