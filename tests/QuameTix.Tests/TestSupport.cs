@@ -46,9 +46,17 @@ namespace QuameTix.Tests
             return device;
         }
 
-        /// <summary>Connects the link over TCP to the stand-in; asserts the connect call succeeds.</summary>
+        /// <summary>
+        /// Connects the link over TCP to the stand-in; asserts the connect call succeeds and waits
+        /// until the login is refused or the INFO block the link asks for after it has ended.
+        /// </summary>
         public static void Connect(V6CommObject comm, Device device, string password)
         {
+            // After ConnectionStablished the reader thread still sends INFO? and raises ShowConsole
+            // for it; a test's own handler must not run there, where it would hold up the reader.
+            ManualResetEventSlim ready = new ManualResetEventSlim();
+            comm.NewCommMessage += (s, e) => { if (((string)s).Contains("INFO:END")) ready.Set(); };
+            comm.ConnectionRefused += (s, e) => ready.Set();
             // The link's reader is a BackgroundWorker; started under xunit's synchronization
             // context, the test would wait for it to end, which it does only at Disconnect.
             SynchronizationContext context = SynchronizationContext.Current;
@@ -62,6 +70,7 @@ namespace QuameTix.Tests
             {
                 SynchronizationContext.SetSynchronizationContext(context);
             }
+            Assert.True(ready.Wait(30000));
         }
 
         /// <summary>Keeps every line the link hands up; sets infoEnd when the device's INFO block ends.</summary>
