@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using System.Windows.Forms;
 using System.Xml;
 using GatewayDevice;
 using QuameTix.Projects;
@@ -71,6 +72,22 @@ namespace QuameTix.Tests
                 SynchronizationContext.SetSynchronizationContext(context);
             }
             Assert.True(ready.Wait(30000));
+        }
+
+        /// <summary>Types a BDT entry into row 2 of the grid cell by cell, then closes the window while the description is still being typed.</summary>
+        public static void TypeBdtEntryAndClose(Form window, DataGridView grid)
+        {
+            grid.Focus();
+            object[] typed = { true, "10.0.0.7", "47808", "255.255.255.255", "Peer BBMD" };
+            for (int column = 0; column < typed.Length; column++)
+            {
+                grid.CurrentCell = grid[column, 1];
+                grid.BeginEdit(false);
+                if (column == 0) ((IDataGridViewEditingCell)grid.CurrentCell).EditingCellFormattedValue = typed[0];
+                else grid.EditingControl.Text = (string)typed[column];
+                grid.NotifyCurrentCellDirty(true);
+            }
+            window.Close();
         }
 
         /// <summary>Keeps every line the link hands up; sets infoEnd when the device's INFO block ends.</summary>

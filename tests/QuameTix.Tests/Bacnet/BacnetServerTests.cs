@@ -107,19 +107,7 @@ namespace QuameTix.Tests.Bacnet
                 project.LoadInternalConfigOptions(page);
                 page.rb_IP.Checked = true;
                 page.cb_networkRole.SelectedIndex = 2;
-                DataGridView grid = page.dgv_bdt;
-                grid.Focus();
-                // Row 2 typed cell by cell; the description is still being typed when the window closes.
-                object[] typed = { true, "10.0.0.7", "47808", "255.255.255.255", "Peer BBMD" };
-                for (int column = 0; column < typed.Length; column++)
-                {
-                    grid.CurrentCell = grid[column, 1];
-                    grid.BeginEdit(false);
-                    if (column == 0) ((IDataGridViewEditingCell)grid.CurrentCell).EditingCellFormattedValue = typed[0];
-                    else grid.EditingControl.Text = (string)typed[column];
-                    grid.NotifyCurrentCellDirty(true);
-                }
-                window.Close();
+                TestSupport.TypeBdtEntryAndClose(window, page.dgv_bdt);
             }
             XmlDocument read = new XmlDocument();
             read.Load(path);

@@ -52,20 +52,7 @@ namespace QuameTix.Tests.Excel
                 grid.CurrentCell = grid[server.COL_BACID, 0];
                 Assert.Equal("0", Convert.ToString(grid[server.COL_RELDEFAULT, 0].Value));
 
-                string excel = Path.Combine(Path.GetDirectoryName(path), "signals.xlsx");
-                Common_classes.Enums.Errors.ExcelExportError error;
-                new JalvirixExcel(excel, grid, MainJobsTests.Project(main)).Generate(out error);
-                frmMain imported = jobs.Open(other);
-                using (new MainJobsTests.Dialogs().On<frmImport>(f =>
-                {
-                    string message;
-                    Assert.True(f.ReadExcelFile(excel, out message), message);
-                    f.GetType().GetMethod("b_ok_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { f, EventArgs.Empty });
-                }))
-                {
-                    MainJobsTests.Click(imported, "b_import_Click");
-                    MainJobsTests.Pump(() => MainJobsTests.Grid(imported).Rows.Count == 1);
-                }
+                frmMain imported = jobs.ImportExported(grid, MainJobsTests.Project(main), other, 1);
                 BACNetSrvObject back = ((InternalBacNet)MainJobsTests.Project(imported).GetInternalProtocol())._bacObjects[0];
                 Assert.Equal(BacnetType.BO, back.TypeIndex);
                 Assert.Equal(0f, back.RelinquishDefault);

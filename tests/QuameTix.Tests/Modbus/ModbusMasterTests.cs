@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Projects;
@@ -74,20 +73,7 @@ namespace QuameTix.Tests.Modbus
                 MainJobsTests.Pump(() => MainJobsTests.Grid(main).Rows.Count == 2);
                 MainJobsTests.WaitSignals(main);
 
-                string excel = Path.Combine(Path.GetDirectoryName(path), "signals.xlsx");
-                Common_classes.Enums.Errors.ExcelExportError error;
-                new JalvirixExcel(excel, MainJobsTests.Grid(main), MainJobsTests.Project(main)).Generate(out error);
-                frmMain imported = jobs.Open(other);
-                using (new MainJobsTests.Dialogs().On<frmImport>(f =>
-                {
-                    string message;
-                    Assert.True(f.ReadExcelFile(excel, out message), message);
-                    f.GetType().GetMethod("b_ok_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { f, EventArgs.Empty });
-                }))
-                {
-                    MainJobsTests.Click(imported, "b_import_Click");
-                    MainJobsTests.Pump(() => MainJobsTests.Grid(imported).Rows.Count == 2);
-                }
+                frmMain imported = jobs.ImportExported(MainJobsTests.Grid(main), MainJobsTests.Project(main), other, 2);
                 MainJobsTests.WaitSignals(imported);
                 Func<DataGridView, string[]> texts = g => g.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value))).ToArray();
                 Assert.Equal(texts(MainJobsTests.Grid(main)), texts(MainJobsTests.Grid(imported)));

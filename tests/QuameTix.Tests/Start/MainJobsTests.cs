@@ -151,6 +151,26 @@ namespace QuameTix.Tests.Start
             return main;
         }
 
+        /// <summary>Exports the grid to Excel, then opens the project at path and imports that file through its Import button.</summary>
+        internal frmMain ImportExported(DataGridView grid, JalvirixProject project, string path, int rows)
+        {
+            string excel = Path.Combine(_dir, "exported.xlsx");
+            Common_classes.Enums.Errors.ExcelExportError error;
+            new JalvirixExcel(excel, grid, project).Generate(out error);
+            frmMain imported = Open(path);
+            using (new Dialogs().On<frmImport>(f =>
+            {
+                string message;
+                Assert.True(f.ReadExcelFile(excel, out message), message);
+                Click(f, "b_ok_Click");
+            }))
+            {
+                Click(imported, "b_import_Click");
+                Pump(() => Grid(imported).Rows.Count == rows);
+            }
+            return imported;
+        }
+
         /// <summary>
         /// Answers the modal dialogs shown while it lives: a message box gets Answer and its text is
         /// kept; any other dialog goes to the handler given for its type.
