@@ -204,7 +204,10 @@ namespace QuameTix.Protocols.BAC.External
             form.dgv_bdt.Rows.Clear();
             foreach (BacBDTObject bdt in _BDTTable)
             {
-                form.dgv_bdt.Rows.Add(bdt.Enabled, bdt.Ip, bdt.Port.ToString(), bdt.Mask, bdt.Description);
+                int row = form.dgv_bdt.Rows.Add(bdt.Enabled, bdt.Ip, bdt.Port.ToString(), bdt.Mask, bdt.Description);
+                // For the fixed entry, the enabled flag, IP and port are read-only, as on the server.
+                if (bdt.FixedBDT)
+                    for (int cell = 0; cell < 3; cell++) form.dgv_bdt.Rows[row].Cells[cell].ReadOnly = true;
             }
 
             form.nb_macAddress.Value = macAddress;
