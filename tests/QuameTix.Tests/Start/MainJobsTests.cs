@@ -77,7 +77,8 @@ namespace QuameTix.Tests.Start
         internal static void WaitSignals(frmMain main)
         {
             Pump(() => (int)Get(main, "_threadsWaiting") == 0 && (bool)Get(main, "isReadyForUpdate"));
-            for (int i = 0; i < 30; i++) { Application.DoEvents(); Thread.Sleep(10); }
+            // Past the 500 ms the loading indicator's thread sleeps before it invokes on the window.
+            for (int i = 0; i < 60; i++) { Application.DoEvents(); Thread.Sleep(10); }
         }
 
         internal static DataGridView Grid(frmMain main)
