@@ -84,5 +84,18 @@ namespace QuameTix.Tests.Bacnet
             }
             File.Delete(path);
         }
+
+        [Fact]
+        public void The_gateways_own_BDT_entry_of_a_client_page_loaded_from_the_template_is_read_only_and_a_free_row_is_not()
+        {
+            JalvirixProject project = TestSupport.OpenProject(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - BACnet Client.tmpl"));
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                DataGridViewRowCollection rows = ((frmExternalBacnet)form).dgv_bdt.Rows;
+                Assert.Equal(new[] { true, true, true, false, false }, rows[0].Cells.Cast<DataGridViewCell>().Select(x => x.ReadOnly));
+                Assert.DoesNotContain(rows[1].Cells.Cast<DataGridViewCell>(), x => x.ReadOnly);
+            }
+        }
     }
 }
