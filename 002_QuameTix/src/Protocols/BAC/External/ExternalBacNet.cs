@@ -209,6 +209,9 @@ namespace QuameTix.Protocols.BAC.External
                 if (bdt.FixedBDT)
                     for (int cell = 0; cell < 3; cell++) form.dgv_bdt.Rows[row].Cells[cell].ReadOnly = true;
             }
+            // On a shown grid Mono starts editing the first cell as the first row is added, before
+            // its value is set; that edit is dropped, or the next click would untick the fixed entry.
+            form.dgv_bdt.CancelEdit();
 
             form.nb_macAddress.Value = macAddress;
             form.cb_baudrate.SelectedIndex = baudRate;
