@@ -62,14 +62,9 @@ namespace QuameTix.Tests.Bacnet
             string path = Path.Combine(Path.GetTempPath(), "bdt_" + Guid.NewGuid().ToString("N") + ".ibmaps");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - BACnet Client.tmpl"), path);
             JalvirixProject project = TestSupport.OpenProject(path);
-            frmExternalBacnet page = (frmExternalBacnet)project.LoadExternalForm();
             using (Form window = new Form())
             {
-                window.Controls.Add(page);
-                window.Show();
-                project.LoadExternalConfigOptions(page);
-                page.cb_networkRole.SelectedIndex = 2;
-                TestSupport.TypeBdtEntryAndClose(window, page.dgv_bdt);
+                TestSupport.TypeBdtEntryAndClose(window, ShowBbmdPage(project, window).dgv_bdt);
             }
             XmlDocument read = new XmlDocument();
             read.Load(path);
@@ -86,16 +81,33 @@ namespace QuameTix.Tests.Bacnet
         }
 
         [Fact]
-        public void The_gateways_own_BDT_entry_of_a_client_page_loaded_from_the_template_is_read_only_and_a_free_row_is_not()
+        public void The_gateways_own_BDT_entry_of_a_shown_client_page_filled_again_stays_ticked_and_read_only_and_a_free_row_is_not()
         {
             JalvirixProject project = TestSupport.OpenProject(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - BACnet Client.tmpl"));
-            using (Form form = project.LoadExternalForm())
+            using (Form window = new Form())
             {
-                project.LoadExternalConfigOptions(form);
-                DataGridViewRowCollection rows = ((frmExternalBacnet)form).dgv_bdt.Rows;
+                frmExternalBacnet page = ShowBbmdPage(project, window);
+                Application.DoEvents();
+                // Filled again on the shown grid, as Receive XBL does, then another cell is clicked.
+                project.LoadExternalConfigOptions(page);
+                page.dgv_bdt.CurrentCell = page.dgv_bdt[1, 2];
+                Assert.Equal(true, page.dgv_bdt[0, 0].Value);
+                DataGridViewRowCollection rows = page.dgv_bdt.Rows;
                 Assert.Equal(new[] { true, true, true, false, false }, rows[0].Cells.Cast<DataGridViewCell>().Select(x => x.ReadOnly));
                 Assert.DoesNotContain(rows[1].Cells.Cast<DataGridViewCell>(), x => x.ReadOnly);
             }
+        }
+
+        /// <summary>The project's client page, shown in the window, with the network role BBMD.</summary>
+        private static frmExternalBacnet ShowBbmdPage(JalvirixProject project, Form window)
+        {
+            frmExternalBacnet page = (frmExternalBacnet)project.LoadExternalForm();
+            window.Controls.Add(page);
+            window.Show();
+            page.Show();
+            project.LoadExternalConfigOptions(page);
+            page.cb_networkRole.SelectedIndex = 2;
+            return page;
         }
     }
 }
