@@ -188,7 +188,11 @@ namespace QuameTix.Tests.Start
             {
                 _timer.Tick += (s, e) =>
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !Shown.Contains(f)).ToList())
+                    List<Form> modal;
+                    // A worker thread of the program may open or close a form meanwhile; the next tick looks again.
+                    try { modal = Application.OpenForms.Cast<Form>().Where(f => f.Modal && !Shown.Contains(f)).ToList(); }
+                    catch (InvalidOperationException) { return; }
+                    foreach (Form form in modal)
                     {
                         Shown.Add(form);
                         Action<Form> handler;
