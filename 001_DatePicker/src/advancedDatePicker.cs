@@ -45,11 +45,12 @@ namespace DatePicker
             frmDatePicker content = new frmDatePicker(HeaderColor, AllowCheckboxes);
             content.FormClosed += new FormClosedEventHandler(OnPopupClosed);
             content.cmb_Cal = new DateTimePicker();
-            content.cmb_Cal.Value = ParseDateTimeFromAdvancedText(this.Text);
+            string text = this.Text.Length == 0 ? "*/*/*/*" : this.Text;
+            content.cmb_Cal.Value = ParseDateTimeFromAdvancedText(text);
             // Text must have at least four slash-separated fields, or indexing parts[3] throws
             // IndexOutOfRangeException; numeric fields that fail Convert.ToInt32 throw
             // FormatException.
-            string[] parts = this.Text.Split('/');
+            string[] parts = text.Split('/');
 
             if (parts[0] == "*") { content.daysEnabled = false; }
             if (parts[1] == "*")
@@ -64,7 +65,7 @@ namespace DatePicker
             {
                 content.weekDayEnabled = false;
             }
-            string[] activeval = this.Text.Split('/');
+            string[] activeval = text.Split('/');
             if (activeval[0] != "*")
             {
                 // Fields left as "*" are not assigned here, and the checks below treat 0 as "no
@@ -81,20 +82,18 @@ namespace DatePicker
             }
             content.CurrentDate = DateTime.Now;
             // Given fields are applied onto today in the order year, month, day, each through a
-            // new DateTime. If an intermediate date does not exist, the constructor throws
-            // ArgumentOutOfRangeException. For example, on the 31st, a month of 2 fails before the
-            // day is applied.
+            // new DateTime, with the day limited to the length of the resulting month.
             if (content.year != 0)
             {
-                content.CurrentDate = new DateTime(content.year, content.CurrentDate.Month, content.CurrentDate.Day);
+                content.CurrentDate = new DateTime(content.year, content.CurrentDate.Month, Math.Min(content.CurrentDate.Day, DateTime.DaysInMonth(content.year, content.CurrentDate.Month)));
             }
             if (content.month != 0)
             {
-                content.CurrentDate = new DateTime(content.CurrentDate.Year, content.month, content.CurrentDate.Day);
+                content.CurrentDate = new DateTime(content.CurrentDate.Year, content.month, Math.Min(content.CurrentDate.Day, DateTime.DaysInMonth(content.CurrentDate.Year, content.month)));
             }
             if (content.day != 0)
             {
-                content.CurrentDate = new DateTime(content.CurrentDate.Year, content.CurrentDate.Month, content.day);
+                content.CurrentDate = new DateTime(content.CurrentDate.Year, content.CurrentDate.Month, Math.Min(content.day, DateTime.DaysInMonth(content.CurrentDate.Year, content.CurrentDate.Month)));
             }
             // The button is docked right, so button.Left - Width + button.Width is the text box's
             // left edge. The popup opens there, just below the button.
@@ -118,7 +117,7 @@ namespace DatePicker
             }
             else if (parts[0] == "*" && parts[2] == "*")
             {
-                updatedDate = new DateTime(CurrDate.Year, Convert.ToInt32(parts[1]), CurrDate.Day);
+                updatedDate = new DateTime(CurrDate.Year, Convert.ToInt32(parts[1]), Math.Min(CurrDate.Day, DateTime.DaysInMonth(CurrDate.Year, Convert.ToInt32(parts[1]))));
             }
             else if (parts[1] == "*" && parts[2] == "*")
             {
@@ -126,7 +125,7 @@ namespace DatePicker
             }
             else if (parts[0] == "*")
             {
-                updatedDate = new DateTime(Convert.ToInt32(parts[2]), Convert.ToInt32(parts[1]), CurrDate.Day);
+                updatedDate = new DateTime(Convert.ToInt32(parts[2]), Convert.ToInt32(parts[1]), Math.Min(CurrDate.Day, DateTime.DaysInMonth(Convert.ToInt32(parts[2]), Convert.ToInt32(parts[1]))));
             }
             else if (parts[1] == "*")
             {
@@ -181,7 +180,7 @@ namespace DatePicker
                 }
                 else
                 {
-                    this.Text = frmdate.cmb_Cal.Value.ToString("dd/MM/yyyy");
+                    this.Text = frmdate.cmb_Cal.Value.ToString("dd'/'MM'/'yyyy");
                 }
                 // The weekday is always appended as a fourth field, keeping the four-field shape
                 // that btn_Click expects.
