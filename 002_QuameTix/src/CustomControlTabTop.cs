@@ -45,7 +45,7 @@ namespace QuameTix
         {
             if (m.Msg == 0x84)
             {
-                Point point = new Point(m.LParam.ToInt32() & 0xFFFF, m.LParam.ToInt32() >> 16);
+                Point point = new Point(unchecked((int)m.LParam.ToInt64()) & 0xFFFF, unchecked((int)m.LParam.ToInt64()) >> 16);
                 point = PointToClient(point);
 
                 base.WndProc(ref m);
@@ -213,8 +213,11 @@ namespace QuameTix
                     }
                     else
                     {
-                        // This exit also skips the copy to the screen and ResumeLayout below, so
-                        // nothing from this pass is shown.
+                        // This exit skips the copy to the screen below, so nothing from this pass
+                        // is shown.
+                        g.Dispose();
+                        bmp.Dispose();
+                        ResumeLayout();
                         return;
                     }
                 }
