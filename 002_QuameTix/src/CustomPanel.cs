@@ -17,7 +17,7 @@ namespace QuameTix
         {
             base.OnPaint(e); // Built-in Paint, draw external content
 
-            Rectangle rect = e.ClipRectangle; // Get the panel client rectangle.
+            Rectangle rect = ClientRectangle; // Get the panel client rectangle.
             rect.Width = rect.Width - 1; // Adjust spotted on the right..
             rect.Height = rect.Height - 1; // Adjust the point at bottom
             e.Graphics.DrawRectangle(new Pen(new SolidBrush(colorBorder), 1f), rect);
