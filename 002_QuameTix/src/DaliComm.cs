@@ -89,6 +89,7 @@ namespace QuameTix
 
         public DaliComm(SelroTor mComm, DALIPortType port)
         {
+            _mComm = mComm;
             _port = JalvirixDALI.GetPortTypeString(port);
         }
 
@@ -583,7 +584,7 @@ namespace QuameTix
 
             _mComm.SendString(pingString, true);
 
-            while (!startingGetType) ;
+            while (System.Threading.Volatile.Read(ref startingGetType)) System.Threading.Thread.Yield();
 
             return true;
         }
