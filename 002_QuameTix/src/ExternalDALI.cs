@@ -295,6 +295,8 @@ namespace QuameTix
                 XBLNode conversionNode = CreateConversionsXBLNode(portID, i);
                 if (conversionNode != null)
                     ecgArray.items[i].Add(conversionNode);
+
+                XBLParser.UpdateArrayLenghtAndData(ref ecgArray, i);
             }
             ecgsNode.items.Add(ecgArray);
 
