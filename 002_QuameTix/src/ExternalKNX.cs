@@ -646,7 +646,7 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Expects "DPST-a-b" or "DPT-a-b": the first 5 characters are dropped, and the rest is
+        /// Expects "DPST-a-b" or "DPT-a-b": the prefix up to the first '-' is dropped, and the rest is
         /// formatted as a.bbb. Example: "DPST-9-1" gives "9.001: ...". An empty string or a parse
         /// failure gives 1.001.
         /// </summary>
@@ -656,7 +656,7 @@ namespace QuameTix
             {
                 if (dataType == "") //for virtual objects (without datatype)
                     return "1.001: switch";
-                string temp = dataType.Substring(5, dataType.Length - 5);
+                string temp = dataType.Substring(dataType.IndexOf("-") + 1);
                 int parte1 = Convert.ToInt32(temp.Substring(0, temp.IndexOf("-")));
                 int parte2 = Convert.ToInt32(temp.Substring(temp.IndexOf("-") + 1, temp.Length - temp.IndexOf("-") - 1));
                 temp = parte1.ToString() + "." + parte2.ToString().PadLeft(3, '0');
@@ -1555,10 +1555,9 @@ namespace QuameTix
 
         internal void UpdateKNXParametersFromXBL(XBLNode knxXBL)
         {
-            // BitConverter reads the physical address as little-endian, while
-            // CreateExternalXBLNode writes it byte-swapped. A read after a write may therefore
-            // return swapped bytes on a little-endian machine.
-            physicalAddress = BitConverter.ToInt16(knxXBL.items[0].rawContent, 0);
+            // The physical address is read big-endian, matching the byte-swapped write in
+            // CreateExternalXBLNode.
+            physicalAddress = (knxXBL.items[0].rawContent[0] << 8) | knxXBL.items[0].rawContent[1];
             // The keys item is read as three fixed 4-byte UTF-8 slices at offsets 0, 4 and 8,
             // mirroring CreateExternalXBLNode.
             key1 = System.Text.Encoding.UTF8.GetString(knxXBL.items[1].rawContent, 0, 4);
