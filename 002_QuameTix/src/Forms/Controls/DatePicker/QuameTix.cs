@@ -83,8 +83,7 @@ namespace QuameTix.Forms.Controls.DatePicker
                 datepicker.year = Convert.ToInt32(value[2]);
 
             // Year, month and day are applied in that order on top of now, so each step keeps the
-            // parts already set. Example: now 31/1, month 2 throws because 31 February does not
-            // exist.
+            // parts already set. The month step limits the day to the length of that month.
             datepicker.CurrentDate = System.DateTime.Now;
 
             if (datepicker.year != 0)
@@ -94,7 +93,7 @@ namespace QuameTix.Forms.Controls.DatePicker
 
             if (datepicker.month != 0)
             {
-                datepicker.CurrentDate = new DateTime(datepicker.CurrentDate.Year, datepicker.month, datepicker.CurrentDate.Day);
+                datepicker.CurrentDate = new DateTime(datepicker.CurrentDate.Year, datepicker.month, Math.Min(datepicker.CurrentDate.Day, DateTime.DaysInMonth(datepicker.CurrentDate.Year, datepicker.month)));
             }
 
             if (datepicker.day != 0)
@@ -131,7 +130,8 @@ namespace QuameTix.Forms.Controls.DatePicker
             }
             else if (value[0] == "*" && value[2] == "*")
             {
-                actual = new DateTime(actualDate.Year, System.Convert.ToInt32(value[1]), actualDate.Day);
+                int month = System.Convert.ToInt32(value[1]);
+                actual = new DateTime(actualDate.Year, month, Math.Min(actualDate.Day, DateTime.DaysInMonth(actualDate.Year, month)));
             }
             else if (value[1] == "*" && value[2] == "*")
             {
@@ -139,7 +139,9 @@ namespace QuameTix.Forms.Controls.DatePicker
             }
             else if (value[0] == "*")
             {
-                actual = new DateTime(System.Convert.ToInt32(value[2]), System.Convert.ToInt32(value[1]), actualDate.Day);
+                int year = System.Convert.ToInt32(value[2]);
+                int month = System.Convert.ToInt32(value[1]);
+                actual = new DateTime(year, month, Math.Min(actualDate.Day, DateTime.DaysInMonth(year, month)));
             }
             else if (value[1] == "*")
             {
@@ -151,7 +153,7 @@ namespace QuameTix.Forms.Controls.DatePicker
             }
             else
             {
-                actual = actualDate;
+                actual = new DateTime(System.Convert.ToInt32(value[2]), System.Convert.ToInt32(value[1]), System.Convert.ToInt32(value[0]));
             }
 
             return actual;
