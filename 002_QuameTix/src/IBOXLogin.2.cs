@@ -64,6 +64,8 @@ namespace QuameTix
             // Making sure it's positive
             B = B.Concat(new byte[1]).ToArray();
             BigInteger Bi = new BigInteger(B);
+            if (Bi <= BigInteger.One || Bi >= DiffieHellman.p - BigInteger.One)
+                return -1;
             BigInteger K = DiffieHellman.getCompleteKey(Bi, a, DiffieHellman.p);
 
             byte[] k = K.ToByteArray();
