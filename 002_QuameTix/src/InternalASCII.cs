@@ -279,7 +279,7 @@ namespace QuameTix
             // "-" is let through as a placeholder for read/write and A/D mode.
             if (!(tempRow.Cells[COL_READWRITE].Value.ToString() == "-"))
             {
-                if (JalvirixModbus.GetIndexFromString(tempRow.Cells[COL_READWRITE].Value.ToString()) == -1)
+                if (JalvirixASCII.GetIndexFromString(tempRow.Cells[COL_READWRITE].Value.ToString()) == -1)
                 {
                     return RowValidation.ERROR;
                 }
@@ -1149,7 +1149,7 @@ namespace QuameTix
             {
                 // Column 0 shows configID plus one, so the object index is that value minus one;
                 // this relies on list position matching configID.
-                int cfgID = Convert.ToInt32(selectedCell[i].OwningRow.Cells[0].Value) - 1;
+                int cfgID = Convert.ToInt32(selectedCell[i].OwningRow.Cells[COL_CONFIGID + colOffset].Value) - 1;
                 ASCIIObject tempObject = _asciiObjects[cfgID];
                 // Counters above 9999 are not padded and simply grow longer, e.g. 12345 gives
                 // "D12345".
