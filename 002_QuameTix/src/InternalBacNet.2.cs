@@ -366,7 +366,7 @@ namespace QuameTix
                     // Year is stored as an offset from 1900 in one byte, e.g. 2024 becomes 124; a
                     // year outside 1900..2155 does not fit and only its low byte is kept.
                     case 0://DATE
-                        Buffer.BlockCopy(BitConverter.GetBytes((entry.date.year - 1900)), 0, data, 1 + lengthHandler, 1);
+                        Buffer.BlockCopy(BitConverter.GetBytes((entry.date.year == 255 ? entry.date.year : entry.date.year - 1900)), 0, data, 1 + lengthHandler, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(entry.date.month), 0, data, 2 + lengthHandler, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(entry.date.day), 0, data, 3 + lengthHandler, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(entry.date.weekDay), 0, data, 4 + lengthHandler, 1);
