@@ -411,6 +411,10 @@ namespace QuameTix
                     }
 
                 }
+                else
+                {
+                    tVCount++;
+                }
             }
 
             // Populate arrayunused timeValues with 255
@@ -667,7 +671,7 @@ namespace QuameTix
             else
             {
                 auxArray = new byte[arrayLength];
-                Buffer.BlockCopy(rawContent, offset + 22, auxArray, 0, arrayLength);
+                Buffer.BlockCopy(rawContent, offset + 23, auxArray, 0, arrayLength);
                 if (arrayLength == 2)
                 {
                     auxDest.addressRecipient = BACRecipientType.ADDRESS_MSTP;
@@ -693,7 +697,7 @@ namespace QuameTix
         {
             try
             {
-                return Convert.ToInt32(auxArray.Skip(4));
+                return (auxArray[4] << 8) | auxArray[5];
             }
             catch
             {
