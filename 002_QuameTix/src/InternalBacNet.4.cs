@@ -91,7 +91,7 @@ namespace QuameTix
         {
             List<JalvirixBACnet.TimeValue> resultList = new List<JalvirixBACnet.TimeValue>();
 
-            for (int ii = xblTimeValueList.Count - 1; ii >= xblTimeValueList.Count && ii > 0; ii--)
+            for (int ii = xblTimeValueList.Count - 1; ii < xblTimeValueList.Count && ii > 0; ii--)
             {
                 if (ii != 0 && xblTimeValueList[ii].startHour < xblTimeValueList[ii - 1].startHour)
                 {
