@@ -494,7 +494,7 @@ namespace QuameTix
             for (int i = 0; i < _bacObjects.Count; i++)
             {
                 BACNetSrvObject myObject = _bacObjects[i];
-                myObject.lutIndex = GetNCIndex(myObject.lutIndex);
+                myObject.lutIndex = GetValidLutIndex(myObject);
 
                 _bacObjects[i] = myObject; // Update change in main BACnet Server list
 
@@ -502,10 +502,44 @@ namespace QuameTix
                 {
                     colIndex = COL_MAPVALUE,
                     objIndex = myObject.configID,
-                    newValue = myObject.lutIndex == -1 ? "-" : myObject.nc.ToString()
+                    newValue = GetLutDisplayText(myObject)
                 };
                 UpdateObjectInDataGridView(modification, new EventArgs());
             }
+        }
+
+        /// <summary>
+        /// Returns the state-text index if it exists in the table matching the object kind.
+        /// If not exists it returns -1
+        /// </summary>
+        private int GetValidLutIndex(BACNetSrvObject myObject)
+        {
+            if (myObject.lutIndex < 0)
+                return -1;
+            if (JalvirixBACnet.ObjectIsMultistate(myObject) && myObject.lutIndex < _multiStateValues.Count())
+                return myObject.lutIndex;
+            if (JalvirixBACnet.ObjectIsBinary(myObject) && myObject.lutIndex < _binaryStateValues.Count())
+                return myObject.lutIndex;
+            return -1;
+        }
+
+        /// <summary>
+        /// Returns the state-text column text for the given object, or "-" when none is assigned.
+        /// </summary>
+        private string GetLutDisplayText(BACNetSrvObject myObject)
+        {
+            if (myObject.lutIndex == -1)
+                return "-";
+            if (JalvirixBACnet.ObjectIsMultistate(myObject))
+            {
+                string text = myObject.lutIndex + ": " + _multiStateValues[myObject.lutIndex].texts[0] + "; " + _multiStateValues[myObject.lutIndex].texts[1];
+                if (_multiStateValues[myObject.lutIndex].numberOfElements > 2)
+                    text += "(...)";
+                return text;
+            }
+            if (JalvirixBACnet.ObjectIsBinary(myObject))
+                return myObject.lutIndex + ": " + _binaryStateValues[myObject.lutIndex].activeText + "; " + _binaryStateValues[myObject.lutIndex].inactiveText;
+            return "-";
         }
 
         /// <summary>
