@@ -115,7 +115,7 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Validates one imported row column by column and returns at the first problem found.
+        /// Validates one imported row column by column and returns at the first error found.
         /// ERROR means the row cannot be used. WARNING means only the name may be shortened. Every
         /// cell must hold a non-null Value, because each check calls ToString on it.
         /// </summary>
@@ -123,6 +123,7 @@ namespace QuameTix
         {
             int tempInt = 0, bacEnumValue;
             bool tempBool = false;
+            bool nameTooLong = false;
 
             errorMessage = "";
 
@@ -140,12 +141,11 @@ namespace QuameTix
             {
                 return RowValidation.ERROR;
             }
-            // This check returns WARNING immediately. A row whose name is too long therefore
-            // leaves here, and the columns after the name are not checked for it.
+            // A name that is too long only yields WARNING, and only once the columns after the
+            // name have been checked too.
             if (!JalvirixUtils.CheckByteLength(tempRow.Cells[COL_BACNAME].Value.ToString(), maxBacNameLength))
             {
-                errorMessage = "The length of some text strings might change in order to adapt them at JalvirixBox MAPS format";
-                return RowValidation.WARNING;
+                nameTooLong = true;
             }
             // A plain numeric type must map to a known BACnet type name.
             if(int.TryParse(tempRow.Cells[COL_BACTYPE].Value.ToString(), out bacEnumValue))
@@ -269,6 +269,12 @@ namespace QuameTix
                 {
                     return RowValidation.ERROR;
                 }
+            }
+
+            if (nameTooLong)
+            {
+                errorMessage = "The length of some text strings might change in order to adapt them at JalvirixBox MAPS format";
+                return RowValidation.WARNING;
             }
 
             return RowValidation.OK;
