@@ -377,7 +377,7 @@ namespace QuameTix
                     case 0:
                         // Years are stored as an offset from 1900 in one byte. For example, 2024
                         // becomes 124, so the supported range is 1900 to 2155.
-                        System.Buffer.BlockCopy(System.BitConverter.GetBytes(calEntry.date.year - 1900), 0, buff,
+                        System.Buffer.BlockCopy(System.BitConverter.GetBytes(calEntry.date.year == 255 ? calEntry.date.year : calEntry.date.year - 1900), 0, buff,
                             1 + offset,
                             sizeof(byte)); //calEntry.Date.Year
                         System.Buffer.BlockCopy(System.BitConverter.GetBytes(calEntry.date.month), 0, buff, 2 + offset,
