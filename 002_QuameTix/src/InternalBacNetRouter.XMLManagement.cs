@@ -942,14 +942,14 @@ namespace QuameTix
                 int BACNode = Convert.ToInt32(row[1]);
                 // Node numbers are 1-based. A node past the end of tcpNodes is treated as not
                 // found.
-                if ((BACNode-1) >= tcpNodes.Count) //Cannot find its TCP Node or its MBM Device
+                if (tcpNodes == null || (BACNode-1) >= tcpNodes.Count) //Cannot find its TCP Node or its MBM Device
                 { 
                     BACisNode = true;
                 }
                 int slaveIndex=-1;
                 // The slave cell must be an integer and the node must exist. Otherwise the row is
                 // skipped.
-                if (Int32.TryParse(row[2], out slaveIndex) && (BACNode-1)< tcpNodes.Count){
+                if (Int32.TryParse(row[2], out slaveIndex) && tcpNodes != null && BACNode >= 1 && (BACNode-1)< tcpNodes.Count){
                     int deviceIndex = tcpNodes[BACNode - 1].containedDevices.FindIndex(delegate(MBMDevice x) { return x.slaveIndex == slaveIndex; });
                 }
                 else // Cannot find its TCP Node or its MBM Device
