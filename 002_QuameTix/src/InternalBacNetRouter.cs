@@ -263,6 +263,10 @@ namespace QuameTix
                     offset = offset + 7;
                     idx = idx + 2;
                 }
+                else
+                {
+                    idx++;
+                }
             }
             // Unused slots are all 255. The reader treats a kind byte of 255 as an empty slot and
             // stops taking values from it.
@@ -510,9 +514,9 @@ namespace QuameTix
             int macSize = auxArray[0];
             // The MAC length is capped at the number of bytes left in the content so that the copy
             // below stays within the array.
-            if (macSize > rawContent.Length - (offset + 22))
+            if (macSize > rawContent.Length - (offset + 23))
             {
-                macSize = Math.Max(rawContent.Length - (offset + 22), 0);
+                macSize = Math.Max(rawContent.Length - (offset + 23), 0);
             }
 
             if (auxBACDest.addressRecipient == BACRecipientType.EMPTY)
@@ -524,7 +528,7 @@ namespace QuameTix
             else
             {
                 auxArray = new byte[macSize];
-                Buffer.BlockCopy(rawContent, offset + 22, auxArray, 0, macSize);
+                Buffer.BlockCopy(rawContent, offset + 23, auxArray, 0, macSize);
                 // A MAC of exactly 2 bytes is read as an MS/TP address. Any other length is read
                 // as IP, with the first 4 bytes as the address.
                 if (macSize == 2)
@@ -549,7 +553,7 @@ namespace QuameTix
         {
             try
             {
-                return Convert.ToInt32(auxArray.Skip(4).ToArray());
+                return (auxArray[4] << 8) | auxArray[5];
             }
             catch
             {
