@@ -279,6 +279,10 @@ namespace QuameTix
         public void ParseObjectsFromModbusTCPProject(string signalsFile, List<TCPNode> tcpNodes = null)
         {
             string[] lines = System.IO.File.ReadAllLines(signalsFile);
+            if (tcpNodes == null)
+            {
+                tcpNodes = new List<TCPNode>();
+            }
             int mbmDevObjects = Convert.ToInt32(lines[2].Split('=')[1]);
 
             // In the TCP file, data rows start at index 5 and every field sits one column further
@@ -301,8 +305,8 @@ namespace QuameTix
 
                 string dpt = JalvirixKNX.GetDPTDefaultFromEIS((V4EISValue)eisValue);
 
-                // The node number in field 1 is 1-based, and tcpNodes must not be null. Rows
-                // pointing past the last node are dropped.
+                // The node number in field 1 is 1-based. Rows pointing past the last node are
+                // dropped.
                 int tcpNodeIndex = Convert.ToInt32(fileFields[1]);
                 if (tcpNodeIndex - 1 >= tcpNodes.Count)
                 {
@@ -553,7 +557,7 @@ namespace QuameTix
             comObject.Ri = Ri;
             comObject.W = W;
             comObject.R = R;
-            comObject.commEnabled = true;
+            comObject.commEnabled = enabled;
             comObject.priority = priority;
             comObject.updateGA = (short)updateGA;
 
@@ -579,10 +583,9 @@ namespace QuameTix
             }
             else
             {
-                // An unparsable sending address falls back to address 1 while the original text is
-                // kept in addressString. CheckProjectObjects therefore does not catch it as
-                // address 0.
-                gSending.address = 0x01;
+                // An unparsable sending address is stored as address 0 while the original text is
+                // kept in addressString. CheckProjectObjects therefore reports it as invalid.
+                gSending.address = 0;
             }
             gSending.addressString = sendingAddress;
             comObject.sendingAddress = gSending;
@@ -666,11 +669,11 @@ namespace QuameTix
 
             //Parse objects optional values ('Default Group Address')
             XmlNode defaultGANode = node.SelectSingleNode("DefaultGA");
-            // A DefaultGA node is optional, but when it is present ParseDefaultGANode must already
-            // have a subscriber, or the Invoke throws.
+            // A DefaultGA node is optional. When it is present, ParseDefaultGANode is raised if it
+            // has a subscriber.
             if (defaultGANode != null)
             {
-                ParseDefaultGANode.Invoke(defaultGANode, new EventArgs());
+                ParseDefaultGANode?.Invoke(defaultGANode, new EventArgs());
             }
         }
 
