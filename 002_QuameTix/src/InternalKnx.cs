@@ -273,6 +273,10 @@ namespace QuameTix
         public void ParseObjectsFromModbusTCPProject(string signalsFile, List<TCPNode> tcpNodes = null)
         {
             string[] fileLines = System.IO.File.ReadAllLines(signalsFile, Encoding.Default);
+            if (tcpNodes == null)
+            {
+                tcpNodes = new List<TCPNode>();
+            }
             // This format has one more leading column than the RTU file, so rows start at line 5
             // and fields sit one column later.
             int signalsCount = Convert.ToInt32(fileLines[2].Split('=')[1]);
@@ -589,7 +593,7 @@ namespace QuameTix
 
             if (defaultGANode != null)
             {
-                this.ParseDefaultGANode(defaultGANode, new EventArgs());
+                this.ParseDefaultGANode?.Invoke(defaultGANode, new EventArgs());
             }
         }
 
