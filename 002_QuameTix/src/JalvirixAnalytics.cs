@@ -149,9 +149,9 @@ namespace QuameTix
         /// <returns></returns>
         public static Boolean TrackAction(string customName, string categoryName)
         {
-            // Checks only the OEM switch. User consent and initialization are not checked here, so
+            // Checks the OEM switch and the user's consent. Initialization is not checked here, so
             // calls before Initialize throw inside the try and get logged.
-            if (JalvirixOem.AnalyticsEnabled)
+            if (JalvirixOem.AnalyticsEnabled && _userAnalyticsEnabled)
             {
                 Exception ex = null;
                 try
