@@ -1963,7 +1963,7 @@ namespace QuameTix
                         }
                     }
                 }
-                else
+                else if (!isBinary)
                 {
                     if (JalvirixBACnet.ObjectIsMultistate(tempBacObjects[i]))
                     {
