@@ -1276,7 +1276,7 @@ namespace QuameTix
                 if (conversions.Count() > 4)
                     map++;
 
-                // Slots 1 and 2 must name an ARITH or SCALE conversion, and slots 0 and 3 must
+                // Slots 1 and 2 must name an ARITH, SCALE, LOGICAL or LUT_REMAP conversion, and slots 0 and 3 must
                 // name a FILTER. Each lookup is by Index, not by list position.
                 for (int i = map; i < 4 + map; i++)
                 {
@@ -1286,7 +1286,7 @@ namespace QuameTix
                         {
                             // int.Parse inside the lambda can throw on overflow. That exception
                             // lands in the catch block and returns ERROR.
-                            if (listConversions.Exists(x => x.Index == int.Parse(conversions[i]) && (x.Type == ConversionType.ARITH || x.Type == ConversionType.SCALE)))
+                            if (listConversions.Exists(x => x.Index == int.Parse(conversions[i]) && (x.Type == ConversionType.ARITH || x.Type == ConversionType.SCALE || x.Type == ConversionType.LOGICAL || x.Type == ConversionType.LUT_REMAP)))
                                 continue;
                             else
                             {
