@@ -161,9 +161,9 @@ namespace QuameTix
                         }
                         break;
                     case (int)JalvirixME.SIGNAL_SETTEMP:  //SETTEMP
-                        // The range accepted here is 17..30, while GetSignalAllowedValues shows
-                        // "5..90" for this signal. Changing one does not change the other.
-                        if (JalvirixUtils.CheckInteger(value, out valueInt, 17, 30))
+                        // The range accepted here is 5..90, the same as GetSignalAllowedValues shows
+                        // for this signal. Changing one does not change the other.
+                        if (JalvirixUtils.CheckInteger(value, out valueInt, 5, 90))
                         {
                             sigviewermessage = code + "=" + valueInt.ToString();
                         }
