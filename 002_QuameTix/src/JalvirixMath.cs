@@ -330,9 +330,9 @@ namespace QuameTix
                 return decimal.Zero;
             }
 
-            // This lets index equal numberOfElements + 1 through, so values[index - 1] can read
-            // one past the counted elements.
-            if (map.numberOfElements < index - 1)
+            // Indexes beyond numberOfElements are rejected, so values[index - 1] stays within the
+            // counted elements.
+            if (map.numberOfElements < index)
             {
                 isValidResult = false;
                 return decimal.Zero;
