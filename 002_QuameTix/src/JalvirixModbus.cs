@@ -374,7 +374,7 @@ namespace QuameTix
                             MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.message_modbus_invalidHalfFloat, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             return "";
                         }
-                        returnLine = regID + "=" + val + ";";
+                        returnLine = regID + "=" + val.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
                     }
                     else if (lenbits == 32)
                     {
@@ -384,7 +384,7 @@ namespace QuameTix
                             MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.message_modbus_invalidFloat, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             return "";
                         }
-                        returnLine = regID + "=" + val + ";";
+                        returnLine = regID + "=" + val.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
                     }
                     else if (lenbits == 64)
                     {
@@ -394,7 +394,7 @@ namespace QuameTix
                             MetroMessageBox.Show(System.Windows.Forms.Application.OpenForms[0], Properties.Resources.message_modbus_invalidDouble, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             return "";
                         }
-                        returnLine = regID + "=" + val + ";";
+                        returnLine = regID + "=" + val.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
                     }
                     break;
                 case MBMObjectType.BITFIELDS:
