@@ -2128,7 +2128,7 @@ namespace QuameTix
             if (columnIndex < mInternal.columnsCount)
                 res = mInternal.CheckColumnMultiselect(columnIndex);
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
-                res = mExternal.CheckColumnMultiselect(columnIndex);
+                res = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             return res;
         }
 
