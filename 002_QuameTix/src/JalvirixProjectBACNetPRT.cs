@@ -532,7 +532,7 @@ namespace QuameTix
                 int pId = mInternal._bacObjects[indexRow].configID + 1;
                 mInternal.CreateBacNetObject("", BACNetType.BI, false, -1, 0xFF, -1, "", pId, pId);
                 mInternal.objectsCount++;
-                mExternal.CreatePRTObject(mExternal._prtObjects.Count, mExternal._prtObjects.Count, ABDataType.ABP_BIT1, PRTDirection.OUTPUT, 0, 1, 0);
+                mExternal.CreatePRTObject(pId, pId, ABDataType.ABP_BIT1, PRTDirection.OUTPUT, 0, 1, 0);
                 mExternal.objectsCount++;
 
                 // Both lists are re-sorted by configID so the object inserted at the end moves
@@ -1369,7 +1369,7 @@ namespace QuameTix
                 // also share a prefix.
                 if (mInternal.autoBacName)
                 {
-                    IEnumerable<BACNetSrvObject> duplicateNamePrefix = duplicateName.GroupBy(s => s.prefix).SelectMany(grp => grp.Skip(1));
+                    IEnumerable<BACNetSrvObject> duplicateNamePrefix = enObjects.GroupBy(s => new { s.name, s.prefix }).SelectMany(grp => grp.Skip(1));
 
                     if (duplicateNamePrefix.Count() > 0)
                     {
@@ -1431,7 +1431,7 @@ namespace QuameTix
         {
             if (line.StartsWith("0"))
             {
-                // Strips one trailing newline character, then two more, so a "\r\n" ending is
+                // Strips one trailing newline character, then one more, so a "\r\n" ending is
                 // fully removed.
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
@@ -1439,7 +1439,7 @@ namespace QuameTix
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - (2));
+                    line = line.Substring(0, line.Length - (1));
                 }
                 string[] pars = line.Split('=');
                 int objectID = int.Parse(pars[0].Split(':')[1], NumberStyles.HexNumber);
@@ -1472,7 +1472,7 @@ namespace QuameTix
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - (2));
+                    line = line.Substring(0, line.Length - (1));
                 }
                 
                 string[] pars = line.Split('=');
