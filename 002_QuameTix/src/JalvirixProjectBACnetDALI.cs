@@ -950,7 +950,7 @@ namespace QuameTix
                 // also share a prefix.
                 if (mInternal.autoBacName)
                 {
-                    IEnumerable<BACNetSrvObject> allElements = duplicates.GroupBy(s => s.prefix).SelectMany(grp => grp.Skip(1));
+                    IEnumerable<BACNetSrvObject> allElements = vals.GroupBy(s => new { s.name, s.prefix }).SelectMany(grp => grp.Skip(1));
                     if (allElements.Count() > 0)
                     {
                         firstError = allElements.ElementAt(0).configID;
@@ -1018,7 +1018,7 @@ namespace QuameTix
                 if (line.StartsWith("0"))
                 {
                     if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
-                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 2); }
+                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
                     string[] data = line.Split(new char[] { '=' });
                     int iD = int.Parse(data[0].Split(new char[] { ':' })[1], System.Globalization.NumberStyles.HexNumber);             
 
@@ -1040,7 +1040,7 @@ namespace QuameTix
                     // Any other prefix is treated as a DALI line. An unmatched line is reported as
                     // id -1 and value -1.
                     if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
-                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 2); }
+                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
                     if (!JalvirixDALI.ParseCOV(line, ref id, ref value, mExternal._enabledDlbjects, mExternal._portsList))
                     {
                         id = -1; value = -1;
@@ -2897,8 +2897,8 @@ namespace QuameTix
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_GOTO_SCENE, portIndex, idxBnO++, sT, BACNetType.AO, true, 95, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_STORE_CURRLVL_ASSCENE, portIndex, idxBnO++, sT, BACNetType.AO, true, 95, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_CLEARREMOVE_SCENE, portIndex, idxBnO++, sT, BACNetType.AO, true, 95, 255, true, true);
-            CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_FADETIME, portIndex, idxBnO++, sT, BACNetType.AO, true, 95, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_FADERATE, portIndex, idxBnO++, sT, BACNetType.AO, true, 95, 255, true, true);
+            CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_FADETIME, portIndex, idxBnO++, sT, BACNetType.AO, true, 95, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_MINLVL, portIndex, idxBnO++, sT, BACNetType.AO, true, 98, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_MAXLVL, portIndex, idxBnO++, sT, BACNetType.AO, true, 98, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_POWERON_LVL, portIndex, idxBnO++, sT, BACNetType.AO, true, 98, 255, true, true);
