@@ -762,11 +762,11 @@ namespace QuameTix
             IEnumerable<BACNetSrvObject> duplicatedList = allEnabledProjsignals.GroupBy(s => s.name).SelectMany(grp => grp.Skip(1));
             if (duplicatedList.Count() > 0)
             {
-                // With automatic names, a repeated name is reported only when the duplicates also
-                // repeat a prefix.
+                // With automatic names, a repeated name is reported only when its prefix is
+                // repeated too.
                 if (this.mInternal.autoBacName)
                 {
-                    IEnumerable<BACNetSrvObject> duplicatedListPleca = duplicatedList.GroupBy(s => s.prefix).SelectMany(grp => grp.Skip(1));
+                    IEnumerable<BACNetSrvObject> duplicatedListPleca = allEnabledProjsignals.GroupBy(s => new { s.name, s.prefix }).SelectMany(grp => grp.Skip(1));
                     if (duplicatedListPleca.Count() > 0)
                     {
                         firstError = duplicatedListPleca.ElementAt(0).configID;
@@ -1068,10 +1068,8 @@ namespace QuameTix
                     //Quitamos el /n y el checksum
                     if (line.EndsWith("\n") || line.EndsWith("\r"))
                         line = line.Substring(0, line.Length - 1);
-                    // This second trim removes two characters, where the first trim removed one,
-                    // so a line ending in "\r\n" loses both characters and then one more.
                     if (line.EndsWith("\n") || line.EndsWith("\r"))
-                        line = line.Substring(0, line.Length - 2);
+                        line = line.Substring(0, line.Length - 1);
 
                     string[] lineSettings = line.Split(new Char[] { '=' });
                     string[] cfginst = lineSettings[0].Split(new Char[] { ':' });
@@ -1103,7 +1101,7 @@ namespace QuameTix
                     if (line.EndsWith("\n") || line.EndsWith("\r"))
                         line = line.Substring(0, line.Length - 1);
                     if (line.EndsWith("\n") || line.EndsWith("\r"))
-                        line = line.Substring(0, line.Length - 2);
+                        line = line.Substring(0, line.Length - 1);
 
                     string[] lineSettings = line.Split(new Char[] { '=' });
                     string[] cfginst = lineSettings[0].Split(new Char[] { ':' });
@@ -1859,10 +1857,10 @@ namespace QuameTix
             {
                 //Wee need to find first OU configId that is lower you the one
                 //we have to add. If there is no Previous OU,we add it after Signals_Tab. If There is no prvious IU, we add before IUs.
-                List<HSObject> auxOUList = mExternal._hiObjects.Where(x => x.unitID == -1 && x.OUid != -1 && x.OUid < oldOUIndex).ToList();
+                List<HSObject> auxOUList = mExternal._hiObjects.Where(x => x.unitID == -1 && x.OUid != -1 && x.OUid < newOUIndex).ToList();
                 if (auxOUList.Count > 0)
                 {
-                    HSObject prevOUItem = auxOUList.Where(x => x.unitID == -1 && x.OUid != -1 && x.OUid < oldOUIndex).ToList().OrderByDescending(x => x.configID).First();
+                    HSObject prevOUItem = auxOUList.Where(x => x.unitID == -1 && x.OUid != -1 && x.OUid < newOUIndex).ToList().OrderByDescending(x => x.configID).First();
                     CreateOUSignals(newOUIndex, prevOUItem.configID + 1);
                 }
                 else
@@ -1920,17 +1918,14 @@ namespace QuameTix
             else
                 crConfigID = configID;
 
-            // Here the first argument is crConfigID before the increment and the second is after
-            // it, so these two arguments differ by one. The indoor-unit calls pass them the other
-            // way round.
-            mExternal.CreateHIObject(crConfigID++, crConfigID, -1, ouIndex, true, true, true, 0, SIG_BAC_HI_OU_AIRTEMP_S);
-            mExternal.CreateHIObject(crConfigID++, crConfigID, -1, ouIndex, true, true, true, 1, SIG_BAC_HI_OU_TOPTEMP_S);
-            mExternal.CreateHIObject(crConfigID++, crConfigID, -1, ouIndex, true, true, true, 4, SIG_BAC_HI_OU_REALFREQ_S);
-            mExternal.CreateHIObject(crConfigID++, crConfigID, -1, ouIndex, true, true, true, 5, SIG_BAC_HI_OU_CURRENT_S);
-            mExternal.CreateHIObject(crConfigID++, crConfigID, -1, ouIndex, true, true, true, 6, SIG_BAC_HI_OU_VALVEOPEN_S);
-            mExternal.CreateHIObject(crConfigID++, crConfigID, -1, ouIndex, true, true, true, 2, SIG_BAC_HI_OU_DISCHPRESS_S);
-            mExternal.CreateHIObject(crConfigID++, crConfigID, -1, ouIndex, true, true, true, 3, SIG_BAC_HI_OU_SUCTPRESS_S);
-            mExternal.CreateHIObject(crConfigID++, crConfigID, -1, ouIndex, true, true, true, 7, SIG_BAC_HI_OU_COMERROR);
+            mExternal.CreateHIObject(crConfigID, crConfigID++, -1, ouIndex, true, true, true, 0, SIG_BAC_HI_OU_AIRTEMP_S);
+            mExternal.CreateHIObject(crConfigID, crConfigID++, -1, ouIndex, true, true, true, 1, SIG_BAC_HI_OU_TOPTEMP_S);
+            mExternal.CreateHIObject(crConfigID, crConfigID++, -1, ouIndex, true, true, true, 4, SIG_BAC_HI_OU_REALFREQ_S);
+            mExternal.CreateHIObject(crConfigID, crConfigID++, -1, ouIndex, true, true, true, 5, SIG_BAC_HI_OU_CURRENT_S);
+            mExternal.CreateHIObject(crConfigID, crConfigID++, -1, ouIndex, true, true, true, 6, SIG_BAC_HI_OU_VALVEOPEN_S);
+            mExternal.CreateHIObject(crConfigID, crConfigID++, -1, ouIndex, true, true, true, 2, SIG_BAC_HI_OU_DISCHPRESS_S);
+            mExternal.CreateHIObject(crConfigID, crConfigID++, -1, ouIndex, true, true, true, 3, SIG_BAC_HI_OU_SUCTPRESS_S);
+            mExternal.CreateHIObject(crConfigID, crConfigID++, -1, ouIndex, true, true, true, 7, SIG_BAC_HI_OU_COMERROR);
         }
 
         /// <summary>
