@@ -527,7 +527,7 @@ namespace QuameTix
                         mExternal._enabledDevices.Add(mExternal._rtuDevices[i]);
                         for (int j = 0; j < mExternal._enabledMbmObjects.Count; j++)
                         {
-                            if (mExternal._enabledMbmObjects[j].deviceIndex == i)
+                            if (mExternal._enabledMbmObjects[j].port == 0 && mExternal._enabledMbmObjects[j].deviceIndex == i)
                             {
                                 MBMObject val = mExternal._enabledMbmObjects[j];
                                 val.deviceIndex = mExternal._enabledDevices.Count - 1;
@@ -1377,8 +1377,7 @@ namespace QuameTix
 
         /// <summary>
         /// The checks stop at the first failure. CheckLicense rebuilds the enabled lists, so it has
-        /// to run before CheckObjects. "0" means the project is valid, and only firstError == -1
-        /// counts as success.
+        /// to run before CheckObjects. "0" means the project is valid.
         /// </summary>
         public override string CheckProject(ref int firstError, bool isDHCP)
         {
@@ -1398,7 +1397,7 @@ namespace QuameTix
 
             params_ret = CheckObjects(ref firstError);
 
-            return firstError == -1 ? "0" : params_ret;
+            return params_ret;
         }
 
         public override void UpdateConversionIndexes()
@@ -1533,7 +1532,7 @@ namespace QuameTix
                 // collide.
                 if (mInternal.autoBacName)
                 {
-                    var prefixSame = bacNameSame.GroupBy(s => s.prefix).SelectMany(grp => grp.Skip(1));
+                    var prefixSame = activeList.GroupBy(s => new { s.name, s.prefix }).SelectMany(grp => grp.Skip(1));
 
                     if (prefixSame.Count() > 0)
                     {
