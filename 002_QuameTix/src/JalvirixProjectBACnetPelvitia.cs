@@ -937,8 +937,8 @@ namespace QuameTix
             {
                 if (mInternal.autoBacName)
                 {
-                    var duplicatedObjectsByRef = duplicatedObjects
-                        .GroupBy(s => s.prefix)
+                    var duplicatedObjectsByRef = mObjects
+                        .GroupBy(s => new { s.name, s.prefix })
                         .SelectMany(grp => grp.Skip(1));
                     if (duplicatedObjectsByRef.Count() > 0)
                     {
@@ -996,7 +996,7 @@ namespace QuameTix
                 if (line.StartsWith("0"))      // BACnet Signal
                 {
                     if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
-                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 2); }
+                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
 
                     string[] linea = line.Split(new char[] { '=' });
                     int idLine = int.Parse(linea[0].Split(new char[] { ':' })[1], System.Globalization.NumberStyles.HexNumber);
@@ -1019,7 +1019,7 @@ namespace QuameTix
                 else  // FJ Signal
                 {
                     if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
-                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 2); }
+                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
 
                     string[] parts = line.Split(new char[] { '=' });
                     int idLine = int.Parse(parts[0].Split(new char[] { ':' })[1], System.Globalization.NumberStyles.HexNumber);
