@@ -3260,10 +3260,7 @@ namespace QuameTix
 
             toAdd++; // SIG_BAC_SM_COMMSTATUS
             toAdd++; // SIG_BAC_SM_RCRESTRICTION_S
-            if (unit.type != SMUnitType.HE && unit.type != SMUnitType.HT && unit.type != SMUnitType.EHS)
-            {
-                toAdd++; // SIG_BAC_SM_RCRESTRICTION_C
-            }
+            toAdd++; // SIG_BAC_SM_RCRESTRICTION_C
 
             if (unit.type == SMUnitType.IU)
             {
