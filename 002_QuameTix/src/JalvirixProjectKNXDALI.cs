@@ -1010,7 +1010,7 @@ namespace QuameTix
                     //WORKAROUND FOR NOT RECEIVING PROPERLY FORMATED COV
                     if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
                     // Trailing line ends are trimmed in two passes, so a "\r\n" ending is removed.
-                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 2); }
+                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
 
                     string[] splittedLineSimple = line.Split(new char[] { '=' });
 
@@ -1052,7 +1052,7 @@ namespace QuameTix
                 else
                 {
                     if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
-                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 2); }
+                    if (line.EndsWith("\n") || line.EndsWith("\r")) { line = line.Substring(0, line.Length - 1); }
                     if (!JalvirixDALI.ParseCOV(line, ref id, ref value, mExternal._enabledDlbjects, mExternal._portsList))
                     {
                         id = -1;
@@ -1364,7 +1364,7 @@ namespace QuameTix
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                res = mExternal.CheckColumnMultiselect(columnIndex);
+                res = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return res;
         }
@@ -1632,7 +1632,7 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Only an enabled ECG is rebuilt. Objects are matched by ecgIndex alone, across all ports.
+        /// Only an enabled ECG is rebuilt. Objects are matched by ecgIndex within the same port.
         /// </summary>
         void ModifyDeviceUpdate(object sender, EventArgs e)
         {
@@ -1646,9 +1646,9 @@ namespace QuameTix
             if (!mExternal._portsList[portIndex].ecgList[selectedDevice].enabled)
                 return;
 
-            // This lookup does not filter by port, so an ECG with the same index on another port
-            // loses its rows too.
-            var idList = mExternal._dlObjects.Where(x => x.ecgIndex == selectedDevice).OrderByDescending(x => x.configID).ToList();
+            // This lookup filters by port, so an ECG with the same index on another port keeps
+            // its rows.
+            var idList = mExternal._dlObjects.Where(x => x.ecgIndex == selectedDevice && x.portIndex == portIndex).OrderByDescending(x => x.configID).ToList();
             foreach (var x in idList)
             {
                 DeleteObject(x.configID);
@@ -2248,8 +2248,8 @@ namespace QuameTix
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_GOTO_SCENE, portIndex, id++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_STORE_CURRLVL_ASSCENE, portIndex, id++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_CLEARREMOVE_SCENE, portIndex, id++, true, true, false, false, true, false, true, true);
-            CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_FADETIME, portIndex, id++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_FADERATE, portIndex, id++, true, true, false, false, true, false, true, true);
+            CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_FADETIME, portIndex, id++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_MINLVL, portIndex, id++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_MAXLVL, portIndex, id++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_POWERON_LVL, portIndex, id++, true, true, false, false, true, false, true, true);
