@@ -313,7 +313,7 @@ namespace QuameTix
                 int nodeIdx = Convert.ToInt32(split[1]);
                 // A node index past the node count is treated as not an error signal of a listed
                 // node, so the row is skipped.
-                if (nodeIdx >= mExternal._tcpNodes.Count)
+                if (nodeIdx > mExternal._tcpNodes.Count)
                 {
                     isErrorSignal = true;
                 }
@@ -2253,10 +2253,10 @@ namespace QuameTix
 
             bool updateTable = (bool)((MyEventArgs)e).Args[0];
 
-            foreach (MBMObject o in mExternal._mbmObjects.Where(x => x.isVirtual && x.deviceIndex == deletedDevice.index && x.port == deletedDevice.nodeIndex).ToList())
+            foreach (MBMObject o in mExternal._mbmObjects.Where(x => x.isVirtual && x.deviceIndex == deletedDevice.index && x.port == deletedDevice.nodeIndex).ToList().OrderByDescending(y => y.configID).ToList())
             {
-                // Each DeleteObject renumbers the remaining configIDs, so deleting more than one
-                // row in ascending order would hit the wrong rows.
+                // Each DeleteObject renumbers the remaining configIDs, so the rows are deleted in
+                // descending order.
                 DeleteObject(o.configID);
             }
 
@@ -2326,7 +2326,7 @@ namespace QuameTix
             int indexDeleted = (int)sender;
             mExternal._tcpNodes.RemoveAt(indexDeleted);
 
-            foreach (MBMObject delObj in mExternal._mbmObjects.Where(x => x.isVirtual && x.port == (indexDeleted + 1)).ToList().OrderByDescending(y => y.deviceIndex).ToList())
+            foreach (MBMObject delObj in mExternal._mbmObjects.Where(x => x.isVirtual && x.port == (indexDeleted + 1)).ToList().OrderByDescending(y => y.configID).ToList())
             {
                 DeleteObject(delObj.configID);
             }
@@ -2535,7 +2535,7 @@ namespace QuameTix
             }
             else if (columnIndex < (mInternal.columnsCount+mExternal.columnsCount))
             {
-                allowed = mExternal.CheckColumnMultiselect(columnIndex);
+                allowed = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return allowed;
         }
