@@ -461,7 +461,7 @@ namespace QuameTix
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
 
 
@@ -487,7 +487,7 @@ namespace QuameTix
                     
 
                     // "f" or an empty value is reported as 255.
-                    if(values[1] == "f" || values[1] == "")
+                    if(values[1].Split(';')[0] == "f" || values[1].Split(';')[0] == "")
                     {
                         value = 255f;
                         
