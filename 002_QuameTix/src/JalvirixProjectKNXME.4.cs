@@ -741,19 +741,37 @@ namespace QuameTix
                 }
                 else if (fanSpeed.bitControl)
                 {
-                    // In this branch, all four speed signals are added without checking
-                    // group.fanSpeed.
-                    mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, false, 2, SIG_KNX_ME_C_FANSPEED_1, -1, false);
-                    mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, false, 2, SIG_KNX_ME_C_FANSPEED_2, -1, false);
-                    mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, false, 2, SIG_KNX_ME_C_FANSPEED_3, -1, false);
-                    mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, false, 2, SIG_KNX_ME_C_FANSPEED_4, -1, false);
+                    // In this branch, each speed signal is added only when the group has enough
+                    // fan steps, matching the internal pass.
+                    if (group.fanSpeed > 1)
+                    {
+                        mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, false, 2, SIG_KNX_ME_C_FANSPEED_1, -1, false);
+                        mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, false, 2, SIG_KNX_ME_C_FANSPEED_2, -1, false);
+                    }
+                    if (group.fanSpeed > 2)
+                    {
+                        mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, false, 2, SIG_KNX_ME_C_FANSPEED_3, -1, false);
+                    }
+                    if (group.fanSpeed > 3)
+                    {
+                        mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, false, 2, SIG_KNX_ME_C_FANSPEED_4, -1, false);
+                    }
                 }
                 else if (fanSpeed.bitStatus)
                 {
-                    mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_1, 7, true);
-                    mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_2, 10, true);
-                    mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_3, 9, true);
-                    mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_4, 8, true);
+                    if (group.fanSpeed > 1)
+                    {
+                        mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_1, 7, true);
+                        mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_2, 10, true);
+                    }
+                    if (group.fanSpeed > 2)
+                    {
+                        mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_3, 9, true);
+                    }
+                    if (group.fanSpeed > 3)
+                    {
+                        mExternal.CreateMEObject(sigID, sigID++, group.idx, g50Index, false, true, true, 2, SIG_KNX_ME_S_FANSPEED_4, 8, true);
+                    }
                 }
                 // Auto fan is skipped when the group has zero fan steps, matching the internal
                 // pass.
