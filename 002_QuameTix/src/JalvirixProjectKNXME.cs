@@ -243,7 +243,7 @@ namespace QuameTix
             int signalIdx = mExternal._meObjects[rowIdx].signalSpecIndex;
 
             // Only user edits that differ from the computed default are stored. An edit back to
-            // the default value does not remove an entry that was stored earlier.
+            // the default value removes an entry that was stored earlier.
             if (editedGroupAddress != GetDefaultGAValue(controllerIdx, groupIdx, signalIdx))    //We save the GroupAddress only if it's different from the default one
             {
                 //Check if object already exists in defaultCollection, if it does change the value, else add to collection
@@ -267,6 +267,10 @@ namespace QuameTix
                     //Add default user values to defaultGA collection
                     defaultGAList.Add(obj);
                 }
+            }
+            else
+            {
+                defaultGAList.RemoveAll(x => x.controllerIdx == controllerIdx && x.groupIdx == groupIdx && x.signalIdx == signalIdx);
             }
         }
 
