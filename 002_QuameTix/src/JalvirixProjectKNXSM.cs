@@ -2130,7 +2130,7 @@ namespace QuameTix
                 }
                 else if (opMode.bitControl)
                 {
-                    if (unit.type == SMUnitType.IU || unit.type == SMUnitType.AHU || unit.type == SMUnitType.ERV_PLUS)
+                    if (unit.type == SMUnitType.IU || unit.type == SMUnitType.EHS || unit.type == SMUnitType.AHU || unit.type == SMUnitType.ERV_PLUS)
                     {
                         mExternal.CreateSMObject(idx++, idx, unit.idx, false, true, false, 1, SIG_KNX_SM_IU_C_MODE_AUTO, -1, -1, false);
                     }
@@ -2376,12 +2376,12 @@ namespace QuameTix
             if (isStatus)
             {
                 mInternal.CreateKNXObject(idxConfigOffset, idxConfigOffset, GetDPTString(idxUnit, ouIndex, idxSignal), GetSignalName(idxUnit, ouIndex, idxSignal),
-                                        false, true, false, false, true, enabled, 3, 0, updateGA, GetKNXAddressInOrder(idxUnit, idxSignal, -1), "", true,
+                                        false, true, false, false, true, enabled, 3, 0, updateGA, GetKNXAddressInOrder(idxUnit, idxSignal, ouIndex), "", true,
                                         isVirtual, isGeneral, GetAllowedValues(idxUnit, ouIndex, idxSignal), conversionID, conversionInverted);
                 return;
             }
             mInternal.CreateKNXObject(idxConfigOffset, idxConfigOffset, GetDPTString(idxUnit, ouIndex, idxSignal), GetSignalName(idxUnit, ouIndex, idxSignal),
-                                    false, false, false, true, false, enabled, 3, 0, updateGA, GetKNXAddressInOrder(idxUnit, idxSignal, -1), "", true,
+                                    false, false, false, true, false, enabled, 3, 0, updateGA, GetKNXAddressInOrder(idxUnit, idxSignal, ouIndex), "", true,
                                     isVirtual, isGeneral, GetAllowedValues(idxUnit, ouIndex, idxSignal), conversionID, conversionInverted);
         }
 
@@ -3086,7 +3086,7 @@ namespace QuameTix
                 }
                 else if (opMode.bitControl || opMode.bitStatus)
                 {
-                    if (unit.type == SMUnitType.IU || unit.type == SMUnitType.AHU || unit.type == SMUnitType.ERV_PLUS)
+                    if (unit.type == SMUnitType.IU || unit.type == SMUnitType.AHU || unit.type == SMUnitType.ERV_PLUS || (unit.type == SMUnitType.EHS && opMode.bitControl))
                         signalsCount++;
                     if (unit.type != SMUnitType.HT)
                         signalsCount += 2;
@@ -3557,7 +3557,7 @@ namespace QuameTix
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                allowed = mExternal.CheckColumnMultiselect(columnIndex);
+                allowed = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return allowed;
         }
