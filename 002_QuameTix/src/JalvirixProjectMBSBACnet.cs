@@ -1941,7 +1941,7 @@ namespace QuameTix
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                allowMulti = mExternal.CheckColumnMultiselect(columnIndex);
+                allowMulti = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
 
             return allowMulti;
