@@ -1289,7 +1289,7 @@ namespace QuameTix
             if (columnIndex < mInternal.columnsCount)
                 res = mInternal.CheckColumnMultiselect(columnIndex);
             else if (columnIndex < (mInternal.columnsCount + mExternal.columnsCount))
-                res = mExternal.CheckColumnMultiselect(columnIndex);
+                res = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
 
             return res;
         }
@@ -1585,12 +1585,13 @@ namespace QuameTix
             int index = (int)((MyEventArgs)e).Args[0];
 
             DaliPort tempPort = mExternal._portsList[index];
-            tempPort.binaryInputs = binaryInputs.ToList();
-            mExternal._portsList[index] = tempPort;
 
             // delete all Binary Inputs currently
             foreach (DALIBinaryInput bi in mExternal._portsList[index].binaryInputs)
                 DeleteBISignals(index, bi);
+
+            tempPort.binaryInputs = binaryInputs.ToList();
+            mExternal._portsList[index] = tempPort;
 
             foreach (DALIBinaryInput bi in mExternal._portsList[index].binaryInputs)
             {
@@ -2190,7 +2191,7 @@ namespace QuameTix
         private int GetSignalsToAddBI(DALIBinaryInput bi)
         {
             // all have same signals to increment
-            return SIG_DALI_SET_FADETIME;
+            return SIG_DALI_RECALL_MAXLEVEL;
         }
 
         private int CalculteIdToInsertECG(int portIndex, DaliECG ecg)
