@@ -353,9 +353,9 @@ namespace QuameTix
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                // The full grid index is passed to the external check here, while ValidateCell
-                // below subtracts the internal column count first.
-                allowMultiple = mExternal.CheckColumnMultiselect(columnIndex);
+                // The internal column count is subtracted before the external check, as ValidateCell
+                // below does.
+                allowMultiple = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return allowMultiple;
         }
