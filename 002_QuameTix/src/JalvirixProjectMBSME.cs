@@ -1539,7 +1539,7 @@ namespace QuameTix
             if (group.Count == 0)
             {
                 //There are no signals for this controller - ensure that ids are appropriate
-                int numberToIncrement = 12;
+                int numberToIncrement = 28;
                 mInternal.IncrementIdxConfig(configIDOffset - 1, numberToIncrement);
                 mExternal.IncrementIdxConfig(configIDOffset - 1, numberToIncrement);
                 CreateThisControllerSignals(g50, configIDOffset);
@@ -2814,7 +2814,7 @@ namespace QuameTix
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                result = mExternal.CheckColumnMultiselect(columnIndex);
+                result = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return result;
         }
@@ -3009,7 +3009,7 @@ namespace QuameTix
                                                                ConversionType.LUT_REMAP, 6f, 0f, 0f, 0f));
             mOperations.Add(JalvirixConversion.CreateConversion(9,   // Operation mode remapping (ME)
                                                                ConversionType.LUT_REMAP, 7f, 0f, 0f, 0f));
-            mOperations.Add(JalvirixConversion.CreateConversion(0,   // Operation mode remapping (ME)
+            mOperations.Add(JalvirixConversion.CreateConversion(10,   // Operation mode remapping (ME)
                                                                ConversionType.LUT_REMAP, 8f, 0f, 0f, 0f));
             mOperations.Add(JalvirixConversion.CreateConversion(11,   // Operation mode remapping (ME)
                                                                ConversionType.LUT_REMAP, 9f, 0f, 0f, 0f));
