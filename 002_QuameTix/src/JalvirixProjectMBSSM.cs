@@ -1928,7 +1928,7 @@ namespace QuameTix
             {
                 configIndex = position;
             }
-            CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_ON, configIndex++, 16, 0, 255, (int)MBSReadWrite.READWRITE, true, true, 0x04, false);
+            CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_ON, configIndex++, 16, 0, 255, (int)MBSReadWrite.READWRITE, true, true, 0x01, false);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_OFF, configIndex++, 16, 0, 255, (int)MBSReadWrite.READWRITE, true, true, 0x00, false);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_MODE_AUTO, configIndex++, 16, 0, 255, (int)MBSReadWrite.READWRITE, true, true, 0x00, false);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_MODE_HEAT, configIndex++, 16, 0, 255, (int)MBSReadWrite.READWRITE, true, true, 0x01, false);
@@ -2069,7 +2069,10 @@ namespace QuameTix
             if (unit.type != SMUnitType.ERV)
             {
                 result++;
-                result++;
+                if (unit.type == SMUnitType.IU || unit.type == SMUnitType.AHU || unit.type == SMUnitType.HE || unit.type == SMUnitType.EHS || unit.type == SMUnitType.ERV_PLUS || unit.type == SMUnitType.CHILLER)
+                {
+                    result++;
+                }
             }
             if (unit.type == SMUnitType.IU)
             {
@@ -2357,7 +2360,7 @@ namespace QuameTix
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                result = mExternal.CheckColumnMultiselect(columnIndex);
+                result = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return result;
         }
