@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace QuameTix
 {
@@ -245,6 +246,19 @@ namespace QuameTix
                 /*
                 *  Adequate value for JalvirixBox
                 */
+                if ((sortedIUIndex == -1) && (sortedOUIndex == -1) && (smObject.signalIndex <= SIGNAL_ALL_HOTWATER_ONOFF))
+                {
+                    if (smObject.signalIndex == SIGNAL_ALL_SETTEMP)
+                    {
+                        if (JalvirixUtils.CheckFloat(value, out savedFloat, 16, 30))
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
+                    }
+                    else if (JalvirixUtils.CheckInteger(value, out savedInt, 0, smObject.signalIndex == SIGNAL_ALL_OPMODE ? 6 : (smObject.signalIndex == SIGNAL_ALL_FANSPEED ? 3 : 1)))
+                    {
+                        signalLine = TmpStr + "=" + savedInt.ToString();
+                    }
+                    return signalLine;
+                }
                 switch (smObject.signalIndex)
                 {
                     case 0:
@@ -267,9 +281,9 @@ namespace QuameTix
                         // starts at 18.
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, 16, 30))
                         {
-                            // The float is written with the current culture's ToString, so the
-                            // decimal separator depends on the machine's regional settings.
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            // The float is written with the invariant culture, so the decimal
+                            // separator is always a point.
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 3:
@@ -287,7 +301,7 @@ namespace QuameTix
                     case 5:
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, -41, 100))
                         {
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 6:
@@ -295,20 +309,20 @@ namespace QuameTix
                         // unit type is not checked here.
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, 8, 25))
                         {
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 7:
                         // 18 to 43 is the union of the IU and AHU heating discharge ranges.
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, 18, 43))
                         {
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 8:
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, 0, 100))
                         {
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 9:
@@ -385,25 +399,25 @@ namespace QuameTix
                         // 30 to 75 is the widest of the HE, HT and EHS hot water ranges.
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, 30, 75))  
                         {
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 21:
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, 1, 100))
                         {
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 22:
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, 1, 100))
                         {
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 23:
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, 1, 100))
                         {
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 24:
@@ -411,13 +425,13 @@ namespace QuameTix
                         // Per-type limits are not enforced.
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, -10, 80))
                         {
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 25:
                         if (JalvirixUtils.CheckFloat(value, out savedFloat, 0, 100))
                         {
-                            signalLine = TmpStr + "=" + savedFloat.ToString();
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                     case 26:
@@ -436,6 +450,19 @@ namespace QuameTix
                         if (JalvirixUtils.CheckInteger(value, out savedInt, 0, 2))
                         {
                             signalLine = TmpStr + "=" + savedInt.ToString();
+                        }
+                        break;
+                    case 29:
+                    case 30:
+                        if (JalvirixUtils.CheckInteger(value, out savedInt, 0, 100))
+                        {
+                            signalLine = TmpStr + "=" + savedInt.ToString();
+                        }
+                        break;
+                    case 31:
+                        if (JalvirixUtils.CheckFloat(value, out savedFloat, 0, 99))
+                        {
+                            signalLine = TmpStr + "=" + savedFloat.ToString(CultureInfo.InvariantCulture);
                         }
                         break;
                 }
