@@ -85,7 +85,7 @@ namespace QuameTix
         /// <param name="forceUpdate">forceUpdate should be turned on(true) if you want to forcefully prompt application user to update</param>
         public static void Start(bool forceUpdate)
         {
-            Start(AppCastURL, false);
+            Start(AppCastURL, forceUpdate);
         }
 
         public static void Start(String appCast, bool forceUpdate)
