@@ -129,13 +129,15 @@ namespace QuameTix
             //Unzip
             try
             {
-                ZipArchive archive = ZipFile.OpenRead(tempPath);
-                if (Directory.Exists(tempArchivePath))
-                    Directory.Delete(tempArchivePath, true);
+                using (ZipArchive archive = ZipFile.OpenRead(tempPath))
+                {
+                    if (Directory.Exists(tempArchivePath))
+                        Directory.Delete(tempArchivePath, true);
 
-                archive.ExtractToDirectory(tempArchivePath);
+                    archive.ExtractToDirectory(tempArchivePath);
 
-                archive.Dispose();
+                    archive.Dispose();
+                }
             }
             catch (Exception exc)
             {
@@ -847,9 +849,10 @@ namespace QuameTix
             if (param.Contains("["))
             {
                 int start = param.IndexOf('[') + 1;
-                // The length runs from just after '[' to one character before the end, so the
-                // closing ']' must be the last character. Example: "Temp[AB]" gives "AB".
-                int end = param.Length - start - 1;
+                // The length runs from just after '[' to the first closing ']', or to one
+                // character before the end when there is none. Example: "Temp[AB] R" gives "AB".
+                int close = param.IndexOf(']', start);
+                int end = (close == -1 ? param.Length - 1 : close) - start;
                 parsed = param.Substring(start, end);
             }
             else
@@ -957,9 +960,9 @@ namespace QuameTix
                 string[] _pSplit = stringAddress.Split(':');
                 IPAddress _pIPAddress = IPAddress.Parse(_pSplit[0]);
                 Buffer.BlockCopy(_pIPAddress.GetAddressBytes(), 0, _pSpBytes, 0, 4);
-                // The port is not range-checked before Convert.ToUInt16, so a value above 65535
-                // throws here.
-                ushort port = Convert.ToUInt16(_pSplit[1]);
+                // A port above 65535 cannot be stored, so an empty array is returned for it.
+                ushort port;
+                if (!ushort.TryParse(_pSplit[1], out port)) return new byte[0];
                 Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes(port)), 0, _pSpBytes, 4, 2);
                 return _pSpBytes;
             }
@@ -1142,9 +1145,11 @@ namespace QuameTix
                         httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
 
                     }
-                    catch
+                    catch (Exception ex)
                     {
                         //for sure exception is thrown, no interest
+                        WebException webEx = ex as WebException;
+                        if (webEx != null && webEx.Response != null) webEx.Response.Close();
                     }
 
                     if (httpWebResponse != null)
@@ -1197,11 +1202,12 @@ namespace QuameTix
 
         public static void EventsChangedOnForm(MetroFramework.Forms.MetroForm frm, EventHandler myMethod)
         {
-            // Every top-level control on the form is cast to Panel, so any other control type
-            // there throws InvalidCastException.
-            foreach (Panel control in frm.Controls)
+            // Only top-level panels on the form are walked; other control types there are
+            // skipped.
+            foreach (Control control in frm.Controls)
             {
-                EventsChangedControlsInPanel(control, myMethod);
+                if (control is Panel)
+                    EventsChangedControlsInPanel((Panel)control, myMethod);
             }
         }
 
