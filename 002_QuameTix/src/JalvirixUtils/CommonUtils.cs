@@ -35,6 +35,8 @@ namespace QuameTix.JalvirixUtils
                     }
                     catch (Exception ex)
                     {
+                        WebException webEx = ex as WebException;
+                        if (webEx != null && webEx.Response != null) webEx.Response.Close();
                         JalvirixLog.WriteError(ex);
                     }
                     if (httpWebResponse != null)
@@ -115,11 +117,12 @@ namespace QuameTix.JalvirixUtils
         }
         public static void EventsChangedOnForm(MetroForm frm, EventHandler myMethod)
         {
-            // Iterating as Panel throws InvalidCastException if the form holds any top-level
-            // control that is not a Panel.
-            foreach (Panel c in frm.Controls)
+            // Only top-level panels on the form are walked; other control types there are
+            // skipped.
+            foreach (Control c in frm.Controls)
             {
-                EventsChangedControlsInPanel(c, myMethod);
+                if (c is Panel)
+                    EventsChangedControlsInPanel((Panel)c, myMethod);
             }
         }
 
