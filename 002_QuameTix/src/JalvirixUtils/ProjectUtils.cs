@@ -99,13 +99,14 @@ namespace QuameTix.JalvirixUtils
             {
                 // Extraction throws if the target folder already exists, which is why the folder
                 // is deleted again just before extracting.
-                ZipArchive archive = ZipFile.OpenRead(zipPath);
+                using (ZipArchive archive = ZipFile.OpenRead(zipPath))
+                {
+                    // Extract the zip in the temp folder
+                    if (Directory.Exists(dirPath)) Directory.Delete(dirPath, true);
 
-                // Extract the zip in the temp folder
-                if (Directory.Exists(dirPath)) Directory.Delete(dirPath, true);
-
-                ZipFileExtensions.ExtractToDirectory(archive, dirPath);
-                archive.Dispose();
+                    ZipFileExtensions.ExtractToDirectory(archive, dirPath);
+                    archive.Dispose();
+                }
 
             }
             catch (Exception exc)
