@@ -422,10 +422,8 @@ namespace QuameTix.JalvirixUtils
             val = 0;
             if (lenBits == 0)
                 return false;
-            // The upper limit is 2^lenBits, so for 8 bits the values 0 to 256 pass, one more than
-            // 8 bits can hold; for lenBits of 32 or more the cast of the power to uint does not
-            // give a usable limit.
-            return CheckUInt32(value, out val, 0, (uint)Math.Pow(2, lenBits));
+            // The upper limit is 2^lenBits - 1, so for 8 bits the values 0 to 255 pass.
+            return CheckUInt32(value, out val, 0, (UInt64)(Math.Pow(2, lenBits) - 1));
         }
 
         public static bool OnlyHexInString(string s, int maxChars = -1)
@@ -478,10 +476,9 @@ namespace QuameTix.JalvirixUtils
 
             if (param.Contains("[") && param.Contains("]") && param.IndexOf("]") > param.IndexOf("["))
             {
-                // Takes from just after the first '[' up to the next-to-last character, assuming
-                // the text ends with ']': "name[abc]" gives "abc".
+                // Takes from just after the first '[' up to the last ']': "name[abc] R" gives "abc".
                 int init = (param.IndexOf('[')) + 1;
-                int length = (param.Length - init) - 1;
+                int length = param.LastIndexOf(']') - init;
                 stringValue = param.Substring(init, length);
             }
             else
@@ -594,9 +591,11 @@ namespace QuameTix.JalvirixUtils
                 var ep = stringAddress.Split(':');
                 // GetAddressBytes gives 16 bytes for IPv6, but only the first 4 are copied.
                 Buffer.BlockCopy(IPAddress.Parse(ep[0]).GetAddressBytes(), 0, tempMAC, 0, 4);
-                // Convert.ToUInt16 throws for ports over 65535, which IsValidEndPoint lets
-                // through, and nothing here catches it.
-                Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes(Convert.ToUInt16(ep[1]))), 0, tempMAC, 4, 2);
+                // Ports over 65535, which IsValidEndPoint lets through, give an empty array.
+                UInt16 port;
+                if (!UInt16.TryParse(ep[1], out port))
+                    return new byte[] { };
+                Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes(port)), 0, tempMAC, 4, 2);
 
                 return tempMAC;
             }
