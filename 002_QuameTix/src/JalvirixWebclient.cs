@@ -18,7 +18,8 @@ namespace QuameTix
         protected override WebRequest GetWebRequest(Uri address)
         {
             var request = base.GetWebRequest(address);
-            request.Timeout = Timeout;
+            if (Timeout != 0)
+                request.Timeout = Timeout;
             return request;
         }
 
