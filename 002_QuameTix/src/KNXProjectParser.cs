@@ -646,10 +646,10 @@ namespace QuameTix
         {
             if (comObjectProjectNode.Attributes[flagName] != null)
             {
-                if (comObjectProjectNode.Attributes[flagName].Value == "")
+                if (comObjectProjectNode.Attributes[flagName].Value == "" || comObjectProjectNode.Attributes[flagName].Value == "Disabled")
                 {
-                    // An attribute that is present but empty counts as disabled. Any other value,
-                    // even "Disabled", counts as enabled.
+                    // An attribute that is present but empty, or "Disabled", counts as disabled.
+                    // Any other value counts as enabled.
                     flag = false;
                 }
                 else
