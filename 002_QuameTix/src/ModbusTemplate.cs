@@ -644,6 +644,10 @@ namespace QuameTix
                 List<BinaryStatesConfigObject> connectedBinaries = new List<BinaryStatesConfigObject>();
                 List<MultiStatesConfigObject> connectedMultistates = new List<MultiStatesConfigObject>();
                 List<BACnetMAPState> connectedMAPTables = new List<BACnetMAPState>();
+                // Project table index -> exported table index
+                Dictionary<int, int> binaryIndexMap = new Dictionary<int, int>();
+                Dictionary<int, int> multistateIndexMap = new Dictionary<int, int>();
+                Dictionary<int, int> mapIndexMap = new Dictionary<int, int>();
 
                 for (int i = 0; i < bacObjects.Count; i++)
                 {
@@ -655,7 +659,7 @@ namespace QuameTix
                         {
                             int res = 0;
 
-                            if (JalvirixBACnet.BACnetStateContained(bacObjects[i].lutIndex, connectedBinaries, out res))
+                            if (binaryIndexMap.TryGetValue(bacObjects[i].lutIndex, out res))
                             {
                                 BACNetSrvObject newObject = bacObjects[i];
                                 newObject.lutIndex = res;
@@ -668,6 +672,7 @@ namespace QuameTix
                                 BinaryStatesConfigObject newBinary = binaryStates[bacObjects[i].lutIndex];
 
                                 // Update index
+                                binaryIndexMap[bacObjects[i].lutIndex] = connectedBinaries.Count;
                                 newBinary.index = connectedBinaries.Count;
 
                                 // Add to list
@@ -685,7 +690,7 @@ namespace QuameTix
                         {
                             int res = 0;
 
-                            if (JalvirixBACnet.BACnetStateContained(bacObjects[i].lutIndex, connectedMultistates, out res))
+                            if (multistateIndexMap.TryGetValue(bacObjects[i].lutIndex, out res))
                             {
                                 BACNetSrvObject newObject = bacObjects[i];
                                 newObject.lutIndex = res;
@@ -695,6 +700,7 @@ namespace QuameTix
                             {
                                 // Update index
                                 MultiStatesConfigObject ns = multiStates[bacObjects[i].lutIndex];
+                                multistateIndexMap[bacObjects[i].lutIndex] = connectedMultistates.Count;
                                 ns.index = connectedMultistates.Count;
 
                                 // Add to list
@@ -717,7 +723,7 @@ namespace QuameTix
                     if (bacObjects[i].mapIndex != -1 && bacObjects[i].mapIndex != 255)
                     {
                         int res = 0;
-                        if (JalvirixBACnet.BACnetMAPContained(bacObjects[i].mapIndex, connectedMAPTables, out res))
+                        if (mapIndexMap.TryGetValue(bacObjects[i].mapIndex, out res))
                         {
                             BACNetSrvObject newObject = bacObjects[i];
                             newObject.mapIndex = res;
@@ -727,6 +733,7 @@ namespace QuameTix
                         {
                             // Update index
                             BACnetMAPState ns = mapTable[bacObjects[i].mapIndex];
+                            mapIndexMap[bacObjects[i].mapIndex] = connectedMAPTables.Count;
                             ns.index = connectedMAPTables.Count;
 
                             // Add to list
