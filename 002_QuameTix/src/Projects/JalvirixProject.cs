@@ -1176,7 +1176,7 @@ namespace QuameTix.Projects
                     return true;
                 }
             }
-            else if (index > this.mInternal.GetInternalCols().Count && index < this.mInternal.GetInternalCols().Count + this.mExternal.GetExternalCols().Count)
+            else if (index >= this.mInternal.GetInternalCols().Count && index < this.mInternal.GetInternalCols().Count + this.mExternal.GetExternalCols().Count)
             {
                 // For example, with 5 internal columns, grid column 7 is asked of the external
                 // protocol as column 2.
