@@ -1201,9 +1201,9 @@ namespace QuameTix.Projects
         public override void PopulateProjectFromDataGridView(DataGridView dgv_excel, bool addSignals)
         {
             mInternal._asciiObjectsForRestore = new List<AsciiObject>();
-            mInternal._asciiObjectsForRestore = ((IEnumerable<AsciiObject>)mInternal._asciiObjects).ToList();
+            mInternal._asciiObjectsForRestore = mInternal._asciiObjects.Select(x => new AsciiObject(x)).ToList();
             mExternal._bacObjectsForRestore = new List<BACNetClientObject>();
-            mExternal._bacObjectsForRestore = mExternal._bacObjects.ToList();
+            mExternal._bacObjectsForRestore = mExternal._bacObjects.Select(x => new BACNetClientObject(x)).ToList();
 
             int errorRow = -1;
             try
@@ -1890,9 +1890,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                // The external check gets the absolute column index, unlike ValidateCell, which
-                // offsets it.
-                retVal = mExternal.CheckColumnMultiselect(columnIndex);
+                retVal = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
 
             return retVal;
