@@ -805,7 +805,7 @@ namespace QuameTix.Projects
                 if (mInternal.autoBacName)
                 {
                     //Focus on XBL check object names if it is an Alpha-Numeric digit
-                    results = results.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    results = activeBacObjects.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (results.Count() > 0)
                     {
                         firstError = results.ElementAt(0).ConfigID;
@@ -843,6 +843,7 @@ namespace QuameTix.Projects
             catch (Exception err)
             {
                 JalvirixLog.WriteError(err);
+                firstError = activeBacObjects[0].ConfigID;
                 return "Unable to generate enabled objects collection. Please, check indexes are properly ordered.";
             }
         }
@@ -2986,7 +2987,7 @@ namespace QuameTix.Projects
             mInternal._binaryStateValues.Add(JalvirixBACnet.CreateBxStateText(4, "Body sensor", "Remote control sensor", ""));
             mInternal._binaryStateValues.Add(JalvirixBACnet.CreateBxStateText(5, "Normal", "Alarm", ""));
             mInternal._binaryStateValues.Add(JalvirixBACnet.CreateBxStateText(6, "No reset", "Reset", ""));
-            mInternal._binaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Allow", "Not allow", ""));
+            mInternal._binaryStateValues.Add(JalvirixBACnet.CreateBxStateText(7, "Not allow", "Allow", ""));
         }
         #endregion
 
