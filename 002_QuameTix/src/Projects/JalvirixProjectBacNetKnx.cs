@@ -587,9 +587,9 @@ namespace QuameTix.Projects
             {
                 int conversionID = 255;
 
-                // Because && binds tighter than ||, any object with operations gets a conversion
-                // list whatever its U and W flags. Filters alone only count when U or W is set.
-                if ((mExternal._enabledKnxObjects[i].U || mExternal._enabledKnxObjects[i].W) && (mExternal._enabledKnxObjects[i].FilterIDs.Count != 0) || (mExternal._enabledKnxObjects[i].OperationIDs.Count != 0))
+                // Only objects with the U or W flag set get a conversion list, and only when they
+                // have filters or operations defined.
+                if ((mExternal._enabledKnxObjects[i].U || mExternal._enabledKnxObjects[i].W) && ((mExternal._enabledKnxObjects[i].FilterIDs.Count != 0) || (mExternal._enabledKnxObjects[i].OperationIDs.Count != 0)))
                 {
                     //Check if there is a conversion defined 
                     conversionID = JalvirixConversion.CreateConversionList(mExternal._enabledKnxObjects[i].FilterIDs, mExternal._enabledKnxObjects[i].OperationIDs, mFilters, mOperations, activeConversions);
@@ -2062,7 +2062,7 @@ namespace QuameTix.Projects
                 if (mInternal.autoBacName)
                 {
                     //Check for prefix duplication
-                    var prefixDuplications = duplications.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    var prefixDuplications = enabledObjects.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
 
                     if (prefixDuplications.Any())
                     {
@@ -2128,6 +2128,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 JalvirixLog.WriteError(ex);
+                firstError = enabledObjects[0].ConfigID;
                 return "Unable to generate enabled objects collection. Please, check indexes are properly ordered.";
             }
         }
