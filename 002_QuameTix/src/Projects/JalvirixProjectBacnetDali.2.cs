@@ -751,7 +751,7 @@ namespace QuameTix.Projects
                 // repeats also share a prefix.
                 if (mInternal.autoBacName)
                 {
-                    repeated2 = repeated1.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    repeated2 = enobj.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (repeated2.Any())
                     {
                         firstError = repeated2.ElementAt(0).ConfigID;
@@ -774,9 +774,10 @@ namespace QuameTix.Projects
                 firstError = repeated1.ElementAt(0).ConfigID;
                 return "Duplicated ObjectId";
             }
+            int i = 0;
             try
             {
-                for (int i = 0; i < enobj.Count; i++)
+                for (; i < enobj.Count; i++)
                 {
                     string chk = mInternal.CheckProjectObjects(enobj[i], ref firstError);
                     // The per object check returns "0" for success; any other text is the error
@@ -792,7 +793,12 @@ namespace QuameTix.Projects
             {
                 JalvirixLog.WriteError(ex);
                 // Exceptions from the per object check are logged and reported as a message.
-                // firstError keeps any value set before the throw.
+                // firstError keeps any value set before the throw, otherwise it points to the
+                // object being checked.
+                if (firstError == -1 && i < enobj.Count)
+                {
+                    firstError = enobj[i].ConfigID;
+                }
                 return "Unable to generate enabled objects collection. Please, check indexes are properly ordered.";
             }
         }
