@@ -43,8 +43,8 @@ namespace QuameTix.Projects
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_GOTO_SCENE, portIndex, instanceIdInt++, mSgType, BacnetType.AO, true, SIG_BAC_DALI_BDCAST_STORE_CURRLVL_ASSCENE, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_STORE_CURRLVL_ASSCENE, portIndex, instanceIdInt++, mSgType, BacnetType.AO, true, SIG_BAC_DALI_BDCAST_STORE_CURRLVL_ASSCENE, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_CLEARREMOVE_SCENE, portIndex, instanceIdInt++, mSgType, BacnetType.AO, true, SIG_BAC_DALI_BDCAST_STORE_CURRLVL_ASSCENE, 255, true, true);
-            CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_FADETIME, portIndex, instanceIdInt++, mSgType, BacnetType.AO, true, SIG_BAC_DALI_BDCAST_STORE_CURRLVL_ASSCENE, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_FADERATE, portIndex, instanceIdInt++, mSgType, BacnetType.AO, true, SIG_BAC_DALI_BDCAST_STORE_CURRLVL_ASSCENE, 255, true, true);
+            CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_FADETIME, portIndex, instanceIdInt++, mSgType, BacnetType.AO, true, SIG_BAC_DALI_BDCAST_STORE_CURRLVL_ASSCENE, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_MINLVL, portIndex, instanceIdInt++, mSgType, BacnetType.AO, true, SIG_BAC_DALI_BDCAST_SET_FADETIME, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_MAXLVL, portIndex, instanceIdInt++, mSgType, BacnetType.AO, true, SIG_BAC_DALI_BDCAST_SET_FADETIME, 255, true, true);
             CreateDALIBacNetObject(-1, SIG_BAC_DALI_BDCAST_SET_POWERON_LVL, portIndex, instanceIdInt++, mSgType, BacnetType.AO, true, SIG_BAC_DALI_BDCAST_SET_FADETIME, 255, true, true);
