@@ -856,8 +856,8 @@ namespace QuameTix.Projects
                 if (mInternal.autoBacName)
                 {
                     // Check for object with the same name if the prefix was not modified.
-                    var existingPrefix = from s in existingObj
-                                         group s by s.Prefix into grp
+                    var existingPrefix = from s in activeSignals
+                                         group s by new { s.Name, s.Prefix } into grp
                                          from dup in grp.Skip(1)
                                          select dup;
                     if (existingPrefix.Any())
@@ -1597,7 +1597,7 @@ namespace QuameTix.Projects
                 this.mInternal.CreateBacNetObject("IU_" + newUnit.refrigID.ToString("00") + "_" + newUnit.unitID.ToString("00") + "_AirFlowDirVT_Setting", BacnetType.MO, true, -1, 3, -1, -1, cfgID + 7, cfgID + 7, false, true, this.GetFixedBacInstance(SIG_BAC_FJ_IU_S_SETPOINT, newUnit.refrigID, newUnit.unitID), -1);
                 this.mInternal.CreateBacNetObject("IU_" + newUnit.refrigID.ToString("00") + "_" + newUnit.unitID.ToString("00") + "_AirFlowDirVT_Status", BacnetType.MI, true, -1, 3, -1, -1, cfgID + 8, cfgID + 8, false, true, this.GetFixedBacInstance(SIG_BAC_FJ_IU_S_SETPOINT, newUnit.refrigID, newUnit.unitID), -1);
                 this.mInternal.CreateBacNetObject("IU_" + newUnit.refrigID.ToString("00") + "_" + newUnit.unitID.ToString("00") + "_AirFlowDirHZ_Setting", BacnetType.MO, true, -1, 4, -1, -1, cfgID + 9, cfgID + 9, false, true, this.GetFixedBacInstance(SIG_BAC_FJ_IU_S_AMBTEMP, newUnit.refrigID, newUnit.unitID), -1);
-                this.mInternal.CreateBacNetObject("IU_" + newUnit.refrigID.ToString("00") + "_" + newUnit.unitID.ToString("00") + "_AirFlowDirHZ_Status", BacnetType.MI, true, -1, 5, -1, -1, cfgID + 10, cfgID + 10, false, true, this.GetFixedBacInstance(SIG_BAC_FJ_IU_S_AMBTEMP, newUnit.refrigID, newUnit.unitID), -1);
+                this.mInternal.CreateBacNetObject("IU_" + newUnit.refrigID.ToString("00") + "_" + newUnit.unitID.ToString("00") + "_AirFlowDirHZ_Status", BacnetType.MI, true, -1, 4, -1, -1, cfgID + 10, cfgID + 10, false, true, this.GetFixedBacInstance(SIG_BAC_FJ_IU_S_AMBTEMP, newUnit.refrigID, newUnit.unitID), -1);
                 this.mInternal.CreateBacNetObject("IU_" + newUnit.refrigID.ToString("00") + "_" + newUnit.unitID.ToString("00") + "_SetTemp_Setting", BacnetType.AO, true, units, 255, -1, -1, cfgID + 11, cfgID + 11, false, true, this.GetFixedBacInstance(SIG_BAC_FJ_IU_S_AIRFLOWHZ, newUnit.refrigID, newUnit.unitID), -1);
                 this.mInternal.CreateBacNetObject("IU_" + newUnit.refrigID.ToString("00") + "_" + newUnit.unitID.ToString("00") + "_SetTemp_Status", BacnetType.AI, true, units, 255, -1, -1, cfgID + 12, cfgID + 12, false, true, this.GetFixedBacInstance(SIG_BAC_FJ_IU_S_AIRFLOWHZ, newUnit.refrigID, newUnit.unitID), -1);
                 this.mInternal.CreateBacNetObject("IU_" + newUnit.refrigID.ToString("00") + "_" + newUnit.unitID.ToString("00") + "_SpaceTemp_Status", BacnetType.AI, true, units, 255, -1, -1, cfgID + 13, cfgID + 13, false, true, this.GetFixedBacInstance(SIG_BAC_FJ_IU_C_SETPOINT, newUnit.refrigID, newUnit.unitID), -1);
@@ -1953,7 +1953,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < this.mInternal.columnsCount + this.mExternal.columnsCount)
             {
-                retVal = this.mExternal.CheckColumnMultiselect(columnIndex);
+                retVal = this.mExternal.CheckColumnMultiselect(columnIndex - this.mInternal.columnsCount);
             }
             return retVal;
         }
