@@ -814,7 +814,7 @@ namespace QuameTix.Projects
                 {
                     // With auto-naming, a repeated name is reported only when the prefix is
                     // repeated as well.
-                    var duplicatedNames = duplicateBACNames.GroupBy(s => s.Prefix)
+                    var duplicatedNames = activeRows.GroupBy(s => new { s.Name, s.Prefix })
                                  .SelectMany(grp => grp.Skip(1));
 
                     if (duplicatedNames.Any())
@@ -852,6 +852,7 @@ namespace QuameTix.Projects
             catch (Exception e)
             {
                 JalvirixLog.WriteError(e);
+                firstError = activeRows[0].ConfigID;
                 return "Unable to generate enabled objects collection. Please, check indexes are properly ordered.";
             }
         }
@@ -1242,9 +1243,9 @@ namespace QuameTix.Projects
                                          MessageBoxIcon.Asterisk);
 
                 mInternal._bacObjects = mInternal._bacObjectsForRestore.ToList();
-                mExternal._hiObjectsForRestore = mExternal._hiObjectsForRestore.ToList();
+                mExternal._hiObjects = mExternal._hiObjectsForRestore.ToList();
                 mInternal.objectsCount = mInternal._bacObjects.Count;
-                mExternal.objectsCount = mExternal._hiObjectsForRestore.Count;
+                mExternal.objectsCount = mExternal._hiObjects.Count;
                 mInternal._bacObjectsForRestore.Clear();
                 mExternal._hiObjectsForRestore.Clear();
             }
@@ -1529,9 +1530,9 @@ namespace QuameTix.Projects
             if (addNewOUSignals)
             {
                 // The outdoor block is placed after the last existing outdoor object whose OU
-                // index is below oldOUIndex. When there is none, it starts at 5, right after the
+                // index is below newOUIndex. When there is none, it starts at 5, right after the
                 // five broadcast signals.
-                List<HsObject> OUObjs = mExternal._hiObjects.Where(x => (x.unitID == -1 && x.OUid != -1) && x.OUid < oldOUIndex).ToList();
+                List<HsObject> OUObjs = mExternal._hiObjects.Where(x => (x.unitID == -1 && x.OUid != -1) && x.OUid < newOUIndex).ToList();
                 if (OUObjs.Count > 0)
                 {
                     HsObject lastObject = OUObjs.OrderByDescending(x => x.configID).First();
@@ -1588,14 +1589,14 @@ namespace QuameTix.Projects
             if (configID == -1) insertingConfigId = mExternal._hiObjects.Count;
             else insertingConfigId = configID;
 
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 0, SIG_BAC_HI_OU_AIRTEMP_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 1, SIG_BAC_HI_OU_TOPTEMP_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 4, SIG_BAC_HI_OU_REALFREQ_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 5, SIG_BAC_HI_OU_CURRENT_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 6, SIG_BAC_HI_OU_VALVEOPEN_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 2, SIG_BAC_HI_OU_DISCHPRESS_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 3, SIG_BAC_HI_OU_SUCTPRESS_S, -1);
-            mExternal.CreateHIObject(insertingConfigId++, insertingConfigId, -1, ouIndex, true, true, true, 7, SIG_BAC_HI_OU_COMERROR, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 0, SIG_BAC_HI_OU_AIRTEMP_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 1, SIG_BAC_HI_OU_TOPTEMP_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 4, SIG_BAC_HI_OU_REALFREQ_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 5, SIG_BAC_HI_OU_CURRENT_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 6, SIG_BAC_HI_OU_VALVEOPEN_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 2, SIG_BAC_HI_OU_DISCHPRESS_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 3, SIG_BAC_HI_OU_SUCTPRESS_S, -1);
+            mExternal.CreateHIObject(insertingConfigId, insertingConfigId++, -1, ouIndex, true, true, true, 7, SIG_BAC_HI_OU_COMERROR, -1);
         }
 
         private void InitializeUnits(object sender, EventArgs e)
