@@ -291,9 +291,9 @@ namespace QuameTix.Projects
                     continue;
                 }
                 int nodeID = Convert.ToInt32(fields[1]);
-                // Node IDs at or beyond the node count are skipped, but only after the remaining
+                // Node IDs beyond the node count are skipped, but only after the remaining
                 // fields have been parsed, so a malformed row still throws.
-                if (nodeID >= mExternal._tcpNodes.Count) {
+                if (nodeID > mExternal._tcpNodes.Count) {
                     skip = true;
                 }
                 // The type field holds "number-text"; only the number before the dash is kept.
@@ -1368,10 +1368,10 @@ namespace QuameTix.Projects
                                                       from s in grp.Skip(1)
                                                       select s;
             if (enumerable.Any()) {
-                // With automatic names, a repeated name is reported only if a repeated prefix also
-                // occurs among the duplicates.
+                // With automatic names, a repeated name is reported only if its prefix is repeated
+                // too.
                 if (mInternal.autoBacName) {
-                    IEnumerable<BACNetSrvObject> enumerable2 = from grp in enumerable.GroupBy((BACNetSrvObject s) => s.Prefix)
+                    IEnumerable<BACNetSrvObject> enumerable2 = from grp in list.GroupBy((BACNetSrvObject s) => new { s.Name, s.Prefix })
                                                                from s in grp.Skip(1)
                                                                select s;
                     if (enumerable2.Any()) {
@@ -1428,6 +1428,7 @@ namespace QuameTix.Projects
             }
             catch (Exception e) {
                 JalvirixLog.WriteError("CheckObjects", e);
+                firstError = list[0].ConfigID;
                 return "Unable to generate enabled objects collection. Please, check indexes are properly ordered.";
             }
         }
