@@ -1992,8 +1992,8 @@ namespace QuameTix.Projects
             {
                 if (mInternal.autoBacName == true)
                 {
-                    var result2 = from s in result
-                                 group s by s.Prefix into grp
+                    var result2 = from s in activeSignals
+                                 group s by new { s.Name, s.Prefix } into grp
                                  from d in grp.Skip(1)
                                  select d;
                     if (result2.Any())
