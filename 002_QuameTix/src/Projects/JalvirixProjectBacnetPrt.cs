@@ -1198,8 +1198,8 @@ namespace QuameTix.Projects
 				{
 					// With automatic names, a repeated name is allowed when the prefixes differ.
 					// Only a repeat of both prefix and name is an error.
-					IEnumerable<BACNetSrvObject> enumerable2 = (from s in enumerable
-						group s by s.Prefix).SelectMany((IGrouping<string, BACNetSrvObject> grp) => grp.Skip(1));
+					IEnumerable<BACNetSrvObject> enumerable2 = (from s in list
+						group s by new { s.Prefix, s.Name }).SelectMany(grp => grp.Skip(1));
 					if (enumerable2.Any<BACNetSrvObject>())
 					{
 						firstError = enumerable2.ElementAt(0).ConfigID;
@@ -1244,6 +1244,7 @@ namespace QuameTix.Projects
 			{
 				JalvirixLog.WriteError(e);
 				result = "Unable to generate enabled objects collection. Please, check indexes are properly ordered.";
+				firstError = list[0].ConfigID;
 			}
 			return result;
 		}
@@ -1616,9 +1617,12 @@ namespace QuameTix.Projects
 				cellModificationModel.ReadOnly = true;
 				this.UpdateThisSignal(cellModificationModel, new EventArgs());
 			}
-			// control defaults to null, but it is dereferenced here.
-			control.l_prtInputBlob.Text = string.Format(Resources.prt_inputBloblSize, this.mExternal.InputBlobSize.ToString());
-			control.l_prtOutputBlob.Text = string.Format(Resources.prt_outputBloblSize, this.mExternal.OutputBlobSize.ToString());
+			// control defaults to null, so the size labels are only updated when it is given.
+			if (control != null)
+			{
+				control.l_prtInputBlob.Text = string.Format(Resources.prt_inputBloblSize, this.mExternal.InputBlobSize.ToString());
+				control.l_prtOutputBlob.Text = string.Format(Resources.prt_outputBloblSize, this.mExternal.OutputBlobSize.ToString());
+			}
 			// Trend logs and schedules are re-checked against the objects. Only the first one that
 			// reports a change sets the message, and a true return signals it.
 			if (this.mInternal._trendLogs.Count > 0 && this.mInternal.UpdateTrendLogsConfig(this.mInternal._trendLogs, this.mInternal._bacObjects))
