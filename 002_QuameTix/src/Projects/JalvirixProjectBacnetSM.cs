@@ -937,7 +937,7 @@ namespace QuameTix.Projects
                 // Prefix.
                 if (mInternal.autoBacName == true)
                 {
-                    IEnumerable<BACNetSrvObject> query2 = query.GroupBy(s => s.Prefix).SelectMany(grp => grp.Skip(1));
+                    IEnumerable<BACNetSrvObject> query2 = bacnetObj.GroupBy(s => new { s.Name, s.Prefix }).SelectMany(grp => grp.Skip(1));
                     if (query2.Any())
                     {
                         firstError = query2.ElementAt(0).ConfigID;
@@ -1184,9 +1184,9 @@ namespace QuameTix.Projects
             {
                 // Removes a trailing CR or LF.
                 if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 1);
-                // Only runs when a second line end is left, for example "\r\n". Two characters are
+                // Only runs when a second line end is left, for example "\r\n". One character is
                 // cut here.
-                if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 2);
+                if (line.EndsWith("\n") || line.EndsWith("\r")) line = line.Substring(0, line.Length - 1);
 
                 if (line.StartsWith("0"))
                 {
