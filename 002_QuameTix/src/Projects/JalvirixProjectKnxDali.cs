@@ -1237,7 +1237,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex >= mInternal.columnsCount && columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                allowed = mExternal.CheckColumnMultiselect(columnIndex);
+                allowed = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return allowed;
         }
@@ -1564,8 +1564,8 @@ namespace QuameTix.Projects
             if (!mExternal._portsList[portIndex].ecgList[selectedDevice].enabled)
                 return;
 
-            // Matches objects by gear index only, with no port check.
-            foreach (DaliObject item in mExternal._dlObjects.Where(x => x.ecgIndex == selectedDevice).ToList().OrderByDescending(x => x.configID).ToList())
+            // Matches objects by gear index on this port only.
+            foreach (DaliObject item in mExternal._dlObjects.Where(x => x.ecgIndex == selectedDevice && x.portIndex == portIndex).ToList().OrderByDescending(x => x.configID).ToList())
             {
                 DeleteObject(item.configID);
             }
@@ -2332,8 +2332,8 @@ namespace QuameTix.Projects
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_GOTO_SCENE, portIndex, iKnxObjectId++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_STORE_CURRLVL_ASSCENE, portIndex, iKnxObjectId++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_CLEARREMOVE_SCENE, portIndex, iKnxObjectId++, true, true, false, false, true, false, true, true);
-            CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_FADETIME, portIndex, iKnxObjectId++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_FADERATE, portIndex, iKnxObjectId++, true, true, false, false, true, false, true, true);
+            CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_FADETIME, portIndex, iKnxObjectId++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_MINLVL, portIndex, iKnxObjectId++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_MAXLVL, portIndex, iKnxObjectId++, true, true, false, false, true, false, true, true);
             CreateDALIKNXObject(-1, -1, SIG_KNX_DALI_BDCAST_SET_POWERON_LVL, portIndex, iKnxObjectId++, true, true, false, false, true, false, true, true);
