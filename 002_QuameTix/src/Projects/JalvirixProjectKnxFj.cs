@@ -2333,9 +2333,9 @@ namespace QuameTix.Projects
             else if ((fanSpeed.DptValue == DptFanSpeed.DPT_VALUE3) && (fanSpeed.MedLowEnabled))
             {
                 // 27 SPEEDCONTROL_SCALING_LM
-                CreateKNXFJObject(iIdxUnit, -1, objectsCount++, SIG_KNX_FJ_IU_C_FANSPEEDMH_ENUM, false, true, 0, false, false, SIG_KNX_FJ_IU_S_MODE_COOL);
+                CreateKNXFJObject(iIdxUnit, -1, objectsCount++, SIG_KNX_FJ_IU_C_FANSPEEDMH_SCALE, false, true, 0, false, false, SIG_KNX_FJ_IU_S_MODE_COOL);
                 // 28 SPEEDSTATUS_SCALING_LM
-                CreateKNXFJObject(iIdxUnit, -1, objectsCount++, SIG_KNX_FJ_IU_S_FANSPEEDMH_ENUM, true, true, 0, false, false);
+                CreateKNXFJObject(iIdxUnit, -1, objectsCount++, SIG_KNX_FJ_IU_S_FANSPEEDMH_SCALE, true, true, 0, false, false);
             }
 
             //1.001
@@ -4181,7 +4181,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                allow = mExternal.CheckColumnMultiselect(columnIndex);
+                allow = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return allow;
         }
