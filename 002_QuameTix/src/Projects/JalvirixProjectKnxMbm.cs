@@ -245,7 +245,7 @@ namespace QuameTix.Projects
                     int machine = Convert.ToInt32(values[1]);
 
                     //In case the machines in V4 config have less than 16
-                    if (machine >= mExternal._tcpNodes.Count)
+                    if (machine > mExternal._tcpNodes.Count)
                         needSkip = true;
 
                     string descr_ID = values[7];
@@ -1901,10 +1901,9 @@ namespace QuameTix.Projects
             bool updateGrid = (bool)((MyEventArgs)e).Args[0];
 
             //Remove the object that referenced the device
-            var toDelete = mExternal._mbmObjects.Where(x => x.isVirtual && x.deviceIndex == deletedDevice.Index && x.port == deletedDevice.NodeIndex).ToList();
-            // These are deleted in ascending configID order, and DeleteObject renumbers after each
-            // removal, so a later configID taken from this list may no longer point to the object
-            // it was taken from.
+            var toDelete = mExternal._mbmObjects.Where(x => x.isVirtual && x.deviceIndex == deletedDevice.Index && x.port == deletedDevice.NodeIndex).ToList().OrderByDescending(k => k.configID).ToList();
+            // These are deleted in descending configID order, because DeleteObject renumbers
+            // everything after the removed index.
             foreach (var de in toDelete)
             {
                 DeleteObject(de.configID);
@@ -1971,7 +1970,7 @@ namespace QuameTix.Projects
             mExternal._tcpNodes.RemoveAt(indexDeleted);
 
             //Remove the object that referenced the device
-            var toDelete = mExternal._mbmObjects.Where(x => x.isVirtual && x.port == indexDeleted + 1).ToList().OrderByDescending(k => k.deviceIndex).ToList();
+            var toDelete = mExternal._mbmObjects.Where(x => x.isVirtual && x.port == indexDeleted + 1).ToList().OrderByDescending(k => k.configID).ToList();
             foreach (var de in toDelete)
             {
                 DeleteObject(de.configID);
@@ -2166,7 +2165,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < (mInternal.columnsCount + mExternal.columnsCount))
             {
-                allowedMulti = mExternal.CheckColumnMultiselect(columnIndex);
+                allowedMulti = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return allowedMulti;
         }
