@@ -245,7 +245,7 @@ namespace QuameTix.Projects
 					case 130: return "9.001: temperature (ºC)";
 					case 131: return "9.001: temperature (ºC)";
 					// A switch does not care about case order, so 133 before 132 changes nothing.
-					case 133: return "1.005: alarm";
+					case 133: return "1.015: reset";
 					case 132: return "1.005: alarm";
 
 					default: return "";
@@ -426,7 +426,7 @@ namespace QuameTix.Projects
 			}
 			else if (columnIndex < (mInternal.columnsCount + mExternal.columnsCount))
 			{
-				retVal = mExternal.CheckColumnMultiselect(columnIndex);
+				retVal = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
 			}
 
 			return retVal;
