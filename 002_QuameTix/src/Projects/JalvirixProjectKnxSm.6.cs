@@ -286,7 +286,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < this.mInternal.columnsCount + this.mExternal.columnsCount)
             {
-                result = this.mExternal.CheckColumnMultiselect(columnIndex);
+                result = this.mExternal.CheckColumnMultiselect(columnIndex - this.mInternal.columnsCount);
             }
             return result;
         }
