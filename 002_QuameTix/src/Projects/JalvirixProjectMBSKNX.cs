@@ -1663,9 +1663,9 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < (mInternal.columnsCount + mExternal.columnsCount))
             {
-                // The KNX side receives the combined grid index, not an index shifted by the
-                // internal column count, unlike ValidateCell below.
-                res = mExternal.CheckColumnMultiselect(columnIndex);
+                // The KNX side receives the index shifted by the internal column count, as in
+                // ValidateCell below.
+                res = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
 
             return res;
