@@ -1007,15 +1007,15 @@ namespace QuameTix.Projects
 
         public override void ParseChangeOfValue(string line, ref int id, ref double value, int idProtocol, ref int optParam1)
         {
-            // Trims one trailing CR or LF and then a second one; the second cut removes two
-            // characters.
+            // Trims one trailing CR or LF and then a second one; each cut removes one
+            // character.
             if (line.EndsWith("\n") || line.EndsWith("\r"))
             {
                 line = line.Substring(0, line.Length - 1);
             }
             if (line.EndsWith("\n") || line.EndsWith("\r"))
             {
-                line = line.Substring(0, line.Length - 2);
+                line = line.Substring(0, line.Length - 1);
             }
 
             try
@@ -2252,7 +2252,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < this.mInternal.columnsCount + this.mExternal.columnsCount)
             {
-                res = this.mExternal.CheckColumnMultiselect(columnIndex);
+                res = this.mExternal.CheckColumnMultiselect(columnIndex - this.mInternal.columnsCount);
             }
             return res;
         }
