@@ -927,7 +927,7 @@ namespace QuameTix.Projects
 
         #region COV and update value implementation
         /// <summary>
-        /// Strips a trailing newline, then a second one: the second check removes two characters.
+        /// Strips a trailing newline, then a second one, one character at a time.
         /// Lines starting with "0" are Modbus-side values, and all other lines go to the BACnet
         /// side. On any failure id and value are set to -1.
         /// </summary>
@@ -941,7 +941,7 @@ namespace QuameTix.Projects
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
                 if (line.StartsWith("0"))
                 {
@@ -1539,7 +1539,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                checkColumnMultiselect = mExternal.CheckColumnMultiselect(columnIndex);
+                checkColumnMultiselect = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return checkColumnMultiselect;
         }
