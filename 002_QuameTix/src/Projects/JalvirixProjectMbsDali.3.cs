@@ -72,8 +72,8 @@ namespace QuameTix.Projects
 
 				// The emergency signals continue the same index run, so they always follow the
 				// base set directly. The read-only entries come first, then the commands from
-				// SIG_DALI_EMG_REST on. SIG_DALI_EMG_STORE_PROLONGTIME is the one command here
-				// that passes no trailing argument.
+				// SIG_DALI_EMG_REST on. SIG_DALI_EMG_STORE_PROLONGTIME passes 2, like the other
+				// store commands.
 				if (newECG.type == DaliTypeEcg.EMERGENCY)
 				{
 					CreateDALIMBSObject(newECG.idx, SIG_DALI_EMG_FAIL_STATUS, portIndex, mbsIndex++, DaliSignalType.ECG);
@@ -105,7 +105,7 @@ namespace QuameTix.Projects
 					CreateDALIMBSObject(newECG.idx, SIG_DALI_EMG_RESET_DURATION_TEST, portIndex, mbsIndex++, DaliSignalType.ECG, 1);
 					CreateDALIMBSObject(newECG.idx, SIG_DALI_EMG_RESET_LAMPTIME, portIndex, mbsIndex++, DaliSignalType.ECG, 1);
 					CreateDALIMBSObject(newECG.idx, SIG_DALI_EMG_STORE_TEST_TOUT, portIndex, mbsIndex++, DaliSignalType.ECG, 2);
-					CreateDALIMBSObject(newECG.idx, SIG_DALI_EMG_STORE_PROLONGTIME, portIndex, mbsIndex++, DaliSignalType.ECG);
+					CreateDALIMBSObject(newECG.idx, SIG_DALI_EMG_STORE_PROLONGTIME, portIndex, mbsIndex++, DaliSignalType.ECG, 2);
 					CreateDALIMBSObject(newECG.idx, SIG_DALI_EMG_STORE_FUNCTEST_INTERVAL, portIndex, mbsIndex++, DaliSignalType.ECG, 2);
 					CreateDALIMBSObject(newECG.idx, SIG_DALI_EMG_STORE_FUNCDUR_INTERVAL, portIndex, mbsIndex++, DaliSignalType.ECG, 2);
 					CreateDALIMBSObject(newECG.idx, SIG_DALI_EMG_STORE_EMG_LEVEL, portIndex, mbsIndex++, DaliSignalType.ECG, 2);
