@@ -99,13 +99,13 @@ namespace QuameTix.Projects
 
             port.binaryInputs = bis.ToList();
 
-            mExternal._portsList[portIndex] = port;
-
             /* Removing current inputs signals */
-            foreach (var bi in mExternal._portsList[portIndex].binaryInputs)
+            foreach (var bi in mExternal._portsList[portIndex].binaryInputs.ToList())
             {
                 DeleteBISignals(portIndex, bi);
             }
+
+            mExternal._portsList[portIndex] = port;
 
             /* Adding new inputs signals */
             foreach (var bi in mExternal._portsList[portIndex].binaryInputs)
