@@ -1052,9 +1052,8 @@ namespace QuameTix.Projects
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    // This second check removes two characters, which also cuts one character of
-                    // real data.
-                    line = line.Substring(0, line.Length - 2);
+                    // This second check removes the remaining character of a CRLF ending.
+                    line = line.Substring(0, line.Length - 1);
                 }
                 // Lines that start with "0" are Modbus-side values. All other lines go to the
                 // meter side. On any failure, id and value are set to -1.
@@ -1851,7 +1850,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < (mInternal.columnsCount + mExternal.columnsCount))
             {
-                res = mExternal.CheckColumnMultiselect(columnIndex);
+                res = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return res;
         }
