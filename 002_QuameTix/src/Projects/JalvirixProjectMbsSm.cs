@@ -1003,7 +1003,7 @@ namespace QuameTix.Projects
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
                 if (line.StartsWith("0"))
                 {
@@ -1876,7 +1876,7 @@ namespace QuameTix.Projects
             // SM_GLOBAL_FAN_LOW, SM_GLOBAL_FAN_MID, SM_GLOBAL_FAN_HIGH, SM_GLOBAL_VANES_ON
             // SM_GLOBAL_VANES_OFF, SM_GLOBAL_SETPOINT, SM_GLOBAL_VENT_ON, SM_GLOBAL_VENT_OFF,
             // SM_GLOBAL_HOTWATER_ON, SM_GLOBAL_HOTWATER_OFF, SM_GLOBAL_OU_ADDR_ERR
-            CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_ON, idxConfigOffset++, 16, 0, 255, (int)ReadWriteMode.READ_WRITE, true, true, 4);
+            CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_ON, idxConfigOffset++, 16, 0, 255, (int)ReadWriteMode.READ_WRITE, true, true, 1);
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_OFF, idxConfigOffset++, 16, 0, 255, (int)ReadWriteMode.READ_WRITE, true, true, 0);
 
             CreateSMMBSObject(-1, -1, SIG_MBS_SM_GLOBAL_MODE_AUTO, idxConfigOffset++, 16, 0, 255, (int)ReadWriteMode.READ_WRITE, true, true, 0);
@@ -2429,7 +2429,7 @@ namespace QuameTix.Projects
                 else
                 {
                     //Create OU
-                    CreateOUSignals(ouIndexes[i], 8);
+                    CreateOUSignals(ouIndexes[i], GLOBAL_SIGNALS_COUNT);
                 }
             }
         }
@@ -2494,7 +2494,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                returnValue = mExternal.CheckColumnMultiselect(columnIndex);
+                returnValue = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
 
             return returnValue;
