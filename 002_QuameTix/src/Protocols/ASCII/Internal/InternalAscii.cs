@@ -243,7 +243,7 @@ namespace QuameTix.Protocols.ASCII.Internal {
             // A "-" placeholder is accepted for read/write and digital. Any other value must map
             // to a known index.
             if(((string)tempRow.Cells[COL_READWRITE].Value.ToString() != "-")
-                && Protocols.MB.JalvirixMb.GetIndexFromString(tempRow.Cells[COL_READWRITE].Value.ToString()) == -1)
+                && JalvirixAscii.GetIndexFromString(tempRow.Cells[COL_READWRITE].Value.ToString()) == -1)
                 return RowValidation.ERROR;
             if(!bool.TryParse((string)tempRow.Cells[COL_SPONS].Value.ToString(), out auxbool))
                 return RowValidation.ERROR;
@@ -497,7 +497,7 @@ namespace QuameTix.Protocols.ASCII.Internal {
             for(int i = 4; i < lines.Length; i++) {
                 // The first blank row (tabs only) ends the signal list. Any rows after it are
                 // ignored.
-                if(string.IsNullOrEmpty(lines[i].Replace('\t', '\0').Trim()))
+                if(string.IsNullOrEmpty(lines[i].Replace("\t", "").Trim()))
                     break;
                 string[] objectData = lines[i].Split('\t');
                 string index = "";
@@ -536,8 +536,7 @@ namespace QuameTix.Protocols.ASCII.Internal {
                     tempObject.isFixed = true;
                     tempObject.isVirtual = true;
                 }
-                // A failed conversion is logged and the object is still added, with whatever
-                // fields were set before the failure.
+                // A failed conversion is logged and the row is skipped.
                 try {
                     tempObject.rwMode = (AsciiReadWrite)Convert.ToInt32(readWrite.Substring(0, 1));
                     tempObject.adMode = (AsciiAdMode)Convert.ToInt32(adMode.Substring(0, 1));
@@ -547,7 +546,7 @@ namespace QuameTix.Protocols.ASCII.Internal {
                     // "D0012".
                     tempObject.asciiString = "D" + address.PadLeft(4, '0');
                 }
-                catch(Exception x) { JalvirixLog.WriteError(x); }
+                catch(Exception x) { JalvirixLog.WriteError(x); continue; }
                 _asciiObjects.Add(tempObject);
                 this.objectsCount++;
             }
@@ -1085,7 +1084,7 @@ namespace QuameTix.Protocols.ASCII.Internal {
             for(int i = 0; i < selectedCells.Count; i++) {
                 // The first column shows configID + 1, so subtracting 1 gives the list index. This
                 // assumes configIDs match list positions.
-                int asciiIndex = Convert.ToInt32(selectedCells[i].OwningRow.Cells[0].Value) - 1;
+                int asciiIndex = Convert.ToInt32(selectedCells[i].OwningRow.Cells[COL_CONFIGID + colOffset].Value) - 1;
                 AsciiObject tempObject = new AsciiObject(_asciiObjects[asciiIndex]);
                 tempObject.asciiString = "D" + aux.ToString().PadLeft(4, '0');
                 _asciiObjects[asciiIndex] = tempObject;
