@@ -34,8 +34,9 @@ namespace QuameTix.Protocols.BAC
             Month = baseObject.Month;
             Name = baseObject.Name;
             TimeValues = new List<BacTimeValue>();
-            // Throws if the source TimeValues is null; the parameterless constructor leaves it
+            // The source TimeValues may be null; the parameterless constructor leaves it
             // null.
+            if (baseObject.TimeValues != null)
             foreach (BacTimeValue btv in baseObject.TimeValues)
             {
                 TimeValues.Add(new BacTimeValue(btv));
