@@ -46,9 +46,9 @@ namespace QuameTix.Protocols.BAC
             Name = baseObject.Name;
             ObjectID = baseObject.ObjectID;
             ObjIds = new List<int>();
-            // Throws if ObjIds is null on the source, and the parameterless constructor never sets
-            // it.
-            foreach (int iID in baseObject.ObjIds)
+            // A null ObjIds on the source, as left by the parameterless constructor, yields an
+            // empty list.
+            foreach (int iID in baseObject.ObjIds ?? new List<int>())
             {
                 ObjIds.Add(iID);
             }
@@ -66,7 +66,7 @@ namespace QuameTix.Protocols.BAC
         /// </summary>
         public BacSchedule()
         {
-            // ObjIds stays null here, so copying a fresh instance fails until it is assigned.
+            // ObjIds stays null here; a copy of a fresh instance gets an empty id list.
             WeekSchedule = new BacWeeklySchedule();
             EffectiveFrom = new BacnetDateEntry();
             EffectiveTo = new BacnetDateEntry();
