@@ -801,7 +801,7 @@ namespace QuameTix.Protocols.BAC.External
         /// <summary>
         /// There are two paths here. A click on one device node raises a single ModifyDeviceUpdate
         /// with the flag true. A cascade from the root raises one event per child, and the flag is
-        /// true only when updateNodeCounter equals the child count minus one.
+        /// true only when updateNodeCounter equals the child count.
         /// </summary>
         private void CheckDevice(TreeNode selectedNode)
         {
@@ -828,7 +828,7 @@ namespace QuameTix.Protocols.BAC.External
                     _devices[index] = device;
 
                     //change events
-                    if (updateNodeCounter == selectedNode.Parent.Nodes.Count - 1)
+                    if (updateNodeCounter == selectedNode.Parent.Nodes.Count)
                     {
                         onChange(_devices[index], new MyEventArgs(index, true));
                     }
@@ -837,10 +837,10 @@ namespace QuameTix.Protocols.BAC.External
                         onChange(_devices[index], new MyEventArgs(index, false));
                     }
                 }
-                else if (selectedNode.Parent == null && !AutoCheckNode)
+                else if (selectedNode.Parent == null && !AutoCheckNode && tv_devices.GetChecked(selectedNode) != TriStateTreeView.CheckState.Indeterminate)
                 {
                     // An event for the root node resets the cascade counter for the next round of
-                    // child events.
+                    // child events. The root turning indeterminate in the middle of a cascade does not.
                     updateNodeCounter = 0; //Reset counter
                 }
             }
