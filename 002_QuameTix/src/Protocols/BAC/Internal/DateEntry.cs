@@ -118,8 +118,8 @@ namespace QuameTix.Protocols.BAC.Internal
             return day;
         }
         /// <summary>
-        /// Compares each set field with the start and end fields on its own, so the month and day
-        /// checks ignore year boundaries and weekday is never checked.
+        /// Compares the year with the start and end years, then looks for a day in the view that
+        /// matches the set year, month and day; weekday is never checked.
         /// </summary>
         internal bool CheckIntersect(DateTime dateViewStart, DateTime dateViewEnd) {
             if (this.year != 255) {
@@ -129,19 +129,32 @@ namespace QuameTix.Protocols.BAC.Internal
             }
 
             if (this.month != 255) {
-                // A view from November to February rejects every fixed month, since start 11
-                // exceeds any month that is at most 2.
-                if (dateViewStart.Month > this.month || this.month > dateViewEnd.Month) {
+                // The view is walked day by day, so a view from November to February is handled.
+                if (!MatchesInView(dateViewStart, dateViewEnd)) {
                     return false;
                 }
             }
             if (this.day != 255) {
-                if (dateViewStart.Day > this.day || this.day > dateViewEnd.Day) {
+                if (!MatchesInView(dateViewStart, dateViewEnd)) {
                     return false;
                 }
             }
 
             return true;
+        }
+
+        private bool MatchesInView(DateTime dateViewStart, DateTime dateViewEnd) {
+            for (DateTime d = dateViewStart.Date; d <= dateViewEnd.Date; d = d.AddDays(1)) {
+                if ((this.year == 255 || d.Year == this.year)
+                    && (this.month == 255 || d.Month == this.month)
+                    && (this.day == 255 || d.Day == this.day)) {
+                    return true;
+                }
+                if (d == dateViewEnd.Date) {
+                    break;
+                }
+            }
+            return false;
         }
     }
 }
