@@ -398,7 +398,10 @@ namespace QuameTix.Protocols.BAC.Internal
                     //Calendar date
                     case 0:
                         // Years are stored as an offset from 1900, so 2024 becomes 124.
-                        Buffer.BlockCopy(BitConverter.GetBytes(calendarEntry.SingleDate.Year - 1900), 0, specialConfigValueBytes, 1 + totalCalendarEntriesBytes, 1);
+                        if (calendarEntry.SingleDate.Year == 255)
+                            Buffer.BlockCopy(BitConverter.GetBytes(calendarEntry.SingleDate.Year), 0, specialConfigValueBytes, 1 + totalCalendarEntriesBytes, 1);
+                        else
+                            Buffer.BlockCopy(BitConverter.GetBytes(calendarEntry.SingleDate.Year - 1900), 0, specialConfigValueBytes, 1 + totalCalendarEntriesBytes, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(calendarEntry.SingleDate.Month), 0, specialConfigValueBytes, 2 + totalCalendarEntriesBytes, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(calendarEntry.SingleDate.Day), 0, specialConfigValueBytes, 3 + totalCalendarEntriesBytes, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(calendarEntry.SingleDate.WeekDay), 0, specialConfigValueBytes, 4 + totalCalendarEntriesBytes, 1);
