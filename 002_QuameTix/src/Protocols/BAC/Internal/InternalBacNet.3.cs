@@ -403,7 +403,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             var finalTimeValueList = new List<BacTimeValue>();
 
-            for (int i = xblTimeValueList.Count - 1; i >= xblTimeValueList.Count && i > 0; i--)
+            for (int i = xblTimeValueList.Count - 1; i > 0; i--)
             {
                 if ((i != 0 && xblTimeValueList[i].StartHour < xblTimeValueList[i - 1].StartHour) ||
                     (i != 0 && xblTimeValueList[i].StartHour == xblTimeValueList[i - 1].StartHour && xblTimeValueList[i].StartMinute <= xblTimeValueList[i - 1].StartMinute))
@@ -455,7 +455,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         finalTimeValue.StartMinute = xblTimeValueList[j].StartMinute;
                         finalTimeValue.Value = xblTimeValueList[j].Value;
                         finalTimeValue.FinishHour = 23;
-                        finalTimeValue.FinishMinute = 29;
+                        finalTimeValue.FinishMinute = 59;
                         finalTimeValue.FinishSecond = 0;
                         finalTimeValueList.Add(finalTimeValue);
                     }
@@ -563,7 +563,10 @@ namespace QuameTix.Protocols.BAC.Internal
                 case ExceptionType.CALENDARREF:
                     tempArray = new byte[4];
                     Buffer.BlockCopy(rawContent, 1, tempArray, 0, 4);
-                    // The calendar id is read without byte reversal, in the machine's own order.
+                    // The calendar id is stored big-endian, so it is only reversed on a
+                    // little-endian machine.
+                    if (BitConverter.IsLittleEndian)
+                        Array.Reverse(tempArray);
                     newException.CalendarId = BitConverter.ToInt32(tempArray, 0);
                     newException.SingleDate = new BacnetDateEntry();
                     newException.DateFrom = new BacnetDateEntry();
@@ -606,6 +609,11 @@ namespace QuameTix.Protocols.BAC.Internal
             }
 
             RowValidation returnCase;
+            // A name that is too long only yields its warning once the columns after it have been
+            // checked too.
+            RowValidation nameWarning = RowValidation.OK;
+            string nameWarningMessage = "";
+            int nameWarningColumn = 0;
             
             // These two variables are used in pairs. There is no pair check that does not have one of the objects
             BacnetType? allowedValueBacType = null;
@@ -625,7 +633,13 @@ namespace QuameTix.Protocols.BAC.Internal
                     // Until some column returns a BACnet type, each cell is checked on its own and
                     // may hand that type back through returnInfo.
                     var returnInfo = new List<object>();
-                    if (!CheckAllowedValue(j, currentValue, out errorMessage, out returnCase, returnInfo)) return returnCase;
+                    if (!CheckAllowedValue(j, currentValue, out errorMessage, out returnCase, returnInfo))
+                    {
+                        if (returnCase != RowValidation.WARNING_WITH_OPTIONS) return returnCase;
+                        nameWarning = returnCase;
+                        nameWarningMessage = errorMessage;
+                        nameWarningColumn = j;
+                    }
 
                     if (returnInfo.Count > 0)
                     {
@@ -639,6 +653,13 @@ namespace QuameTix.Protocols.BAC.Internal
                     if (!CheckAllowedValue(j, currentValue, out errorMessage, out returnCase, new List<object> { allowedValueBacType }))
                         return returnCase;
                 }
+            }
+
+            if (nameWarning != RowValidation.OK)
+            {
+                errorMessage = nameWarningMessage;
+                errorColumn = nameWarningColumn;
+                return nameWarning;
             }
 
             return RowValidation.OK;
