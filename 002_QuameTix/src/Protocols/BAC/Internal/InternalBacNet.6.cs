@@ -628,9 +628,9 @@ namespace QuameTix.Protocols.BAC.Internal
                     {
                         return;
                     }
-                    // This uses the row index as the _bacObjects index, so it assumes the row
-                    // order matches the list order.
-                    objectList.Add(_bacObjects[cellAux.RowIndex]);
+                    // The config ID shown in cell 0 of each selected row gives the _bacObjects
+                    // index, whatever the row order.
+                    objectList.Add(_bacObjects[Convert.ToInt32(dataGrid.Rows[cellAux.RowIndex].Cells[0].Value.ToString()) - 1]);
                 }
 
                 foreach (BACNetSrvObject bacObj in objectList)
