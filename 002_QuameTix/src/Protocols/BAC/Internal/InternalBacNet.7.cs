@@ -97,9 +97,8 @@ namespace QuameTix.Protocols.BAC.Internal
                 bacType = (BacnetType)JalvirixBACnet.ParseBacType(row.Cells[8].Value.ToString());
             }
 
-            // Units come from tempSignal.TypeIndex, which is the freshly constructed object's
-            // default type, not the bacType parsed above.
-            CreateBacNetObject(name,bacType, true,JalvirixBACnet.GetUnitsFromTypeIndex(tempSignal.TypeIndex).index, -1, -1, -1, cfgID, cfgID, false, false, -1, -1, false, "", -1, false);
+            // Units come from the bacType parsed above.
+            CreateBacNetObject(name,bacType, true,JalvirixBACnet.GetUnitsFromTypeIndex(bacType).index, -1, -1, -1, cfgID, cfgID, false, false, -1, -1, false, "", -1, false);
         }
 
 
