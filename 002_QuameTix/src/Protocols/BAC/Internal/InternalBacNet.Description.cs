@@ -469,8 +469,8 @@ namespace QuameTix.Protocols.BAC.Internal
         /// <param name="type"></param>
         private void PopulateTimeValueArrayXBL(List<BacTimeValue> timeValueList, byte[] specArray, int offset, int type)
         {
-            // guarantee timeValueList is sorted by start hour
-            var timeValuesSorted = new List<BacTimeValue>(timeValueList.OrderBy(x => x.StartHour));
+            // guarantee timeValueList is sorted by start hour and minute
+            var timeValuesSorted = new List<BacTimeValue>(timeValueList.OrderBy(x => x.StartHour).ThenBy(x => x.StartMinute));
             int idx = 0;
 
             for (int i = 0; i < timeValuesSorted.Count; i++)
@@ -512,6 +512,8 @@ namespace QuameTix.Protocols.BAC.Internal
                         idx += 2;
                     }
                 }
+                else
+                    idx++;
             }
 
             // Fills the remaining slots with 0xFF as far as MAX_TIMEVALUES, counting from idx, so
