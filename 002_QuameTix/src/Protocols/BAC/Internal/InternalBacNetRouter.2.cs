@@ -459,8 +459,12 @@ namespace QuameTix.Protocols.BAC.Internal
                 {
                     case 0:
                         // Years are stored as an offset from 1900, so 2024 becomes 124.
-                        Buffer.BlockCopy(BitConverter.GetBytes(entry.SingleDate.Year - 1900), 0,
-                            specificStruct, 1 + offset, 1);
+                        if(entry.SingleDate.Year == 255)
+                            Buffer.BlockCopy(BitConverter.GetBytes(entry.SingleDate.Year), 0,
+                                specificStruct, 1 + offset, 1);
+                        else
+                            Buffer.BlockCopy(BitConverter.GetBytes(entry.SingleDate.Year - 1900), 0,
+                                specificStruct, 1 + offset, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(entry.SingleDate.Month), 0,
                             specificStruct, 2 + offset, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(entry.SingleDate.Day), 0,
@@ -676,8 +680,9 @@ namespace QuameTix.Protocols.BAC.Internal
             _BDTTable.Clear();
             foreach(DataGridViewRow row in dgv.Rows)
             {
+                if(row.IsNewRow) continue;
                 BacBDTObject bdt = new BacBDTObject();
-                bdt.Enabled = (bool)row.Cells[0].Value;
+                bdt.Enabled = row.Cells[0].Value != null && (bool)row.Cells[0].Value;
                 if(row.Cells[1].Value != null)
                 {
                     bdt.Ip = row.Cells[1].Value.ToString();
