@@ -369,11 +369,11 @@ namespace QuameTix.Protocols.BAC.Internal
         #region XBLDataHelpers
         private void PopulateTimeValueArrayXBL(List<BacTimeValue> timeValueList, byte[] specArray, int offset, int type)
         {
-            // The list is copied and sorted by StartHour only, so the caller's list stays in its
-            // order. Entries that share an hour keep their relative order.
+            // The list is copied and sorted by StartHour and StartMinute, so the caller's list
+            // stays in its order.
             List<BacTimeValue> auxTimeValueList = new List<BacTimeValue>(timeValueList.ToList());
 
-            auxTimeValueList = auxTimeValueList.OrderBy(x => x.StartHour).ToList();
+            auxTimeValueList = auxTimeValueList.OrderBy(x => x.StartHour).ThenBy(x => x.StartMinute).ToList();
 
             int timeValuesPopulated = 0;
             for (int i = 0; i < auxTimeValueList.Count; i++)
@@ -401,9 +401,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     // entry.
                     if ((auxTimeValueList.Count > i + 1) && (auxTimeValueList[i].FinishHour == auxTimeValueList[i + 1].StartHour) && (auxTimeValueList[i].FinishMinute == auxTimeValueList[i + 1].StartMinute))
                     {
-                        // Entries that have no end time do not increment timeValuesPopulated, so
-                        // the padding loop below may write past the 12 slots reserved for this
-                        // list.
+                        // Only the start slot of this entry is counted.
                         timeValuesPopulated++;
                     }
                     else
@@ -416,6 +414,8 @@ namespace QuameTix.Protocols.BAC.Internal
                         timeValuesPopulated += 2;
                     }
                 }
+                else
+                    timeValuesPopulated++;
             }
 
             // in case ObjectList contains less configured objects than MAX, we need to fill the others with not configured
@@ -685,12 +685,12 @@ namespace QuameTix.Protocols.BAC.Internal
                 * Recipient Address
                 *****************************************************/
                 auxArray = new byte[otherAddressLength];
-                // The address bytes are copied from offset + 22, which is the length byte itself.
-                Buffer.BlockCopy(rawContent, offset + 22, auxArray, 0, otherAddressLength);
+                // The address bytes are copied from offset + 23, just after the length byte.
+                Buffer.BlockCopy(rawContent, offset + 23, auxArray, 0, otherAddressLength);
                 if (auxBACDest.RecipientType == BacRecipientType.ADDRESS_MSTP)
                 {
                     auxBACDest.RecipientType = BacRecipientType.ADDRESS_MSTP;
-                    auxBACDest.RecipientAddressMSTP = BitConverter.ToInt32(auxArray, 0);
+                    auxBACDest.RecipientAddressMSTP = auxArray[0];
                     auxBACDest.RecipientAddressIP = "192.168.1.1";
                     auxBACDest.RecipientAddressPort = 80;
                     auxBACDest.RecipientOtherAddress = new byte[] { 0xFF };
@@ -720,7 +720,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             try
             {
-                return Convert.ToInt32(auxArray.Skip(4));
+                return (auxArray[4] << 8) | auxArray[5];
             }
             catch
             {
