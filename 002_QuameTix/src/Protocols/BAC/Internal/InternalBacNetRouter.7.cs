@@ -124,9 +124,9 @@ namespace QuameTix.Protocols.BAC.Internal
                     {
                         return;
                     }
-                    // The grid row index is used directly as a position in _bacObjects, so grid
-                    // rows must stay in the same order as the list.
-                    tempBACNetSrvObjectCollection.Add(_bacObjects[dataGridViewCell.RowIndex]);
+                    // The row's index label is turned back into a position in _bacObjects, so the
+                    // grid may be sorted in any order.
+                    tempBACNetSrvObjectCollection.Add(_bacObjects[Convert.ToInt32(senderGrid.Rows[dataGridViewCell.RowIndex].Cells[0].Value.ToString()) - 1]);
                 }
                 foreach (BACNetSrvObject item in tempBACNetSrvObjectCollection)
                 {
@@ -397,7 +397,7 @@ namespace QuameTix.Protocols.BAC.Internal
             for (int index = 0; index < _bacObjects.Count; index++)
             {
                 BACNetSrvObject tempobj = new BACNetSrvObject(_bacObjects[index]);
-                tempobj.LutIndex = GetNCIndex(tempobj.LutIndex);
+                tempobj.LutIndex = GetMapIndex(tempobj);
                 _bacObjects[index] = tempobj;
 
                 EventHandler eventHandler = UpdateObjectInDataGridView;
@@ -408,12 +408,42 @@ namespace QuameTix.Protocols.BAC.Internal
                 {
                     cellModificationModel.NewValue = "-";
                 }
+                else if (JalvirixBACnet.ObjectIsMultistate(tempobj))
+                {
+                    cellModificationModel.NewValue = tempobj.LutIndex.ToString() + ": " + _multiStateValues[tempobj.LutIndex].TextsList[0].ToString() + "; " + _multiStateValues[tempobj.LutIndex].TextsList[1].ToString();
+                    if (_multiStateValues[tempobj.LutIndex].ElementsCount > 2)
+                    {
+                        cellModificationModel.NewValue += "(...)";
+                    }
+                }
+                else if (JalvirixBACnet.ObjectIsBinary(tempobj))
+                {
+                    cellModificationModel.NewValue = tempobj.LutIndex.ToString() + ": " + _binaryStateValues[tempobj.LutIndex].ActiveText + "; " + _binaryStateValues[tempobj.LutIndex].InactiveText;
+                }
                 else
                 {
-                    cellModificationModel.NewValue = tempobj.NotificationIndex.ToString();
+                    cellModificationModel.NewValue = "";
                 }
                 eventHandler.Invoke(cellModificationModel, new EventArgs());
             }
+        }
+
+        /// <summary>
+        /// -1 passes straight through. A state-text index is kept only if the matching state table
+        /// has that position, and otherwise becomes -1.
+        /// </summary>
+        private int GetMapIndex(BACNetSrvObject obj)
+        {
+            if (obj.LutIndex == -1) return -1;
+            if (JalvirixBACnet.ObjectIsMultistate(obj))
+            {
+                return obj.LutIndex < _multiStateValues.Count() ? obj.LutIndex : -1;
+            }
+            if (JalvirixBACnet.ObjectIsBinary(obj))
+            {
+                return obj.LutIndex < _binaryStateValues.Count() ? obj.LutIndex : -1;
+            }
+            return obj.LutIndex;
         }
 
         /// <summary>
