@@ -206,9 +206,8 @@ namespace QuameTix.Protocols.BAC.Internal
             // A sorted copy is checked, so the list order and the list box stay as the user
             // entered them.
             var ordered = new List<BacTimeValue>(_timeValues.ToList());
-            // Sorting uses the start hour only. Entries with the same hour keep their list order,
-            // because OrderBy is stable.
-            ordered = ordered.OrderBy(x => x.StartHour).ToList();
+            // Sorting uses the start hour and then the start minute.
+            ordered = ordered.OrderBy(x => x.StartHour).ThenBy(x => x.StartMinute).ToList();
 
             for (int i = 0; i < ordered.Count; i++)
             {
@@ -464,7 +463,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void lb_timeValues_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (needSaveTV)
+            if (needSaveTV && currentSelectedTV >= 0)
             {
                 SaveTimeValue(currentSelectedTV);
             }
@@ -474,6 +473,12 @@ namespace QuameTix.Protocols.BAC.Internal
 
         private void LoadTimeValueInfo(int selectedIndex)
         {
+            // Nothing is loaded when the selection is cleared (index -1), as happens while the
+            // list box is being emptied and refilled.
+            if (selectedIndex < 0)
+            {
+                return;
+            }
             // The editors are filled from a copy, so setting the pickers cannot change the stored
             // item.
             var tv = new BacTimeValue(_timeValues[selectedIndex]);
@@ -587,7 +592,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         e.Cancel = true;
                     }
                     break;
-                case 3: //Multistate
+                case 2: //Multistate
                     if (nb_value.Value == 0)
                     {
                         MetroMessageBox.Show(this, Properties.Resources.message_numericValue, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
