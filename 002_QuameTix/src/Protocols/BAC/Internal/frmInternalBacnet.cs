@@ -179,7 +179,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
             // Every rejected entry falls back to 47808 below. Port 23 is refused with its own
             // reserved-port message.
-            if (!int.TryParse(tb.Text, out val))
+            if (!int.TryParse(tb.Text, out val) || val <= 0)
             {
                 MetroFramework.MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_portNOK, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 wrongValue = true;
