@@ -274,6 +274,11 @@ namespace QuameTix.Protocols.BAC.Internal
             // empties lb_destContained keeps that refresh from saving the old destination a second
             // time.
             needSaveDest = false;
+            if (lb_ncList.SelectedIndex == -1)
+            {
+                needSaveNC = false;
+                return;
+            }
             LoadNCConfiguration(lb_ncList.SelectedIndex);            
             currentSelectedNC = lb_ncList.SelectedIndex;
             // Loading fills the class fields, which raises ControlTextChanged. The flag is reset
@@ -919,7 +924,7 @@ namespace QuameTix.Protocols.BAC.Internal
             SaveCurrentNCSelection(currentSelectedNC);
             if (needSaveDest)
             {
-               LoadDestinationConfiguration(this.lb_destContained.SelectedIndex);
+               SaveCurrentDestSelection(currentSelectedDest);
             }
             needSaveDest = false;
             LoadNCConfiguration(lb_ncList.SelectedIndex);            
@@ -2109,6 +2114,7 @@ namespace QuameTix.Protocols.BAC.Internal
             0,
             0});
             this.nb_priority1.Name = "nb_priority1";
+            this.nb_priority1.ValueChanged += new System.EventHandler(this.ControlTextChanged);
             // 
             // lprior3
             // 
