@@ -279,7 +279,8 @@ namespace QuameTix.Protocols.BAC.Internal
                 return;
             }
 
-            _modifyObject.NotificationIndex = currentNC[cb_nc.SelectedIndex].bacInstance;
+            if (cb_nc.SelectedIndex >= 0)
+                _modifyObject.NotificationIndex = currentNC[cb_nc.SelectedIndex].bacInstance;
             _modifyObject.IsEvent = rb_event.Checked;
             _modifyObject.EventEnabled = Convert.ToInt32(tb_eventEnable.Text);
             _modifyObject.NotificationTimeDelay = (int)nb_timeDelay.Value;
