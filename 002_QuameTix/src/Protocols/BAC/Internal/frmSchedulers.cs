@@ -447,9 +447,9 @@ namespace QuameTix.Protocols.BAC.Internal
             //We create the new object exception
             BacExceptionEvent exc = new BacExceptionEvent();
             exc.Name = "Exception_" + _schedules[currentSelectedSchedule].ExceptionEventList.Count.ToString();
-            // Index is the count before adding, so it matches the list position while nothing has
-            // been removed. Calendar items use it to find the exception again.
-            exc.Index = _schedules[currentSelectedSchedule].ExceptionEventList.Count;
+            // Index is the lowest value not used by another exception of this schedule. Calendar
+            // items use it to find the exception again.
+            exc.Index = GetFreeExceptionIndex();
             exc.TimeValues = new List<BacTimeValue>();
             exc.Type = ExceptionType.DATE;
             exc.SingleDate = new BacnetDateEntry(startTime);
@@ -798,6 +798,11 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void LoadWeeklySchedulerItems(int selectedIndex)
         {
+            if (cal_weekSchedule.InvokeRequired)
+            {
+                cal_weekSchedule.Invoke(new MethodInvoker(() => LoadWeeklySchedulerItems(selectedIndex)));
+                return;
+            }
             foreach (CalendarItem item in cal_weekSchedule.Items)
             {
                 item.ClearPassings();
@@ -1475,8 +1480,8 @@ namespace QuameTix.Protocols.BAC.Internal
                     BacExceptionEvent holder = new BacExceptionEvent(_schedules[currentSelectedSchedule].ExceptionEventList[exceptionIndex]);
                     holder.TimeValues = new List<BacTimeValue>(_schedules[currentSelectedSchedule].ExceptionEventList[exceptionIndex].TimeValues.ToList());
                     int timeValueId = item.TimeValueID;
-                    var frmSchedulerSettings = new frmCalItemSettings(holder, 0, 
-                                                                      timeValueId, this._calendars);
+                    var frmSchedulerSettings = new frmCalItemSettings(holder, timeValueId,
+                                                                      _schedules[currentSelectedSchedule].ValueType, this._calendars);
                     frmSchedulerSettings.StartPosition = FormStartPosition.CenterParent;
                     frmSchedulerSettings.ShowDialog();
                     if (!frmSchedulerSettings.discard)
@@ -2113,7 +2118,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             BacExceptionEvent newException = new BacExceptionEvent();
             newException.Name = "Exception_" + _schedules[currentSelectedSchedule].ExceptionEventList.Count.ToString();
-            newException.Index = _schedules[currentSelectedSchedule].ExceptionEventList.Count;
+            newException.Index = GetFreeExceptionIndex();
             newException.TimeValues = new List<BacTimeValue>();
             newException.Type = ExceptionType.DATE;
             newException.SingleDate = new BacnetDateEntry();
@@ -2135,6 +2140,14 @@ namespace QuameTix.Protocols.BAC.Internal
             newException.ExceptionPriority = MAX_EXCEPTIONS;
 
             _schedules[currentSelectedSchedule].ExceptionEventList.Add(newException);
+        }
+
+        private int GetFreeExceptionIndex()
+        {
+            int index = 0;
+            while (_schedules[currentSelectedSchedule].ExceptionEventList.Any(x => x.Index == index))
+                index++;
+            return index;
         }
 
         private void ValueChangedException(object sender, EventArgs e)
