@@ -250,7 +250,7 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void tb_Value_Validating(object sender, CancelEventArgs e)
         {
-            // For valueType 1 only 0 or 1 is accepted, and for valueType 3 zero is rejected.
+            // For valueType 1 only 0 or 1 is accepted, and for valueType 2 zero is rejected.
             // Cancelling keeps focus in the box.
             switch (valueType)
             {
@@ -262,7 +262,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         e.Cancel = true;
                     }
                     break;
-                case 3:
+                case 2:
                     if (nb_value.Value == 0)
                     {
                         MetroMessageBox.Show(this, Properties.Resources.message_numericValue,
