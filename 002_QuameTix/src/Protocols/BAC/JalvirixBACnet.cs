@@ -2523,19 +2523,19 @@ namespace QuameTix.Protocols.BAC
                     return BacnetType.AI;
                 case "1-Analog Output":
                     return BacnetType.AO;
-                case "1-Analog Value":
+                case "2-Analog Value":
                     return BacnetType.AV;
-                case "1-Binary Input":
+                case "3-Binary Input":
                     return BacnetType.BI;
-                case "1-Binary Output":
+                case "4-Binary Output":
                     return BacnetType.BO;
-                case "1-Binary Value":
+                case "5-Binary Value":
                     return BacnetType.BV;
-                case "1-Multistate Input":
+                case "13-Multistate Input":
                     return BacnetType.MI;
-                case "1-Multistate Output":
+                case "14-Multistate Output":
                     return BacnetType.MO;
-                case "1-Multistate Value":
+                case "19-Multistate Value":
                     return BacnetType.MV;
                 case "12-Loop":
                     return BacnetType.LOOP;
