@@ -75,6 +75,7 @@ namespace QuameTix.Protocols.DALI.External
         // Constructors
         public DaliComm(V6CommObject mComm, DaliPortType port)
         {
+            _mComm = mComm;
             _port = JalvirixDali.GetPortTypeString(port);
         }
 
@@ -679,7 +680,8 @@ namespace QuameTix.Protocols.DALI.External
 
             do
             {
-            } while (startingGetType == false);
+                System.Threading.Thread.Yield();
+            } while (System.Threading.Volatile.Read(ref startingGetType));
 
             return true;
         }
