@@ -311,6 +311,8 @@ namespace QuameTix.Protocols.DALI.External
                 {
                     allECGArray.items[i].Add(conversionsNode);
                 }              
+
+                XBLParser.UpdateArrayLenghtAndData(ref allECGArray, i);
             }
             allECGNode.Items.Add(allECGArray);
             return allECGNode;
