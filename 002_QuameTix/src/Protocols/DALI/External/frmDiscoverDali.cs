@@ -377,8 +377,10 @@ namespace QuameTix.Protocols.DALI.External
             {
                 int scanIndex = dgv_scanList.SelectedRows[0].Index;
                 // 255 is sent to clear the short address of the selected scanned device.
+                _oldChgECG = _scannedDevices[_selectedPort][scanIndex];
+                _newSA = -1;
                 if (!_daliComm.SetECGAddress(255, _scannedDevices[_selectedPort][scanIndex], false))
-                    MetroMessageBox.Show(Application.OpenForms[0], string.Format(QuameTix.Properties.Resources.message_errorSendECGCfg, _portList[_selectedPort].ecgList[scanIndex].description), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(Application.OpenForms[0], string.Format(QuameTix.Properties.Resources.message_errorSendECGCfg, _scannedDevices[_selectedPort][scanIndex].shortAddr), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 // Waits up to 100 × 100 ms, about 10 s, matching TOUT_MS_CHGADDR.
                 for (int i = 0; _daliComm.IsWaitingInfo() && i < 100; i++)
                 {
@@ -425,6 +427,7 @@ namespace QuameTix.Protocols.DALI.External
                 // This is set for every row visited, including rows that were skipped.
                 _needInitializeSignals = true;
             }
+            _isSetGetConfig = false;
             EnableAllForScanning(true);
         }
 
@@ -452,6 +455,7 @@ namespace QuameTix.Protocols.DALI.External
                         break;
                 }
             }
+            _isSetGetConfig = false;
             EnableAllForScanning(true);
         }
 
@@ -489,7 +493,7 @@ namespace QuameTix.Protocols.DALI.External
                         int newAddr = frm.newAddress;
                         l_statusScan.Text = "(Changing Address...)";
                         if (!_daliComm.SetECGAddress(newAddr, _scannedDevices[_selectedPort][selectedID], false))
-                            MetroMessageBox.Show(Application.OpenForms[0], string.Format(QuameTix.Properties.Resources.message_errorSendECGCfg, _portList[_selectedPort].ecgList[selectedID].description), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                            MetroMessageBox.Show(Application.OpenForms[0], string.Format(QuameTix.Properties.Resources.message_errorSendECGCfg, _scannedDevices[_selectedPort][selectedID].shortAddr), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         for (int i = 0; _daliComm.IsWaitingInfo() && i < 100; i++)
                         {
                             System.Threading.Thread.Sleep(100);
@@ -647,6 +651,7 @@ namespace QuameTix.Protocols.DALI.External
                         if (_isSetGetConfig == false)
                             break;
                     }
+                    _isSetGetConfig = false;
                     EnableAllForScanning(true);
                     return;
             }
@@ -1590,8 +1595,8 @@ namespace QuameTix.Protocols.DALI.External
 
             if (!_daliComm.SetECGAddress(newAddr, _scannedDevices[_selectedPort][selectedIndex], false))
             {
-                // The message indexes ecgList with a scan-list index.
-                MetroMessageBox.Show(Application.OpenForms[0], string.Format(QuameTix.Properties.Resources.message_errorGetECGCfg, _portList[_selectedPort].ecgList[selectedIndex].description), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                // The message names the scanned device by its short address.
+                MetroMessageBox.Show(Application.OpenForms[0], string.Format(QuameTix.Properties.Resources.message_errorGetECGCfg, _scannedDevices[_selectedPort][selectedIndex].shortAddr), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
 
@@ -1694,14 +1699,14 @@ namespace QuameTix.Protocols.DALI.External
         {
             if (e.ColumnIndex == 1 && dgv_ecgList.IsCurrentCellInEditMode == true)
             {
-                // The old value is read from the scan grid, not the ECG grid.
-                string oldvalue = dgv_scanList[e.ColumnIndex, e.RowIndex].Value.ToString();
+                // The old value is read from the ECG grid.
+                string oldvalue = dgv_ecgList[e.ColumnIndex, e.RowIndex].Value.ToString();
                 int newValue;
                 //Validate number
                 if (Int32.TryParse(e.FormattedValue.ToString(), out newValue))
                 {
                     //Validate Address availability
-                    if (!JalvirixDali.CheckIfValidAddress(_scannedDevices[_selectedPort], newValue, e.RowIndex))
+                    if (!JalvirixDali.CheckIfValidAddress(_portList[_selectedPort].ecgList.Select(x => new DaliScannedEcg { shortAddr = x.addr }).ToList(), newValue, e.RowIndex))
                     {
                         e.Cancel = true;
                     }
