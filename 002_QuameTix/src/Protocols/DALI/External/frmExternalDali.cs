@@ -372,8 +372,9 @@ namespace QuameTix.Protocols.DALI.External
         /// <summary>
         /// Handles one check change. A click on a device node sends EnableECG right away with the
         /// flag true. Child changes that come from checking their parent are counted, and only the
-        /// call where the counter equals the child count minus one gets true, so with 8 children
-        /// that is the 7th call. A root event resets the counter.
+        /// call where the counter equals the child count gets true, so with 8 children that is
+        /// the 8th call. A root event resets the counter, except the root turning indeterminate
+        /// in the middle of a cascade.
         /// </summary>
         private void CheckECG(TreeNode selectedNode)
         {
@@ -408,7 +409,7 @@ namespace QuameTix.Protocols.DALI.External
                 _portList[i].ecgList[j] = ecg;
                 // The counter is not reset here. Only a root event resets it, so a run of child
                 // events without a root event keeps adding up.
-                if (updateNodeCounter == (selectedNode.Parent.Nodes.Count - 1))
+                if (updateNodeCounter == selectedNode.Parent.Nodes.Count)
                 {
                     handler(_portList[i].ecgList[j], new MyEventArgs(i, j, true));
                 }
@@ -418,7 +419,7 @@ namespace QuameTix.Protocols.DALI.External
                 }
 
             }
-            else if (selectedNode.Parent == null && !autoCheckNode)
+            else if (selectedNode.Parent == null && !autoCheckNode && tv_devices.GetChecked(selectedNode) != TriStateTreeView.CheckState.Indeterminate)
             {
                 updateNodeCounter = 0;
             }
@@ -454,7 +455,7 @@ namespace QuameTix.Protocols.DALI.External
 
                 group.enabled = tv_devices.GetChecked(selectedNode) == TriStateTreeView.CheckState.Checked;
                 _portList[i].groupList[j] = group;
-                if (updateNodeCounter == (selectedNode.Parent.Nodes.Count - 1))
+                if (updateNodeCounter == selectedNode.Parent.Nodes.Count)
                 {
                     handler(_portList[i].groupList[j], new MyEventArgs(i, j, true));
                 }
@@ -464,7 +465,7 @@ namespace QuameTix.Protocols.DALI.External
                 }
 
             }
-            else if (selectedNode.Parent == null && !autoCheckNode)
+            else if (selectedNode.Parent == null && !autoCheckNode && tv_devices.GetChecked(selectedNode) != TriStateTreeView.CheckState.Indeterminate)
             {
                 updateNodeCounter = 0;
             }
@@ -536,6 +537,7 @@ namespace QuameTix.Protocols.DALI.External
                 case DaliTypeEcg.FLUORESCENT:
                     p_emergLights.Visible = false;
                     p_ledModules.Visible = false;
+                    p_fluorescent.Visible = true;
                     break;
                 case DaliTypeEcg.LED:
                     p_emergLights.Visible = false;
