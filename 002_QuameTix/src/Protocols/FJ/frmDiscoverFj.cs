@@ -40,6 +40,11 @@ namespace QuameTix.Protocols.FJ
 
             _mComm.NewCommMessage += InfoReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            FormClosed += (s, a) =>
+            {
+                _mComm.NewCommMessage -= InfoReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
+            };
 
             _discoveredUnits = new List<ScannedVrfDevice>();
             dgv_airUnits.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.False;
@@ -449,12 +454,11 @@ namespace QuameTix.Protocols.FJ
                 }
             }
             toBeDeleted = toBeDeleted.OrderByDescending(x => x).ToList();
-            // Only the index list is trimmed here; _discoveredUnits itself is left unchanged by
-            // this loop.
-            for (int i = toBeDeleted.Count - 1; i >= 0; i--)
+            // Indices are removed highest first, so the remaining indices stay valid.
+            for (int i = 0; i < toBeDeleted.Count; i++)
             {
                 JalvirixLog.WriteMessage("Deleting VRF unit " + i, ActionKind.Undefined, ActionType.Application);
-                toBeDeleted.RemoveAt(i);
+                _discoveredUnits.RemoveAt(toBeDeleted[i]);
             }
         }
 
@@ -584,14 +588,15 @@ namespace QuameTix.Protocols.FJ
             if (newDevice.master_slave == "MASTER")
             {
                 newDevice.isMaster = true;
-                // The ToList copy is what gets updated, so the masterID written here reaches the
-                // copies in deviceSameRef, not the entries stored in discoveredUnits.
+                // Each updated copy from deviceSameRef is written back to its entry stored in
+                // discoveredUnits.
                 List<ScannedVrfDevice> deviceSameRef = discoveredUnits.Where(x => x.refrigerantID == newDevice.refrigerantID).ToList();
                 for (int i = 0; i < deviceSameRef.Count; i++)
                 {
                     ScannedVrfDevice currentrow = deviceSameRef[i];
                     currentrow.masterID = newDevice.unitID;
-                    deviceSameRef[i] = currentrow;
+                    int stored = discoveredUnits.FindIndex(x => x.refrigerantID == currentrow.refrigerantID && x.unitID == currentrow.unitID && x.isIndoor == currentrow.isIndoor);
+                    discoveredUnits[stored] = currentrow;
                 }
             }
             else
@@ -695,6 +700,7 @@ namespace QuameTix.Protocols.FJ
             _airUnits = new List<FjAirUnit>();
             // Sorting by refrigerant, then outdoor before indoor, then unit gives the saved list a
             // stable order; idx is then assigned in that order.
+            var scanOrder = _discoveredUnits;
             _discoveredUnits = _discoveredUnits.OrderBy(x => x.refrigerantID).ThenBy(x => x.isIndoor).ThenBy(x => x.unitID).ToList();
             // exportMode 0 means replace the configured list, 1 means add to it; callers read this
             // public field after the dialog closes.
@@ -734,11 +740,13 @@ namespace QuameTix.Protocols.FJ
             if (lstIUs.Count > _iuLimit)
             {
                 MetroMessageBox.Show(TopLevelControl, Properties.Resources.error_maxIUAirUnits, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                _discoveredUnits = scanOrder;
                 return false;
             }
             if (lstOUs.Count > _ouLimit)
             {
                 MetroMessageBox.Show(TopLevelControl, Properties.Resources.error_maxOUAirUnits, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                _discoveredUnits = scanOrder;
                 return false;
             }
 
