@@ -273,10 +273,23 @@ namespace QuameTix.Protocols.FJ
                 {
                     return;
                 }
+                int oldRefrigID = this._airUnits[num].refrigID;
                 // The unit is saved before ModifyUnit so the handler receives the edited values.
                 this.SaveThisDevice(num);
                 this.ModifyUnit(this._airUnits[num], new MyEventArgs(num, true));
-                this.UpdateUnitTreeView(num, this._airUnits[num].refrigID);
+                if (oldRefrigID != this._airUnits[num].refrigID)
+                {
+                    autoCheckNode = true;
+                    DrawUnitsTreeView();
+                    autoCheckNode = false;
+                    tv_airUnits.ExpandAll();
+                    int refNodeIdx = GetRefNodeIndex(this._airUnits[num].refrigID);
+                    tv_airUnits.SelectedNode = tv_airUnits.Nodes[refNodeIdx].Nodes[GetUnitTreeNodeIdx(refNodeIdx, this._airUnits[num])];
+                }
+                else
+                {
+                    this.UpdateUnitTreeView(num, this._airUnits[num].refrigID);
+                }
             }
         }
 
@@ -340,8 +353,11 @@ namespace QuameTix.Protocols.FJ
         /// </summary>
         private void DeleteUnit(int unitIndex)
         {
+            isRemoving = true;
             DeleteUnitInTreeView(_airUnits[unitIndex]);
             RemoveDeviceFromList(_airUnits[unitIndex]);
+            isRemoving = false;
+            tv_airUnits_AfterSelect(tv_airUnits, null);
             RemoveUnit(unitIndex, new EventArgs());
         }
 
