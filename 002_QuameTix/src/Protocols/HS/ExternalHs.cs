@@ -1202,9 +1202,10 @@ namespace QuameTix.Protocols.HS
             }
             
             HsObject hiObject;
+            int found;
             if (isOUObject)
             {
-                hiObject = _enabledHIObjects.Find(x => x.unitID == -1 && x.OUid == -1 && x.signalIndex == signalIndex);
+                found = _enabledHIObjects.FindIndex(x => x.unitID == -1 && x.OUid == -1 && x.signalIndex == signalIndex);
             }
             else if (isIUAvailable)
             {
@@ -1212,23 +1213,23 @@ namespace QuameTix.Protocols.HS
                 {
                     // With read distinction, a read line (bit 14 set) matches the write-side
                     // object and a write line matches the status object.
-                    hiObject = _enabledHIObjects.Find(x => x.unitID == unitIndex && x.signalIndex == signalIndex && x.isStatus ==! isRead);
+                    found = _enabledHIObjects.FindIndex(x => x.unitID == unitIndex && x.signalIndex == signalIndex && x.isStatus ==! isRead);
                 }
                 else
                 {
-                    hiObject = _enabledHIObjects.Find(x => x.unitID == unitIndex && x.signalIndex == signalIndex);
+                    found = _enabledHIObjects.FindIndex(x => x.unitID == unitIndex && x.signalIndex == signalIndex);
                 }
                 
              } else
             {
                 // An index outside _enabledOUUnits throws here; there is no catch in this method.
                 int aux = _enabledOUUnits[unitIndex].address;
-                hiObject = _enabledHIObjects.Find(x => x.OUid == aux && x.signalIndex == signalIndex);
+                found = _enabledHIObjects.FindIndex(x => x.OUid == aux && x.signalIndex == signalIndex);
             }
 
-            // Find on a struct list returns default(HsObject) when nothing matches, so id becomes
-            // 0 rather than -1.
-            id = hiObject.configID;
+            // When nothing matches, id becomes -1.
+            hiObject = found != -1 ? _enabledHIObjects[found] : default(HsObject);
+            id = found != -1 ? hiObject.configID : -1;
             // The device sends "f" for a value it cannot give; it is shown as 255.
             if (newValue[1] == "f")
             {
