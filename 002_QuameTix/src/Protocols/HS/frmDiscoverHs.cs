@@ -46,6 +46,7 @@ namespace QuameTix.Protocols.HS
             // thread, which is why every UI helper here checks InvokeRequired.
             _mComm.NewCommMessage += new EventHandler(InfoReceived);
             _mComm.ConnectionLoss += new EventHandler(CommLossConnection);
+            FormClosed += (s, a) => { _mComm.NewCommMessage -= InfoReceived; _mComm.ConnectionLoss -= CommLossConnection; };
             CommonUtils.EventsChangedOnForm(this, new EventHandler(InputControls_OnChange));
             // Reset after the change handlers are attached, so the dialog always starts as
             // unmodified and Escape closes it without asking.
@@ -261,6 +262,8 @@ namespace QuameTix.Protocols.HS
             if (SaveChanges())
             {
                 saveChanges = true;
+                _mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
+                _mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
                 Close();
             }
             else
@@ -294,9 +297,10 @@ namespace QuameTix.Protocols.HS
                     return;
                 }
             }
-            // Only NewCommMessage is detached here. The ConnectionLoss handler stays attached to
-            // _mComm after the dialog closes.
+            // Both handlers are detached here, so neither stays attached to _mComm after the
+            // dialog closes.
             _mComm.NewCommMessage -= new System.EventHandler(InfoReceived);
+            _mComm.ConnectionLoss -= new System.EventHandler(CommLossConnection);
             this.Close();
         }
 
