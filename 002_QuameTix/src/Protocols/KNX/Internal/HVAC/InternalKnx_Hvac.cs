@@ -156,7 +156,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             // attached.
             if (defaultGANode != null)
             {
-                ParseDefaultGANode(defaultGANode, new EventArgs());
+                ParseDefaultGANode?.Invoke(defaultGANode, new EventArgs());
             }
 
         }
@@ -513,6 +513,10 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
             List<QuameTix.Protocols.MB.MbmTcpNode> tcpNodes = null)
         {
             string[] lines = System.IO.File.ReadAllLines(signalsFile);
+            if (tcpNodes == null)
+            {
+                tcpNodes = new List<QuameTix.Protocols.MB.MbmTcpNode>();
+            }
 
             int totalObjects = Convert.ToInt32(lines[2].Split('=')[1]);
 
@@ -538,8 +542,7 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
                 int slaveId = Convert.ToInt32(values[1]);
 
                 // slaveId in the file is 1-based. An ID beyond tcpNodes marks the row as an error,
-                // and the row is skipped rather than aborting the import. tcpNodes must not be
-                // null even though it defaults to null.
+                // and the row is skipped rather than aborting the import.
                 if (slaveId - 1 >= tcpNodes.Count)
                 {
                     // Indicate conversion error and continue
@@ -702,15 +705,15 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
 
             ushort outa = 1;
 
-            // An address that cannot be parsed falls back to group address 1, while the text as
-            // entered is kept.
+            // An address that cannot be parsed is stored as address 0, which CheckProjectObjects
+            // reports as invalid, while the text as entered is kept.
             if (JalvirixKnx.ConvertStringToKNXAddress(sendingAddress, out outa))
             {
                 gaSending.Address = outa;
             }
             else
             {
-                gaSending.Address = 1;
+                gaSending.Address = 0;
             }
 
             gaSending.AddressString = sendingAddress;
