@@ -271,7 +271,7 @@ namespace QuameTix.Protocols.KNX
                 // Validation runs first, so the splits below can assume either one number or
                 // exactly three numeric parts within range.
                 if (!IsValidKNXPhysicalAddress(s, out error)) return -1;
-                if (!s.Contains(separator)) return (short)(Convert.ToInt32(s));
+                if (!s.Contains(separator)) return Convert.ToInt32(s);
                 string[] values = s.Split(separator);
                 string strMain = Convert.ToString(Convert.ToInt32(values[0]), 2);
                 string strMid = Convert.ToString(Convert.ToInt32(values[1]), 2);
@@ -912,7 +912,7 @@ namespace QuameTix.Protocols.KNX
         /// <returns></returns>
         internal static bool IsEnabledDPT(string dptValue)
         {
-            if (dptSpecificSelection == 0)
+            if (dptSpecificSelection == DPTSpecificSelection.NOT_INCLUDE_23_10_11_232)
             {
                 if (dptValue.StartsWith("23.") ||
                     dptValue.StartsWith("10.") ||
@@ -2684,7 +2684,7 @@ namespace QuameTix.Protocols.KNX
                         break;
                     }
             }
-            return dptString + ":" + GetDPTDescriptionFromValueString(dptString);
+            return dptString;
         }
         /// <summary>
         /// U is ignored. Write together with read or transmit gives read/write, and an object with
