@@ -240,8 +240,8 @@ namespace QuameTix.Protocols.LON.External
         }
 
         /// <summary>
-        /// Each cell value is turned into a string, so a null cell throws instead of returning an
-        /// error. errorColumn is -1 on success and points to the failing column otherwise.
+        /// Each cell value is turned into a string, a null cell as an empty one, and checked by its
+        /// column's rule. errorColumn is -1 on success and points to the failing column otherwise.
         /// </summary>
         internal RowValidation CheckThisExcelRow(DataGridViewRow tempRow, out string errorMessage, out int errorColumn)
         {
@@ -262,7 +262,7 @@ namespace QuameTix.Protocols.LON.External
             {
                 RowValidation errorCode;
                 errorColumn = i;
-                string tempValueStr = tempRow.Cells[i].Value.ToString();
+                string tempValueStr = Convert.ToString(tempRow.Cells[i].Value);
                 if (!CheckAllowedValue(i, tempValueStr, out errorMessage, out errorCode))
                     return errorCode;
             }
