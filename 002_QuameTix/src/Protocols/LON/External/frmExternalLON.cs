@@ -248,9 +248,9 @@ namespace QuameTix.Protocols.LON.External
                 {
                     updateNodeCounter += 1;
 
-                    // With 5 devices under the root, the call that brings the counter to 4 sends
+                    // With 5 devices under the root, the call that brings the counter to 5 sends
                     // true and the other calls send false.
-                    if (updateNodeCounter == (e.Node.Parent.Nodes.Count - 1))
+                    if (updateNodeCounter == e.Node.Parent.Nodes.Count)
                     {
                         //Execute update at last device
                         LonDevice dev = new LonDevice(_devicesList[e.Node.Index]);
@@ -273,10 +273,11 @@ namespace QuameTix.Protocols.LON.External
                 }
                 else
                 {
-                    if (e.Node.Parent == null && !autoCheckNode)
+                    if (e.Node.Parent == null && !autoCheckNode && tv_devices.GetChecked(e.Node) != TriStateTreeView.CheckState.Indeterminate)
                     {
                         // The root's own AfterCheck clears the counter, so the next cascade starts
-                        // counting from zero.
+                        // counting from zero; the root turning indeterminate in the middle of a
+                        // cascade does not.
                         updateNodeCounter = 0;
                     }
                 }
@@ -482,8 +483,9 @@ namespace QuameTix.Protocols.LON.External
                     _devicesList.Add(newDev);
 
                     tv_devices.Nodes[0].Nodes.Add(GetDeviceTreeNode(_devicesList[_devicesList.Count - 1]));
-                    // Only the last requested device sends true; the earlier ones send false.
-                    if (i == (nb_devToAdd.Value - 1))
+                    // Only the last device added (the last requested one, or the one reaching the
+                    // limit) sends true; the earlier ones send false.
+                    if (i == (nb_devToAdd.Value - 1) || _devicesList.Count == MAX_DEVICES)
                     {
                         //Update safeguard variable count
                         AddDevice(_devicesList.Last(), new MyEventArgs(true));
