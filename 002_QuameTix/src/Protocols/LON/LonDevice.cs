@@ -28,6 +28,7 @@ namespace QuameTix.Protocols.LON
                 name = name,
                 index = index,
                 idxCommError = idxCommError,
+                useLinkTables = useLinkTables,
                 enabled = enabled
             };
         }
@@ -44,6 +45,7 @@ namespace QuameTix.Protocols.LON
             neuronID = baseObject.neuronID;
             node = baseObject.node;
             subnet = baseObject.subnet;
+            useLinkTables = baseObject.useLinkTables;
         }
         /// <summary>
         /// Copy constructor that runs CopyFrom, so it has the same sharing and null behaviour.
