@@ -82,7 +82,7 @@ namespace QuameTix.Protocols.MB.External
 
                 string xml = "";
 
-                // When encrypted is false, xml keeps its initial value and is passed to LoadXml
+                // When encrypted is false, the file is read as plain text and passed to LoadXml
                 // unchanged.
                 if (encrypted)
                 {
@@ -103,6 +103,17 @@ namespace QuameTix.Protocols.MB.External
                     {
                         err = Modbus_Template_Error.DECRYPT_TEMPLATE;
                         return false;
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        xml = File.ReadAllText(_filePath);
+                    }
+                    catch (Exception)
+                    {
+                        throw new Exception("READ_FILE");
                     }
                 }
 
@@ -596,6 +607,9 @@ namespace QuameTix.Protocols.MB.External
                 List<BinaryStatesConfigObject> _binaryStates = new List<BinaryStatesConfigObject>();
                 List<MultiStatesConfigObject> _multiStates = new List<MultiStatesConfigObject>();
                 List<BACnetMAPState> _mapTable = new List<BACnetMAPState>();
+                Dictionary<int, int> binIndexMap = new Dictionary<int, int>();
+                Dictionary<int, int> multiIndexMap = new Dictionary<int, int>();
+                Dictionary<int, int> mapIndexMap = new Dictionary<int, int>();
 
                 //-------------------------------------------
                 // Binary states
@@ -609,10 +623,10 @@ namespace QuameTix.Protocols.MB.External
                         if (JalvirixBACnet.ObjectIsBinary(_bacObj[i]))
                         {
                             int rf = -1;
-                            // The state table is looked up by the object's current index. When a
-                            // matching table is found, the object reuses the index rf already
-                            // assigned in the new list.
-                            if (JalvirixBACnet.BACnetStateContained(_bacObj[i].LutIndex, _binaryStates, out rf))
+                            // The state table is looked up by the object's project index. When it
+                            // was copied already, the object reuses the index rf assigned in the
+                            // new list.
+                            if (binIndexMap.TryGetValue(_bacObj[i].LutIndex, out rf))
                             {
                                 BACNetSrvObject obj = new BACNetSrvObject(_bacObj[i]);
                                 obj.LutIndex = rf;
@@ -625,6 +639,7 @@ namespace QuameTix.Protocols.MB.External
                                 // the first one used.
                                 BinaryStatesConfigObject sTable = new BinaryStatesConfigObject(binaryStates[_bacObj[i].LutIndex]);
                                 sTable.Index = _binaryStates.Count;
+                                binIndexMap[_bacObj[i].LutIndex] = _binaryStates.Count;
                                 _binaryStates.Add(sTable);
 
                                 BACNetSrvObject obj = new BACNetSrvObject(_bacObj[i]);
@@ -640,7 +655,7 @@ namespace QuameTix.Protocols.MB.External
                         if (JalvirixBACnet.ObjectIsMultistate(_bacObj[i]))
                         {
                             int rf = -1;
-                            if (JalvirixBACnet.BACnetStateContained(_bacObj[i].LutIndex, _multiStates, out rf))
+                            if (multiIndexMap.TryGetValue(_bacObj[i].LutIndex, out rf))
                             {
                                 BACNetSrvObject obj = new BACNetSrvObject(_bacObj[i]);
                                 obj.LutIndex = rf;
@@ -650,6 +665,7 @@ namespace QuameTix.Protocols.MB.External
                             {
                                 MultiStatesConfigObject sTable = new MultiStatesConfigObject(multiStates[_bacObj[i].LutIndex]);
                                 sTable.Index = _multiStates.Count;
+                                multiIndexMap[_bacObj[i].LutIndex] = _multiStates.Count;
                                 _multiStates.Add(sTable);
 
                                 BACNetSrvObject obj = new BACNetSrvObject(_bacObj[i]);
@@ -670,7 +686,7 @@ namespace QuameTix.Protocols.MB.External
                     if (_bacObj[i].MapIndex != -1 && _bacObj[i].MapIndex != 255)
                     {
                         int rf = -1;
-                        if (JalvirixBACnet.BACnetMAPContained(_bacObj[i].MapIndex, _mapTable, out rf))
+                        if (mapIndexMap.TryGetValue(_bacObj[i].MapIndex, out rf))
                         {
                             BACNetSrvObject obj = new BACNetSrvObject(_bacObj[i]);
                             obj.MapIndex = rf;
@@ -682,6 +698,7 @@ namespace QuameTix.Protocols.MB.External
                             // and the object is pointed at that position.
                             BACnetMAPState sTable = new BACnetMAPState(mapTable[_bacObj[i].MapIndex]);
                             sTable.index = _mapTable.Count;
+                            mapIndexMap[_bacObj[i].MapIndex] = _mapTable.Count;
                             _mapTable.Add(sTable);
 
                             BACNetSrvObject obj = new BACNetSrvObject(_bacObj[i]);
