@@ -152,6 +152,7 @@ namespace QuameTix
             // version, e.g. model "X" with version "2" shows "X-2".
             return new DataGridViewRow
             {
+                Tag = tmpItem,
                 Cells =
                     {
                         new DataGridViewTextBoxCell ( ) { Value = tmpItem.manufacturer.name     },
@@ -176,9 +177,8 @@ namespace QuameTix
             if ((dgv_templates.SelectedRows.Count > 0) && (dgv_templates.SelectedRows[0].Visible))
             {
                 string fileTempPath = System.IO.Path.Combine(Path.GetTempPath());
-                // The grid row index doubles as the list index, which holds because filtering
-                // hides rows instead of removing them.
-                SaveTemplateFile(_allTemplatesList[dgv_templates.SelectedRows[0].Index], ref fileTempPath);
+                // The row's Tag holds its template, so sorting the grid does not change it.
+                SaveTemplateFile((TemplateResult)dgv_templates.SelectedRows[0].Tag, ref fileTempPath);
 
                 // FilePath holds the folder with the file name appended by SaveTemplateFile.
                 FilePath = fileTempPath;
@@ -202,7 +202,7 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Rows are hidden, never removed, to keep row i aligned with _allTemplatesList[i].
+        /// Rows are hidden, never removed; each row is matched through the template in its Tag.
         /// Matching ignores case and accepts the model name or version; an empty model string
         /// matches every template.
         /// </summary>
@@ -216,25 +216,26 @@ namespace QuameTix
                 id = _allManufctList[manufacturerIndex].id;     // get the manufacturer ID from the string selected in the combobox.
 
             // Manage the rest as hide/show conditions:
-            for (int i = 0; i < _allTemplatesList.Count; i++)
+            foreach (DataGridViewRow row in dgv_templates.Rows)
             {
+                TemplateResult template = (TemplateResult)row.Tag;
 
                 // Check the manufacturer filter first
-                if ((id == -1) || (_allTemplatesList[i].manufacturer.id == id))   // if "All manufacturers selected or right selection.
+                if ((id == -1) || (template.manufacturer.id == id))   // if "All manufacturers selected or right selection.
                 {
-                    if (_allTemplatesList[i].model.name.ToUpper().Contains(modelString.ToUpper()) || 
-                        _allTemplatesList[i].model.version.ToUpper().Contains(modelString.ToUpper()))    // check model
+                    if (template.model.name.ToUpper().Contains(modelString.ToUpper()) || 
+                        template.model.version.ToUpper().Contains(modelString.ToUpper()))    // check model
                     {
-                        dgv_templates.Rows[i].Visible = true;
+                        row.Visible = true;
                     }
                     else
                     {
-                        dgv_templates.Rows[i].Visible = false;  // Doesn't match
+                        row.Visible = false;  // Doesn't match
                     }
                 }
                 else
                 {
-                    dgv_templates.Rows[i].Visible = false;  // Doesn't match
+                    row.Visible = false;  // Doesn't match
                 }
             }
         }
@@ -254,7 +255,7 @@ namespace QuameTix
             {
                 string nullpath = "";
                 // An empty path makes SaveTemplateFile ask for the destination with a save dialog.
-                SaveTemplateFile(_allTemplatesList[dgv_templates.SelectedRows[0].Index], ref nullpath);
+                SaveTemplateFile((TemplateResult)dgv_templates.SelectedRows[0].Tag, ref nullpath);
             }
 
         }
