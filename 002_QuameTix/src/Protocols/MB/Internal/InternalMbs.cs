@@ -1179,8 +1179,8 @@ namespace QuameTix.Protocols.MB.Internal
                 }
             }
             // Whatever column changed, the row is flagged when the address is not all digits or is
-            // above 20000; a null address throws here unless the address itself was edited.
-            if ((indexChanged == _COL_ADDRESS && oldDataRow.Cells[(int)_COL_ADDRESS].Value == null) ||
+            // above 20000; a null address is flagged as well.
+            if ((oldDataRow.Cells[(int)_COL_ADDRESS].Value == null) ||
                 !System.Text.RegularExpressions.Regex.IsMatch(oldDataRow.Cells[(int)_COL_ADDRESS].Value.ToString(), "^\\d+$") ||
                 Convert.ToInt32(oldDataRow.Cells[(int)_COL_ADDRESS].Value.ToString()) > MAX_ADDRESS_VALUE)
             {
