@@ -449,7 +449,7 @@ namespace QuameTix.Protocols.MB
                 case 2: // s16C1
                     return MbmObjectType.SIGNED_C1;
                 case 3:  // s16C2
-                    return MbmObjectType.SIGNED_C1;
+                    return MbmObjectType.SIGNED_C2;
                 case 4: // bits
                     return MbmObjectType.BITFIELDS;
                 case 5:   // u32
@@ -688,7 +688,7 @@ namespace QuameTix.Protocols.MB
                                         valueLine = "";
                                         return false;
                                     }
-                                    valueLine = regID + "=" + float16 + ";";
+                                    valueLine = regID + "=" + float16.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
                                     break;
                                 }
                             case 32:
@@ -700,7 +700,7 @@ namespace QuameTix.Protocols.MB
                                         valueLine = "";
                                         return false;
                                     }
-                                    valueLine = regID + "=" + float32 + ";";
+                                    valueLine = regID + "=" + float32.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
                                     break;
                                 }
                             // A 48-bit float has no case body, so valueLine stays empty and the
@@ -718,7 +718,7 @@ namespace QuameTix.Protocols.MB
                                         valueLine = "";
                                         return false;
                                     }
-                                    valueLine = regID + "=" + (f64).ToString() + ";";
+                                    valueLine = regID + "=" + (f64).ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
                                     break;
                                 }
                             default:
