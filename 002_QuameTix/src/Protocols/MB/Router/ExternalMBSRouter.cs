@@ -237,9 +237,9 @@ namespace QuameTix.Protocols.MB.Router {
 				// Convert.ToInt16 limits indexes to the short range even though the fields are
 				// int.
 				signal.signalIndex = Convert.ToInt16(JalvirixXML.GetInnerTextWithDefault(signalNode, "SignalIndex", "0"));
-				// SignalSpecIndex reads the "SignalIndex" element, not "SignalSpecIndex", so after
-				// a load it always equals signalIndex whatever CreateObjectNode wrote.
-				signal.signalSpecIndex = Convert.ToInt16(JalvirixXML.GetInnerTextWithDefault(signalNode, "SignalIndex", "0"));
+				// SignalSpecIndex reads the "SignalSpecIndex" element that CreateObjectNode writes,
+				// and falls back to signalIndex when that element is missing.
+				signal.signalSpecIndex = Convert.ToInt16(JalvirixXML.GetInnerTextWithDefault(signalNode, "SignalSpecIndex", signal.signalIndex.ToString()));
 
 				XmlNode auxVirtual = signalNode.SelectSingleNode("Virtual");
 				if(auxVirtual != null) {
