@@ -303,7 +303,7 @@ namespace QuameTix.Protocols.MBUS.External
                         break;
                 }
                 // Codes not listed keep isVirtual and isFixed false.
-                CreateMBUSObject(_mbusObjects.Count, _mbusObjects.Count, medIndex, sigCDMA, sigNum, isVirtual, isFixed);
+                CreateMBUSObject(_mbusObjects.Count, _mbusObjects.Count, medIndex, sigCDMA, sigNum, isVirtual, isFixed, isVirtual && medIndex == -1);
                 objectsCount++;
             }
         }
