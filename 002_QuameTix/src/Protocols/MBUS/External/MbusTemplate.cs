@@ -99,8 +99,7 @@ namespace QuameTix.Protocols.MBUS.External
                 _bacnetProtocol = new InternalBacNet(false);
                 _knxProtocol = new InternalKnx(false, DPTSpecificSelection.COMMON);
 
-                // With encrypted false nothing fills this string, so LoadXml receives an empty
-                // string and the load ends with LOAD_XML.
+                // With encrypted false the file is read as plain text.
                 string file = "";
                 if (encrypted)
                 {
@@ -124,6 +123,10 @@ namespace QuameTix.Protocols.MBUS.External
                         err = MbusTemplateError.DECRYPT_TEMPLATE;
                         return false;
                     }
+                }
+                else
+                {
+                    file = File.ReadAllText(filePath);
                 }
 
                 //Create xml template
@@ -667,6 +670,9 @@ namespace QuameTix.Protocols.MBUS.External
                 List<BinaryStatesConfigObject> binListSTD = new List<BinaryStatesConfigObject>();
                 List<MultiStatesConfigObject> multiListSTD = new List<MultiStatesConfigObject>();
                 List<BACnetMAPState> mapListSTD = new List<BACnetMAPState>();
+                Dictionary<int, int> binIndexMap = new Dictionary<int, int>();
+                Dictionary<int, int> multiIndexMap = new Dictionary<int, int>();
+                Dictionary<int, int> mapIndexMap = new Dictionary<int, int>();
 
                 for (int i = 0; i < bacObjects.Count; i++)
                 {
@@ -676,9 +682,9 @@ namespace QuameTix.Protocols.MBUS.External
                         {
                             int index;
 
-                            // The lookup is given the project LutIndex and searches the new list;
+                            // The project LutIndex is looked up among the tables already copied;
                             // a match means this table was already copied for an earlier object.
-                            if (JalvirixBACnet.BACnetStateContained(bacObjects[i].LutIndex, binListSTD, out index))
+                            if (binIndexMap.TryGetValue(bacObjects[i].LutIndex, out index))
                             {
                                 //Change index
                                 BACNetSrvObject objChanged = new BACNetSrvObject(bacObjects[i]);
@@ -692,6 +698,7 @@ namespace QuameTix.Protocols.MBUS.External
                                 // The copied table's own Index has to equal its position in the
                                 // new list, because objects refer to tables by that value.
                                 obj.Index = binListSTD.Count;
+                                binIndexMap[bacObjects[i].LutIndex] = binListSTD.Count;
 
                                 binListSTD.Add(obj);
 
@@ -707,7 +714,7 @@ namespace QuameTix.Protocols.MBUS.External
                         {
                             int index;
 
-                            if (JalvirixBACnet.BACnetStateContained(bacObjects[i].LutIndex, multiListSTD, out index))
+                            if (multiIndexMap.TryGetValue(bacObjects[i].LutIndex, out index))
                             {
                                 //Change index
                                 BACNetSrvObject objChanged = new BACNetSrvObject(bacObjects[i]);
@@ -719,6 +726,7 @@ namespace QuameTix.Protocols.MBUS.External
                                 //Create object to change his index
                                 MultiStatesConfigObject obj = new MultiStatesConfigObject(multiStates[bacObjects[i].LutIndex]);
                                 obj.Index = multiListSTD.Count;
+                                multiIndexMap[bacObjects[i].LutIndex] = multiListSTD.Count;
 
                                 multiListSTD.Add(obj);
 
@@ -740,7 +748,7 @@ namespace QuameTix.Protocols.MBUS.External
                     {
                         int index;
 
-                        if (JalvirixBACnet.BACnetMAPContained(bacObjects[i].MapIndex, mapListSTD, out index))
+                        if (mapIndexMap.TryGetValue(bacObjects[i].MapIndex, out index))
                         {
                             //Change index
                             BACNetSrvObject objChanged = new BACNetSrvObject(bacObjects[i]);
@@ -752,6 +760,7 @@ namespace QuameTix.Protocols.MBUS.External
                             //Create object to change his index
                             BACnetMAPState obj = new BACnetMAPState(mapTable[bacObjects[i].MapIndex]);
                             obj.index = mapListSTD.Count;
+                            mapIndexMap[bacObjects[i].MapIndex] = mapListSTD.Count;
 
                             mapListSTD.Add(obj);
 
