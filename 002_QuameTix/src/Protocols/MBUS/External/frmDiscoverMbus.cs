@@ -862,6 +862,7 @@ namespace QuameTix.Protocols.MBUS.External
             _scannedMeters = null;
             _mbusDevices = null;
             _mComm.NewCommMessage -= InfoReceived;
+            _mComm.ConnectionLoss -= CommLossConnection;
             DialogResult = DialogResult.Cancel;
             Close();
         }
@@ -871,6 +872,8 @@ namespace QuameTix.Protocols.MBUS.External
             //Save in _mbusDevice the user values
             if (SaveChanges())
             {
+                _mComm.NewCommMessage -= InfoReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
                 DialogResult = DialogResult.OK;
                 Close();
             }
@@ -972,7 +975,10 @@ namespace QuameTix.Protocols.MBUS.External
 
         private void clb_meters_SelectedIndexChanged(object sender, EventArgs e)
         {
-            LoadMeterInfo(clb_meters.SelectedIndex);
+            if (clb_meters.SelectedIndex != -1)
+            {
+                LoadMeterInfo(clb_meters.SelectedIndex);
+            }
         }
 
         private void LoadMeterInfo(int selectedIndex)
@@ -1100,6 +1106,10 @@ namespace QuameTix.Protocols.MBUS.External
         private void b_scanStop_Click(object sender, EventArgs e)
         {
             _mComm.SendString("1MU:CMD:STOPBUSSCAN", true);
+            if (isDiscovering)
+            {
+                _mComm.SendString("1MU:CMD:STOPDISCOVER", true);
+            }
             ArrangeControls(false);
             isScanning = false;
             isDiscovering = false;
