@@ -59,9 +59,9 @@ namespace QuameTix.Protocols.MBUS
             node.InnerText = this.ConfigID.ToString();
             objectNode.AppendChild(node);
 
-            // idxExternal is written from ConfigID, not ExternalID.
+            // idxExternal is written from ExternalID.
             node = xDoc.CreateElement("idxExternal");
-            node.InnerText = this.ConfigID.ToString();
+            node.InnerText = this.ExternalID.ToString();
             objectNode.AppendChild(node);
 
             // Format is "index,flag" joined by ';', where flag 1 means inverted; e.g. "3,0;7,1".
