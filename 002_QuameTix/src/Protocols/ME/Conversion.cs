@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using QuameTix.Common.Models;
 using QuameTix.JalvirixUtils;
 
@@ -227,22 +228,21 @@ namespace QuameTix.Protocols.ME
                         }
                     case SIGNAL_SETTEMP:
                         {
-                            // Set temperature takes whole degrees 17..30 here, and a fractional
-                            // value fails the integer check.
-                            if (TypeUtils.CheckInteger(value, out intValue, 17, 30))
+                            // Set temperature takes 5..90, and fractional values are allowed.
+                            if (TypeUtils.CheckFloat(value, out floatValue, 5f, 90f))
                             {
-                                line = externalIDHex + "=" + intValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }   
                             break;
                         }
                     case SIGNAL_INLETTEMP:
                         {
-                            // Float values are written with the current culture's ToString, so the
-                            // decimal separator follows the machine's locale. The allowed-value
+                            // Float values are written with the invariant culture, so the decimal
+                            // separator is always a point. The allowed-value
                             // texts use a comma, as in "0..99,9".
                             if (TypeUtils.CheckFloat(value, out floatValue, 0, 99.90f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -376,7 +376,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 35f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -384,7 +384,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 35f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -392,7 +392,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 35f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -400,7 +400,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 35f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -408,7 +408,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 35f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -416,7 +416,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 35f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -424,7 +424,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 90f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -432,7 +432,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 90f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -440,7 +440,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 90f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -448,7 +448,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 90f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -456,7 +456,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 90f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -488,7 +488,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 0, 99.90f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -528,7 +528,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 0f, 99.9f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
@@ -536,7 +536,7 @@ namespace QuameTix.Protocols.ME
                         {
                             if (TypeUtils.CheckFloat(value, out floatValue, 4.5f, 90f))
                             {
-                                line = externalIDHex + "=" + floatValue.ToString();
+                                line = externalIDHex + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                             }
                             break;
                         }
