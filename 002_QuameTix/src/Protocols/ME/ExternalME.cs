@@ -168,12 +168,14 @@ namespace QuameTix.Protocols.ME
                 // The group cell is expected as "G" plus a number, so the first character is
                 // dropped before parsing.
                 if (Int32.TryParse(tempRow.Cells[COL_GROUP].Value.ToString().Substring(1), out auxGroup))
+                {
                     if (auxGroup <= 0 || auxGroup > this.maxGroups)
                     { return RowValidation.ERROR; }
-                    else { return RowValidation.ERROR; }
+                }
+                else { return RowValidation.ERROR; }
             }
-            // Every path ends in ERROR, including rows that pass all checks.
-            return RowValidation.ERROR;
+            // Rows that pass all checks are accepted.
+            return RowValidation.OK;
         }
 
         public override bool CreateExternalXBLNode(out XblNode externalNode, out string messageError)
