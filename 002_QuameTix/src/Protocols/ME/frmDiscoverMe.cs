@@ -58,6 +58,11 @@ namespace QuameTix.Protocols.ME
             _groupLimits = groupLimits;
             _mComm.NewCommMessage += new EventHandler(InfoReceived);
             _mComm.ConnectionLoss += new EventHandler(CommLossConnection);
+            FormClosed += (sender, e) =>
+            {
+                _mComm.NewCommMessage -= new EventHandler(InfoReceived);
+                _mComm.ConnectionLoss -= new EventHandler(CommLossConnection);
+            };
             _scannedGroups = new List<ScannedGroup>();
             _controller = controller;
 
@@ -331,6 +336,7 @@ namespace QuameTix.Protocols.ME
                 if (row == null || groupIdx < 0)
                     return false;
                 newGroup.idx = groupIdx;
+                newGroup.mnetAddr = groupIdx;
                 
                 if (row.Cells[3].Value != null)
                     type = row.Cells[3].Value.ToString();
@@ -848,8 +854,8 @@ namespace QuameTix.Protocols.ME
         }
 
         /// <summary>
-        /// AppendAllLines adds to the end of an existing file instead of replacing it. The
-        /// controller line is written before the group lines.
+        /// The controller line replaces any existing content of the file, and the group lines are
+        /// appended after it.
         /// </summary>
         private void b_exportConfig_Click(object sender, EventArgs e)
         {
@@ -868,7 +874,7 @@ namespace QuameTix.Protocols.ME
         private void CreateControllerFileLine(string filePath)
         {
             string controllerLine = _controller.description + ";" + _controller.IP.ToString() + ";" + _controller.model.ToString();
-            File.AppendAllLines(filePath, new string[] { controllerLine });
+            File.WriteAllLines(filePath, new string[] { controllerLine });
         }
 
         private void CreateGroupFileLines(string filePath)
