@@ -167,7 +167,8 @@ namespace QuameTix.Protocols.ME
                 //Check if the checking node is Controller
                 if (e.Node.Parent == null)
                 {
-                    updateNodeCounter = 0;
+                    if (tv_g50.GetChecked(e.Node) != TriStateTreeView.CheckState.Indeterminate)
+                        updateNodeCounter = 0;
                     return;
                 }
 
@@ -195,11 +196,11 @@ namespace QuameTix.Protocols.ME
                     {
                         updateNodeCounter++;
                         // Checks that come neither from a click nor from the space bar are
-                        // counted, and only the count equal to the sibling count minus one sends
-                        // true; with 4 groups, the third counted check sends true and the others
-                        // send false. The counter resets only when a controller node's check
-                        // changes.
-                        if (updateNodeCounter == e.Node.Parent.Nodes.Count - 1)
+                        // counted, and only the count equal to the sibling count sends true; with
+                        // 4 groups, the fourth counted check sends true and the others send false.
+                        // The counter resets when a controller node's check changes, except when
+                        // it turns indeterminate in the middle of a cascade.
+                        if (updateNodeCounter == e.Node.Parent.Nodes.Count)
                         {
                             enableHandler(_controllers[c], new MyEventArgs(new object[] { c, g, true }));
                         }
@@ -542,7 +543,7 @@ namespace QuameTix.Protocols.ME
 
             controller.compatibility = (CompatibilityMode)cb_g50Compatibility.SelectedIndex;
 
-            if (!tb_ip.Text.Contains(":")) //check if IP contains the ":"
+            if (tb_ip.Text.Split(':').Length != 2) //check if IP has a single ":" before the port
             {
                 controller.IP = tb_ip.Text;
                 controller.port = 80;
