@@ -549,7 +549,7 @@ namespace QuameTix.Protocols.PA
         {
             //the order of the unsorted signals
             List<PAObject> signalsIU = _enabledPAObjects.Where
-                (x => x.unitID == _enabledUnitList[unitIdx].idx && x.isStatus).ToList();
+                (x => x.lineIdx == lineIdx && x.unitID == _enabledUnitList[unitIdx].idx && x.isStatus).ToList();
 
             //the order of the sorted signals
             signalsIU = signalsIU.OrderBy(x => x.signalIndex).ToList();
