@@ -300,7 +300,7 @@ namespace QuameTix.Protocols.PA
                             break;
                     }
                 }
-                else if (sortedOUIndex != -1)
+                else if (sortedIUIndex == -1 && sortedOUIndex != -1)
                 {
                     // OU signals that have no case here, such as any index above 6, return an
                     // empty line.
@@ -425,7 +425,7 @@ namespace QuameTix.Protocols.PA
                                 line = strExtID + "=" + intVal.ToString();
                             break;
                         case SIGNAL_IU_TYPE:
-                            if (TypeUtils.CheckInteger(value, out intVal, 0, 3))
+                            if (TypeUtils.CheckInteger(value, out intVal, 0, 4))
                                 line = strExtID + "=" + intVal.ToString();
                             break;
                         case SIGNAL_IU_COMMSTATUS:
