@@ -64,6 +64,7 @@ namespace QuameTix.Protocols.PA
             /* Attach delegates */
             _mComm.NewCommMessage += new EventHandler(DataReceived);
             _mComm.ConnectionLoss += new EventHandler(CommLossConnection);
+            this.FormClosed += (sender, e) => { _mComm.NewCommMessage -= DataReceived; _mComm.ConnectionLoss -= CommLossConnection; };
 
             savingUnitMutex = new Mutex();
 
