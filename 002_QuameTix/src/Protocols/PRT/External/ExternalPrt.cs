@@ -438,8 +438,8 @@ namespace QuameTix.Protocols.PRT.External
             for (int i = 0; i < columnsCount; i++)
             {
                 errorColumn = i;
-                // A null cell value throws here instead of producing a validation result.
-                string value = tempRow.Cells[i].Value.ToString();
+                // A null cell value is read as an empty string and validated like any other value.
+                string value = Convert.ToString(tempRow.Cells[i].Value);
                 
                 RowValidation ruleCheck;
                 // Checking stops at the first failing column, and that column is reported through
