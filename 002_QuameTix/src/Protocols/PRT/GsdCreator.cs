@@ -8,6 +8,7 @@ namespace QuameTix.Protocols.PRT
         private ExternalPrt _externalPRT;
         private Internal_Protocol _intProtocol;
         private string _filePath;
+        private const string GsdmlNamespace = "http://www.profibus.com/GSDML/2003/11/DeviceProfile";
 
         public GsdCreator(ExternalPrt prtProtocol, Internal_Protocol intProtocol, string filePath)
         {
@@ -58,12 +59,12 @@ namespace QuameTix.Protocols.PRT
 
         private XmlNode CreateProfileHeader(XmlDocument xmlFile)
         {
-            XmlElement nBlockHeader = xmlFile.CreateElement("ProfileHeader");
-            nBlockHeader.AppendChild(JalvirixXML.SetNodeInnerText(xmlFile, "ProfileIdentification", "PROFINET Device Profile"));
-            nBlockHeader.AppendChild(JalvirixXML.SetNodeInnerText(xmlFile, "ProfileRevision", "1.00"));
-            nBlockHeader.AppendChild(JalvirixXML.SetNodeInnerText(xmlFile, "ProfileName", "Device Profile for PROFINET Devices"));
-            nBlockHeader.AppendChild(JalvirixXML.SetNodeInnerText(xmlFile, "ProfileSource", "PROFIBUS Nutzerorganisation e. V. (PNO)"));
-            nBlockHeader.AppendChild(JalvirixXML.SetNodeInnerText(xmlFile, "ProfileClassID", "Device"));
+            XmlElement nBlockHeader = xmlFile.CreateElement("ProfileHeader", GsdmlNamespace);
+            nBlockHeader.AppendChild(CreateTextElement(xmlFile, "ProfileIdentification", "PROFINET Device Profile"));
+            nBlockHeader.AppendChild(CreateTextElement(xmlFile, "ProfileRevision", "1.00"));
+            nBlockHeader.AppendChild(CreateTextElement(xmlFile, "ProfileName", "Device Profile for PROFINET Devices"));
+            nBlockHeader.AppendChild(CreateTextElement(xmlFile, "ProfileSource", "PROFIBUS Nutzerorganisation e. V. (PNO)"));
+            nBlockHeader.AppendChild(CreateTextElement(xmlFile, "ProfileClassID", "Device"));
             nBlockHeader.AppendChild(CreateISO15745Reference(xmlFile));
 
             return nBlockHeader;
@@ -71,10 +72,10 @@ namespace QuameTix.Protocols.PRT
 
         private XmlNode CreateISO15745Reference(XmlDocument xmlFile)
         {
-            XmlElement nBlockHeader = xmlFile.CreateElement("ISO15745Reference");
-            nBlockHeader.AppendChild(JalvirixXML.SetNodeInnerText(xmlFile, "ISO15745Part", "4"));
-            nBlockHeader.AppendChild(JalvirixXML.SetNodeInnerText(xmlFile, "ISO15745Edition", "1"));                                 
-            nBlockHeader.AppendChild(JalvirixXML.SetNodeInnerText(xmlFile, "ProfileTechnology", "GSDML"));
+            XmlElement nBlockHeader = xmlFile.CreateElement("ISO15745Reference", GsdmlNamespace);
+            nBlockHeader.AppendChild(CreateTextElement(xmlFile, "ISO15745Part", "4"));
+            nBlockHeader.AppendChild(CreateTextElement(xmlFile, "ISO15745Edition", "1"));
+            nBlockHeader.AppendChild(CreateTextElement(xmlFile, "ProfileTechnology", "GSDML"));
 
             return nBlockHeader;
         }
@@ -83,7 +84,7 @@ namespace QuameTix.Protocols.PRT
         /// Profile Body
         private XmlNode CreateProfileBody(XmlDocument xmlFile)
         {
-            XmlElement nProfileBody = xmlFile.CreateElement("ProfileBody");
+            XmlElement nProfileBody = xmlFile.CreateElement("ProfileBody", GsdmlNamespace);
             
             nProfileBody.AppendChild(CreateDeviceEntity(xmlFile));
             nProfileBody.AppendChild(CreateDeviceFunction(xmlFile));
@@ -92,15 +93,15 @@ namespace QuameTix.Protocols.PRT
 
         private XmlNode CreateDeviceEntity(XmlDocument xmlFile)
         {
-            XmlElement nBlockHeader = xmlFile.CreateElement("DeviceIdentity");
+            XmlElement nBlockHeader = xmlFile.CreateElement("DeviceIdentity", GsdmlNamespace);
             nBlockHeader.SetAttribute("VendorID", "0x010C");
             nBlockHeader.SetAttribute("DeviceID", "0x001D");
 
-            XmlElement nInfo = xmlFile.CreateElement("InfoText");
+            XmlElement nInfo = xmlFile.CreateElement("InfoText", GsdmlNamespace);
             nInfo.SetAttribute("TextId", "T_ID_DEV_DESCRIPTION");
             nBlockHeader.AppendChild(nInfo);
 
-            XmlElement nVendor = xmlFile.CreateElement("VendorName");
+            XmlElement nVendor = xmlFile.CreateElement("VendorName", GsdmlNamespace);
             nVendor.SetAttribute("Value", "TORRELIO Industrial Networks");
             nBlockHeader.AppendChild(nVendor);
 
@@ -109,14 +110,21 @@ namespace QuameTix.Protocols.PRT
 
         private XmlNode CreateDeviceFunction(XmlDocument xmlFile)
         {
-            XmlElement nDeviceFunction = xmlFile.CreateElement("DeviceFunction");
+            XmlElement nDeviceFunction = xmlFile.CreateElement("DeviceFunction", GsdmlNamespace);
 
-            XmlElement nFamily = xmlFile.CreateElement("Family");
+            XmlElement nFamily = xmlFile.CreateElement("Family", GsdmlNamespace);
             nFamily.SetAttribute("MainFamily", "General");
             nFamily.SetAttribute("ProductFamily", "Anybus CompactCom 40 PIR");
             nDeviceFunction.AppendChild(nFamily);
             
             return nDeviceFunction;
+        }
+
+        private XmlElement CreateTextElement(XmlDocument xmlFile, string name, string text)
+        {
+            XmlElement node = xmlFile.CreateElement(name, GsdmlNamespace);
+            node.InnerText = text;
+            return node;
         }
     }
 }
