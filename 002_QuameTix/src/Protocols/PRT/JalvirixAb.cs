@@ -111,7 +111,7 @@ namespace QuameTix.Protocols.PRT
             switch (dataType)
             {
                 case AbDataType.ABP_UINT16:
-                    return "1";
+                    return "2";
                 case AbDataType.ABP_BIT1:
                     return "1 bit";
                 case AbDataType.ABP_FLOAT:
