@@ -339,7 +339,7 @@ namespace QuameTix.Protocols.PRT
                 }
             }
 
-            blobSize = byteCounter;
+            blobSize = isByte ? byteCounter + 1 : byteCounter;
         }
 
         private static bool ValidAlignment(int byteCounter, PrtOffsetMode alignment)
@@ -465,7 +465,7 @@ namespace QuameTix.Protocols.PRT
                 prtObjectsList[i] = temp;
             }
 
-            blobSize = byteCounter;
+            blobSize = isByte ? byteCounter + 1 : byteCounter;
         }
     }
 }
