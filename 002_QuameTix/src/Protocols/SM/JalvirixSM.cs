@@ -3,6 +3,7 @@ using QuameTix.Protocols.SM;
 using QuameTix.JalvirixUtils;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace QuameTix.Protocols.SM
@@ -81,6 +82,34 @@ namespace QuameTix.Protocols.SM
                 // Uppercase hex left-padded to 8 digits. For example, 0x40C2 becomes "000040C2".
                 BACnet_Object = SMExternalID.ToString("X");
                 BACnet_Object = BACnet_Object.PadLeft(8, '0');
+                // Signals for all units together use their own index list
+                if (sortedIUIndex == -1 && sortedOUIndex == -1)
+                {
+                    switch (smObject.signalIndex)
+                    {
+                        case JalvirixSM.SIGNAL_ALL_OU_ADDRERROR:
+                        case JalvirixSM.SIGNAL_ALL_ONOFF:
+                        case JalvirixSM.SIGNAL_ALL_AIRDIRECTION:
+                        case JalvirixSM.SIGNAL_ALL_VENT_ONOFF:
+                        case JalvirixSM.SIGNAL_ALL_HOTWATER_ONOFF:
+                            if (TypeUtils.CheckInteger(value, out intValue, 0, 1)) SMandValue = BACnet_Object + "=" + intValue.ToString();
+                            break;
+
+                        case JalvirixSM.SIGNAL_ALL_OPMODE:
+                            if (TypeUtils.CheckInteger(value, out intValue, 0, 6)) SMandValue = BACnet_Object + "=" + intValue.ToString();
+                            break;
+
+                        case JalvirixSM.SIGNAL_ALL_FANSPEED:
+                            if (TypeUtils.CheckInteger(value, out intValue, 0, 3)) SMandValue = BACnet_Object + "=" + intValue.ToString();
+                            break;
+
+                        case JalvirixSM.SIGNAL_ALL_SETTEMP:
+                            if (TypeUtils.CheckFloat(value, out floatValue, 16, 30)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
+                            break;
+                    }
+
+                    return SMandValue;
+                }
                 //Depending on Signal Index, i need to check the format of supplied dest_Value
                 switch (smObject.signalIndex)
                 {
@@ -97,7 +126,7 @@ namespace QuameTix.Protocols.SM
                     case JalvirixSM.SIGNAL_SETTEMP:
                         // The check accepts 16..30 for any mode. The cool lower limit of 18 listed
                         // in GetSignalAllowedValues is not enforced here.
-                        if (TypeUtils.CheckFloat(value, out floatValue, 16, 30)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, 16, 30)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_FANSPEED:
@@ -109,19 +138,19 @@ namespace QuameTix.Protocols.SM
                         break;
 
                     case JalvirixSM.SIGNAL_ROOMTEMP:
-                        if (TypeUtils.CheckFloat(value, out floatValue, -41, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, -41, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_DISCH_SETPOINT_COOL:
-                        if (TypeUtils.CheckFloat(value, out floatValue, 8, 25)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, 8, 25)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_DISCH_SETPOINT_HEAT:
-                        if (TypeUtils.CheckFloat(value, out floatValue, 18, 43)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, 18, 43)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_DISCH_CURRTEMP:
-                        if (TypeUtils.CheckFloat(value, out floatValue, 0, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, 0, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_UNIT_ERRORCODE:
@@ -173,27 +202,27 @@ namespace QuameTix.Protocols.SM
                         break;
 
                     case JalvirixSM.SIGNAL_HOTWATER_SETTEMP:
-                        if (TypeUtils.CheckFloat(value, out floatValue, 30, 75)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, 30, 75)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_HOTWATER_CURRTEMP:
-                        if (TypeUtils.CheckFloat(value, out floatValue, 1, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, 1, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_WATERIN_TEMP:
-                        if (TypeUtils.CheckFloat(value, out floatValue, 1, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, 1, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_WATEROUT_TEMP:
-                        if (TypeUtils.CheckFloat(value, out floatValue, 1, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, 1, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_WATEROUT_SETTEMP:
-                        if (TypeUtils.CheckFloat(value, out floatValue, -10, 80)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, -10, 80)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_WATEROUT_AVGTEMP:
-                        if (TypeUtils.CheckFloat(value, out floatValue, 0.0f, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString();
+                        if (TypeUtils.CheckFloat(value, out floatValue, 0.0f, 100)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case JalvirixSM.SIGNAL_VENT_ONOFF:
@@ -218,6 +247,15 @@ namespace QuameTix.Protocols.SM
 
                     case JalvirixSM.SIGNAL_WINDFREE:
                         if (TypeUtils.CheckInteger(value, out intValue, 0, 1)) SMandValue = BACnet_Object + "=" + intValue.ToString();
+                        break;
+
+                    case JalvirixSM.SIGNAL_HEAT_MODEON:
+                    case JalvirixSM.SIGNAL_COOL_MODEON:
+                        if (TypeUtils.CheckInteger(value, out intValue, 0, 100)) SMandValue = BACnet_Object + "=" + intValue.ToString();
+                        break;
+
+                    case JalvirixSM.SIGNAL_REF_TEMP:
+                        if (TypeUtils.CheckFloat(value, out floatValue, 0, 99)) SMandValue = BACnet_Object + "=" + floatValue.ToString(CultureInfo.InvariantCulture);
                         break;
                 }
 
