@@ -377,7 +377,12 @@ namespace QuameTix.Protocols.SM
             Thread.Sleep(500);
             if (!isScanning)
             {
-                StopScanning();
+                try
+                {
+                    StopScanning();
+                }
+                catch (ObjectDisposedException) { }
+                catch (InvalidOperationException) { }
             }
         }
 
