@@ -168,7 +168,8 @@ namespace QuameTix.Protocols.SM
                 else
                 {
                     dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].ReadOnly = false;
-                    dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].Value = JalvirixSM.GetTempSensorTextFromIndex(SmTempSensor.DISABLED);
+                    if (Equals(Convert.ToString(dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].Value), JalvirixSM.GetTempSensorTextFromIndex(SmTempSensor.NA)))
+                        dgv_units.Rows[e.RowIndex].Cells[COL_TEMP].Value = JalvirixSM.GetTempSensorTextFromIndex(SmTempSensor.DISABLED);
                 }
             }
 
@@ -235,6 +236,8 @@ namespace QuameTix.Protocols.SM
                 else if (selected[0].ColumnIndex == COL_TYPE)
                     value = dgv_units.CurrentCell.EditedFormattedValue;
                 else if (selected[0].ColumnIndex == COL_IU || selected[0].ColumnIndex == COL_OU)
+                    value = dgv_units.CurrentCell.EditedFormattedValue;
+                else if (selected[0].ColumnIndex == COL_TEMP || selected[0].ColumnIndex == COL_DESCRIPTION)
                     value = dgv_units.CurrentCell.EditedFormattedValue;
 
 
@@ -492,13 +495,13 @@ namespace QuameTix.Protocols.SM
                             }
                             break;
                         // Replicate keeps the existing units and adds each scanned unit whose IU,
-                        // OU and type match no entry. Each one goes into the first disabled slot,
+                        // OU and type match no enabled entry. Each one goes into the first disabled slot,
                         // taking that slot's idx. Once no slot is disabled, the remaining scanned
                         // units are dropped.
                         case 1: //Replicate
                             foreach (SMUnit unit in discoverSMUnits._scannedUnits)
                             {
-                                if (_units.FindIndex(x => x.indoorUnit == unit.indoorUnit && x.outdoorUnit == unit.outdoorUnit && x.type == unit.type) == -1)
+                                if (_units.FindIndex(x => x.enabled && x.indoorUnit == unit.indoorUnit && x.outdoorUnit == unit.outdoorUnit && x.type == unit.type) == -1)
                                 {
                                     int emptyIndex = _units.FindIndex(x => x.enabled == false);
                                     if (emptyIndex != -1)
