@@ -59,6 +59,10 @@ namespace QuameTix
                 }
                 catch
                 {
+                    if (_zipProjFile != null)
+                    {
+                        _zipProjFile.Dispose();
+                    }
                     if (File.Exists(zFile))
                     {
                         File.Delete(zFile);
