@@ -1610,6 +1610,8 @@ namespace QuameTix
             byte[] rawData = new byte[totalReceptionBytes];
             Buffer.BlockCopy(bytes, 0, rawData, 0, totalReceptionBytes);
 
+            _isReceivingData = false;
+
             EventHandler handlerProj = NewProjectReceived;
             handlerProj(rawData, new EventArgs());
         }
