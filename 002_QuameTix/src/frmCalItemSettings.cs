@@ -41,9 +41,9 @@ namespace QuameTix
             // The end picker cannot go past 23:59:59 of its day.
             dtp_toTime.MaxDate = DateTime.Parse("23:59:59");
 
-            // The list of periods is shared with the exception, so adding, editing and removing
-            // here changes the caller's data even when the dialog is cancelled.
-            _timeValues = ev.timeValues;
+            // The list of periods is copied from the exception, so adding, editing and removing
+            // here only reaches the caller's data when the dialog is saved.
+            _timeValues = ev.timeValues.ToList();
         }
 
         private void SetCustomTooltips()
@@ -216,6 +216,11 @@ namespace QuameTix
             _exception.weekDay = JalvirixCalendar.GetWeekDayIndex(cb_weekDay.Text);
             // Stores the combo position; with no calendars this is -1.
             _exception.calendarID = cb_calendarID.SelectedIndex;
+            _exception.timeValues.Clear();
+            foreach (TimeValue tv in _timeValues)
+            {
+                _exception.timeValues.Add(tv);
+            }
 
             Close();
         }
@@ -494,7 +499,7 @@ namespace QuameTix
         {
             // Store the edits of the period being left before switching, because the editor
             // controls are about to be refilled with the newly selected period.
-            if (needSaveTV)
+            if (needSaveTV && currentSelectedTV >= 0)
             {
                 SaveTimeValue(currentSelectedTV);
             }
@@ -507,8 +512,12 @@ namespace QuameTix
 
         private void LoadTimeValueInfo(int selectedIndex)
         {
-            // Throws when the selection is cleared (index -1), as happens while the list box is
-            // being emptied and refilled.
+            // Nothing is loaded when the selection is cleared (index -1), as happens while the
+            // list box is being emptied and refilled.
+            if (selectedIndex < 0)
+            {
+                return;
+            }
             TimeValue tv = _timeValues[selectedIndex];
 
             // Only the time part matters; the fixed date merely gives the pickers a valid DateTime
@@ -628,9 +637,9 @@ namespace QuameTix
                     }
                     break;
                 //Multistate
-                case 3:
-                    // Multistate periods may not hold 0. This checks type 3, while
-                    // GetValueTypeFromIndex maps multistate to 2.
+                case 2:
+                    // Multistate periods may not hold 0, matching GetValueTypeFromIndex which
+                    // maps multistate to 2.
                     if (nb_value.Value == 0)
                     {
                         MetroMessageBox.Show(this, Properties.Resources.message_numericValue, "", 
