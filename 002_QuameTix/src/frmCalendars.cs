@@ -164,6 +164,8 @@ namespace QuameTix
             // lb_calEntries_SelectedIndexChanged does not write the old screen values into the new
             // calendar's entries.
             needSaveEntry = false;
+            if (lb_calendars.SelectedIndex == -1)
+                return;
             LoadCalendarInformation(lb_calendars.SelectedIndex);
             currentSelectedCalendar = lb_calendars.SelectedIndex;
             // Loading the name and instance fires ControlTextChanged and
@@ -276,6 +278,8 @@ namespace QuameTix
         {
             if (needSaveEntry)
                 SaveCurrentEntry(currentSelectedEntry);
+            if (lb_calEntries.SelectedIndex == -1)
+                return;
             currentSelectedEntry = lb_calEntries.SelectedIndex;
             LoadCalEntryInformation(currentSelectedEntry);
             if (lb_calEntries.SelectedIndex != -1)
@@ -402,7 +406,7 @@ namespace QuameTix
         {
             SaveCurrentCalendar(currentSelectedCalendar);
             if(needSaveEntry)
-                LoadCalEntryInformation(lb_calEntries.SelectedIndex);
+                SaveCurrentEntry(currentSelectedEntry);
             needSaveEntry = false;
             LoadCalendarInformation(lb_calendars.SelectedIndex);
             // Read before the listbox is cleared, because clearing drops the selection. Restoring
