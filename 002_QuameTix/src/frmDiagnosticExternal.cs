@@ -81,13 +81,16 @@ namespace QuameTix
                 {
                     if (sb.Count > 0 && !stopThreadPaintBox)
                     {
+                        // The batch is taken out of sb here even when SetTextInTextBox then skips it
+                        // because the view was paused. Pausing discards messages; it does not buffer them.
+                        _mutex.WaitOne();
+                        var batch = new List<Tuple<string, MessageCategory>>(sb);
+                        sb.Clear();
+                        _mutex.ReleaseMutex();
                         this.Invoke((Action)(() =>
                         {
-                            SetTextInTextBox(lb_externalInfo, sb);
+                            SetTextInTextBox(lb_externalInfo, batch);
                         }));
-                        // The batch is dropped here even when SetTextInTextBox skipped it because
-                        // the view was paused. Pausing discards messages; it does not buffer them.
-                        sb.Clear();
                     }
                     Thread.Sleep(PAINTTHREAD_TOUT);
                 }
