@@ -746,7 +746,8 @@ namespace QuameTix
                 foreach (DataGridViewRow row in this.dgv_signals.Rows)
                 {
                     row.Cells[internal_value].Value = "";
-                    row.Cells[external_value].Value = "";
+                    if (_externalProtocol != External_Protocol.DUMMY && _externalProtocol != External_Protocol.MBSROUTER)
+                        row.Cells[external_value].Value = "";
                 }
             }));
         }
@@ -835,14 +836,14 @@ namespace QuameTix
         /// <summary>
         /// Copies the current column visibility into the internal, external and extra XML lists by
         /// column name. Columns found in a list are updated, and new names are appended. The value
-        /// and priority columns, index 1 through _firstCols + 2, are skipped, while column 0 is
+        /// and priority columns, index 1 through _firstCols + 1, are skipped, while column 0 is
         /// always included.
         /// </summary>
         private void SaveColumnsConfiguration()
         {
             foreach (DataGridViewColumn col in this.dgv_signals.Columns)
             {
-                if (col.Index == 0 || col.Index > _firstCols + 2)
+                if (col.Index == 0 || col.Index >= _firstCols + 2)
                 {
                     if (col.Index < internalColsCount + _firstCols + 1)
                     {
@@ -1175,20 +1176,25 @@ namespace QuameTix
                     {
                         if (!cellArray[i].Updated)
                         {
-                            DataGridViewCell auxCell = dgv_signals[cellArray[i].ColIndex, cellArray[i].RowIndex];
-                            MarkDataGridViewCell auxMarkCell = auxCell as MarkDataGridViewCell;
-                            if (auxMarkCell != null)
+                            int colIdx = cellArray[i].ColIndex;
+                            int rowIdx = cellArray[i].RowIndex;
+                            this.BeginInvoke(new MethodInvoker(delegate
                             {
-                                // For a MarkDataGridViewCell the style is assigned back to the
-                                // cell before BackColor is set, so the colour lands on the mark
-                                // cell's own style.
-                                auxMarkCell.Style = auxCell.Style;
-                                auxMarkCell.Style.BackColor = JalvirixColors.DIAGNOSTIC_UPDATECELL;
-                            }
-                            else
-                            {
-                                auxCell.Style.BackColor = JalvirixColors.DIAGNOSTIC_UPDATECELL;
-                            }
+                                DataGridViewCell auxCell = dgv_signals[colIdx, rowIdx];
+                                MarkDataGridViewCell auxMarkCell = auxCell as MarkDataGridViewCell;
+                                if (auxMarkCell != null)
+                                {
+                                    // For a MarkDataGridViewCell the style is assigned back to the
+                                    // cell before BackColor is set, so the colour lands on the mark
+                                    // cell's own style.
+                                    auxMarkCell.Style = auxCell.Style;
+                                    auxMarkCell.Style.BackColor = JalvirixColors.DIAGNOSTIC_UPDATECELL;
+                                }
+                                else
+                                {
+                                    auxCell.Style.BackColor = JalvirixColors.DIAGNOSTIC_UPDATECELL;
+                                }
+                            }));
                             ChangeCellColorModel dato = cellArray[i];
                             dato.Updated = true;
                             cellArray[i] = dato;
@@ -1222,17 +1228,21 @@ namespace QuameTix
                     {
                         if (cellArray[i].Updated)
                         {
-                            DataGridViewCell auxCell = dgv_signals[cellArray[i].ColIndex, cellArray[i].RowIndex];
-                            MarkDataGridViewCell auxMarkCell = auxCell as MarkDataGridViewCell;
-                            if (auxMarkCell != null)
+                            ChangeCellColorModel restored = cellArray[i];
+                            this.BeginInvoke(new MethodInvoker(delegate
                             {
-                                auxMarkCell.Style = auxCell.Style;
-                                auxMarkCell.Style.BackColor = cellArray[i].OriginalColor;
-                            }
-                            else
-                            {
-                                auxCell.Style.BackColor = cellArray[i].OriginalColor;
-                            }
+                                DataGridViewCell auxCell = dgv_signals[restored.ColIndex, restored.RowIndex];
+                                MarkDataGridViewCell auxMarkCell = auxCell as MarkDataGridViewCell;
+                                if (auxMarkCell != null)
+                                {
+                                    auxMarkCell.Style = auxCell.Style;
+                                    auxMarkCell.Style.BackColor = restored.OriginalColor;
+                                }
+                                else
+                                {
+                                    auxCell.Style.BackColor = restored.OriginalColor;
+                                }
+                            }));
 
                             // The entry is removed inside the forward loop, so i is stepped back
                             // to avoid skipping the entry that shifts into slot i.
