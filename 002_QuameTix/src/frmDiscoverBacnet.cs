@@ -422,9 +422,8 @@ namespace QuameTix
 				SetControlProperties(b_devDiscover, true, true);
 				SetTextInLabel(b_devDiscover, "Discover");
 				SetTextInLabel(b_discoverAll, "Discover Selected Devices");
-				// Clears the stop flag and reopens the way for the next device once this pass
-				// ends.
-				_forceStop = false;
+				// Reopens the way for the next device once this pass ends. The stop flag stays set
+				// so a running multi-device pass sees it.
 				_canDiscoverNext = true;
 				ArrangeControls(false);
 			}
@@ -576,6 +575,8 @@ namespace QuameTix
 			if (_devices.Count == 0)
 			{
 				MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], "Please, select at least one BACnet Device", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
+				CreateHandlers();
+				EnableDisableComms(true);
 				return;
 			}
 			if (_isListening)
@@ -752,7 +753,10 @@ namespace QuameTix
 			if (b_devDiscover.Text == "Stop")
 				StopDiscover();
 			else
+			{
+				_forceStop = false;
 				PerformDiscover(dgv_bacDevices.SelectedRows[0].Index, true);
+			}
 		}
 
 		private void b_discoverAll_Click(object sender, EventArgs e)
@@ -949,6 +953,7 @@ namespace QuameTix
 				{
 					// The device index comes from the selected device row, so this needs exactly
 					// one selected row in dgv_bacDevices.
+					dgv_bacObjects.CommitEdit(DataGridViewDataErrorContexts.Commit);
 					SaveObjectInformation(dgv_bacDevices.SelectedRows[0].Index, selected[0].RowIndex, Convert.ToBoolean(dgv_bacObjects.CurrentCell.Value));
 				}
 				else
