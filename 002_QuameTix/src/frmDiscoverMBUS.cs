@@ -68,6 +68,11 @@ namespace QuameTix
             // drive the scan and discovery state in InfoReceived.
             _mComm.NewCommMessage += InfoReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            this.FormClosed += (sender, args) =>
+            {
+                _mComm.NewCommMessage -= InfoReceived;
+                _mComm.ConnectionLoss -= CommLossConnection;
+            };
             _scannedMeters = new List<MBUSScannedMeter>();
 
             this.dgv_registers.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.False;
@@ -875,7 +880,10 @@ namespace QuameTix
         #region Loads for Meter and registers                    
         private void clb_meters_SelectedIndexChanged(object sender, EventArgs e)
         {
-            LoadMeterInfo(clb_meters.SelectedIndex);
+            if (clb_meters.SelectedIndex != -1)
+            {
+                LoadMeterInfo(clb_meters.SelectedIndex);
+            }
         }
         private void LoadMeterInfo(int selectedIndex)
         {
@@ -1082,6 +1090,10 @@ namespace QuameTix
         private void b_scanStop_Click(object sender, EventArgs e)
         {
             _mComm.SendString("1MU:CMD:STOPBUSSCAN", true);
+            if (this.isDiscovering)
+            {
+                _mComm.SendString("1MU:CMD:STOPDISCOVER", true);
+            }
             this.ArrangeControls(false);
             this.isScanning = false;
             this.isDiscovering = false;
