@@ -36,6 +36,7 @@ namespace QuameTix
             _groupLimits = groupLimits;
             _mComm.NewCommMessage += InfoReceived;
             _mComm.ConnectionLoss += CommLossConnection;
+            this.FormClosed += (s, e) => { _mComm.NewCommMessage -= InfoReceived; _mComm.ConnectionLoss -= CommLossConnection; };
             _scannedGroups = new List<ScannedGroup>();
             _controller = controller;
             InitializeComponent();
@@ -257,6 +258,7 @@ namespace QuameTix
                 if (Convert.ToInt32(dgv_groups.Rows[i].Cells[1].Value.ToString().Substring(1)) - 1 == groupIdx)
                 {
                     group.idx = groupIdx;
+                    group.mnetAddr = groupIdx;
 
                     group.type = JalvirixME.GetModelIdxFromString(dgv_groups.Rows[i].Cells[3].Value.ToString());
 
