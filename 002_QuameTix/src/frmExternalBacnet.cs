@@ -701,7 +701,7 @@ namespace QuameTix
             else if (selectedNode.Parent != null && !autoCheckNode)
             {
                 // A cascaded check counts each child. The flag is true only when the counter
-                // reaches the child count minus one. Example: with 4 children, the third counted
+                // reaches the child count. Example: with 4 children, the fourth counted
                 // child raises true and the others raise false.
                 updateNodeCounter++;
                 int i = selectedNode.Index;
@@ -709,7 +709,7 @@ namespace QuameTix
                 device.enabled = tv_devices.GetChecked(selectedNode) == TriStateTreeView.CheckState.Checked;
                 _devices[i] = device;
 
-                if (updateNodeCounter == selectedNode.Parent.Nodes.Count - 1)
+                if (updateNodeCounter == selectedNode.Parent.Nodes.Count)
                 {
                     modifyEvent(_devices[i], new MyEventArgs(i, true));
                 }
@@ -718,7 +718,7 @@ namespace QuameTix
                     modifyEvent(_devices[i], new MyEventArgs(i, false));
                 }
             }
-            else if (selectedNode.Parent == null && !autoCheckNode)
+            else if (selectedNode.Parent == null && !autoCheckNode && tv_devices.GetChecked(selectedNode) != TriStateTreeView.CheckState.Indeterminate)
             {
                 updateNodeCounter = 0;
             }
