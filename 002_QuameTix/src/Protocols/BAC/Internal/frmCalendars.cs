@@ -206,6 +206,10 @@ namespace QuameTix.Protocols.BAC.Internal
             // Cleared before the new calendar loads, so entry selection changes during the load do
             // not write the old entry into the new calendar.
             needSaveEntry = false;
+            if (lb_calendars.SelectedIndex == -1)
+            {
+                return;
+            }
             LoadCalendarInformation(lb_calendars.SelectedIndex);
             // Must be set before selecting an entry below, because LoadCalEntryInformation reads
             // this field.
@@ -359,6 +363,11 @@ namespace QuameTix.Protocols.BAC.Internal
             if (needSaveEntry)
             {
                 SaveCurrentEntry(currentSelectedEntry);
+            }
+
+            if (lb_calEntries.SelectedIndex == -1)
+            {
+                return;
             }
 
             currentSelectedEntry = lb_calEntries.SelectedIndex;
