@@ -167,9 +167,8 @@ namespace QuameTix
         }
 
         /// <summary>
-        /// Each non-wildcard field is compared on its own against the matching component of the
-        /// start and end dates, and any field outside that span rejects the entry. Wildcard fields
-        /// never reject.
+        /// The year is compared with the start and end years, then a day in the view must match the
+        /// set year, month and day. Wildcard fields never reject.
         /// </summary>
         internal bool CheckIntersect(DateTime dateViewStart, DateTime dateViewEnd)
         {
@@ -180,19 +179,20 @@ namespace QuameTix
                     return false;
                 }
             }
-            if (month != 255)
+            if (month != 255 || day != 255)
             {
-                if((dateViewStart.Month > month) || (dateViewEnd.Month < month))
+                for (DateTime d = dateViewStart.Date; d <= dateViewEnd.Date; d = d.AddDays(1))
                 {
-                    return false;
+                    if ((year == 255 || d.Year == year) && (month == 255 || d.Month == month) && (day == 255 || d.Day == day))
+                    {
+                        return true;
+                    }
+                    if (d == dateViewEnd.Date)
+                    {
+                        break;
+                    }
                 }
-            }
-            if (day != 255)
-            {
-                if((dateViewStart.Day > day) || (dateViewEnd.Day < day))
-                {
-                    return false;
-                }
+                return false;
             }
             //If we've got here, then it passes the test.
             return true;
