@@ -242,5 +242,28 @@ namespace QuameTix.Tests.Bacnet
             DataGridViewCellCollection cells = rows[rows.Count - 1].Cells;
             Assert.Equal(new[] { "0", "4: BO", "5" }, new[] { cells[offset + client.COL_DEVINDEX].Value, cells[offset + client.COL_TYPE].Value, cells[offset + client.COL_INSTANCE].Value }.Select(Convert.ToString));
         }
+
+        [Fact]
+        public void Exception_date_opened_in_its_picker_and_saved_keeps_the_stored_date()
+        {
+            BacExceptionEvent exception = new BacExceptionEvent
+            {
+                Name = "Exception_1", Type = ExceptionType.DATE, ExceptionPriority = 16,
+                SingleDate = new BacnetDateEntry("15/12/2024/Sunday"), DateFrom = new BacnetDateEntry("15/12/2024/*"), DateTo = new BacnetDateEntry("15/12/2024/*"),
+                Month = 255, WeekMonth = 255, WeekDay = 255, CalendarId = -1,
+                TimeValues = new List<BacTimeValue> { new BacTimeValue { StartHour = 10, FinishHour = 11, HasEndTime = true, Value = 5 } }
+            };
+            using (frmCalItemSettings form = new frmCalItemSettings(exception, 0, 0, new List<BACCalendar>()))
+            {
+                form.Show();
+                QuameTix.Forms.Controls.DatePicker.AdvancedDatePicker picker = Control<QuameTix.Forms.Controls.DatePicker.AdvancedDatePicker>(form, "dtp_excDate");
+                picker.Controls.OfType<Button>().Single().PerformClick();
+                global::DatePicker.frmDatePicker popup = form.OwnedForms.OfType<global::DatePicker.frmDatePicker>().Single();
+                Assert.Equal(new DateTime(2024, 12, 15), popup.cmb_Cal.Value.Date);
+                popup.AcceptButton.PerformClick();
+                Call(form, "b_save_Click");
+                Assert.Equal("15/12/2024/Sunday", form._exception.SingleDate.ToDateTimeString());
+            }
+        }
     }
 }
