@@ -52,5 +52,30 @@ namespace QuameTix.Tests.DatePicker
             });
             Assert.Equal("*/12/*/*", text);
         }
+
+        [Fact]
+        public void Empty_text_opens_with_every_field_any_and_saves_them_as_stars()
+        {
+            string text = EditAndSave("", popup =>
+            {
+                Assert.False(popup.daysEnabled || popup.monthsEnabled || popup.yearsEnabled || popup.weekDayEnabled);
+            });
+            Assert.Equal("*/*/*/*", text);
+        }
+
+        [Fact]
+        public void Full_date_saved_under_a_culture_with_dots_keeps_the_slashes()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("15/12/2024/Sunday", EditAndSave("15/12/2024/Sunday", popup => { }));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
