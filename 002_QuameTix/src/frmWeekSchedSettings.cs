@@ -140,9 +140,9 @@ namespace QuameTix
             // This sorts a copy, so the order of _timeValues and of the list box stays as the user
             // entered it.
             List<TimeValue> tvOrdered = new List<TimeValue>(_timeValues.ToList());
-            // Slots are ordered by start hour only, and then each slot is compared with the next
-            // one in that order.
-            tvOrdered = tvOrdered.OrderBy(x => x.startHour).ToList();
+            // Slots are ordered by start hour and then start minute, and then each slot is
+            // compared with the next one in that order.
+            tvOrdered = tvOrdered.OrderBy(x => x.startHour).ThenBy(x => x.startMinute).ToList();
             for (int i = 0; i < tvOrdered.Count; i++)
             {
                 // Each slot must not end before it starts. Only hours and minutes are compared, so
