@@ -102,7 +102,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             List<BacTimeValue> timeValueList = new List<BacTimeValue>();
 
-            for (int n = xblTimeValueList.Count - 1; n >= xblTimeValueList.Count; n--)
+            for (int n = xblTimeValueList.Count - 1; n >= 0; n--)
             {
                 if (n == 0)
                 {
@@ -163,7 +163,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         c.StartMinute = xblTimeValueList[i].StartMinute;
                         c.Value = xblTimeValueList[i].Value;
                         c.FinishHour = 23;
-                        c.FinishMinute = 29;
+                        c.FinishMinute = 59;
                         c.FinishSecond = 0;
                         timeValueList.Add(c);
                     }
@@ -274,8 +274,10 @@ namespace QuameTix.Protocols.BAC.Internal
                     {
                         byte[] value = new byte[4];
                         Buffer.BlockCopy(rawContent, 1, value, 0, 4);
-                        // The calendar id is read with BitConverter in host byte order, not
-                        // reversed like the time-value floats.
+                        // The calendar id is stored big-endian, so it is only reversed on a
+                        // little-endian machine.
+                        if (BitConverter.IsLittleEndian)
+                            Array.Reverse(value);
                         ex.CalendarId = BitConverter.ToInt32(value, 0);
                         ex.SingleDate = new BacnetDateEntry();
                         ex.DateFrom = new BacnetDateEntry();
