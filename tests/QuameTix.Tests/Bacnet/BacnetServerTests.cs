@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using ClosedXML.Excel;
@@ -116,6 +118,79 @@ namespace QuameTix.Tests.Bacnet
             BacBDTObject entry = ((InternalBacNet)TestSupport.OpenProject(path).GetInternalProtocol())._BDTTable[1];
             Assert.Equal(new object[] { true, "10.0.0.7", 47808, "255.255.255.255", "Peer BBMD" }, new object[] { entry.Enabled, entry.Ip, entry.Port, entry.Mask, entry.Description });
             File.Delete(path);
+        }
+    
+
+        private static JalvirixProject KnxProject()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "bacxbl_" + Guid.NewGuid().ToString("N") + ".ibmaps");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "BACnet Server - KNX.tmpl"), path);
+            JalvirixProject project = TestSupport.OpenProject(path);
+            File.Delete(path);
+            return project;
+        }
+
+        private static void Click(object form, string method)
+        {
+            form.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { form, EventArgs.Empty });
+        }
+
+        /// <summary>The XBL the project sends to the device, as the send job builds it.</summary>
+        private static XblNode SentXbl(JalvirixProject project)
+        {
+            Assert.True(project.PreXBLActions(out string message), message);
+            Assert.True(((InternalBacNet)project.GetInternalProtocol()).CreateInternalXBLNode(out XblNode node, out message), message);
+            return node;
+        }
+
+        [Fact]
+        public void A_calendar_date_of_any_year_is_sent_to_the_device_with_the_any_year_byte()
+        {
+            JalvirixProject project = KnxProject();
+            InternalBacNet server = (InternalBacNet)project.GetInternalProtocol();
+            using (frmCalendars form = new frmCalendars(server._calendars, 64))
+            {
+                Click(form, "b_addCalendar_Click");
+                Click(form, "b_addEntry_Click");
+                server._calendars = form.Calendars;
+            }
+            server._calendars[0].CalEntries[0].SingleDate = new BacnetDateEntry("25/12/*/*");
+
+            XblArray objects = (XblArray)((XblNode)SentXbl(project).Items.Single(x => x.tagId == 7)).Items[0];
+            byte[] calendarId = BitConverter.GetBytes(XBLParser.ReverseBytes((uint)server._calendars[0].ObjectID));
+            byte[] entry = objects.items.Single(item => item != null && item[0].rawContent.Take(4).SequenceEqual(calendarId))[1].rawContent;
+            // Type single date, then year (255 = any year), month, day.
+            Assert.Equal(new byte[] { 0, 255, 12, 25 }, entry.Take(4).ToArray());
+        }
+
+        [Fact]
+        public void A_weekly_value_without_end_time_read_back_from_the_device_lasts_to_the_end_of_the_day()
+        {
+            JalvirixProject project = KnxProject();
+            InternalBacNet server = (InternalBacNet)project.GetInternalProtocol();
+            using (frmSchedulers form = new frmSchedulers(server._schedules, server._bacObjects, server._calendars, 64))
+            {
+                Click(form, "b_addScheduler_Click");
+                server._schedules = new List<BacSchedule> { form.Schedules[0] };
+            }
+            server._schedules[0].WeekSchedule.WeekTimeValues[0].Add(new BacTimeValue { StartHour = 8, HasEndTime = false, FinishHour = 23, FinishMinute = 59, Value = 21.5f });
+
+            server.UpdateBACNetParametersFromXBL(SentXbl(project));
+
+            BacTimeValue received = Assert.Single(server._schedules[0].WeekSchedule.WeekTimeValues[0]);
+            Assert.Equal(new object[] { 8, 0, 23, 59, 21.5f }, new object[] { received.StartHour, received.StartMinute, received.FinishHour, received.FinishMinute, received.Value });
+        }
+
+        [Fact]
+        public void An_imported_row_with_a_too_long_name_and_an_unknown_type_is_refused()
+        {
+            InternalBacNet server = new InternalBacNet(false);
+            DataGridViewRow row = new DataGridViewRow();
+            foreach (string value in new[] { "1", "True", "", new string('N', 80), "Pump", "1", "-", "-", "-", "-", "-", "-" })
+                row.Cells.Add(new DataGridViewTextBoxCell { Value = value });
+
+            Assert.Equal(RowValidation.ERROR_FORMAT, server.CheckThisExcelRow(row, out _, out int column));
+            Assert.Equal(server.COL_BACTYPE, column);
         }
     }
 }
