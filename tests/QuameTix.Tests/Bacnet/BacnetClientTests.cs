@@ -109,5 +109,31 @@ namespace QuameTix.Tests.Bacnet
             page.cb_networkRole.SelectedIndex = 2;
             return page;
         }
+
+        [Fact]
+        public void Ticking_or_unticking_the_devices_root_marks_the_client_project_as_changed_once_the_last_device_is_set()
+        {
+            JalvirixProject project = TestSupport.OpenProject(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - BACnet Client.tmpl"));
+            using (Form window = new Form())
+            {
+                frmExternalBacnet page = ShowBbmdPage(project, window);
+                Button add = (Button)page.Controls.Find("b_addDevice", true)[0];
+                page.nb_devToAdd.Value = 1;
+                add.PerformClick();
+                int changes = 0;
+                project.UpdateNeedSave += (sender, e) => changes++;
+
+                page.tv_devices.SetChecked(page.tv_devices.Nodes[0], TriStateTreeView.CheckState.Unchecked);
+                Assert.Equal(1, changes);
+
+                page.nb_devToAdd.Value = 2;
+                add.PerformClick();
+                page.tv_devices.SetChecked(page.tv_devices.Nodes[0], TriStateTreeView.CheckState.Checked);
+                changes = 0;
+                page.tv_devices.SetChecked(page.tv_devices.Nodes[0], TriStateTreeView.CheckState.Unchecked);
+                Assert.Equal(1, changes);
+                Assert.Equal(3, page.tv_devices.Nodes[0].Nodes.Count);
+            }
+        }
     }
 }
