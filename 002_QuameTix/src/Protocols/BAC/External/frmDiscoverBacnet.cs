@@ -1379,6 +1379,7 @@ namespace QuameTix.Protocols.BAC.External
                 {
                     // For a single-cell toggle, the new value is read from CurrentCell. The device
                     // row is taken from the selected device row.
+                    dgv_bacObjects.CommitEdit(DataGridViewDataErrorContexts.Commit);
                     SaveObjectInformation(dgv_bacDevices.SelectedRows[0].Index, selected[0].RowIndex,
                         Convert.ToBoolean(dgv_bacObjects.CurrentCell.Value));
                 }
