@@ -149,5 +149,27 @@ namespace QuameTix.Tests.Knx
             Assert.False(new ExternalKnx(false).ExtractRowsFromKnxProj(path, "MS", ref rows));
             Assert.Empty(rows);
         }
+
+        [Fact]
+        public void A_flag_that_the_project_turns_off_on_an_object_is_imported_off()
+        {
+            Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "knxtest"));
+            string path = Path.Combine(Path.GetTempPath(), "knxtest", "knxtest-flags.knxproj");
+            File.Delete(path);
+            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            {
+                AddEntry(zip, "knx_master.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><KNX />");
+                AddEntry(zip, "M-0083/M-0083_A-0001.xml", Catalog);
+                // The catalog enables the switch's write flag; the project turns it off.
+                AddEntry(zip, "P-0001/0.xml", ProjectData.Replace("DatapointType=\"DPST-1-1\"", "DatapointType=\"DPST-1-1\" WriteFlag=\"Disabled\""));
+                AddEntry(zip, "P-0001/Project.xml", ProjectInfo);
+            }
+            List<DataGridViewRow> rows = null;
+
+            Assert.True(new ExternalKnx(false).ExtractRowsFromKnxProj(path, "MS", ref rows));
+
+            Assert.Equal("Switch", rows[0].Cells[4].Value);
+            Assert.Equal(new object[] { " ", "T", " ", " ", " " }, new[] { rows[0].Cells[9].Value, rows[0].Cells[10].Value, rows[0].Cells[11].Value, rows[0].Cells[12].Value, rows[0].Cells[13].Value });
+        }
     }
 }
