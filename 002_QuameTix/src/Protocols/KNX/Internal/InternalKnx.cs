@@ -351,6 +351,10 @@ namespace QuameTix.Protocols.KNX.Internal
         {
             string[] dataSplit;
             string[] lines = File.ReadAllLines(signalsFile, Encoding.Default);
+            if (tcpNodes == null)
+            {
+                tcpNodes = new List<MbmTcpNode>();
+            }
             int numberObj = Convert.ToInt32(lines[2].Split('=')[1]);
 
             // TCP lists start their data one line later and one field further right than RTU
@@ -378,7 +382,6 @@ namespace QuameTix.Protocols.KNX.Internal
                     isError = true;
 
                 int slaveIndex = -1;
-                // tcpNodes must not be null, because Count is read without a check.
                 bool sanity = int.TryParse(dataSplit[2], out slaveIndex) && (nodeIndex - 1) < tcpNodes.Count;
                 bool indexFound = false;
                 if (sanity)
@@ -579,9 +582,8 @@ namespace QuameTix.Protocols.KNX.Internal
             XmlNode defaultGANode = node.SelectSingleNode("DefaultGA");
             if (defaultGANode != null)
             {
-                // The DefaultGA node is passed to subscribers, who are expected to be attached
-                // when it exists.
-                ParseDefaultGANode(defaultGANode, new EventArgs());
+                // The DefaultGA node is passed to subscribers, if any are attached.
+                ParseDefaultGANode?.Invoke(defaultGANode, new EventArgs());
             }
         }
 
@@ -1565,7 +1567,7 @@ namespace QuameTix.Protocols.KNX.Internal
             id = _enabledKnxObjects[address].ConfigID;
             // A value of "f" or an empty value is reported as 255. Otherwise only the part before
             // the first ';' is parsed.
-            if (dataSplit[1] == "f" || dataSplit[1] == "")
+            if (dataSplit[1].Split(';')[0] == "f" || dataSplit[1].Split(';')[0] == "")
             {
                 value = 255;
             }
