@@ -834,12 +834,15 @@ namespace QuameTix.Protocols.BAC.Internal
 
         /// <summary>
         /// Rows that point past the TCP node list, have a non-numeric Modbus address, or are marked
-        /// as comms results in column 3 are skipped. tcpNodes must not be null, since the code
-        /// reads its Count.
+        /// as comms results in column 3 are skipped.
         /// </summary>
         public void ParseObjectsFromModbusTCPProject(string signalsFile, List<MbmTcpNode> tcpNodes = null)
         {
             string[] fileContent = System.IO.File.ReadAllLines(signalsFile, System.Text.Encoding.Default);
+            if (tcpNodes == null)
+            {
+                tcpNodes = new List<MbmTcpNode>();
+            }
             int bufferAddress = Convert.ToInt32(fileContent[2].Split(new char[] { '=' })[1]);
             for (int i = 5; i < fileContent.Length; i++) // Discard file header
             {
