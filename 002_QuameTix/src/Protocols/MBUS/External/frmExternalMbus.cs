@@ -625,10 +625,10 @@ namespace QuameTix.Protocols.MBUS.External
             else if ((e.Node.Parent != null) && (autoCheckNode == false))
             {
                 // Other changes on a meter are counted. The change that brings the counter to the
-                // number of meters minus one is sent with true, and the rest with false. Example:
-                // with 4 meters, that is the third counted change.
+                // number of meters is sent with true, and the rest with false. Example:
+                // with 4 meters, that is the fourth counted change.
                 updateNodeCounter++;
-                if (updateNodeCounter == e.Node.Parent.Nodes.Count - 1)
+                if (updateNodeCounter == e.Node.Parent.Nodes.Count)
                 {
                     MbusDevice dev = new MbusDevice(_devicesList[e.Node.Index]);
                     dev.Enabled = (tv_devices.GetChecked(e.Node) == TriStateTreeView.CheckState.Checked);
@@ -643,9 +643,10 @@ namespace QuameTix.Protocols.MBUS.External
                     evArgs(dev, new MyEventArgs(false));
                 }
             }
-            else if ((e.Node.Parent == null) && (autoCheckNode == false))
+            else if ((e.Node.Parent == null) && (autoCheckNode == false) && (tv_devices.GetChecked(e.Node) != TriStateTreeView.CheckState.Indeterminate))
             {
-                // A change on the root node restarts the count.
+                // A change on the root node restarts the count, except the root turning
+                // indeterminate in the middle of a cascade.
                 updateNodeCounter = 0;
             }
         }
