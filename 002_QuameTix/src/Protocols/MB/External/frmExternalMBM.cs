@@ -571,11 +571,11 @@ namespace QuameTix.Protocols.MB.External
                         modifyDevice.Enabled = tv_devices.GetChecked(e.Node) == TriStateTreeView.CheckState.Checked;
                         rtuDevicesList[e.Node.Index] = modifyDevice;
 
-                        // The batch is treated as finished when the counter reaches one less than
-                        // the number of siblings, so only that call passes true and the earlier
-                        // ones pass false. The counter is reset to zero when a root node's check
-                        // changes.
-                        if (updateNodeCounter == e.Node.Parent.Nodes.Count - 1)
+                        // The batch is treated as finished when the counter reaches the number of
+                        // siblings, so only that call passes true and the earlier ones pass false.
+                        // The counter is reset to zero when a root node's check changes, except
+                        // when the root turns indeterminate in the middle of a cascade.
+                        if (updateNodeCounter == e.Node.Parent.Nodes.Count)
                             handler(modifyDevice, new MyEventArgs(true));
                         else
                             handler(modifyDevice, new MyEventArgs(false));
@@ -586,13 +586,13 @@ namespace QuameTix.Protocols.MB.External
                         modifyDevice.Enabled = tv_devices.GetChecked(e.Node) == TriStateTreeView.CheckState.Checked;
                         tcpNodes[_NodeIndex - 1].ContainedDevices[e.Node.Index] = modifyDevice;
 
-                        if (updateNodeCounter == e.Node.Parent.Nodes.Count - 1)
+                        if (updateNodeCounter == e.Node.Parent.Nodes.Count)
                             handler(modifyDevice, new MyEventArgs(true));
                         else
                             handler(modifyDevice, new MyEventArgs(false));
                     }
                 }
-                else if (e.Node.Parent == null && !autoCheckNode)
+                else if (e.Node.Parent == null && !autoCheckNode && tv_devices.GetChecked(e.Node) != TriStateTreeView.CheckState.Indeterminate)
                     updateNodeCounter = 0;
             }
         }
