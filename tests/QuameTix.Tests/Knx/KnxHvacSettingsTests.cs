@@ -75,5 +75,21 @@ namespace QuameTix.Tests.Knx
                 Assert.True(form.cb_tempSensorEnabled.Checked);
             }
         }
-    }
+    
+        [Fact]
+        public void A_physical_address_typed_as_one_number_above_32767_is_saved_as_typed()
+        {
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - Hitachi.tmpl");
+            JalvirixProject project = TestSupport.OpenProject(path);
+            using (frmInternalKNX_HVAC form = (frmInternalKNX_HVAC)project.LoadInternalForm())
+            {
+                project.LoadInternalConfigOptions(form);
+                form.tb_physicalAddress.Text = "40000";
+                form.ValidateChildren();
+            }
+            XmlDocument read = new XmlDocument();
+            read.Load(path);
+            Assert.Equal("40000", TestSupport.SaveProject(project, read).SelectSingleNode("/Project/InternalProtocol/IndAddress").InnerText);
+        }
+}
 }
