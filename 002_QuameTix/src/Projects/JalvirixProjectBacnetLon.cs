@@ -1520,10 +1520,10 @@ namespace QuameTix.Projects
             if (groups.Any())
             {
                 // With automatic names, a repeated Name is an error only when the Prefix is also
-                // repeated among the duplicates.
+                // repeated.
                 if (mInternal.autoBacName)
                 {
-                    var prefixGroups = groups.GroupBy(s => s.Prefix)
+                    var prefixGroups = enabledBACObj.GroupBy(s => new { s.Name, s.Prefix })
                         .SelectMany(grp => grp.Skip(1));
                     if (prefixGroups.Any())
                     {
@@ -1603,6 +1603,7 @@ namespace QuameTix.Projects
             catch (Exception ex)
             {
                 JalvirixLog.WriteError("CheckObjects", ex);
+                firstError = enabledBACObj[0].ConfigID;
                 return "Unable to generate enabled objects collection. Please, check indexes are properly ordered.";
             }
         }
