@@ -673,10 +673,7 @@ namespace QuameTix.Projects
                 }
                 if (line.EndsWith("\n") || line.EndsWith("\r"))
                 {
-                    // If a second line break is still there, two characters are removed. For
-                    // "x\r\n", the first step gives "x\r", and this step then gives "" and drops
-                    // the last real character too.
-                    line = line.Substring(0, line.Length - 2);
+                    line = line.Substring(0, line.Length - 1);
                 }
                 if (line.StartsWith("0"))
                 {//BACnet answer
