@@ -1049,8 +1049,8 @@ namespace QuameTix
                 if (mInternal.autoBacName)
                 {
                     // With automatic names, a repeated name is an error only when the prefix also
-                    // repeats among the duplicates.
-                    IEnumerable<BACNetSrvObject> repeatedPrefixName = repeatedNames.GroupBy(s => s.prefix).SelectMany(grp => grp.Skip(1));
+                    // repeats.
+                    IEnumerable<BACNetSrvObject> repeatedPrefixName = bacObjects.GroupBy(s => new { s.name, s.prefix }).SelectMany(grp => grp.Skip(1));
                     if (repeatedPrefixName.Count() > 0)
                     {
                         firstError = repeatedPrefixName.ElementAt(0).configID;
