@@ -843,11 +843,11 @@ namespace QuameTix
 
             if (duplicated.Count() > 0)
             {
-                // With automatic naming, a repeated name is an error only if two of the duplicates
-                // also share a prefix.
+                // With automatic naming, a repeated name is an error only if the repeats also
+                // share a prefix.
                 if (mInternal.autoBacName)
                 {
-                    var duplicated_with_prefix = duplicated.GroupBy(s => s.prefix)
+                    var duplicated_with_prefix = ebo.GroupBy(s => new { s.name, s.prefix })
                     .SelectMany(grp => grp.Skip(1));
                     if (duplicated_with_prefix.Count() > 0)
                     {
