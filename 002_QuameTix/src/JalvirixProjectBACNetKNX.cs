@@ -1937,7 +1937,7 @@ namespace QuameTix
                 if (mInternal.autoBacName)
                 {
                     // Ignore if they are different prefixes
-                    var duplicatedBACPrefix = duplicatedBACName.GroupBy(s => s.prefix)
+                    var duplicatedBACPrefix = bacObjectsActive.GroupBy(s => new { s.name, s.prefix })
                                          .SelectMany(grp => grp.Skip(1));
                     if (duplicatedBACPrefix.Count() > 0)
                     {
