@@ -198,5 +198,56 @@ namespace QuameTix.Tests.Hvac
             Assert.Equal("Hall", reopened.mExternal._unitList[1].description);
             Assert.Equal(project.mInternal._knxObjects.Select(x => x.AllowedValues), reopened.mInternal._knxObjects.Select(x => x.AllowedValues));
         }
+
+        [Fact]
+        public void Bacnet_fujitsu_indoor_unit_from_a_scan_shows_its_horizontal_airflow_status_with_the_states_of_its_setting()
+        {
+            string template = Path.Combine(Templates, "BACnet Server - Fujitsu VRF.tmpl");
+            JalvirixProjectBacnetFj project = Assert.IsType<JalvirixProjectBacnetFj>(TestSupport.OpenProject(template));
+            ExternalFj external = (ExternalFj)typeof(JalvirixProjectBacnetFj).GetField("mExternal", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(project);
+            List<FjAirUnit> units = new List<FjAirUnit>
+            {
+                new FjAirUnit { idx = 0, enabled = true, refrigID = 1, unitID = 3, isIndoor = true, description = "Hall", extraParameters = external.defAirUnit.LoadDefaultParams() },
+            };
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                Raise(form, "InitializeUnits", units, EventArgs.Empty);
+            }
+
+            AssertChecked(project);
+            // The status reads back the positions the setting writes: both use the same state table.
+            XmlDocument saved = Save(project, template);
+            string setting = saved.SelectSingleNode("//BACnetObject[BACName='IU_01_03_AirFlowDirHZ_Setting']/LUT").InnerText;
+            Assert.Equal(setting, saved.SelectSingleNode("//BACnetObject[BACName='IU_01_03_AirFlowDirHZ_Status']/LUT").InnerText);
+        }
+
+        [Fact]
+        public void Bacnet_panasonic_unit_from_a_scan_shows_not_allow_for_0_on_its_allow_signals()
+        {
+            string template = Path.Combine(Templates, "BACnet Server - Panasonic.tmpl");
+            JalvirixProjectBACnetPA project = Assert.IsType<JalvirixProjectBACnetPA>(TestSupport.OpenProject(template));
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                form.Show();
+                PALine line = new PALine(project.mExternal._linesList[0]);
+                line.unitsList = new List<PAUnit>
+                {
+                    new PAUnit { idx = 0, enabled = true, type = PAUnitType.VRF, outdoorUnit = 0, indoorUnit = 0, isMaster = true, description = "" },
+                };
+                ((frmExternalPA)form).InitializeLinesArray(new List<PALine> { line });
+                ((frmExternalPA)form).FillLinesTreeView();
+                Raise(form, "InitializePALine", line, new MyEventArgs());
+            }
+
+            var allow = project.mInternal._bacObjects.First(x => x.Name.Contains("Allow On/Off from RC_S"));
+            // 0 is "Not allow" and 1 "Allow", as the signal's allowed values say.
+            Assert.Equal("Not allow", project.mInternal._binaryStateValues[allow.LutIndex].InactiveText);
+            Assert.Equal("Allow", project.mInternal._binaryStateValues[allow.LutIndex].ActiveText);
+            AssertChecked(project);
+        }
     }
 }
