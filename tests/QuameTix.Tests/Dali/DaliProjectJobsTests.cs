@@ -140,5 +140,21 @@ namespace QuameTix.Tests.Dali
             Assert.Equal(2, kept.sceneIndex);
             Assert.Equal(40, kept.percent);
         }
+
+        [Fact]
+        public void BacnetDaliBroadcastFadeTimeAndFadeRatePointsDriveTheirOwnDaliCommands()
+        {
+            XmlDocument template = Template("BACnet Server - DALI");
+            AddUnit(template, 0, DaliTypeEcg.LED, 0, "");
+            XmlDocument saved = TestSupport.SaveProject(Assert.IsType<JalvirixProjectBacnetDali>(Open(template)), template);
+
+            // The broadcast commands of the DALI line: 136 stores the fade time, 137 the fade rate.
+            foreach (var (name, command) in new[] { ("Set Fade Time", "136"), ("Set Fade Rate", "137") })
+            {
+                XmlNode point = saved.SelectNodes("//BACnetObject").Cast<XmlNode>().Single(n => n["BACName"].InnerText.StartsWith("B") && n["BACName"].InnerText.EndsWith(name));
+                XmlNode signal = saved.SelectSingleNode("Project/ExternalProtocol/Signals/Signal[idxConfig='" + point["idxConfig"].InnerText + "']");
+                Assert.Equal(command, signal["SignalIndex"].InnerText);
+            }
+        }
     }
 }
