@@ -415,7 +415,7 @@ namespace QuameTix.Projects
         /// </summary>
         private Int32 GetSignalsToAddBI(DaliBinaryInput bi)
         {
-            return SIG_DALI_SET_FADETIME;
+            return SIG_DALI_RECALL_MAXLEVEL;
         }
 
         #endregion
