@@ -199,7 +199,7 @@ namespace QuameTix
                     case 131: return "9.001: temperature (C)";
                     // Cases 133 and 132 are listed out of order. A switch matches on value, so the
                     // order has no effect, but anyone adding cases should keep the numbers unique.
-                    case 133: return "1.005: alarm";
+                    case 133: return "1.015: reset";
                     case 132: return "1.005: alarm";
                     default: return "";
                 }
