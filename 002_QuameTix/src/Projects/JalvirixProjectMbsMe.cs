@@ -1987,7 +1987,7 @@ namespace QuameTix.Projects
             }
             else if(columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                allowMultichange = mExternal.CheckColumnMultiselect(columnIndex);
+                allowMultichange = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return allowMultichange;
         }
@@ -2150,8 +2150,7 @@ namespace QuameTix.Projects
             mOperations.Add(JalvirixConversion.CreateConversion(7, ConversionType.LUT_REMAP, 5, 0, 0, 0));
             mOperations.Add(JalvirixConversion.CreateConversion(8, ConversionType.LUT_REMAP, 6, 0, 0, 0));
             mOperations.Add(JalvirixConversion.CreateConversion(9, ConversionType.LUT_REMAP, 7, 0, 0, 0));
-            // This entry passes 0 as its first argument where the sequence would suggest 10.
-            mOperations.Add(JalvirixConversion.CreateConversion(0, ConversionType.LUT_REMAP, 8, 0, 0, 0));
+            mOperations.Add(JalvirixConversion.CreateConversion(10, ConversionType.LUT_REMAP, 8, 0, 0, 0));
             mOperations.Add(JalvirixConversion.CreateConversion(11, ConversionType.LUT_REMAP, 9, 0, 0, 0));
 
 
