@@ -1,5 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using QuameTix.Projects;
+using QuameTix.Protocols.DALI;
+using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.KNX;
 using QuameTix.Protocols.KNX.Internal;
 using Xunit;
@@ -62,6 +69,22 @@ namespace QuameTix.Tests.Knx
                 Assert.False(knx.AutoEnumGroupAddresses(1, 1, 3, grid.SelectedCells, 0));
                 Assert.Equal("1/2/3", knx._knxObjects[0].SendingGA.AddressString);
             }
+        }
+
+        [Fact]
+        public void Broadcast_fade_time_and_fade_rate_of_a_dali_port_reach_their_own_dali_commands()
+        {
+            JalvirixProjectKnxDali project = Assert.IsType<JalvirixProjectKnxDali>(
+                TestSupport.OpenProject(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "KNX - DALI.tmpl")));
+            project.RecreateSignals(project.HeaderVersion);
+            List<KnxComObject> knx = ((InternalKnx)project.GetInternalProtocol())._knxObjects;
+            List<DaliObject> dali = ((ExternalDali)typeof(JalvirixProjectKnxDali).GetField("mExternal", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(project))._dlObjects;
+
+            // DALI command 136 stores the fade time and 137 the fade rate, as for a gear and a group.
+            int fadeTime = dali.FindIndex(x => x.type == DaliSignalType.BDCAST && x.signalIndex == 136);
+            int fadeRate = dali.FindIndex(x => x.type == DaliSignalType.BDCAST && x.signalIndex == 137);
+            Assert.StartsWith("Set Fade Time", knx[fadeTime].Description);
+            Assert.StartsWith("Set Fade Rate", knx[fadeRate].Description);
         }
     }
 }
