@@ -1,4 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using System.Xml;
+using QuameTix.Projects;
+using QuameTix.Protocols.DALI;
+using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.Internal;
 using Xunit;
@@ -52,6 +59,24 @@ namespace QuameTix.Tests.Modbus
 
             Assert.True(slave.CheckAllowedValue(InternalMbs._COL_BIT, "15", out message, out error));
             Assert.False(slave.CheckAllowedValue(InternalMbs._COL_BIT, "16", out message, out error));
+        }
+
+        [Fact]
+        public void Binary_input_removed_from_a_dali_port_takes_its_signals_with_it()
+        {
+            JalvirixProjectMbsDali project = Assert.IsType<JalvirixProjectMbsDali>(
+                TestSupport.OpenProject(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "Modbus Slave - DALI.tmpl")));
+            ExternalDali dali = (ExternalDali)typeof(JalvirixProjectMbsDali).GetField("mExternal", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(project);
+            // As the binary inputs form of port 0 passes its inputs on to the project.
+            MethodInfo setInputs = typeof(JalvirixProjectMbsDali).GetMethod("InitializeBinaryInputs", BindingFlags.Instance | BindingFlags.NonPublic);
+            int before = dali._dlObjects.Count;
+
+            setInputs.Invoke(project, new object[] { new List<DaliBinaryInput> { new DaliBinaryInput { index = 0 }, new DaliBinaryInput { index = 1 } }, new MyEventArgs(0) });
+            setInputs.Invoke(project, new object[] { new List<DaliBinaryInput> { new DaliBinaryInput { index = 0 } }, new MyEventArgs(0) });
+
+            // Only input 0 keeps its 19 signals.
+            Assert.Equal(before + 19, dali._dlObjects.Count);
+            Assert.DoesNotContain(dali._dlObjects, x => x.biIndex == 1);
         }
     }
 }
