@@ -616,6 +616,7 @@ namespace QuameTix
                 case DALITypeECG.FLUORESCENT:
                     p_emergLights.Visible = false;
                     p_ledModules.Visible = false;
+                    p_fluorescent.Visible = true;
                     break;
                 case DALITypeECG.LED:
                     p_emergLights.Visible = false;
