@@ -161,5 +161,26 @@ namespace QuameTix.Tests.Lon
             Assert.Equal(RowValidation.ERROR_FORMAT, high);
             Assert.False(lon.CheckAllowedValue(lon.COL_ADDRESS, "12a", out _, out _));
         }
+
+        [Fact]
+        public void Checking_the_devices_root_marks_the_project_as_changed()
+        {
+            JalvirixProject project = ProjectFiles.New("BACnet Server - LON");
+            bool changed = false;
+            project.UpdateNeedSave += (s, e) => changed = true;
+            project.StopUpdateSignalsGridView += (s, e) => { };
+            project.UpdateSignalsGridView += (s, e) => { };
+            frmExternalLon form = (frmExternalLon)project.LoadExternalForm();
+            project.LoadExternalConfigOptions(form);
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            for (int i = 0; i < 3; i++)
+                typeof(frmExternalLon).GetMethod("b_addDevice_Click", flags).Invoke(form, new object[] { null, EventArgs.Empty });
+            changed = false;
+
+            // Enables the three devices at once; the last one tells the project.
+            form.tv_devices.SetChecked(form.tv_devices.Nodes[0], TriStateTreeView.CheckState.Checked);
+
+            Assert.True(changed);
+        }
     }
 }
