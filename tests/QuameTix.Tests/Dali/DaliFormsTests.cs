@@ -120,5 +120,27 @@ namespace QuameTix.Tests.Dali
                 Assert.Equal(800, form.BinaryInputs[0].time);
             }
         }
+
+        [Fact]
+        public void Checking_a_channel_root_marks_the_project_as_changed()
+        {
+            QuameTix.Projects.JalvirixProject project = ProjectFiles.New("BACnet Server - DALI");
+            bool changed = false;
+            project.UpdateNeedSave += (s, e) => changed = true;
+            project.StopUpdateSignalsGridView += (s, e) => { };
+            project.UpdateSignalsGridView += (s, e) => { };
+            frmExternalDali form = (frmExternalDali)project.LoadExternalForm();
+            project.LoadExternalConfigOptions(form);
+            TreeNode channel = form.tv_devices.Nodes[0];
+            form.tv_devices.SelectedNode = channel;
+            for (int i = 0; i < 3; i++)
+                typeof(frmExternalDali).GetMethod("b_addECG_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { null, System.EventArgs.Empty });
+            changed = false;
+
+            // Enables the channel's three units at once; the last one tells the project.
+            form.tv_devices.SetChecked(channel, QuameTix.TriStateTreeView.CheckState.Checked);
+
+            Assert.True(changed);
+        }
     }
 }
