@@ -134,5 +134,25 @@ namespace QuameTix.Tests.Prt
             Assert.False(new GsdCreator(prt, Internal_Protocol.BACNET, null).GenerateGSDFile(out error));
             Assert.Equal(GsdError.MISSING_PARAMS, error);
         }
+
+        [Fact]
+        public void Bits_at_the_end_of_the_data_count_the_byte_they_share_in_the_area_size()
+        {
+            ExternalPrt prt = new ExternalPrt(false);
+            prt.CreatePRTObject(0, 0, AbDataType.ABP_UINT16, PrtDirection.INPUT, 0, 100, 0, true, false, false, false);
+            for (int i = 1; i < 4; i++)
+                prt.CreatePRTObject(i, i, AbDataType.ABP_BIT1, PrtDirection.INPUT, 0, 1, 0, true, false, false, false);
+            prt.CreatePRTObject(4, 4, AbDataType.ABP_FLOAT, PrtDirection.OUTPUT, 0, 100, 0, true, false, false, false);
+            prt.CreatePRTObject(5, 5, AbDataType.ABP_BIT1, PrtDirection.OUTPUT, 0, 1, 0, true, false, false, false);
+            prt._prtObjects.ForEach(o => o.isEnabled = true);
+
+            JalvirixPrt.CalculateOffsets(prt._prtObjects, PrtOffsetMode.NOT_ALIGNMENT, out int inputBlob, out int outputBlob);
+
+            // The word takes bytes 0 and 1, the three bits byte 2; the float bytes 0 to 3, the bit byte 4.
+            Assert.Equal(2, prt._prtObjects[3].inputByteOffset);
+            Assert.Equal(3, inputBlob);
+            Assert.Equal(4, prt._prtObjects[5].outputByteOffset);
+            Assert.Equal(5, outputBlob);
+        }
     }
 }
