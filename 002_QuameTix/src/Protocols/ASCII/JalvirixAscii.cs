@@ -170,8 +170,8 @@ namespace QuameTix.Protocols.ASCII
                 case AsciiAdMode.ANALOG:
                     //Check if the input is valid (A float number)
                     float value;
-                    // float.TryParse and value.ToString both use the current culture. With regID
-                    // "0000001A", an input of 21.5 gives "0000001A=21.5;".
+                    // float.TryParse uses the current culture and value.ToString the invariant one.
+                    // With regID "0000001A", an input of 21.5 gives "0000001A=21.5;".
                     if (!float.TryParse(valueString, out value))
                     {
                         // Application.OpenForms[0] needs at least one open form to own the message
@@ -179,7 +179,7 @@ namespace QuameTix.Protocols.ASCII
                         MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_modbus_invalidHalfFloat, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         return "";
                     }
-                    valueLine = regID + "=" + value.ToString() + ";";
+                    valueLine = regID + "=" + value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
                     break;
 
                 case AsciiAdMode.DIGITAL:
