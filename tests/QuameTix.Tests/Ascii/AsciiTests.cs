@@ -73,5 +73,23 @@ namespace QuameTix.Tests.Ascii
 
             Assert.Equal(expected, ascii.CheckThisExcelRow(row, out _));
         }
+
+        [Fact]
+        public void V4_knx_signal_rows_after_the_blank_row_are_not_imported()
+        {
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                string row = string.Join("\t", new[] { "0", "1", "", "1-W", "0-A", "1", "Light", "12", "", "", "", "", "", "", "1" });
+                System.IO.File.WriteAllLines(file, new[] { "", "", "Count=2", "", row, "\t\t\t", row });
+                InternalAscii ascii = new InternalAscii(false, false);
+                ascii.ParseASCIIObjectsFromV4(file, "KNX");
+
+                AsciiObject imported = ascii._asciiObjects.Single();
+                Assert.Equal("D0012", imported.asciiString);
+                Assert.Equal(AsciiReadWrite.WRITE, imported.rwMode);
+            }
+            finally { System.IO.File.Delete(file); }
+        }
     }
 }

@@ -37,5 +37,19 @@ namespace QuameTix.Tests.Modbus
             Assert.Equal(Modbus_Template_Error.PARSE_XML_MODBUS,
                 Load(TemplateCryptoMatic.encryptTemplate("<Template Version=\"1.0.0.0\" MAPSVersion=\"6.0.0.0\"/>")));
         }
+
+        [Fact]
+        public void A_template_that_is_not_encrypted_is_read_as_plain_xml()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(path, "<Template Version=\"1.0\"/>");
+                Modbus_Template_Error err;
+                Assert.False(new ModbusTemplate().Load(path, Internal_Protocol.BACNET, out err, false));
+                Assert.Equal(Modbus_Template_Error.PARSE_TEMPLATE_HEADER, err);
+            }
+            finally { File.Delete(path); }
+        }
     }
 }

@@ -32,5 +32,19 @@ namespace QuameTix.Tests.Modbus
             Assert.Equal(9, JalvirixMb.GetV4Address("10"));
             Assert.Equal(0, JalvirixMb.GetV4Address("x"));
         }
+
+        [Fact]
+        public void A_fractional_float_typed_by_a_german_user_is_written_with_a_point()
+        {
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                string line, error;
+                Assert.True(JalvirixMb.GetModbusValueLine("4", MbmObjectType.FLOAT, 32, "21,5", out line, out error));
+                Assert.Equal("4=21.5;", line);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        }
     }
 }
