@@ -185,13 +185,16 @@ namespace QuameTix
                 {
                     if (sb.Count > 0 && !stopThreadPaintBox)
                     {
-                        // The batch is handed to the UI thread, and sb is cleared only after
-                        // Invoke returns.
+                        // The batch is taken out of sb under the mutex and then handed to the UI
+                        // thread, so messages queued meanwhile stay for the next pass.
+                        _mutex.WaitOne();
+                        var batch = new List<Tuple<string, MessageCategory>>(sb);
+                        sb.Clear();
+                        _mutex.ReleaseMutex();
                         this.Invoke(new Action(() =>
                         {
-                            SetTextInTextBox(lb_internalInfo, sb);
+                            SetTextInTextBox(lb_internalInfo, batch);
                         }));
-                        sb.Clear();
                     }
                     // The thread polls every PAINTTHREAD_TOUT ms (500). Messages arriving within
                     // that half second appear together.
