@@ -107,16 +107,17 @@ namespace QuameTix
                     // on the next pass, at most PAINTTHREAD_TOUT (50 ms) later.
                     if (sb.Count > 0 && !stopThreadPaintBox)
                     {
+                        // The batch is taken out of sb under the mutex, so messages added by
+                        // WriteInformation meanwhile stay for the next pass.
+                        _mutex.WaitOne();
+                        var batch = new List<Tuple<string, MessageCategory>>(sb);
+                        sb.Clear();
+                        _mutex.ReleaseMutex();
                         this.Invoke(new Action(() =>
 
-                        SetTextInTextBox(lb_consoleInfo, sb)
+                        SetTextInTextBox(lb_consoleInfo, batch)
 
                       ));
-
-                        // Clearing here, outside the mutex, runs after the UI thread has drained
-                        // the list; messages added by WriteInformation between the drain and this
-                        // call are dropped without being shown.
-                        sb.Clear();
                     }
 
                     Thread.Sleep(PAINTTHREAD_TOUT); // We sleep for x milliseconds.
