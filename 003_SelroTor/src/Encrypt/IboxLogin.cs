@@ -60,8 +60,11 @@ namespace SelroTor.Encrypt
             
             Array.Reverse(reply_A);
             reply_A = reply_A.Concat(new byte[] { 0x00 }).ToArray();
+            BigInteger A = new BigInteger(reply_A);
+            if (A <= BigInteger.One || A >= DiffieHellman.p - BigInteger.One)
+                return -1;
 
-            var rKey = DiffieHellman.getCompleteKey(new BigInteger(reply_A), a, DiffieHellman.p);
+            var rKey = DiffieHellman.getCompleteKey(A, a, DiffieHellman.p);
 
             var bytes = rKey.ToByteArray();
             Array.Reverse(bytes);
