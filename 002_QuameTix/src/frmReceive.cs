@@ -211,7 +211,7 @@ namespace QuameTix
             byte[] xblData = ProjectUtils.ExtractProjectData(receivedData, 0);
             System.IO.File.WriteAllBytes(path, xblData);
             System.IO.File.WriteAllBytes(xblPath, ZipData);
-            System.IO.Compression.ZipArchive z;
+            System.IO.Compression.ZipArchive z = null;
             try
             {
                 z = System.IO.Compression.ZipFile.OpenRead(path);
@@ -222,6 +222,7 @@ namespace QuameTix
             }
             catch
             {
+                if (z != null) z.Dispose();
                 // On failure, projectPath is set to empty and DialogResult is left unchanged.
                 this.Invoke(new Action(() =>
                 {
