@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using MetroFramework.Controls;
 using QuameTix.Forms.Controls;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
+using QuameTix.Tests.Start;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
@@ -100,6 +103,36 @@ namespace QuameTix.Tests.Diagnostic
             if (failure != null)
                 throw new Exception("failed", failure);
             Assert.True(lines > 0);
+        }
+
+        [Fact]
+        public void A_column_shown_with_the_diagnostic_column_chooser_is_shown_again_when_the_project_is_opened_again()
+        {
+            using (MainJobsTests jobs = new MainJobsTests())
+            {
+                string path = jobs.FromTemplate("Modbus Slave - KNX");
+                frmMain main = jobs.Open(path);
+                var signals = (frmDiagnosticSignals)Member(main, "_frmDiagnosticSignals");
+                // The second common column of the chooser, hidden in a new project.
+                DataGridViewColumn column = signals.dgv_signals.Columns[(int)Member(signals, "_firstCols") + 2];
+                string name = column.Name;
+                Assert.False(column.Visible);
+                using (new MainJobsTests.Dialogs().On<frmSignalsConfiguration>(f =>
+                {
+                    ((List<KeyValuePair<MetroCheckBox, DataGridViewColumn>>)Member(f, "_checks"))[1].Key.Checked = true;
+                    MainJobsTests.Click(f, "b_ok_Click");
+                }))
+                {
+                    MainJobsTests.Click(signals, "b_editCols_Click");
+                }
+                Assert.True(column.Visible);
+                MainJobsTests.Click(main, "ts_save_Click");
+                MainJobsTests.WaitSignals(main);
+
+                frmMain reopened = jobs.Open(path);
+                var again = (frmDiagnosticSignals)Member(reopened, "_frmDiagnosticSignals");
+                Assert.True(again.dgv_signals.Columns[name].Visible);
+            }
         }
     }
 }
