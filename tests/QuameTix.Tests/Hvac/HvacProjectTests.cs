@@ -74,6 +74,16 @@ namespace QuameTix.Tests.Hvac
             handler.DynamicInvoke(sender, args);
         }
 
+        /// <summary>Fills the first Panasonic line with VRF units 0..count-1 (unit 0 the master), as a bus scan does.</summary>
+        private static void ScanPanasonicLine(Form form, ExternalPA external, int count)
+        {
+            PALine line = new PALine(external._linesList[0]);
+            line.unitsList = Enumerable.Range(0, count).Select(i => new PAUnit { idx = i, enabled = true, type = PAUnitType.VRF, outdoorUnit = 0, indoorUnit = i, isMaster = i == 0, description = "" }).ToList();
+            ((frmExternalPA)form).InitializeLinesArray(new List<PALine> { line });
+            ((frmExternalPA)form).FillLinesTreeView();
+            Raise(form, "InitializePALine", line, new MyEventArgs());
+        }
+
         [Fact]
         public void Knx_fujitsu_units_from_a_scan_and_one_added_after_get_their_signals_build_the_XBL_and_are_saved_once_and_opened_again()
         {
@@ -145,15 +155,7 @@ namespace QuameTix.Tests.Hvac
             {
                 project.LoadExternalConfigOptions(form);
                 form.Show();
-                PALine line = new PALine(project.mExternal._linesList[0]);
-                line.unitsList = new List<PAUnit>
-                {
-                    new PAUnit { idx = 0, enabled = true, type = PAUnitType.VRF, outdoorUnit = 0, indoorUnit = 0, isMaster = true, description = "" },
-                    new PAUnit { idx = 1, enabled = true, type = PAUnitType.VRF, outdoorUnit = 0, indoorUnit = 1, isMaster = false, description = "" },
-                };
-                ((frmExternalPA)form).InitializeLinesArray(new List<PALine> { line });
-                ((frmExternalPA)form).FillLinesTreeView();
-                Raise(form, "InitializePALine", line, new MyEventArgs());
+                ScanPanasonicLine(form, project.mExternal, 2);
                 DataGridView grid = (DataGridView)form.Controls.Find("dgv_units", true).Single();
                 grid.Rows[1].Cells[5].Value = "Office";
             }
@@ -233,14 +235,7 @@ namespace QuameTix.Tests.Hvac
             {
                 project.LoadExternalConfigOptions(form);
                 form.Show();
-                PALine line = new PALine(project.mExternal._linesList[0]);
-                line.unitsList = new List<PAUnit>
-                {
-                    new PAUnit { idx = 0, enabled = true, type = PAUnitType.VRF, outdoorUnit = 0, indoorUnit = 0, isMaster = true, description = "" },
-                };
-                ((frmExternalPA)form).InitializeLinesArray(new List<PALine> { line });
-                ((frmExternalPA)form).FillLinesTreeView();
-                Raise(form, "InitializePALine", line, new MyEventArgs());
+                ScanPanasonicLine(form, project.mExternal, 1);
             }
 
             var allow = project.mInternal._bacObjects.First(x => x.Name.Contains("Allow On/Off from RC_S"));
