@@ -403,6 +403,8 @@ namespace QuameTix
 
             if (p_news.InvokeRequired)
             {
+                // News that arrive after the window has closed are dropped.
+                if (IsDisposed || !IsHandleCreated) return;
                 CreateRSSBlocksCallback d = CreateRSSBlocks;
                 Invoke(d, new object[] { p_news, info });
             }

@@ -83,5 +83,19 @@ namespace QuameTix.Tests.Start
                 Assert.Equal(name, tab.Text);
             }
         }
+
+        [Fact]
+        public void News_that_arrive_after_the_window_closed_end_nothing()
+        {
+            var main = new frmMain(new string[0]);
+            IntPtr handle = ((Control)Member(main, "p_rssNews")).Handle;
+            main.Dispose();
+            // The news thread finishes late, as on a slow link: the window it reports to is gone.
+            Exception error = null;
+            var news = new System.Threading.Thread(() => { try { Member(main, "LoadRSSThread"); } catch (Exception e) { error = e; } });
+            news.Start();
+            Assert.True(news.Join(30000));
+            Assert.Null(error);
+        }
     }
 }
