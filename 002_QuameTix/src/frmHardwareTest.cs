@@ -189,6 +189,14 @@ namespace QuameTix {
         /// "text".
         /// </summary>
         void ParseTestResult(string line) {
+            if (dgv_tests.InvokeRequired) {
+                // Results that come after the window has closed are dropped. BeginInvoke does not
+                // hold the comm object's thread, which under Mono would wait for ever on a window
+                // destroyed before the call is run.
+                if (IsDisposed || !IsHandleCreated) return;
+                BeginInvoke(new Action<string>(ParseTestResult), line);
+                return;
+            }
             if (line == "" || line.Split(':')[0] != "HWTEST") return;
 
             var testCode = line.Split(':')[1].Split('=')[0];
@@ -469,7 +477,7 @@ namespace QuameTix {
             Column2.Name = "Column2";
             Column2.ReadOnly = true;
             Column2.Resizable = DataGridViewTriState.False;
-            Column2.SortMode = DataGridViewColumnSortMode.Automatic;
+            Column2.SortMode = DataGridViewColumnSortMode.NotSortable;
             // 
             // dataGridViewTextBoxColumn2
             // 
@@ -478,6 +486,7 @@ namespace QuameTix {
             dataGridViewTextBoxColumn2.Name = "dataGridViewTextBoxColumn2";
             dataGridViewTextBoxColumn2.ReadOnly = true;
             dataGridViewTextBoxColumn2.Resizable = DataGridViewTriState.False;
+            dataGridViewTextBoxColumn2.SortMode = DataGridViewColumnSortMode.NotSortable;
             // 
             // col_status
             // 
@@ -486,13 +495,14 @@ namespace QuameTix {
             col_status.Name = "col_status";
             col_status.ReadOnly = true;
             col_status.Resizable = DataGridViewTriState.True;
-            col_status.SortMode = DataGridViewColumnSortMode.Automatic;
+            col_status.SortMode = DataGridViewColumnSortMode.NotSortable;
             // 
             // Column1
             // 
             resources.ApplyResources(Column1, "Column1");
             Column1.Name = "Column1";
             Column1.ReadOnly = true;
+            Column1.SortMode = DataGridViewColumnSortMode.NotSortable;
             // 
             // b_testStart
             // 
