@@ -268,7 +268,6 @@ namespace QuameTix
                     return;
                 }
 
-                isLoading = true;
                 int selectedIdx = dgv_signals.SelectedRows[0].Index;
 
                 List<DataGridViewRow> selectedRows = dgv_signals.SelectedRows.Cast<DataGridViewRow>().ToList();
@@ -291,37 +290,39 @@ namespace QuameTix
                 else if (move == SignalsMove.MOVE_UP && selectedIdx == 0)
                     return;
 
+                isLoading = true;
                 int moveCount = 0;
 
                 for (int i = 0; i < selectedRows.Count; i++)
                 {
-                    moveCount = mProject.ModifyObjectsPosition(selectedRows[i].Index, move);
+                    int rowIdx = selectedRows[i].Index;
+                    moveCount = mProject.ModifyObjectsPosition(rowIdx, move);
 
                     if (move == SignalsMove.MOVE_DOWN)
                     {
                         for (int j = 0; j < moveCount; j++)
                         {
-                            // Relies on the selected rows being contiguous. The i-th processed row
-                            // now sits at selectedIdx - i, and each pass lifts the row just below
-                            // it up by one. Moving rows 4 and 5 down by one: row 6 is reinserted
-                            // at 5, then that same row is reinserted at 4, leaving 6, 4, 5.
-                            DataGridViewRow row = dgv_signals.Rows[selectedIdx + 1 - i + j];
-                            mProject.ModifyMoveRow(dgv_signals.Rows[selectedIdx - i + j], row);
+                            // The i-th processed row starts at rowIdx, and each pass lifts the
+                            // row just below it up by one. Moving rows 4 and 5 down by one: row 6
+                            // is reinserted at 5, then that same row is reinserted at 4, leaving
+                            // 6, 4, 5.
+                            DataGridViewRow row = dgv_signals.Rows[rowIdx + 1 + j];
+                            mProject.ModifyMoveRow(dgv_signals.Rows[rowIdx + j], row);
                             dgv_signals.Rows.Remove(row);
-                            dgv_signals.Rows.Insert(selectedIdx - i + j, row);
+                            dgv_signals.Rows.Insert(rowIdx + j, row);
                         }
                     }
                     else
                     {
                         for (int j = 0; j < moveCount; j++)
                         {
-                            // Mirror of the downward case. The i-th processed row sits at
-                            // selectedIdx + i, and the row just above it is reinserted below it.
+                            // Mirror of the downward case. The i-th processed row starts at
+                            // rowIdx, and the row just above it is reinserted below it.
                             // Moving rows 4 and 5 up by one leaves 4, 5, 3 at positions 3 to 5.
-                            DataGridViewRow row = dgv_signals.Rows[selectedIdx - 1 + i - j];
-                            mProject.ModifyMoveRow(dgv_signals.Rows[selectedIdx + i - j], row);
+                            DataGridViewRow row = dgv_signals.Rows[rowIdx - 1 - j];
+                            mProject.ModifyMoveRow(dgv_signals.Rows[rowIdx - j], row);
                             dgv_signals.Rows.Remove(row);
-                            dgv_signals.Rows.Insert(selectedIdx + i - j, row);
+                            dgv_signals.Rows.Insert(rowIdx - j, row);
                         }
                     }
                 }
@@ -338,16 +339,16 @@ namespace QuameTix
                 {
                     if (move == SignalsMove.MOVE_DOWN)
                     {
-                        // Only the moveCount of the last processed row is used, so reselection
-                        // assumes every selected row moved by the same amount.
-                        dgv_signals.Rows[selectedIdx - i + moveCount].Selected = true;
+                        // The moved rows are reselected where they now sit.
+                        selectedRows[i].Selected = true;
                     }
                     else
                     {
-                        dgv_signals.Rows[selectedIdx + i - moveCount].Selected = true;
+                        selectedRows[i].Selected = true;
                     }
                 }
 
+                isLoading = false;
                 UpdateNeedSaveStatus(ct_mainControlTab.SelectedTab, true);
             }
         }
@@ -894,7 +895,7 @@ namespace QuameTix
                 // not pushed into the project objects.
                 if (!returnError || newRow == null)
                 {
-                    foreach (DataGridViewCell c in dgv_signals.Rows[targetRow].Cells)
+                    foreach (DataGridViewCell c in dgv_signals.Rows[cell.RowIndex].Cells)
                     {
                         c.Style.BackColor = Color.FromArgb(255, 163, 110);
                     }
