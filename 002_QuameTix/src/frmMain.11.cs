@@ -122,7 +122,7 @@ namespace QuameTix
             }
 
             // Check if the value is the same and return if so 
-            if (dgv_signals.Rows[dgvIndex.EditingControlRowIndex].Cells[colIndex].Value.ToString() == dgvIndex.Text)
+            if (dgv_signals.Rows[dgvIndex.EditingControlRowIndex].Cells[colIndex].Value?.ToString() == dgvIndex.Text)
             {
                 return;
             }
