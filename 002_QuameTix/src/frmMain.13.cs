@@ -85,9 +85,9 @@ namespace QuameTix
                     DataGridViewRow iRow = null;
                     try
                     {
-                        // Column 0 holds a one-based row number, so a value of 5 checks grid row
-                        // 4.
-                        iRow = mProject.CheckThisRow(dgv_signals.Rows[lRowIndex], ref lFormatError, item.ColumnIndex);
+                        // Column 0 holds a one-based row number, so a value of 5 gives project row
+                        // 4; the check runs on the grid row that was changed.
+                        iRow = mProject.CheckThisRow(dgv_signals.Rows[item.RowIndex], ref lFormatError, item.ColumnIndex);
                     }
                     catch { }
                     // A reported format error, or an exception swallowed above (iRow stays null),
@@ -110,7 +110,7 @@ namespace QuameTix
                     System.Drawing.Color PrevBackColor = mProject.GetRowBackColor(lRowIndex);
                     foreach (object i in dgv_signals.Rows[item.RowIndex].Cells) ((DataGridViewCell)i).Style.BackColor = PrevBackColor;
 
-                    System.Drawing.Color PrevForeColor = mProject.GetRowForeColor(item.RowIndex);
+                    System.Drawing.Color PrevForeColor = mProject.GetRowForeColor(lRowIndex);
                     foreach (object i in dgv_signals.Rows[item.RowIndex].Cells) ((DataGridViewCell)i).Style.ForeColor = PrevForeColor;
 
                     // Update object from the changed row
