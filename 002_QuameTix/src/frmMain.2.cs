@@ -151,7 +151,7 @@ namespace QuameTix
                     if (shouldCheckNewVersion)
                     {
                         NeedSave = false;
-                        Close();
+                        Shown += (s, e) => Close();
                     }
                 }
             }
