@@ -235,7 +235,7 @@ namespace QuameTix
         public void UpdateSignalsGridView(object sender, EventArgs e)
         {
             var selectedIndex = (string)sender;
-            IntPtr signalsGridHandle = dgv_signals.Handle, loadingHandle = mps_loading.Handle; // made on this thread: Mono asks InvokeRequired only of a control with a handle, so the reload threads changed these controls themselves (and made the spinner's handle theirs: SetControlVisible then re-invoked itself until the stack overflowed)
+            IntPtr signalsGridHandle = dgv_signals.Handle, loadingHandle = mps_loading.Handle, counterHandle = l_signalsCounter.Handle; // made on this thread: Mono asks InvokeRequired only of a control with a handle, so the reload threads changed these controls themselves (and made the spinner's handle theirs: SetControlVisible then re-invoked itself until the stack overflowed)
 
             // sender carries the row index to reselect, as a string, or "" for none. The load runs
             // off the UI thread.
@@ -250,6 +250,8 @@ namespace QuameTix
         {
             forceStopUpdate = true;
         }
+
+        private bool _loadSignalsRetrying;
 
         /// <summary>
         /// Runs on a worker thread. Each caller is counted before it waits on the mutex, so a burst
@@ -347,10 +349,15 @@ namespace QuameTix
                 isLoading = false;
                 forceStopUpdate = false;
                 isReadyForUpdate = true;
-                // Reloads without restoring a selection. The Mutex is reentrant for its owning
+                // Reloads once without restoring a selection. The Mutex is reentrant for its owning
                 // thread, so the nested WaitOne succeeds and the nested call releases only its own
                 // hold. The next line releases this frame's hold.
-                LoadSignals("");
+                if (!_loadSignalsRetrying)
+                {
+                    _loadSignalsRetrying = true;
+                    LoadSignals("");
+                    _loadSignalsRetrying = false;
+                }
                 _loadSignalsMutex.ReleaseMutex();
                 return;
             }
@@ -448,8 +455,8 @@ namespace QuameTix
 
             int maxSignals = mProject.GetMaxSignals();
             Font currentFont = l_signalsCounter.Font;
-            l_signalsCounter.ForeColor = (usedSignals <= maxSignals) ? JalvirixColors.SIGNALS_COUNT_OK : JalvirixColors.SIGNALS_COUNT_NOK;
-            SetTextInLabel(l_signalsCounter, string.Format("{0} / {1}", usedSignals.ToString(), maxSignals == -1 ? "-" : maxSignals.ToString()), currentFont, l_signalsCounter.ForeColor);
+            Color counterColor = (usedSignals <= maxSignals) ? JalvirixColors.SIGNALS_COUNT_OK : JalvirixColors.SIGNALS_COUNT_NOK;
+            SetTextInLabel(l_signalsCounter, string.Format("{0} / {1}", usedSignals.ToString(), maxSignals == -1 ? "-" : maxSignals.ToString()), currentFont, counterColor);
         }
 
         /// <summary>
@@ -500,7 +507,10 @@ namespace QuameTix
                 }
 
                 //Load Config Options Form of currently selected INTERNAL protocol type
-                mProject.LoadInternalConfigOptions(p_configInternal.Controls[0]);
+                if (internalform != null)
+                {
+                    mProject.LoadInternalConfigOptions(p_configInternal.Controls[0]);
+                }
 
                 if (externalform != null)
                 {
