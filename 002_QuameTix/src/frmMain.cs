@@ -552,14 +552,13 @@ namespace QuameTix
             if (ct_mainControlTab.InvokeRequired)
             {
                 GetSelectedTabCallback d = GetSelectedTab;
-                Invoke(d);
+                return (int)Invoke(d);
             }
             else
             {
                 int tab = ct_mainControlTab.SelectedIndex;
                 return tab;
             }
-            return -1;
         }
 
         public void AddRowInDataGridView(DataGridView dgv, DataGridViewRow dgvRow)
