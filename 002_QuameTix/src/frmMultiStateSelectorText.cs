@@ -74,7 +74,7 @@ namespace QuameTix
             else
             {            
                 // MultiSelect is off, so the first selected row is the only one.
-                this._selectedIndex = dgv_stateText.SelectedRows[0].Index;
+                this._selectedIndex = dgv_stateText.SelectedRows.Count > 0 ? dgv_stateText.SelectedRows[0].Index : 255;
 
             }
             this.Close();
