@@ -403,15 +403,15 @@ namespace QuameTix
             {
                 MultiStatesConfigObject stateTable = new MultiStatesConfigObject();
                 stateTable.index = row.Index;
-                // Counts above MAX_NUMOFELEMENTS are capped to 100; Convert.ToInt16 on an empty or
-                // null count cell yields 0, giving an empty text list.
-                if (Convert.ToInt16(row.Cells[1].Value) > MAX_NUMOFELEMENTS)
+                // Counts above MAX_NUMOFELEMENTS are capped to 100; an empty or null count cell is
+                // read as 0, giving an empty text list.
+                if (Convert.ToInt16(CellToInt(row.Cells[1].Value)) > MAX_NUMOFELEMENTS)
                 {
                     stateTable.numberOfElements = MAX_NUMOFELEMENTS;
                 }
                 else
                 {
-                    stateTable.numberOfElements = Convert.ToInt16(row.Cells[1].Value);
+                    stateTable.numberOfElements = Convert.ToInt16(CellToInt(row.Cells[1].Value));
                 }
 
                 List<string> textList = new List<string>();
@@ -437,7 +437,7 @@ namespace QuameTix
 
                 // Clear value beyond count
                 if (row.Index == rowIndex
-                    && columnIndex >= Convert.ToInt32(row.Cells[1].Value) + 2)
+                    && columnIndex >= CellToInt(row.Cells[1].Value) + 2)
                 {
                     dgv_stateText.Rows[rowIndex].Cells[columnIndex].Value = "";
                 }
@@ -466,7 +466,7 @@ namespace QuameTix
                 {
                     map.numberOfElements = Convert.ToInt16(row.Cells[1].Value);
                 }
-                map.defaultState = Convert.ToInt32(row.Cells[2].Value);
+                map.defaultState = CellToInt(row.Cells[2].Value);
 
                 // An empty or null value cell takes the row's default value, while a cell past the
                 // end of the row (columns not yet created for a raised count) takes 0. Example:
@@ -479,7 +479,8 @@ namespace QuameTix
                         values.Add(0);
                     }
                     else if (row.Cells[i].Value == null ||
-                             (string)row.Cells[i].Value == "")
+                             row.Cells[i].Value is DBNull ||
+                             row.Cells[i].Value.ToString() == "")
                     {
                         values.Add(map.defaultState);
                     }
@@ -558,6 +559,15 @@ namespace QuameTix
         private void DeleteMAP(int index)
         {
             mapStateTables.RemoveAt(index);
+        }
+
+        private static int CellToInt(object value)
+        {
+            if (value == null || value is DBNull || value.ToString() == "")
+            {
+                return 0;
+            }
+            return Convert.ToInt32(value);
         }
 
     }
