@@ -255,8 +255,10 @@ namespace QuameTix
             }
             else
             {
-                // Relies on cb_nc items having the same order as currentNC.
-                _modifyObject.nc = currentNC[cb_nc.SelectedIndex].bacInstance;
+                // Relies on cb_nc items having the same order as currentNC. With no class chosen,
+                // the stored nc is kept.
+                if (cb_nc.SelectedIndex >= 0)
+                    _modifyObject.nc = currentNC[cb_nc.SelectedIndex].bacInstance;
 
                 _modifyObject.isEvent = rb_event.Checked;
                 _modifyObject.eventEnable = Convert.ToInt32(tb_eventEnable.Text);
