@@ -800,5 +800,85 @@ namespace QuameTix.Tests.Start
             Assert.True(main.IsDisposed);
             _forms.Remove(main);
         }
+
+        /// <summary>The descriptions the grid shows, and those the project's objects give.</summary>
+        private static void AssertGridIsProject(DataGridView grid, JalvirixProject project, params string[] descriptions)
+        {
+            List<DataGridViewRow> rows;
+            string error;
+            Assert.True(project.PopulateSignalsGridView(out rows, out error), error);
+            Assert.Equal(descriptions, grid.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[2].Value)));
+            Assert.Equal(descriptions, rows.Select(r => Convert.ToString(r.Cells[2].Value)));
+        }
+
+        [Fact]
+        public void Rows_selected_apart_move_down_and_up_with_their_objects()
+        {
+            frmMain main = Open(MbsKnxProject(10, 11, 12, 13));
+            DataGridView grid = Grid(main);
+
+            grid.ClearSelection();
+            grid.Rows[0].Selected = true;
+            grid.Rows[2].Selected = true;
+            Click(main, "b_moveDown_Click");
+            AssertGridIsProject(grid, Project(main), "Signal 2", "Signal 1", "Signal 4", "Signal 3");
+            Assert.Equal(new[] { "Signal 1", "Signal 3" }, grid.SelectedRows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[2].Value)).OrderBy(d => d));
+
+            Click(main, "b_moveUp_Click");
+            AssertGridIsProject(grid, Project(main), "Signal 1", "Signal 2", "Signal 3", "Signal 4");
+
+            // Rows side by side keep moving together.
+            grid.ClearSelection();
+            grid.Rows[1].Selected = true;
+            grid.Rows[2].Selected = true;
+            Click(main, "b_moveDown_Click");
+            AssertGridIsProject(grid, Project(main), "Signal 1", "Signal 4", "Signal 2", "Signal 3");
+        }
+
+        [Fact]
+        public void A_checkbox_ticked_in_a_grid_sorted_by_description_checks_and_changes_its_own_signal()
+        {
+            // Signal 2's address is out of range, so its row fails the check.
+            frmMain main = Open(MbsKnxProject(10, 30000, 12, 13));
+            DataGridView grid = Grid(main);
+            grid.Sort(grid.Columns[2], System.ComponentModel.ListSortDirection.Descending);
+            Assert.Equal("Signal 3", Convert.ToString(grid.Rows[1].Cells[2].Value));
+
+            // Signal 3's Enabled box is unticked, alone in the selection.
+            grid.CurrentCell = grid.Rows[1].Cells[1];
+            grid.ClearSelection();
+            grid.Rows[1].Cells[1].Selected = true;
+            Call(main, "dgv_signals_CellMouseDown", grid, new DataGridViewCellMouseEventArgs(1, 1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+            ((IDataGridViewEditingCell)grid.Rows[1].Cells[1]).EditingCellFormattedValue = false;
+            Call(main, "dgv_signals_CellContentClick", grid, new DataGridViewCellEventArgs(1, 1));
+
+            Assert.NotEqual(System.Drawing.Color.FromArgb(255, 163, 110), grid.Rows[1].Cells[2].Style.BackColor);
+            List<DataGridViewRow> rows;
+            string error;
+            Project(main).PopulateSignalsGridView(out rows, out error);
+            Assert.Equal(new[] { true, true, false, true }, rows.Select(r => Convert.ToBoolean(r.Cells[1].Value)));
+        }
+
+        [Fact]
+        public void A_description_typed_over_rows_of_a_sorted_grid_marks_the_row_that_fails_its_check()
+        {
+            // Signal 2's address is out of range, so its row fails the check.
+            frmMain main = Open(MbsKnxProject(10, 30000, 12, 13));
+            DataGridView grid = Grid(main);
+            grid.Sort(grid.Columns[2], System.ComponentModel.ListSortDirection.Descending);
+
+            // Signal 3 and Signal 2 get one description, typed in Signal 2's cell.
+            grid.CurrentCell = grid.Rows[2].Cells[2];
+            grid.ClearSelection();
+            grid.Rows[1].Cells[2].Selected = true;
+            grid.Rows[2].Cells[2].Selected = true;
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = "Lamp";
+            grid.EndEdit();
+
+            System.Drawing.Color failed = System.Drawing.Color.FromArgb(255, 163, 110);
+            Assert.Equal(failed, grid.Rows[2].Cells[2].Style.BackColor);
+            Assert.NotEqual(failed, grid.Rows[1].Cells[2].Style.BackColor);
+        }
     }
 }
