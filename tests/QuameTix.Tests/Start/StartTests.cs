@@ -97,5 +97,19 @@ namespace QuameTix.Tests.Start
             Assert.True(news.Join(30000));
             Assert.Null(error);
         }
+
+        [Fact]
+        public void A_relaunch_with_the_update_flag_and_a_missing_project_file_closes_the_window()
+        {
+            // As the program relaunches itself: the project's path, here of a file that is gone, and the flag.
+            var main = new frmMain(new[] { Path.Combine(Path.GetTempPath(), "Gone." + JalvirixOem.ProjectExtension), "True" });
+            main.Show();
+            for (int i = 0; i < 200 && !main.IsDisposed; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            Assert.True(main.IsDisposed);
+        }
     }
 }
