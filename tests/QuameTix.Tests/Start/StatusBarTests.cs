@@ -41,5 +41,35 @@ namespace QuameTix.Tests.Start
                 }
             }
         }
+
+        [Fact]
+        public void A_grid_reload_writes_the_signals_counter_on_the_window_thread()
+        {
+            using (var main = new frmMain(new string[0]))
+            {
+                IntPtr handle = main.Handle;
+                typeof(frmMain).GetField("mProject", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(main, ProjectFiles.New("BACnet Server - Modbus Master"));
+                Label counter = (Label)Member(main, "l_signalsCounter");
+                int window = System.Threading.Thread.CurrentThread.ManagedThreadId;
+                var writers = new System.Collections.Generic.List<int>();
+                counter.ForeColorChanged += (s, e) => writers.Add(System.Threading.Thread.CurrentThread.ManagedThreadId);
+                counter.TextChanged += (s, e) => writers.Add(System.Threading.Thread.CurrentThread.ManagedThreadId);
+
+                // As the program joins it: the project asks for a reload, which runs on a worker thread.
+                Member(main, "UpdateSignalsGridView", "", EventArgs.Empty);
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                while (!counter.Text.StartsWith("0 / ") || !(bool)Member(main, "isReadyForUpdate"))
+                {
+                    Assert.True(watch.ElapsedMilliseconds < 15000, "the reload did not end");
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
+                for (int i = 0; i < 60; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+
+                Assert.NotEmpty(writers);
+                Assert.All(writers, thread => Assert.Equal(window, thread));
+            }
+        }
     }
 }
