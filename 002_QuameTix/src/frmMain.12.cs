@@ -468,7 +468,10 @@ namespace QuameTix
 		{
 			JalvirixXBL.UpdateProjectInfoFromXBL(xBLData, ref mProject);
 			// The config forms show what the XBL brought, as when a project opens.
-			mProject.LoadInternalConfigOptions(p_configInternal.Controls[0]);
+			if (p_configInternal.Controls.Count > 0)
+			{
+				mProject.LoadInternalConfigOptions(p_configInternal.Controls[0]);
+			}
 			if (p_configExternal.Controls.Count > 0)
 			{
 				mProject.LoadExternalConfigOptions(p_configExternal.Controls[0]);
@@ -801,7 +804,10 @@ namespace QuameTix
 			{
 				// Config options are reloaded when the project takes the edited IP. The
 				// external panel may hold no control.
-				mProject.LoadInternalConfigOptions(p_configInternal.Controls[0]);
+				if (p_configInternal.Controls.Count > 0)
+				{
+					mProject.LoadInternalConfigOptions(p_configInternal.Controls[0]);
+				}
 				if (p_configExternal.Controls.Count > 0)
 				{
 					mProject.LoadExternalConfigOptions(p_configExternal.Controls[0]);
