@@ -192,5 +192,24 @@ namespace QuameTix.Tests.Bacnet
             Assert.Equal(RowValidation.ERROR_FORMAT, server.CheckThisExcelRow(row, out _, out int column));
             Assert.Equal(server.COL_BACTYPE, column);
         }
+
+        [Fact]
+        public void A_state_text_deselected_before_saving_leaves_the_object_without_a_table()
+        {
+            List<MultiStatesConfigObject> tables = new List<MultiStatesConfigObject>
+            {
+                JalvirixBACnet.CreateMxStateText(0, 2, new[] { "Off", "On" }),
+                JalvirixBACnet.CreateMxStateText(1, 2, new[] { "Closed", "Open" })
+            };
+            using (frmMultiStateSelectorText form = new frmMultiStateSelectorText(tables, 1))
+            {
+                form.Show();
+                // Ctrl+click deselects the selected row; the "none" option stays unchecked.
+                form.dgv_stateText.ClearSelection();
+                Click(form, "b_Save_Click");
+
+                Assert.Equal(InternalBacNet.MAX_TOTAL_BYTES_DESCRIPTION, form.SelectedIndex);
+            }
+        }
     }
 }
