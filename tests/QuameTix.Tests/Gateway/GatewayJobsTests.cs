@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using GatewayDevice;
 using QuameTix.JalvirixUtils;
 using QuameTix.Projects;
@@ -275,6 +277,30 @@ namespace QuameTix.Tests.Gateway
             Assert.True(project.CheckDeviceMatches(devices, ConnMode.TCP, "127.0.0.1"));
             devices[0].appName = "IBOX-MBS-KNX";
             Assert.False(project.CheckDeviceMatches(devices, ConnMode.TCP, "127.0.0.1:" + _device.Port));
+        }
+
+        [Fact]
+        public void HardwareTestGoRunsTheTestOfItsRowAfterAHeaderClick()
+        {
+            JalvirixProject project = OpenKnxDali();
+            using (frmHardwareTest form = new frmHardwareTest(_comm, project._internalProtocol, project._externalProtocol))
+            {
+                form.Show();
+                DataGridView grid = form.dgv_tests;
+                Assert.Equal(3, grid.Rows.Count);
+
+                // The user clicks the header of the test names, then Go on the first row shown.
+                typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(1, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) });
+                string name = (string)grid.Rows[0].Cells[1].Value;
+                typeof(frmHardwareTest).GetMethod("dgv_tests_CellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { grid, new DataGridViewCellEventArgs(0, 0) });
+
+                string code = new JalvirixHwTest(project._internalProtocol, project._externalProtocol).AllTests.Single(t => t.description == name).code;
+                Assert.True(WaitFor(l => l.StartsWith("HWTEST:") && l.Contains("=")));
+                lock (_lines)
+                    Assert.Contains(_lines, l => l.StartsWith("HWTEST:" + code + "="));
+            }
         }
     }
 }
