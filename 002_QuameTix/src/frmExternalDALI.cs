@@ -493,7 +493,7 @@ namespace QuameTix
 
                 // This counts check events, not node positions. It depends on the counter being
                 // reset through the parent-node branch before a cascade starts.
-                if (updateNodeCounter == selectedNode.Parent.Nodes.Count - 1)
+                if (updateNodeCounter == selectedNode.Parent.Nodes.Count)
                 {
                     enableECG(_portList[portIndex].ecgList[ecgIndex], new MyEventArgs(new object[] { portIndex, ecgIndex, true }));
                 }
@@ -502,7 +502,7 @@ namespace QuameTix
                     enableECG(_portList[portIndex].ecgList[ecgIndex], new MyEventArgs(new object[] { portIndex, ecgIndex, false }));
                 }
             }
-            else if (selectedNode.Parent == null && !autoCheckNode)
+            else if (selectedNode.Parent == null && !autoCheckNode && this.tv_devices.GetChecked(selectedNode) != TriStateTreeView.CheckState.Indeterminate)
             {
                 updateNodeCounter = 0;
             }
@@ -546,8 +546,8 @@ namespace QuameTix
                 _portList[portIndex].groupList[groupIndex] = tmpGroup;
 
                 // This uses the same counter rule as CheckECG. The true flag goes only when the
-                // counter equals child count minus 1.
-                if (updateNodeCounter == selectedNode.Parent.Nodes.Count - 1)
+                // counter equals the child count.
+                if (updateNodeCounter == selectedNode.Parent.Nodes.Count)
                 {
                     enableGroup(_portList[portIndex].groupList[groupIndex], new MyEventArgs(new object[] { portIndex, groupIndex, true }));
                 }
@@ -556,7 +556,7 @@ namespace QuameTix
                     enableGroup(_portList[portIndex].groupList[groupIndex], new MyEventArgs(new object[] { portIndex, groupIndex, false }));
                 }
             }
-            else if (selectedNode.Parent == null && !autoCheckNode)
+            else if (selectedNode.Parent == null && !autoCheckNode && this.tv_devices.GetChecked(selectedNode) != TriStateTreeView.CheckState.Indeterminate)
             {
                 updateNodeCounter = 0;
             }
