@@ -78,7 +78,7 @@ namespace QuameTix
             {
                 // MultiSelect is off, so this is the only selected row. The stored value is its
                 // position in binaryStateTables.
-                _selectedIndex = dgv_stateText.SelectedRows[0].Index;
+                _selectedIndex = dgv_stateText.SelectedRows.Count > 0 ? dgv_stateText.SelectedRows[0].Index : 255;
             }
 
             this.Close();
