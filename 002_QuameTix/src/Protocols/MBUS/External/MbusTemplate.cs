@@ -1288,17 +1288,17 @@ namespace QuameTix.Protocols.MBUS.External
             //CONVERSION column
             DataGridViewCell cellC = new DataGridViewTextBoxCell();
 
-            DataGridViewTextButtonColumn column3 = new DataGridViewTextButtonColumn();
+            DataGridViewTextButtonColumn conversionCol = new DataGridViewTextButtonColumn();
 
-            column3.Name = Properties.Resources.column_conversions;
-            column3.ReadOnly = false;
-            column3.Width = 80;
-            column3.SortMode = DataGridViewColumnSortMode.Automatic;
-            column3.Visible = true;
-            column3.CellTemplate = cellC;
-            column3.ToolTipText = Properties.Resources.column_conversionTooltip;
+            conversionCol.Name = Properties.Resources.column_conversions;
+            conversionCol.ReadOnly = false;
+            conversionCol.Width = 80;
+            conversionCol.SortMode = DataGridViewColumnSortMode.Automatic;
+            conversionCol.Visible = true;
+            conversionCol.CellTemplate = cellC;
+            conversionCol.ToolTipText = Properties.Resources.column_conversionTooltip;
 
-            _cols.Add(column3);
+            _cols.Add(conversionCol);
 
             return _cols;
         }
@@ -1336,25 +1336,25 @@ namespace QuameTix.Protocols.MBUS.External
             doc.AppendChild(dec);
 
             //Template
-            XmlElement incide1 = GenerateXMLTemplateNode(doc, fullPath);
+            XmlElement xTemplate = GenerateXMLTemplateNode(doc, fullPath);
 
             //Conversions
-            XmlElement incide2 = GenerateXMLConversionsNode(doc);
+            XmlElement xConversions = GenerateXMLConversionsNode(doc);
 
             // Children are appended in the order Conversions, InternalProtocol, ExternalProtocol;
             // Load finds them by name, so this order is not required for reading.
-            incide1.AppendChild(incide2);
+            xTemplate.AppendChild(xConversions);
 
             //Internal 
-            XmlElement incide3 = GenerateXMLTemplateInternal(bacObjects, binaryStates, multistateStates, mapTable, doc);
-            incide1.AppendChild(incide3);
+            XmlElement xInternal = GenerateXMLTemplateInternal(bacObjects, binaryStates, multistateStates, mapTable, doc);
+            xTemplate.AppendChild(xInternal);
 
             //External 
-            XmlElement incide4 = GenerateXMLTemplateExternal(dev, mbusObjects, doc);
-            incide1.AppendChild(incide4);
+            XmlElement xExternal = GenerateXMLTemplateExternal(dev, mbusObjects, doc);
+            xTemplate.AppendChild(xExternal);
 
             // The root is appended last, after all its children are built.
-            doc.AppendChild(incide1);
+            doc.AppendChild(xTemplate);
 
             //Save file
             if (JalvirixXML.SaveXMLToFile(doc, fullPath, true))
@@ -1395,22 +1395,22 @@ namespace QuameTix.Protocols.MBUS.External
             doc.AppendChild(dec);
 
             //Template
-            XmlElement incide1 = GenerateXMLTemplateNode(doc, fullPath);
+            XmlElement xTemplate = GenerateXMLTemplateNode(doc, fullPath);
 
             //Conversions
-            XmlElement incide2 = GenerateXMLConversionsNode(doc);
+            XmlElement xConversions = GenerateXMLConversionsNode(doc);
 
             //Internal 
-            XmlElement incide3 = GenerateXMLTemplateInternal(knxObjects, doc);
+            XmlElement xInternal = GenerateXMLTemplateInternal(knxObjects, doc);
 
             //External 
-            XmlElement incide4 = GenerateXMLTemplateExternal(dev, mbusObjects, doc);
+            XmlElement xExternal = GenerateXMLTemplateExternal(dev, mbusObjects, doc);
 
-            incide1.AppendChild(incide2);
-            incide1.AppendChild(incide3);
-            incide1.AppendChild(incide4);
+            xTemplate.AppendChild(xConversions);
+            xTemplate.AppendChild(xInternal);
+            xTemplate.AppendChild(xExternal);
 
-            doc.AppendChild(incide1);
+            doc.AppendChild(xTemplate);
 
             //Save file
             if (JalvirixXML.SaveXMLToFile(doc, fullPath, true))
@@ -1451,22 +1451,22 @@ namespace QuameTix.Protocols.MBUS.External
             doc.AppendChild(dec);
 
             //Template
-            XmlElement incide1 = GenerateXMLTemplateNode(doc, fullPath);
+            XmlElement xTemplate = GenerateXMLTemplateNode(doc, fullPath);
 
             //Conversions
-            XmlElement incide2 = GenerateXMLConversionsNode(doc);
+            XmlElement xConversions = GenerateXMLConversionsNode(doc);
 
             //Internal 
-            XmlElement incide3 = GenerateXMLTemplateInternal(mbsObjects, doc);
+            XmlElement xInternal = GenerateXMLTemplateInternal(mbsObjects, doc);
 
             //External 
-            XmlElement incide4 = GenerateXMLTemplateExternal(dev, mbusObjects, doc);
+            XmlElement xExternal = GenerateXMLTemplateExternal(dev, mbusObjects, doc);
 
-            incide1.AppendChild(incide2);
-            incide1.AppendChild(incide3);
-            incide1.AppendChild(incide4);
+            xTemplate.AppendChild(xConversions);
+            xTemplate.AppendChild(xInternal);
+            xTemplate.AppendChild(xExternal);
 
-            doc.AppendChild(incide1);
+            doc.AppendChild(xTemplate);
 
             //Save file
             if (JalvirixXML.SaveXMLToFile(doc, fullPath, true))
