@@ -337,30 +337,30 @@ namespace QuameTix.Protocols.MB.Internal
                 //---------MODBUS MEDIA SETUP-------------------
                 //MEDIA = 1
                 tempData[0] = Convert.ToByte(_media); //Setup VALUE
-                XblNode newNode = new XblNode(1, 1, tempData);
-                internalNode.Items.Add(newNode);
+                XblNode newNodeMedia = new XblNode(1, 1, tempData);
+                internalNode.Items.Add(newNodeMedia);
 
                 //--------- BYTE ORDER SETUP-------------------
                 //Modbus ByteOrder = 2
                 tempData = new byte[1];
                 tempData[0] = Convert.ToByte(_byteOrder);
-                XblNode newNode2 = new XblNode(2, 1, tempData);
-                internalNode.Items.Add(newNode2);
+                XblNode newNodeByteOrder = new XblNode(2, 1, tempData);
+                internalNode.Items.Add(newNodeByteOrder);
 
                 //---------Updatecov SETUP-------------------
                 //Modbus Updatecov = 3
                 tempData = new byte[1];
                 tempData[0] = Convert.ToByte(_isUpdateCOV);
-                XblNode newNode3 = new XblNode(3, 1, tempData);
-                internalNode.Items.Add(newNode3);
+                XblNode newNodeUpdateCov = new XblNode(3, 1, tempData);
+                internalNode.Items.Add(newNodeUpdateCov);
 
                 //---------ComErrorTout SETUP-------------------
                 if (CommErrorTout != -1)
                 {
                     //Modbus ComErrorTout = 7
                     tempData = BitConverter.GetBytes(XBLParser.ReverseBytes((uint)(CommErrorTout * 1000)));
-                    XblNode newNode4 = new XblNode(7, 4, tempData);
-                    internalNode.Items.Add(newNode4);
+                    XblNode newNodeCommErrorTout = new XblNode(7, 4, tempData);
+                    internalNode.Items.Add(newNodeCommErrorTout);
                 }
                 XblNode rtuXblNode = CreateRTUConfigNode();
                 if (rtuXblNode != null)
@@ -475,14 +475,14 @@ namespace QuameTix.Protocols.MB.Internal
                 byte[] tempData = new byte[1];
                 //DataLength
                 Buffer.BlockCopy(BitConverter.GetBytes((uint)_enabledMbsObjects[i].dataLength), 0, tempData, 0, 1);
-                XblNode arrayNode1 = new XblNode(1, (uint)tempData.Length, tempData);
-                xblArray.items[i].Add(arrayNode1);
+                XblNode arrayNodeDataLength = new XblNode(1, (uint)tempData.Length, tempData);
+                xblArray.items[i].Add(arrayNodeDataLength);
 
                 //DataType
                 tempData = new byte[1];
                 Buffer.BlockCopy(BitConverter.GetBytes((uint)_enabledMbsObjects[i].format), 0, tempData, 0, 1);
-                XblNode arrayNode2 = new XblNode(2, (uint)tempData.Length, tempData);
-                xblArray.items[i].Add(arrayNode2);
+                XblNode arrayNodeDataType = new XblNode(2, (uint)tempData.Length, tempData);
+                xblArray.items[i].Add(arrayNodeDataType);
 
                 // A bit of -1 marks a signal that is not a bit field, and the bit element is left
                 // out of the array entry entirely.
@@ -491,8 +491,8 @@ namespace QuameTix.Protocols.MB.Internal
                     //Bit
                     tempData = new byte[1];
                     Buffer.BlockCopy(BitConverter.GetBytes((uint)_enabledMbsObjects[i].bit), 0, tempData, 0, 1);
-                    XblNode arrayNode3 = new XblNode(3, (uint)tempData.Length, tempData);
-                    xblArray.items[i].Add(arrayNode3);
+                    XblNode arrayNodeBit = new XblNode(3, (uint)tempData.Length, tempData);
+                    xblArray.items[i].Add(arrayNodeBit);
                 }
                 //Address
                 tempData = new byte[2];
@@ -504,21 +504,21 @@ namespace QuameTix.Protocols.MB.Internal
                     tempData[0] = tempData[1];
                     Array.Resize(ref tempData, 1);
                 }
-                XblNode arrayNode4 = new XblNode(4, (uint)tempData.Length, tempData);
-                xblArray.items[i].Add(arrayNode4);
+                XblNode arrayNodeAddress = new XblNode(4, (uint)tempData.Length, tempData);
+                xblArray.items[i].Add(arrayNodeAddress);
 
                 //RW
                 tempData = new byte[1];
                 // The stored readWrite is zero-based, while the device expects it offset by one,
                 // so READONLY at index 0 is sent as 1.
                 Buffer.BlockCopy(BitConverter.GetBytes((uint)_enabledMbsObjects[i].readWrite + 1), 0, tempData, 0, 1);
-                XblNode arrayNode5 = new XblNode(5, (uint)tempData.Length, tempData);
-                xblArray.items[i].Add(arrayNode5);
+                XblNode arrayNodeReadWrite = new XblNode(5, (uint)tempData.Length, tempData);
+                xblArray.items[i].Add(arrayNodeReadWrite);
 
                 //ExternalID
                 tempData = JalvirixBinaryOps.GetExternalIdBytes(_enabledMbsObjects[i].externalID, _enabledMbsObjects[i].useLinkTables);
-                XblNode arrayNode6 = new XblNode(6, (uint)tempData.Length, tempData);
-                xblArray.items[i].Add(arrayNode6);
+                XblNode arrayNodeExternalID = new XblNode(6, (uint)tempData.Length, tempData);
+                xblArray.items[i].Add(arrayNodeExternalID);
 
                 //ConfigID
                 tempData = new byte[2];
@@ -530,8 +530,8 @@ namespace QuameTix.Protocols.MB.Internal
                     tempData[0] = tempData[1];
                     Array.Resize(ref tempData, 1);
                 }
-                XblNode arrayNode7 = new XblNode(7, (uint)tempData.Length, tempData);
-                xblArray.items[i].Add(arrayNode7);
+                XblNode arrayNodeConfigID = new XblNode(7, (uint)tempData.Length, tempData);
+                xblArray.items[i].Add(arrayNodeConfigID);
 
                 // 255 means no conversion; every object built or loaded here sets 255, so element
                 // 8 is written only when another caller has set it.
@@ -540,8 +540,8 @@ namespace QuameTix.Protocols.MB.Internal
                     //ConversionID 
                     tempData = new byte[1];
                     tempData[0] = BitConverter.GetBytes(_enabledMbsObjects[i].conversionID)[0];
-                    XblNode arrayNode8 = new XblNode(8, 1, tempData);
-                    xblArray.items[i].Add(arrayNode8);
+                    XblNode arrayNodeConversionID = new XblNode(8, 1, tempData);
+                    xblArray.items[i].Add(arrayNodeConversionID);
                 }
 
                 XBLParser.UpdateArrayLenghtAndData(ref xblArray, i);
