@@ -273,8 +273,8 @@ namespace QuameTix.Protocols.MB
             {
                 // For a virtual object this may come back as -1, which formats as "FFFFFFFF"
                 // rather than throwing.
-                int num = ConstructMBMExternalID(mbmObject, index, enabledDevices);
-                string externalid = ((int)num).ToString("X").PadLeft(8, '0');
+                int externalIdValue = ConstructMBMExternalID(mbmObject, index, enabledDevices);
+                string externalid = externalIdValue.ToString("X").PadLeft(8, '0');
                 return GetModbusValueLine(externalid, mbmObject.format, mbmObject.dataLength, valueString, out valueLine, out errorMessage, 1);
             }
             catch(Exception ex)
@@ -1062,9 +1062,9 @@ namespace QuameTix.Protocols.MB
                             {
                                 // The entry is read, changed and stored back so the change lands
                                 // in the list even if ConversionId is a value type.
-                                ConversionId conv1 = tempMBMObjects[i].filterIDs[j];
-                                conv1.ConversionIndex = (Int16)newIndex;
-                                tempMBMObjects[i].filterIDs[j] = conv1;
+                                ConversionId filterId = tempMBMObjects[i].filterIDs[j];
+                                filterId.ConversionIndex = (Int16)newIndex;
+                                tempMBMObjects[i].filterIDs[j] = filterId;
                                 // The configID is added once per matching entry, so the same id
                                 // can appear more than once in changedObjects.
                                 changedObjects.Add(tempMBMObjects[i].configID);
@@ -1076,9 +1076,9 @@ namespace QuameTix.Protocols.MB
                         {
                             if (tempMBMObjects[i].operationIDs[j].ConversionIndex == oldIndex)
                             {
-                                ConversionId conv2 = tempMBMObjects[i].operationIDs[j];
-                                conv2.ConversionIndex = (Int16)newIndex;
-                                tempMBMObjects[i].operationIDs[j] = conv2;
+                                ConversionId operationId = tempMBMObjects[i].operationIDs[j];
+                                operationId.ConversionIndex = (Int16)newIndex;
+                                tempMBMObjects[i].operationIDs[j] = operationId;
                                 changedObjects.Add(tempMBMObjects[i].configID);
                             }
                         }
@@ -1101,9 +1101,9 @@ namespace QuameTix.Protocols.MB
                         {
                             if (tempMBSObjects[i].filterIDs[j].ConversionIndex == oldIndex)
                             {
-                                ConversionId conv1 = tempMBSObjects[i].filterIDs[j];
-                                conv1.ConversionIndex = (Int16)newIndex;
-                                tempMBSObjects[i].filterIDs[j] = conv1;
+                                ConversionId filterId = tempMBSObjects[i].filterIDs[j];
+                                filterId.ConversionIndex = (Int16)newIndex;
+                                tempMBSObjects[i].filterIDs[j] = filterId;
                                 changedObjects.Add(tempMBSObjects[i].configID);
                             }
                         }
@@ -1113,9 +1113,9 @@ namespace QuameTix.Protocols.MB
                         {
                             if (tempMBSObjects[i].operationIDs[j].ConversionIndex == oldIndex)
                             {
-                                ConversionId conv2 = tempMBSObjects[i].operationIDs[j];
-                                conv2.ConversionIndex = (Int16)newIndex;
-                                tempMBSObjects[i].operationIDs[j] = conv2;
+                                ConversionId operationId = tempMBSObjects[i].operationIDs[j];
+                                operationId.ConversionIndex = (Int16)newIndex;
+                                tempMBSObjects[i].operationIDs[j] = operationId;
                                 changedObjects.Add(tempMBSObjects[i].configID);
                             }
                         }
