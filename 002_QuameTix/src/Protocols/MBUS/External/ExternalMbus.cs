@@ -652,19 +652,19 @@ namespace QuameTix.Protocols.MBUS.External
             errorMessage = "";
             if (tempRow.Cells.Count != columnsCount)
                 return RowValidation.ERROR;
-            int num = 0;
-            if (!int.TryParse(tempRow.Cells[COL_INDEX].Value.ToString(), out num))
+            int parsedNumber = 0;
+            if (!int.TryParse(tempRow.Cells[COL_INDEX].Value.ToString(), out parsedNumber))
                 return RowValidation.ERROR;
             if ((tempRow.Cells[COL_DEVICE].Value.ToString() != "-") &&
                 _mbusDevices.FindIndex(x => x.Name == tempRow.Cells[COL_DEVICE].Value.ToString()) == -1) {
                 return RowValidation.ERROR;
             }
             if (tempRow.Cells[COL_REGISTER].Value.ToString() != "-" &&
-                !int.TryParse(tempRow.Cells[COL_REGISTER].Value.ToString(), out num))
+                !int.TryParse(tempRow.Cells[COL_REGISTER].Value.ToString(), out parsedNumber))
                 return RowValidation.ERROR;
-            if (int.TryParse(tempRow.Cells[COL_CODE].Value.ToString(), out num) && num > 6)
+            if (int.TryParse(tempRow.Cells[COL_CODE].Value.ToString(), out parsedNumber) && parsedNumber > 6)
                 return RowValidation.ERROR;
-            if (!int.TryParse(tempRow.Cells[COL_CODE].Value.ToString(), out num))
+            if (!int.TryParse(tempRow.Cells[COL_CODE].Value.ToString(), out parsedNumber))
             {
                 try
                 {
