@@ -613,9 +613,9 @@ namespace QuameTix.Protocols.KNX
             result[0] |= BitConverter.GetBytes(KNXObject.Priority)[0];
 
             //Second array indicates DPT
-            int result2 = GetTypeFromDPT(KNXObject.Dpt);
-            if (result2 >= 0)
-                result[1] = BitConverter.GetBytes(result2)[0];
+            int dptType = GetTypeFromDPT(KNXObject.Dpt);
+            if (dptType >= 0)
+                result[1] = BitConverter.GetBytes(dptType)[0];
             else result = null;
             return result;
         }
@@ -2278,9 +2278,8 @@ namespace QuameTix.Protocols.KNX
                 string index = (rowIndex + 1).ToString("X");
                 // PadLeft only widens, so rows above 0xFFFF give more than four digits.
                 index = index.PadLeft(4, '0');
-                ushort temp = knxObject.SendingGA.Address;
-                string gaAddress2 = temp.ToString("X");
-                gaAddress2 = gaAddress2.PadLeft(4, '0');
+                string gaAddress = knxObject.SendingGA.Address.ToString("X");
+                gaAddress = gaAddress.PadLeft(4, '0');
                 // Main numbers not mapped by GetDPTGroup, such as 10, 11, 23 and 232, give an
                 // empty line without a message.
                 DptGroup? group = GetDPTGroup(knxObject.Dpt.Value);
@@ -2302,7 +2301,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = QuameTix.Properties.Resources.message_knx_invalidBinary;
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         case DptGroup.X2:
@@ -2314,7 +2313,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = String.Format(QuameTix.Properties.Resources.message_knx_invalidPositiveScale, "0", "3");
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         case DptGroup.X3:
@@ -2326,7 +2325,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = String.Format(QuameTix.Properties.Resources.message_knx_invalidPositiveScale, "0", "15");
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         case DptGroup.X4:
@@ -2337,7 +2336,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = String.Format(QuameTix.Properties.Resources.message_knx_invalidPositiveScale, "0", "255");
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         case DptGroup.X5:
@@ -2348,7 +2347,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = String.Format(QuameTix.Properties.Resources.message_knx_invalidPositiveScale, "0", "255");
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         case DptGroup.X6:
@@ -2359,7 +2358,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = String.Format(QuameTix.Properties.Resources.message_knx_invalidPositiveScale, "-127", "127");
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         case DptGroup.X7:
@@ -2370,7 +2369,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = String.Format(QuameTix.Properties.Resources.message_knx_invalidPositiveScale, "0", MAX_USHORT.ToString());
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         case DptGroup.X8:
@@ -2382,7 +2381,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = String.Format(QuameTix.Properties.Resources.message_knx_invalidPositiveScale, (-val).ToString(), val.ToString());
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         case DptGroup.X9:
@@ -2394,7 +2393,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = QuameTix.Properties.Resources.message_knx_invalidFloat;
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + pFloat.ToString().Replace(",", ".");
+                                result = index + gaAddress + "=" + pFloat.ToString().Replace(",", ".");
                                 break;
                             }
                         case DptGroup.X12:
@@ -2407,7 +2406,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = QuameTix.Properties.Resources.message_knx_invalidInteger;
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         case DptGroup.X13:
@@ -2418,7 +2417,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = QuameTix.Properties.Resources.message_knx_invalidInteger;
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         case DptGroup.X14:
@@ -2429,7 +2428,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = QuameTix.Properties.Resources.message_knx_invalidFloat;
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString().Replace(",", ".");
+                                result = index + gaAddress + "=" + x.ToString().Replace(",", ".");
                                 break;
                             }
                         case DptGroup.X20:
@@ -2440,7 +2439,7 @@ namespace QuameTix.Protocols.KNX
                                     errorMessage = String.Format(QuameTix.Properties.Resources.message_knx_invalidPositiveScale, "0", "255");
                                     return "";
                                 }
-                                result = index + gaAddress2 + "=" + x.ToString();
+                                result = index + gaAddress + "=" + x.ToString();
                                 break;
                             }
                         default:
