@@ -406,11 +406,11 @@ namespace QuameTix.Protocols.KNX.External
                 // cell, which moves the flag positions.
                 if (internalName == "BS")
                 {
-                    DataGridViewComboBoxCell tempCb2 = new DataGridViewComboBoxCell();
-                    tempCb2 = JalvirixBACnet.PopulateTypesComboBox(tempCb2, false, null);
-                    tempCb2.Value = JalvirixBACnet.ParseBacTypeString(JalvirixKnx.GetBACTypeFromKNXEIS(row.Cells[6].Value.ToString()));
-                    row.Cells.Add(tempCb2);
-                    tempCb2.FlatStyle = FlatStyle.Flat;
+                    DataGridViewComboBoxCell bacTypeCell = new DataGridViewComboBoxCell();
+                    bacTypeCell = JalvirixBACnet.PopulateTypesComboBox(bacTypeCell, false, null);
+                    bacTypeCell.Value = JalvirixBACnet.ParseBacTypeString(JalvirixKnx.GetBACTypeFromKNXEIS(row.Cells[6].Value.ToString()));
+                    row.Cells.Add(bacTypeCell);
+                    bacTypeCell.FlatStyle = FlatStyle.Flat;
                 }
                 else if (internalName == "MS")
                 {
