@@ -896,11 +896,11 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
         private XblNode CreateKNXConfigNode()
         {
             XblNode configNode = new XblNode(12, 0, null, true);
-            XblArray array = new XblArray(1, 0, null, true, _enabledKnxObjects.Count);
+            XblArray knxConfigArray = new XblArray(1, 0, null, true, _enabledKnxObjects.Count);
 
             for (int i = 0; i < _enabledKnxObjects.Count; i++)
             {
-                array.items[i] = new List<XblElement>();
+                knxConfigArray.items[i] = new List<XblElement>();
 
                 byte[] dataValue = new byte[2];
                 // Every multi-byte field in the binary config is written with its bytes reversed
@@ -908,12 +908,12 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
                 // byte first.
                 System.Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes(this._enabledKnxObjects[i].Dpt.Value)), 0, dataValue, 0, 2);
                 XblNode DPTvalue = new XblNode(1, (uint)dataValue.Length, dataValue);
-                array.items[i].Add(DPTvalue);
+                knxConfigArray.items[i].Add(DPTvalue);
 
                 dataValue = new byte[2];
                 System.Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)this._enabledKnxObjects[i].UpdateGA)), 0, dataValue, 0, 2);
                 XblNode UpdateGAvalue = new XblNode(2, (uint)dataValue.Length, dataValue);
-                array.items[i].Add(UpdateGAvalue);
+                knxConfigArray.items[i].Add(UpdateGAvalue);
 
                 dataValue = new byte[2];
                 System.Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)this._enabledKnxObjects[i].ExternalID)), 0, dataValue, 0, 2);
@@ -928,21 +928,21 @@ namespace QuameTix.Protocols.KNX.Internal.HVAC
                 }
 
                 XblNode ExtIDvalue = new XblNode(3, (uint)dataValue.Length, dataValue);
-                array.items[i].Add(ExtIDvalue);
+                knxConfigArray.items[i].Add(ExtIDvalue);
 
                 dataValue = new byte[1];
                 // Only the low byte of ConversionID is sent. CreateKNXObject always sets it to
                 // 255.
                 dataValue[0] = BitConverter.GetBytes(this._enabledKnxObjects[i].ConversionID)[0];
                 XblNode ConversionIDvalue = new XblNode(4, 1, dataValue);
-                array.items[i].Add(ConversionIDvalue);
+                knxConfigArray.items[i].Add(ConversionIDvalue);
 
                 // The array length and data are recomputed after each element is added, so the
                 // element must be complete before this call.
-                XBLParser.UpdateArrayLenghtAndData(ref array, i);
+                XBLParser.UpdateArrayLenghtAndData(ref knxConfigArray, i);
 
             }
-            configNode.Items.Add(array);
+            configNode.Items.Add(knxConfigArray);
             XBLParser.UpdateNodeLenghtAndData(ref configNode);
 
             return configNode;
