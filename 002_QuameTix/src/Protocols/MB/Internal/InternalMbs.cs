@@ -1164,15 +1164,15 @@ namespace QuameTix.Protocols.MB.Internal
             
             DataGridViewRow dataRow = oldDataRow;
             //Config idx
-            int configRegister = Convert.ToInt32(dataRow.Cells[(int)_COL_CONFIGID].Value.ToString());
-            dataRow.Cells[(int)_COL_CONFIGID].ReadOnly = true;
-            dataRow.Cells[(int)_COL_ENABLED].ReadOnly = false;
+            int configRegister = Convert.ToInt32(dataRow.Cells[_COL_CONFIGID].Value.ToString());
+            dataRow.Cells[_COL_CONFIGID].ReadOnly = true;
+            dataRow.Cells[_COL_ENABLED].ReadOnly = false;
 
             //Check out of range values in some cases
             if (indexChanged == _COL_BIT)
             {
-                if (oldDataRow.Cells[(int)_COL_BIT].Value == null ||
-                    !System.Text.RegularExpressions.Regex.IsMatch(oldDataRow.Cells[(int)_COL_BIT].Value.ToString(), "^\\d+$"))
+                if (oldDataRow.Cells[_COL_BIT].Value == null ||
+                    !System.Text.RegularExpressions.Regex.IsMatch(oldDataRow.Cells[_COL_BIT].Value.ToString(), "^\\d+$"))
                 {
                     isCorrect = false;
 
@@ -1180,9 +1180,9 @@ namespace QuameTix.Protocols.MB.Internal
             }
             // Whatever column changed, the row is flagged when the address is not all digits or is
             // above 20000; a null address is flagged as well.
-            if ((oldDataRow.Cells[(int)_COL_ADDRESS].Value == null) ||
-                !System.Text.RegularExpressions.Regex.IsMatch(oldDataRow.Cells[(int)_COL_ADDRESS].Value.ToString(), "^\\d+$") ||
-                Convert.ToInt32(oldDataRow.Cells[(int)_COL_ADDRESS].Value.ToString()) > MAX_ADDRESS_VALUE)
+            if ((oldDataRow.Cells[_COL_ADDRESS].Value == null) ||
+                !System.Text.RegularExpressions.Regex.IsMatch(oldDataRow.Cells[_COL_ADDRESS].Value.ToString(), "^\\d+$") ||
+                Convert.ToInt32(oldDataRow.Cells[_COL_ADDRESS].Value.ToString()) > MAX_ADDRESS_VALUE)
             {
                 isCorrect = false;
 
@@ -1190,31 +1190,31 @@ namespace QuameTix.Protocols.MB.Internal
 
             // A one-bit length has no format and no bit, so both cells are locked and shown as
             // "-".
-            if (oldDataRow.Cells[(int)_COL_LENBITS].Value.ToString() == "1")
+            if (oldDataRow.Cells[_COL_LENBITS].Value.ToString() == "1")
             {
-                dataRow.Cells[(int)_COL_FORMAT].ReadOnly = true;
-                dataRow.Cells[(int)_COL_FORMAT].Value = "-";
-                dataRow.Cells[(int)_COL_BIT].ReadOnly = true;
-                dataRow.Cells[(int)_COL_BIT].Value = "-";
+                dataRow.Cells[_COL_FORMAT].ReadOnly = true;
+                dataRow.Cells[_COL_FORMAT].Value = "-";
+                dataRow.Cells[_COL_BIT].ReadOnly = true;
+                dataRow.Cells[_COL_BIT].Value = "-";
             }
             else {
-                dataRow.Cells[(int)_COL_FORMAT].ReadOnly = false;
+                dataRow.Cells[_COL_FORMAT].ReadOnly = false;
             }
 
             // Format text starting with "4" marks a bit field, which forces a 16-bit register and
             // an editable bit defaulting to 0.
-            if (!oldDataRow.Cells[(int)_COL_FORMAT].Value.ToString().StartsWith("4"))//Not forced bit
+            if (!oldDataRow.Cells[_COL_FORMAT].Value.ToString().StartsWith("4"))//Not forced bit
             {
-                dataRow.Cells[(int)_COL_BIT].ReadOnly = true;
-                dataRow.Cells[(int)_COL_BIT].Value = "-";
+                dataRow.Cells[_COL_BIT].ReadOnly = true;
+                dataRow.Cells[_COL_BIT].Value = "-";
             }
             else
             {
-                dataRow.Cells[(int)_COL_LENBITS].ReadOnly = true;
-                dataRow.Cells[(int)_COL_LENBITS].Value = "16";
-                dataRow.Cells[(int)_COL_BIT].ReadOnly = false;
-                if (dataRow.Cells[(int)_COL_BIT].Value.ToString() == "-")
-                    dataRow.Cells[(int)_COL_BIT].Value = "0";
+                dataRow.Cells[_COL_LENBITS].ReadOnly = true;
+                dataRow.Cells[_COL_LENBITS].Value = "16";
+                dataRow.Cells[_COL_BIT].ReadOnly = false;
+                if (dataRow.Cells[_COL_BIT].Value.ToString() == "-")
+                    dataRow.Cells[_COL_BIT].Value = "0";
             }
 
             // The same row object is returned; changes are made in place on the passed row.
