@@ -251,7 +251,7 @@ namespace QuameTix.Protocols.MB
                 // The id is the index as eight upper-case hex digits, so index 26 gives
                 // "0000001A". A negative int already formats as eight digits ("FFFFFFFF"), so
                 // padding has no effect on it.
-                string externalid = ((int)index).ToString("X").PadLeft(8, '0');
+                string externalid = index.ToString("X").PadLeft(8, '0');
                 return GetModbusValueLine(externalid, mbsObject.format, mbsObject.dataLength, valueString, out valueLine, out errorMessage, 1);
             }
             catch
