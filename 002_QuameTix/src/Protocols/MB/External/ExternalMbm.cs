@@ -1062,14 +1062,14 @@ namespace QuameTix.Protocols.MB.External
                 polRecordsArray.items[i] = new List<XblElement>();
 
                 byte[] aux = new byte[4];
-                byte[] aux2 = new byte[4];
+                byte[] indexRange = new byte[4];
 
                 // indexFirst and indexLast are positions in _enabledMbmObjects, written as 2-byte
                 // big-endian values.
-                System.Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)_enabledPollRecords[i].indexFirst)), 0, aux2, 0, 2);
-                System.Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)_enabledPollRecords[i].indexLast)), 0, aux2, 2, 2);               
+                System.Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)_enabledPollRecords[i].indexFirst)), 0, indexRange, 0, 2);
+                System.Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((ushort)_enabledPollRecords[i].indexLast)), 0, indexRange, 2, 2);               
 
-                XblNode indexNode = new XblNode(1, (uint)aux2.Length, aux2, false);
+                XblNode indexNode = new XblNode(1, (uint)indexRange.Length, indexRange, false);
 
                 polRecordsArray.items[i].Add(indexNode);
 
@@ -3776,9 +3776,9 @@ namespace QuameTix.Protocols.MB.External
             }
             else
             {
-                string[] aux2 = auxStrings[1].Split(';');
+                string[] valueParts = auxStrings[1].Split(';');
 
-                value = TypeUtils.ParseDoubleFromValueString(aux2[0]);
+                value = TypeUtils.ParseDoubleFromValueString(valueParts[0]);
             }
 
             return;
