@@ -303,18 +303,18 @@ namespace QuameTix.Protocols.MB.External
                 r1 = dgv_objects.GetCellDisplayRectangle(firstDisplayedCell1, -1, true);
                 w1 = 0;
 
-                int j2 = 0;
+                int finishColIndex = 0;
 
                 // With conversions enabled, the last column is left out of the external band.
                 if (_mProject.ConversionsEnabled())
                 {
-                    j2 = dgv_objects.Columns.Count - 1;
+                    finishColIndex = dgv_objects.Columns.Count - 1;
                 }
                 else
                 {
-                    j2 = dgv_objects.Columns.Count;
+                    finishColIndex = dgv_objects.Columns.Count;
                 }
-                for (int j = firstDisplayedCell1 + 1; j < j2; j++)
+                for (int j = firstDisplayedCell1 + 1; j < finishColIndex; j++)
                 {
                     if (dgv_objects.Columns[j].Visible)
                         w1 += dgv_objects.GetCellDisplayRectangle(j, -1, true).Width; //sum the celldisplayrectangles width starting from the second column
