@@ -1852,20 +1852,20 @@ namespace QuameTix.Protocols.KNX.External
         /// </summary>
         internal void ParseExternalChangeOfValue(string line, ref double value, ref int id)
         {
-            string[] temp = line.Split('=');
-            string idString = temp[0].Split(':')[1];
+            string[] lineParts = line.Split('=');
+            string idString = lineParts[0].Split(':')[1];
            
             int sendingID = int.Parse(idString.Substring(0, 4), System.Globalization.NumberStyles.HexNumber);
             int listID = int.Parse(idString.Substring(4, 4), System.Globalization.NumberStyles.HexNumber);
 
             id = sendingID - 1;
 
-            if (temp[1] == "f" || temp[1] == "")
+            if (lineParts[1] == "f" || lineParts[1] == "")
             {
                 value = 255;
                 return;
             }
-            string val = temp[1].Split(';')[0];
+            string val = lineParts[1].Split(';')[0];
 
             value = TypeUtils.ParseDoubleFromValueString(val);
 
