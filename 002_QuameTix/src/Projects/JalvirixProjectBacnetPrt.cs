@@ -211,28 +211,28 @@ namespace QuameTix.Projects
 			{
 				// byte.MaxValue (255) marks "no conversion". It is kept whenever the object has no
 				// filters or operations that apply.
-				byte b = byte.MaxValue;
+				byte conversionIndex = byte.MaxValue;
 				// On input objects, filters are ignored unless operations are also present.
 				// Operations alone are enough on any object type.
 				if ((!JalvirixBACnet.ObjectIsInput(this.mInternal._enabledBacObjects[i]) && this.mInternal._enabledBacObjects[i].FilterIDs.Count > 0) || this.mInternal._enabledBacObjects[i].OperationIDs.Count > 0)
 				{
-					b = (byte)JalvirixConversion.CreateConversionList(this.mInternal._enabledBacObjects[i].FilterIDs, this.mInternal._enabledBacObjects[i].OperationIDs, this.mFilters, this.mOperations, this.activeConversions);
+					conversionIndex = (byte)JalvirixConversion.CreateConversionList(this.mInternal._enabledBacObjects[i].FilterIDs, this.mInternal._enabledBacObjects[i].OperationIDs, this.mFilters, this.mOperations, this.activeConversions);
 				}
 				BACNetSrvObject bacnetSrvObject = new BACNetSrvObject(this.mInternal._enabledBacObjects[i]);
 				// ConversionID is stored as a short, but its value comes from a byte, so it always
 				// lies in the range 0–255.
-				bacnetSrvObject.ConversionID = (short)b;
+				bacnetSrvObject.ConversionID = (short)conversionIndex;
 				this.mInternal._enabledBacObjects[i] = bacnetSrvObject;
 			}
 			for (int j = 0; j < this.mExternal._enabledPRTObjects.Count; j++)
 			{
-				byte b2 = byte.MaxValue;
+				byte conversionIndex = byte.MaxValue;
 				if (this.mExternal._enabledPRTObjects[j].filterIDs.Count > 0 || this.mExternal._enabledPRTObjects[j].operationIDs.Count > 0)
 				{
-					b2 = (byte)JalvirixConversion.CreateConversionList(this.mExternal._enabledPRTObjects[j].filterIDs, this.mExternal._enabledPRTObjects[j].operationIDs, this.mFilters, this.mOperations, this.activeConversions);
+					conversionIndex = (byte)JalvirixConversion.CreateConversionList(this.mExternal._enabledPRTObjects[j].filterIDs, this.mExternal._enabledPRTObjects[j].operationIDs, this.mFilters, this.mOperations, this.activeConversions);
 				}
 				PrtObject prtObject = new PrtObject(this.mExternal._enabledPRTObjects[j]);
-				prtObject.conversionID = (short)b2;
+				prtObject.conversionID = (short)conversionIndex;
 				this.mExternal._enabledPRTObjects[j] = prtObject;
 			}
 		}
@@ -381,7 +381,7 @@ namespace QuameTix.Projects
 			JalvirixPrt.CalculateOffsets(this.mExternal._prtObjects, this.mExternal.alignmentMode, out inputBlobSize, out outputBlobSize);
 			this.mExternal.InputBlobSize = inputBlobSize;
 			this.mExternal.OutputBlobSize = outputBlobSize;
-			List<DataGridViewRow> list2 = new List<DataGridViewRow>();
+			List<DataGridViewRow> newRows = new List<DataGridViewRow>();
 			bool result;
 			try
 			{
@@ -391,9 +391,8 @@ namespace QuameTix.Projects
 					this.mInternal.PopulateRow(ref dataGridViewRow, j, this.GetBACTypesList(), false, false, "");
 					this.mExternal.PopulateRow(ref dataGridViewRow, j);
 					this.PopulateExtraParameters(ref dataGridViewRow, j);
-					foreach (object obj in dataGridViewRow.Cells)
+					foreach (DataGridViewCell dataGridViewCell in dataGridViewRow.Cells)
 					{
-						DataGridViewCell dataGridViewCell = (DataGridViewCell)obj;
 						// Cell 1 is treated as the row's enabled flag. Only enabled rows get a
 						// white background, and disabled rows keep the default style.
 						if (Convert.ToBoolean(dataGridViewRow.Cells[1].Value))
@@ -401,7 +400,7 @@ namespace QuameTix.Projects
 							dataGridViewCell.Style.BackColor = Color.White;
 						}
 					}
-					list2.Add(dataGridViewRow);
+					newRows.Add(dataGridViewRow);
 					// Visualization is applied after the row is added to the list. It styles the
 					// same row instance.
 					this.ApplyRowVisualization(dataGridViewRow, j);
@@ -413,7 +412,7 @@ namespace QuameTix.Projects
 				rows = null;
 				return false;
 			}
-			rows = list2;
+			rows = newRows;
 			errorMessage = "";
 			result = true;
 			return result;
@@ -550,10 +549,10 @@ namespace QuameTix.Projects
 				this.mExternal.IncrementIdxConfig(indexRow, 1);
 				// The ConfigID is read after the shift. This works only if IncrementIdxConfig
 				// leaves the object at indexRow unchanged.
-				int num = this.mInternal._bacObjects[indexRow].ConfigID + 1;
-				this.mInternal.CreateBacNetObject("", BacnetType.BI, false, -1, byte.MaxValue, -1, -1, num, num, false, false, -1, -1, false, "", -1, false);
+				int newConfigID = this.mInternal._bacObjects[indexRow].ConfigID + 1;
+				this.mInternal.CreateBacNetObject("", BacnetType.BI, false, -1, byte.MaxValue, -1, -1, newConfigID, newConfigID, false, false, -1, -1, false, "", -1, false);
 				this.mInternal.objectsCount++;
-				this.mExternal.CreatePRTObject(num, num, AbDataType.ABP_BIT1, PrtDirection.OUTPUT, 0f, 1f, 0f, false, false, false, false);
+				this.mExternal.CreatePRTObject(newConfigID, newConfigID, AbDataType.ABP_BIT1, PrtDirection.OUTPUT, 0f, 1f, 0f, false, false, false, false);
 				this.mExternal.objectsCount++;
 				// Both lists are re-sorted by ConfigID so that list position again matches
 				// ConfigID and stays aligned between the two sides.
@@ -578,8 +577,8 @@ namespace QuameTix.Projects
 			{
 				this.mInternal.IncrementIdxConfig(indexRow, count);
 				this.mExternal.IncrementIdxConfig(indexRow, count);
-				int num = this.mInternal._bacObjects[indexRow].ConfigID + 1;
-				for (int i = num; i < num + count; i++)
+				int firstConfigID = this.mInternal._bacObjects[indexRow].ConfigID + 1;
+				for (int i = firstConfigID; i < firstConfigID + count; i++)
 				{
 					this.mInternal.CreateBacNetObject("", BacnetType.BI, false, -1, byte.MaxValue, -1, -1, i, i, false, false, -1, -1, false, "", -1, false);
 					this.mInternal.objectsCount++;
@@ -776,15 +775,15 @@ namespace QuameTix.Projects
 
 		public override int GetActiveSignals()
 		{
-			int num = 0;
+			int activeCount = 0;
 			foreach (BACNetSrvObject bacnetSrvObject in this.mInternal._bacObjects)
 			{
 				if (bacnetSrvObject.Active)
 				{
-					num++;
+					activeCount++;
 				}
 			}
-			return num;
+			return activeCount;
 		}
 
 		public override int GetMaxSignals()
@@ -798,11 +797,11 @@ namespace QuameTix.Projects
 		/// </summary>
 		public override void ModifyMoveRow(DataGridViewRow dataGridViewRow, DataGridViewRow prevRow)
 		{
-			int num = Convert.ToInt32(dataGridViewRow.Cells[0].Value);
+			int rowNumber = Convert.ToInt32(dataGridViewRow.Cells[0].Value);
 			dataGridViewRow.Cells[0].Value = prevRow.Cells[0].Value;
 			dataGridViewRow.Cells[this.mInternal.columnsCount].Value = prevRow.Cells[0].Value;
-			prevRow.Cells[0].Value = num.ToString();
-			prevRow.Cells[this.mInternal.columnsCount].Value = num.ToString();
+			prevRow.Cells[0].Value = rowNumber.ToString();
+			prevRow.Cells[this.mInternal.columnsCount].Value = rowNumber.ToString();
 		}
 
 		public override bool UpdateProjectParametersFromXBL(List<XblElement> XBLInfo)
@@ -940,7 +939,7 @@ namespace QuameTix.Projects
 		private void UpdateInfoExternal(object sender, EventArgs e)
 		{
 			Control control = (Control)sender;
-			bool flag = false;
+			bool needSave = false;
 			string name = control.Name;
 			if (name != null)
 			{
@@ -955,7 +954,7 @@ namespace QuameTix.Projects
 								CheckBox checkBox = (CheckBox)control;
 								if (this.mExternal.ftpEnabled != checkBox.Checked)
 								{
-									flag = true;
+									needSave = true;
 								}
 								this.mExternal.ftpEnabled = checkBox.Checked;
 							}
@@ -965,7 +964,7 @@ namespace QuameTix.Projects
 							CheckBox checkBox2 = (CheckBox)control;
 							if (this.mExternal.hicpEnabled != checkBox2.Checked)
 							{
-								flag = true;
+								needSave = true;
 							}
 							this.mExternal.hicpEnabled = checkBox2.Checked;
 						}
@@ -975,7 +974,7 @@ namespace QuameTix.Projects
 						CheckBox checkBox3 = (CheckBox)control;
 						if (this.mExternal.webServerEnabled != checkBox3.Checked)
 						{
-							flag = true;
+							needSave = true;
 						}
 						this.mExternal.webServerEnabled = checkBox3.Checked;
 					}
@@ -986,7 +985,7 @@ namespace QuameTix.Projects
 					this.mExternal.alignmentMode = (PrtOffsetMode)comboBoxEx.SelectedIndex;
 				}
 			}
-			if (flag)
+			if (needSave)
 			{
 				this.UpdateNeedSave(sender, e);
 			}
@@ -1008,22 +1007,22 @@ namespace QuameTix.Projects
 			{
 				while (enumerator.MoveNext())
 				{
-					PrtObject obj = enumerator.Current;
+					PrtObject prtObject = enumerator.Current;
 					// PRT objects are matched to BACnet objects by ConfigID. A PRT object with no
 					// active partner writes "-" so that report rows stay aligned.
-					int num = this.mInternal._enabledBacObjects.FindIndex((BACNetSrvObject x) => x.ConfigID == (int)obj.configID);
-					if (num != -1)
+					int bacIndex = this.mInternal._enabledBacObjects.FindIndex((BACNetSrvObject x) => x.ConfigID == prtObject.configID);
+					if (bacIndex != -1)
 					{
 						if (this.mInternal.autoBacName)
 						{
 							// When names are generated automatically, the report joins prefix and
 							// name with "_", the TAG file joins them with nothing, and the GSD
 							// file uses the bare name.
-							list.Add(this.mInternal._enabledBacObjects[num].Prefix + "_" + this.mInternal._enabledBacObjects[num].Name);
+							list.Add(this.mInternal._enabledBacObjects[bacIndex].Prefix + "_" + this.mInternal._enabledBacObjects[bacIndex].Name);
 						}
 						else
 						{
-							list.Add(this.mInternal._enabledBacObjects[num].Name);
+							list.Add(this.mInternal._enabledBacObjects[bacIndex].Name);
 						}
 					}
 					else
@@ -1047,17 +1046,17 @@ namespace QuameTix.Projects
 			{
 				while (enumerator.MoveNext())
 				{
-					PrtObject obj = enumerator.Current;
-					int num = this.mInternal._enabledBacObjects.FindIndex((BACNetSrvObject x) => x.ConfigID == (int)obj.configID);
-					if (num != -1)
+					PrtObject prtObject = enumerator.Current;
+					int bacIndex = this.mInternal._enabledBacObjects.FindIndex((BACNetSrvObject x) => x.ConfigID == prtObject.configID);
+					if (bacIndex != -1)
 					{
 						if (this.mInternal.autoBacName)
 						{
-							list.Add(this.mInternal._enabledBacObjects[num].Prefix + this.mInternal._enabledBacObjects[num].Name);
+							list.Add(this.mInternal._enabledBacObjects[bacIndex].Prefix + this.mInternal._enabledBacObjects[bacIndex].Name);
 						}
 						else
 						{
-							list.Add(this.mInternal._enabledBacObjects[num].Name);
+							list.Add(this.mInternal._enabledBacObjects[bacIndex].Name);
 						}
 					}
 					else
@@ -1081,11 +1080,11 @@ namespace QuameTix.Projects
 			{
 				while (enumerator.MoveNext())
 				{
-					PrtObject obj = enumerator.Current;
-					int num = this.mInternal._enabledBacObjects.FindIndex((BACNetSrvObject x) => x.ConfigID == (int)obj.configID);
-					if (num != -1)
+					PrtObject prtObject = enumerator.Current;
+					int bacIndex = this.mInternal._enabledBacObjects.FindIndex((BACNetSrvObject x) => x.ConfigID == prtObject.configID);
+					if (bacIndex != -1)
 					{
-						list.Add(this.mInternal._enabledBacObjects[num].Name);
+						list.Add(this.mInternal._enabledBacObjects[bacIndex].Name);
 					}
 					else
 					{
@@ -1098,14 +1097,14 @@ namespace QuameTix.Projects
 
 		private void UpdateInfoInternal(object sender, EventArgs e)
 		{
-			bool flag = false;
-			bool flag2 = false;
-			this.mInternal.UpdateInfoInternal(sender, e, ref flag, ref flag2);
-			if (flag)
+			bool hasChanged = false;
+			bool needUpdateSignals = false;
+			this.mInternal.UpdateInfoInternal(sender, e, ref hasChanged, ref needUpdateSignals);
+			if (hasChanged)
 			{
 				this.UpdateNeedSave(sender, e);
 			}
-			if (flag2)
+			if (needUpdateSignals)
 			{
 				this.UpdateSignalsGridView("", e);
 			}
@@ -1347,14 +1346,14 @@ namespace QuameTix.Projects
 			this.mInternal._bacObjectsForRestore = this.mInternal._bacObjects.ToList<BACNetSrvObject>();
 			this.mExternal._prtObjectsForRestore = new List<PrtObject>();
 			this.mExternal._prtObjectsForRestore = this.mExternal._prtObjects.ToList<PrtObject>();
-			int num = -1;
+			int failedRow = -1;
 			try
 			{
 				if (addSignals)
 				{
 					for (int i = 0; i < dgv_excel.Rows.Count; i++)
 					{
-						num = i;
+						failedRow = i;
 						BACNetSrvObject item = this.mInternal.ExtractObjectInfoFromRow(dgv_excel.Rows[i], 0, this.mInternal.objectsCount, false, false);
 						this.mInternal._bacObjects.Add(item);
 						this.mInternal.objectsCount++;
@@ -1373,7 +1372,7 @@ namespace QuameTix.Projects
 					{
 						// Import errors are reported to the user as a 1-based row number on the
 						// replace path, while the append path reports it 0-based.
-						num = j + 1;
+						failedRow = j + 1;
 						BACNetSrvObject item3 = this.mInternal.ExtractObjectInfoFromRow(dgv_excel.Rows[j], 0, this.mInternal.objectsCount, false, false);
 						this.mInternal._bacObjects.Add(item3);
 						this.mInternal.objectsCount++;
@@ -1391,14 +1390,14 @@ namespace QuameTix.Projects
 			catch (Exception e)
 			{
 				JalvirixLog.WriteError(e);
-				if (num == -1)
+				if (failedRow == -1)
 				{
 					// The message box is attached to the first open form of the application.
 					MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdate, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				else
 				{
-					MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdateIndex + num.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MetroMessageBox.Show(Application.OpenForms[0], Resources.message_unableUpdateIndex + failedRow.ToString(), "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 				this.mInternal._bacObjects = this.mInternal._bacObjectsForRestore.ToList<BACNetSrvObject>();
 				this.mExternal._prtObjects = this.mExternal._prtObjectsForRestore.ToList<PrtObject>();
@@ -1420,8 +1419,8 @@ namespace QuameTix.Projects
 				dataGridViewRow.Cells.Add(dataGridViewCell);
 				dataGridViewCell.ReadOnly = false;
 			}
-			int num = 0;
-			rowValidation = this.mInternal.CheckThisExcelRow(dataGridViewRow, out errorMessage, out num);
+			int errorColumn = 0;
+			rowValidation = this.mInternal.CheckThisExcelRow(dataGridViewRow, out errorMessage, out errorColumn);
 			if (rowValidation != RowValidation.ERROR)
 			{
 				string text = errorMessage;
@@ -1433,8 +1432,8 @@ namespace QuameTix.Projects
 					dataGridViewRow.Cells.Add(dataGridViewCell2);
 					dataGridViewCell2.ReadOnly = false;
 				}
-				int num2 = 0;
-				RowValidation rowValidation2 = this.mExternal.CheckThisExcelRow(dataGridViewRow, out errorMessage, out num2);
+				int errorColumn2 = 0;
+				RowValidation rowValidation2 = this.mExternal.CheckThisExcelRow(dataGridViewRow, out errorMessage, out errorColumn2);
 				// RowValidation values are ordered by severity, and the most severe result across
 				// internal, external and conversion checks is kept. The internal message is
 				// restored unless the external check was worse.
