@@ -1356,14 +1356,14 @@ namespace QuameTix.Projects
 
         /// <summary>
         /// Per-object checks on active signals. Returns "0" when all pass; otherwise it returns a
-        /// message and sets firstError to the config ID. list2 is indexed in step with list, so the
+        /// message and sets firstError to the config ID. mbmObjects is indexed in step with list, so the
         /// Modbus list must be in the same order as the BACnet list.
         /// </summary>
         private string CheckObjects(ref int firstError)
         {
             List<BACNetSrvObject> list = mInternal._bacObjects.Where((BACNetSrvObject x) => x.Active).ToList();
             // Indexes _bacObjects by config ID, so config ID must equal list position.
-            List<MbmObject> list2 = mExternal._mbmObjects.Where((MbmObject x) => mInternal._bacObjects[x.configID].Active).ToList();
+            List<MbmObject> mbmObjects = mExternal._mbmObjects.Where((MbmObject x) => mInternal._bacObjects[x.configID].Active).ToList();
             IEnumerable<BACNetSrvObject> enumerable = from grp in list.GroupBy((BACNetSrvObject s) => s.Name)
                                                       from s in grp.Skip(1)
                                                       select s;
@@ -1398,7 +1398,7 @@ namespace QuameTix.Projects
                         return text;
                     }
                     if (!list[i].IsVirtual) {
-                        text = mExternal.CheckProjectObjects(list2[i], ref firstError);
+                        text = mExternal.CheckProjectObjects(mbmObjects[i], ref firstError);
                         if (text != "0") {
                             return text;
                         }
@@ -1406,20 +1406,20 @@ namespace QuameTix.Projects
                     if (!list[i].IsVirtual) {
                         // Input types must read and must not write; output types must write and
                         // must not read.
-                        if (JalvirixBACnet.ObjectIsInput(list[i]) && list2[i].readFunc == ModbusFunction.NO_FUNCTION) {
-                            firstError = list2[i].configID;
+                        if (JalvirixBACnet.ObjectIsInput(list[i]) && mbmObjects[i].readFunc == ModbusFunction.NO_FUNCTION) {
+                            firstError = mbmObjects[i].configID;
                             return "Input object type must be related to a read function";
                         }
-                        if (JalvirixBACnet.ObjectIsInput(list[i]) && list2[i].writeFunc != ModbusFunction.NO_FUNCTION) {
-                            firstError = list2[i].configID;
+                        if (JalvirixBACnet.ObjectIsInput(list[i]) && mbmObjects[i].writeFunc != ModbusFunction.NO_FUNCTION) {
+                            firstError = mbmObjects[i].configID;
                             return "Input object type cant not be related to a write function";
                         }
-                        if (JalvirixBACnet.ObjectIsOutput(list[i]) && list2[i].writeFunc == ModbusFunction.NO_FUNCTION) {
-                            firstError = list2[i].configID;
+                        if (JalvirixBACnet.ObjectIsOutput(list[i]) && mbmObjects[i].writeFunc == ModbusFunction.NO_FUNCTION) {
+                            firstError = mbmObjects[i].configID;
                             return "Output object type must be related to a write function";
                         }
-                        if (JalvirixBACnet.ObjectIsOutput(list[i]) && list2[i].readFunc != ModbusFunction.NO_FUNCTION) {
-                            firstError = list2[i].configID;
+                        if (JalvirixBACnet.ObjectIsOutput(list[i]) && mbmObjects[i].readFunc != ModbusFunction.NO_FUNCTION) {
+                            firstError = mbmObjects[i].configID;
                             return "Output object type can not be related to a read function";
                         }
                     }
@@ -1700,7 +1700,7 @@ namespace QuameTix.Projects
         private void UpdateInfoExternal(object sender, EventArgs e)
         {
             Control control = (Control)sender;
-            bool flag = false;
+            bool needSave = false;
             string name = control.Name;
             switch (name) {
                 case "rb_typeRTU": {
@@ -1708,7 +1708,7 @@ namespace QuameTix.Projects
                         // Flags a change when the button is checked and the medium differs, or
                         // unchecked while this medium is still set.
                         if ((mExternal.media != 0) == radioButton3.Checked) {
-                            flag = true;
+                            needSave = true;
                         }
                         if (radioButton3.Checked) {
                             mExternal.media = 0;
@@ -1718,7 +1718,7 @@ namespace QuameTix.Projects
                 case "rb_typeTCP": {
                         RadioButton radioButton2 = (RadioButton)control;
                         if ((mExternal.media != 1) == radioButton2.Checked) {
-                            flag = true;
+                            needSave = true;
                         }
                         if (radioButton2.Checked) {
                             mExternal.media = 1;
@@ -1728,7 +1728,7 @@ namespace QuameTix.Projects
                 case "rb_typeBoth": {
                         RadioButton radioButton = (RadioButton)control;
                         if ((mExternal.media != 2) == radioButton.Checked) {
-                            flag = true;
+                            needSave = true;
                         }
                         if (radioButton.Checked) {
                             mExternal.media = 2;
@@ -1738,7 +1738,7 @@ namespace QuameTix.Projects
                 case "cb_baudrate": {
                         ComboBox comboBox7 = (ComboBox)control;
                         if (mExternal.baudRate != Convert.ToInt32(comboBox7.Text)) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExternal.baudRate = Convert.ToInt32(comboBox7.Text);
                         break;
@@ -1746,7 +1746,7 @@ namespace QuameTix.Projects
                 case "cb_dataBits": {
                         ComboBox comboBox6 = (ComboBox)control;
                         if (mExternal.dataBits != Convert.ToInt32(comboBox6.Text)) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExternal.dataBits = Convert.ToInt32(comboBox6.Text);
                         break;
@@ -1754,7 +1754,7 @@ namespace QuameTix.Projects
                 case "cb_parity": {
                         ComboBox comboBox5 = (ComboBox)control;
                         if (mExternal.parity != comboBox5.SelectedIndex) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExternal.parity = comboBox5.SelectedIndex;
                         break;
@@ -1762,7 +1762,7 @@ namespace QuameTix.Projects
                 case "cb_stopBits": {
                         ComboBox comboBox4 = (ComboBox)control;
                         if (mExternal.stopBits != Convert.ToInt32(comboBox4.Text)) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExternal.stopBits = Convert.ToInt32(comboBox4.Text);
                         break;
@@ -1770,7 +1770,7 @@ namespace QuameTix.Projects
                 case "nb_timeInterFrame": {
                         NumericBoxEx numericBoxEx5 = (NumericBoxEx)sender;
                         if ((decimal)mExternal.timeInterFrame != numericBoxEx5.Value) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExternal.timeInterFrame = (int)numericBoxEx5.Value;
                         break;
@@ -1806,7 +1806,7 @@ namespace QuameTix.Projects
                 case "cb_enablePollRecords": {
                         CheckBox checkBox4 = (CheckBox)sender;
                         if (mExternal.enabledPollRecords != checkBox4.Checked) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExternal.enabledPollRecords = checkBox4.Checked;
                         break;
@@ -1814,7 +1814,7 @@ namespace QuameTix.Projects
                 case "cb_pollAfterWrite": {
                         CheckBox checkBox3 = (CheckBox)sender;
                         if (mExternal.pollAfterWrite != checkBox3.Checked) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExternal.pollAfterWrite = checkBox3.Checked;
                         break;
@@ -1822,7 +1822,7 @@ namespace QuameTix.Projects
                 case "cb_addReadSignal": {
                         CheckBox checkBox2 = (CheckBox)sender;
                         if (mExternal.pollEnableReadSignal != checkBox2.Checked) {
-                            flag = true;
+                            needSave = true;
                         }
                         // Must run before the flag is updated, because it compares the new state
                         // with the old one.
@@ -1833,13 +1833,13 @@ namespace QuameTix.Projects
                 case "nb_deadband": {
                         NumericBoxEx numericBoxEx4 = (NumericBoxEx)sender;
                         if (mExternal.deadband != (float)numericBoxEx4.Value) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExternal.deadband = (float)numericBoxEx4.Value;
                         break;
                     }
             }
-            if (flag) {
+            if (needSave) {
                 UpdateNeedSave(sender, e);
             }
         }
@@ -1880,13 +1880,13 @@ namespace QuameTix.Projects
         private void UpdateInfoExtraMBS(object sender, EventArgs e)
         {
             Control control = (Control)sender;
-            bool flag = false;
+            bool needSave = false;
             string name = control.Name;
             switch (name) {
                 case "cb_byteOrder": {
                         ComboBox comboBox6 = (ComboBox)control;
                         if (mExtraMBS.ByteOrder != (short)comboBox6.SelectedIndex) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.ByteOrder = (short)comboBox6.SelectedIndex;
                         break;
@@ -1894,7 +1894,7 @@ namespace QuameTix.Projects
                 case "cb_media": {
                         ComboBox comboBox5 = (ComboBox)control;
                         if (mExtraMBS.Media != (short)comboBox5.SelectedIndex) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.Media = (short)comboBox5.SelectedIndex;
                         break;
@@ -1902,7 +1902,7 @@ namespace QuameTix.Projects
                 case "cb_conType": {
                         ComboBox comboBox4 = (ComboBox)control;
                         if (mExtraMBS.ConnectionType != (short)comboBox4.SelectedIndex) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.ConnectionType = (short)comboBox4.SelectedIndex;
                         break;
@@ -1910,7 +1910,7 @@ namespace QuameTix.Projects
                 case "cb_baudrate": {
                         ComboBox comboBox3 = (ComboBox)control;
                         if (mExtraMBS.BaudRate != Convert.ToInt32(comboBox3.Text)) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.BaudRate = Convert.ToInt32(comboBox3.Text);
                         break;
@@ -1918,7 +1918,7 @@ namespace QuameTix.Projects
                 case "cb_dataBits": {
                         ComboBox comboBox2 = (ComboBox)control;
                         if (mExtraMBS.DataBits != Convert.ToInt32(comboBox2.Text)) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.DataBits = Convert.ToInt32(comboBox2.Text);
                         break;
@@ -1926,7 +1926,7 @@ namespace QuameTix.Projects
                 case "cb_parity": {
                         ComboBox comboBox = (ComboBox)control;
                         if (mExtraMBS.Parity != comboBox.SelectedIndex) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.Parity = comboBox.SelectedIndex;
                         break;
@@ -1934,7 +1934,7 @@ namespace QuameTix.Projects
                 case "cb_stopBits": {
                         ComboBox comboBox7 = (ComboBox)control;
                         if (mExtraMBS.StopBits != Convert.ToInt32(comboBox7.Text)) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.StopBits = Convert.ToInt32(comboBox7.Text);
                         break;
@@ -1963,13 +1963,13 @@ namespace QuameTix.Projects
                         }
                         // Any data-type selection counts as a change, even if the values are
                         // unchanged.
-                        flag = true;
+                        needSave = true;
                         break;
                     }
                 case "nb_slaveNumber": {
                         NumericUpDown numericUpDown3 = (NumericUpDown)control;
                         if ((decimal)mExtraMBS.SlaveNumber != numericUpDown3.Value) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.SlaveNumber = (int)numericUpDown3.Value;
                         break;
@@ -1977,7 +1977,7 @@ namespace QuameTix.Projects
                 case "nb_tcpPort": {
                         NumericUpDown numericUpDown2 = (NumericUpDown)control;
                         if ((decimal)mExtraMBS.TcpPort != numericUpDown2.Value) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.TcpPort = (int)numericUpDown2.Value;
                         break;
@@ -1985,7 +1985,7 @@ namespace QuameTix.Projects
                 case "nb_keepAlive": {
                         NumericUpDown numericUpDown = (NumericUpDown)control;
                         if ((decimal)mExtraMBS.KeepAlive != numericUpDown.Value) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.KeepAlive = (int)numericUpDown.Value;
                         break;
@@ -1993,7 +1993,7 @@ namespace QuameTix.Projects
                 case "rb_updateCOV": {
                         RadioButton radioButton = (RadioButton)sender;
                         if (mExtraMBS.IsUpdateCOV != radioButton.Checked) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.IsUpdateCOV = radioButton.Checked;
                         break;
@@ -2001,13 +2001,13 @@ namespace QuameTix.Projects
                 case "cb_analogFormat": {
                         ComboBox comboBox = (ComboBox)control;
                         if (mExtraMBS.FormatExtra != comboBox.SelectedIndex) {
-                            flag = true;
+                            needSave = true;
                         }
                         mExtraMBS.FormatExtra = comboBox.SelectedIndex;
                         break;
                     }
             }
-            if (flag) {
+            if (needSave) {
                 UpdateNeedSave(sender, e);
             }
         }
@@ -2191,33 +2191,33 @@ namespace QuameTix.Projects
         /// </summary>
         private void AddTemplateConversionsToProject(ModbusTemplate template, List<MbmObject> tempMBMObjects, List<BACNetSrvObject> tempBacObjects)
         {
-            List<int> list = new List<int>();
-            List<int> list2 = new List<int>();
+            List<int> changedBacObjects = new List<int>();
+            List<int> changedMbmObjects = new List<int>();
             for (int i = 0; i < template.Filters.Count; i++) {
                 int filterIndex = -1;
                 if (JalvirixConversion.ConversionContained(template.Filters[i], mFilters, out filterIndex)) {
-                    JalvirixBACnet.UpdateConversionIdxObjects(i, filterIndex, tempBacObjects, list, isFilter: true);
-                    JalvirixMb.UpdateConversionIdxObjects(i, filterIndex, tempMBMObjects, list2, isFilter: true);
+                    JalvirixBACnet.UpdateConversionIdxObjects(i, filterIndex, tempBacObjects, changedBacObjects, isFilter: true);
+                    JalvirixMb.UpdateConversionIdxObjects(i, filterIndex, tempMBMObjects, changedMbmObjects, isFilter: true);
                     continue;
                 }
                 mFilters.Add(template.Filters[i]);
                 filterIndex = mFilters.Count - 1;
-                JalvirixBACnet.UpdateConversionIdxObjects(i, filterIndex, tempBacObjects, list, isFilter: true);
-                JalvirixMb.UpdateConversionIdxObjects(i, filterIndex, tempMBMObjects, list2, isFilter: true);
+                JalvirixBACnet.UpdateConversionIdxObjects(i, filterIndex, tempBacObjects, changedBacObjects, isFilter: true);
+                JalvirixMb.UpdateConversionIdxObjects(i, filterIndex, tempMBMObjects, changedMbmObjects, isFilter: true);
             }
-            list.Clear();
-            list2.Clear();
+            changedBacObjects.Clear();
+            changedMbmObjects.Clear();
             for (int j = 0; j < template.Operations.Count; j++) {
                 int operationIndex = -1;
                 if (JalvirixConversion.ConversionContained(template.Operations[j], mOperations, out operationIndex)) {
-                    JalvirixBACnet.UpdateConversionIdxObjects(j, operationIndex, tempBacObjects, list, isFilter: false);
-                    JalvirixMb.UpdateConversionIdxObjects(j, operationIndex, tempMBMObjects, list2, isFilter: false);
+                    JalvirixBACnet.UpdateConversionIdxObjects(j, operationIndex, tempBacObjects, changedBacObjects, isFilter: false);
+                    JalvirixMb.UpdateConversionIdxObjects(j, operationIndex, tempMBMObjects, changedMbmObjects, isFilter: false);
                     continue;
                 }
                 mOperations.Add(template.Operations[j]);
                 operationIndex = mOperations.Count - 1;
-                JalvirixBACnet.UpdateConversionIdxObjects(j, operationIndex, tempBacObjects, list, isFilter: false);
-                JalvirixMb.UpdateConversionIdxObjects(j, operationIndex, tempMBMObjects, list2, isFilter: false);
+                JalvirixBACnet.UpdateConversionIdxObjects(j, operationIndex, tempBacObjects, changedBacObjects, isFilter: false);
+                JalvirixMb.UpdateConversionIdxObjects(j, operationIndex, tempMBMObjects, changedMbmObjects, isFilter: false);
             }
         }
 
