@@ -1185,7 +1185,7 @@ namespace QuameTix.Projects
 				select x).ToList<BACNetSrvObject>();
 			// The PRT filter indexes _bacObjects by configID, so this assumes configID equals list
 			// position. The PRT list at position i is paired with the BACnet list at position i.
-			List<PrtObject> list2 = (from x in this.mExternal._prtObjects
+			List<PrtObject> prtObjects = (from x in this.mExternal._prtObjects
 				where this.mInternal._bacObjects[(int)x.configID].Active
 				select x).ToList<PrtObject>();
 			// For duplicate names, every object after the first in each name group is collected.
@@ -1229,7 +1229,7 @@ namespace QuameTix.Projects
 						result = text;
 						return result;
 					}
-					text = this.mExternal.CheckProjectObjects(list2[i], ref firstError);
+					text = this.mExternal.CheckProjectObjects(prtObjects[i], ref firstError);
 					if (text != "0")
 					{
 						result = text;
@@ -1354,11 +1354,11 @@ namespace QuameTix.Projects
 					for (int i = 0; i < dgv_excel.Rows.Count; i++)
 					{
 						failedRow = i;
-						BACNetSrvObject item = this.mInternal.ExtractObjectInfoFromRow(dgv_excel.Rows[i], 0, this.mInternal.objectsCount, false, false);
-						this.mInternal._bacObjects.Add(item);
+						BACNetSrvObject bacObject = this.mInternal.ExtractObjectInfoFromRow(dgv_excel.Rows[i], 0, this.mInternal.objectsCount, false, false);
+						this.mInternal._bacObjects.Add(bacObject);
 						this.mInternal.objectsCount++;
-						PrtObject item2 = this.mExternal.ExtractObjectInfoFromRow(dgv_excel.Rows[i], this.mInternal.columnsCount, this.mExternal.objectsCount);
-						this.mExternal._prtObjects.Add(item2);
+						PrtObject prtObject = this.mExternal.ExtractObjectInfoFromRow(dgv_excel.Rows[i], this.mInternal.columnsCount, this.mExternal.objectsCount);
+						this.mExternal._prtObjects.Add(prtObject);
 						this.mExternal.objectsCount++;
 					}
 				}
@@ -1373,11 +1373,11 @@ namespace QuameTix.Projects
 						// Import errors are reported to the user as a 1-based row number on the
 						// replace path, while the append path reports it 0-based.
 						failedRow = j + 1;
-						BACNetSrvObject item3 = this.mInternal.ExtractObjectInfoFromRow(dgv_excel.Rows[j], 0, this.mInternal.objectsCount, false, false);
-						this.mInternal._bacObjects.Add(item3);
+						BACNetSrvObject bacObject = this.mInternal.ExtractObjectInfoFromRow(dgv_excel.Rows[j], 0, this.mInternal.objectsCount, false, false);
+						this.mInternal._bacObjects.Add(bacObject);
 						this.mInternal.objectsCount++;
-						PrtObject item4 = this.mExternal.ExtractObjectInfoFromRow(dgv_excel.Rows[j], this.mInternal.columnsCount, this.mExternal.objectsCount);
-						this.mExternal._prtObjects.Add(item4);
+						PrtObject prtObject = this.mExternal.ExtractObjectInfoFromRow(dgv_excel.Rows[j], this.mInternal.columnsCount, this.mExternal.objectsCount);
+						this.mExternal._prtObjects.Add(prtObject);
 						this.mExternal.objectsCount++;
 					}
 				}
