@@ -1555,15 +1555,15 @@ namespace QuameTix.Projects
         /// </summary>
         public override string GetButtonValue(object value, int columnIndex)
         {
-            string value2 = "  ";
+            string buttonValue = "  ";
             string _value = (string)value;
 
             if (columnIndex > mInternal.columnsCount)
             {
                 //External
-                value2 = mExternal.GetNextFlagValue(_value, columnIndex - mInternal.columnsCount);
+                buttonValue = mExternal.GetNextFlagValue(_value, columnIndex - mInternal.columnsCount);
             }
-            return value2;
+            return buttonValue;
         }
 
         public override bool CheckWriteEnabledInternal(int index)
@@ -1623,15 +1623,15 @@ namespace QuameTix.Projects
         public override bool ColumnAllowMultiChange(int columnIndex)
         {
             //Select protocol
-            bool flag = true;
+            bool allowMultiChange = true;
 
             //Internal
             if (columnIndex < mInternal.columnsCount)
-                flag = mInternal.CheckColumnMultiselect(columnIndex);
+                allowMultiChange = mInternal.CheckColumnMultiselect(columnIndex);
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
-                flag = mExternal.CheckColumnMultiselect(columnIndex);
+                allowMultiChange = mExternal.CheckColumnMultiselect(columnIndex);
 
-            return flag;
+            return allowMultiChange;
         }
 
         public override bool CheckThisValue(int firstRowIndex, int rowIndex, int columnIndex)

@@ -357,15 +357,15 @@ namespace QuameTix.Projects
         /// </summary>
         public override int GetActiveSignals()
         {
-            int num = 0;
+            int activeCount = 0;
 
             foreach (MbsObject obj in mInternal.MbsObjects)
             {
                 if (obj.isEnabled)
-                    num ++;
+                    activeCount ++;
             }
 
-            return num;
+            return activeCount;
         }
 
         public override int GetMaxSignals()
