@@ -453,10 +453,10 @@ namespace QuameTix.Projects
 					i = Convert.ToInt32(dataGridViewCell.OwningRow.Cells[0].Value) - 1;
 					// The summary cell is taken as the column just left of the button in the same
 					// row.
-					DataGridViewCell dataGridViewCell2 = ((DataGridView)control.Parent.Parent).Rows[i].Cells[dataGridViewCell.ColumnIndex - 1];
-					ConversionObject conversionObject = JalvirixConversion.GetConversionObject(this.mInternal._bacObjects[i]);
-					ConversionObject conversionObject2 = JalvirixConversion.GetConversionObject(this.mExternal._prtObjects[i]);
-					using (frmSelectConversion frmSelectConversion = new frmSelectConversion(this.mFilters, this.mOperations, conversionObject, conversionObject2, Internal_Protocol.BACNET, External_Protocol.PROFINET, this.mInternal._MAPTables, (int)this.mInternal._bacObjects[i].MapIndex, JalvirixBACnet.ObjectIsMultistate(this.mInternal._bacObjects[i])))
+					DataGridViewCell summaryCell = ((DataGridView)control.Parent.Parent).Rows[i].Cells[dataGridViewCell.ColumnIndex - 1];
+					ConversionObject bacConversion = JalvirixConversion.GetConversionObject(this.mInternal._bacObjects[i]);
+					ConversionObject prtConversion = JalvirixConversion.GetConversionObject(this.mExternal._prtObjects[i]);
+					using (frmSelectConversion frmSelectConversion = new frmSelectConversion(this.mFilters, this.mOperations, bacConversion, prtConversion, Internal_Protocol.BACNET, External_Protocol.PROFINET, this.mInternal._MAPTables, (int)this.mInternal._bacObjects[i].MapIndex, JalvirixBACnet.ObjectIsMultistate(this.mInternal._bacObjects[i])))
 					{
 						frmSelectConversion.ShowDialog();
 						if (frmSelectConversion.saveResults)
@@ -465,12 +465,12 @@ namespace QuameTix.Projects
 							this.mExternal._prtObjects[i] = JalvirixConversion.ReplaceConversions(this.mExternal._prtObjects[i], frmSelectConversion.ExternalObject);
 							if (frmSelectConversion.InternalObject.filterIDs.Count != 0 || frmSelectConversion.InternalObject.operationIDs.Count != 0 || frmSelectConversion.ExternalObject.filterIDs.Count != 0 || frmSelectConversion.ExternalObject.operationIDs.Count != 0 || ((int)frmSelectConversion.MAPIndex != -1 && JalvirixBACnet.ObjectIsMultistate(this.mInternal._bacObjects[i])))
 							{
-								dataGridViewCell2.Value = JalvirixConversion.CreateStringFromConversions(frmSelectConversion.InternalObject.filterIDs, frmSelectConversion.InternalObject.operationIDs, frmSelectConversion.ExternalObject.filterIDs, frmSelectConversion.ExternalObject.operationIDs, (int)frmSelectConversion.MAPIndex);
+								summaryCell.Value = JalvirixConversion.CreateStringFromConversions(frmSelectConversion.InternalObject.filterIDs, frmSelectConversion.InternalObject.operationIDs, frmSelectConversion.ExternalObject.filterIDs, frmSelectConversion.ExternalObject.operationIDs, (int)frmSelectConversion.MAPIndex);
 								e.Text = "Enabled";
 							}
 							else
 							{
-								dataGridViewCell2.Value = "";
+								summaryCell.Value = "";
 								e.Text = "-";
 							}
 							// Save is flagged after any confirmed dialog, even if the conversions
@@ -951,32 +951,32 @@ namespace QuameTix.Projects
 						{
 							if (name == "cb_ftpEnabled")
 							{
-								CheckBox checkBox = (CheckBox)control;
-								if (this.mExternal.ftpEnabled != checkBox.Checked)
+								CheckBox ftpCheckBox = (CheckBox)control;
+								if (this.mExternal.ftpEnabled != ftpCheckBox.Checked)
 								{
 									needSave = true;
 								}
-								this.mExternal.ftpEnabled = checkBox.Checked;
+								this.mExternal.ftpEnabled = ftpCheckBox.Checked;
 							}
 						}
 						else
 						{
-							CheckBox checkBox2 = (CheckBox)control;
-							if (this.mExternal.hicpEnabled != checkBox2.Checked)
+							CheckBox hicpCheckBox = (CheckBox)control;
+							if (this.mExternal.hicpEnabled != hicpCheckBox.Checked)
 							{
 								needSave = true;
 							}
-							this.mExternal.hicpEnabled = checkBox2.Checked;
+							this.mExternal.hicpEnabled = hicpCheckBox.Checked;
 						}
 					}
 					else
 					{
-						CheckBox checkBox3 = (CheckBox)control;
-						if (this.mExternal.webServerEnabled != checkBox3.Checked)
+						CheckBox webServerCheckBox = (CheckBox)control;
+						if (this.mExternal.webServerEnabled != webServerCheckBox.Checked)
 						{
 							needSave = true;
 						}
-						this.mExternal.webServerEnabled = checkBox3.Checked;
+						this.mExternal.webServerEnabled = webServerCheckBox.Checked;
 					}
 				}
 				else
@@ -1189,33 +1189,33 @@ namespace QuameTix.Projects
 				where this.mInternal._bacObjects[(int)x.configID].Active
 				select x).ToList<PrtObject>();
 			// For duplicate names, every object after the first in each name group is collected.
-			IEnumerable<BACNetSrvObject> enumerable = (from s in list
+			IEnumerable<BACNetSrvObject> duplicatedNames = (from s in list
 				group s by s.Name).SelectMany((IGrouping<string, BACNetSrvObject> grp) => grp.Skip(1));
-			if (enumerable.Any<BACNetSrvObject>())
+			if (duplicatedNames.Any<BACNetSrvObject>())
 			{
 				if (this.mInternal.autoBacName)
 				{
 					// With automatic names, a repeated name is allowed when the prefixes differ.
 					// Only a repeat of both prefix and name is an error.
-					IEnumerable<BACNetSrvObject> enumerable2 = (from s in list
+					IEnumerable<BACNetSrvObject> duplicatedPrefixedNames = (from s in list
 						group s by new { s.Prefix, s.Name }).SelectMany(grp => grp.Skip(1));
-					if (enumerable2.Any<BACNetSrvObject>())
+					if (duplicatedPrefixedNames.Any<BACNetSrvObject>())
 					{
-						firstError = enumerable2.ElementAt(0).ConfigID;
+						firstError = duplicatedPrefixedNames.ElementAt(0).ConfigID;
 						return "Duplicated BAC name";
 					}
 				}
 				else
 				{
-					firstError = enumerable.ElementAt(0).ConfigID;
+					firstError = duplicatedNames.ElementAt(0).ConfigID;
 					return "Duplicated BAC name";
 				}
 			}
-			IEnumerable<BACNetSrvObject> enumerable3 = (from s in list
+			IEnumerable<BACNetSrvObject> duplicatedObjectIds = (from s in list
 				group s by s.ObjectID).SelectMany((IGrouping<int, BACNetSrvObject> grp) => grp.Skip(1).Take(1));
-			if (enumerable3.Any<BACNetSrvObject>())
+			if (duplicatedObjectIds.Any<BACNetSrvObject>())
 			{
-				firstError = enumerable3.ElementAt(0).ConfigID;
+				firstError = duplicatedObjectIds.ElementAt(0).ConfigID;
 				return "Duplicated ObjectId";
 			}
 			string result;
@@ -1433,19 +1433,19 @@ namespace QuameTix.Projects
 					dataGridViewCell2.ReadOnly = false;
 				}
 				int errorColumn2 = 0;
-				RowValidation rowValidation2 = this.mExternal.CheckThisExcelRow(dataGridViewRow, out errorMessage, out errorColumn2);
+				RowValidation externalValidation = this.mExternal.CheckThisExcelRow(dataGridViewRow, out errorMessage, out errorColumn2);
 				// RowValidation values are ordered by severity, and the most severe result across
 				// internal, external and conversion checks is kept. The internal message is
 				// restored unless the external check was worse.
-				if (rowValidation2 > rowValidation)
+				if (externalValidation > rowValidation)
 				{
-					return rowValidation2;
+					return externalValidation;
 				}
 				errorMessage = text;
-				RowValidation rowValidation3 = this.CheckConversionRowIntegrity(row, this.mInternal._MAPTables);
-				if (rowValidation3 > rowValidation2)
+				RowValidation conversionValidation = this.CheckConversionRowIntegrity(row, this.mInternal._MAPTables);
+				if (conversionValidation > externalValidation)
 				{
-					return rowValidation3;
+					return conversionValidation;
 				}
 			}
 			return rowValidation;
