@@ -36,7 +36,7 @@ namespace QuameTix.Projects
             // 10, the object is created with 10 and 11, and mbsIndex is 11 afterwards. The
             // description combines the signal text and the allowed values for the port's
             // failSignalMode.
-            mInternal.CreateMBSObject(mbsIndex++, mbsIndex, GetSignalDescriptionFromIndex((int)1, mExternal._portsList[portIndex].failSignalMode) + " " + GetAllowedValues((int)1, mExternal._portsList[portIndex].failSignalMode), true, (byte)SIG_DALI_ARC_POWERONOFF , (byte)4, (int)GetRegisterFromSpecIndex(portIndex, 1, newECG.idx, DaliSignalType.ERROR, 0), _driverAddressIdx, 0, true, true, false, -1, false);
+            mInternal.CreateMBSObject(mbsIndex++, mbsIndex, GetSignalDescriptionFromIndex(1, mExternal._portsList[portIndex].failSignalMode) + " " + GetAllowedValues(1, mExternal._portsList[portIndex].failSignalMode), true, (byte)SIG_DALI_ARC_POWERONOFF , (byte)4, GetRegisterFromSpecIndex(portIndex, 1, newECG.idx, DaliSignalType.ERROR, 0), _driverAddressIdx, 0, true, true, false, -1, false);
 
 			// Status and level signals come first and pass no trailing argument, apart from this
 			// first one. The command signals from SIG_DALI_ARC_POWERLVL onward pass 1 or 2. That
