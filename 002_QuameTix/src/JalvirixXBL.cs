@@ -44,8 +44,7 @@ namespace QuameTix
             Directory.Delete(tmpPath, true);
 
             //Read ZIP file bytes
-            byte[] zipBytes = File.ReadAllBytes(zipPath);
-            return zipBytes;
+            return File.ReadAllBytes(zipPath);
         }
 
         /// <summary>
@@ -157,17 +156,17 @@ namespace QuameTix
                 //DESCRIPTION
                 byte[] data = XBLParser.ConvertStringToByteArrayNull(project.HeaderDescription, 32, 33);
                 // The node length is taken from the returned array, not fixed.
-                XblNode xblNode0 = new XblNode(1, (uint)data.Length, data, false);
+                XblNode descriptionNode = new XblNode(1, (uint)data.Length, data, false);
 
                 //VERSION
                 string swVersion = VersioningUtils.GetSWVersion();
                 project.HeaderVersion = new Version(swVersion);
                 IPAddress ipVersion = IPAddress.Parse(swVersion);
-                XblNode xblNode1 = new XblNode(2, 4, ipVersion.GetAddressBytes(), false);
+                XblNode versionNode = new XblNode(2, 4, ipVersion.GetAddressBytes(), false);
 
                 //COMPATIBILITY
                 ipVersion = IPAddress.Parse(project.HeaderCompVersion.ToString());
-                XblNode xblNode2 = new XblNode(3, 4, ipVersion.GetAddressBytes(), false);
+                XblNode compatibilityNode = new XblNode(3, 4, ipVersion.GetAddressBytes(), false);
 
                 //TIMESTAMP
                 DateTime fechaXbl = DateTime.Now;
@@ -182,12 +181,12 @@ namespace QuameTix
                 timestampBts[3] = Convert.ToByte(fechaXbl.Hour);
                 timestampBts[4] = Convert.ToByte(fechaXbl.Minute);
                 timestampBts[5] = Convert.ToByte(fechaXbl.Second);
-                XblNode xblNode3 = new XblNode(4, 6, timestampBts, false);
+                XblNode timestampNode = new XblNode(4, 6, timestampBts, false);
 
                 //ENDIANNESS
                 byte[] endianessBts = new byte[1];
                 endianessBts[0] = Convert.ToByte(project.HeaderEndianess);
-                XblNode xblNode4 = new XblNode(5, 1, endianessBts, false);
+                XblNode endiannessNode = new XblNode(5, 1, endianessBts, false);
 
                 //COMPATIBILITY ID
                 int compatibilityID;
@@ -205,15 +204,15 @@ namespace QuameTix
                 // Values above 255 make Convert.ToByte throw. The catch then makes the header
                 // fail.
                 headerCompatibilityIDBts[0] = Convert.ToByte(compatibilityID);
-                XblNode xblNode5 = new XblNode(6, 1, headerCompatibilityIDBts, false);
+                XblNode compatibilityIdNode = new XblNode(6, 1, headerCompatibilityIDBts, false);
                 //HEADER NODE
-                headerNode = new XblNode(1, xblNode0.len + xblNode1.len + xblNode2.len + xblNode3.len + xblNode4.len, null, true);
-                headerNode.Items.Add(xblNode0);
-                headerNode.Items.Add(xblNode1);
-                headerNode.Items.Add(xblNode2);
-                headerNode.Items.Add(xblNode3);
-                headerNode.Items.Add(xblNode4);
-                headerNode.Items.Add(xblNode5);
+                headerNode = new XblNode(1, descriptionNode.len + versionNode.len + compatibilityNode.len + timestampNode.len + endiannessNode.len, null, true);
+                headerNode.Items.Add(descriptionNode);
+                headerNode.Items.Add(versionNode);
+                headerNode.Items.Add(compatibilityNode);
+                headerNode.Items.Add(timestampNode);
+                headerNode.Items.Add(endiannessNode);
+                headerNode.Items.Add(compatibilityIdNode);
 
                 // Called after all child nodes are added, so the header's length and data cover
                 // the children.
@@ -243,37 +242,37 @@ namespace QuameTix
                 //IP ADDRESS
                 IPAddress ipAddress;
                 ipAddress = IPAddress.Parse(project.ConfigIP);
-                XblNode xblNode0 = new XblNode(1, 4, ipAddress.GetAddressBytes(), false);
+                XblNode ipNode = new XblNode(1, 4, ipAddress.GetAddressBytes(), false);
 
                 //IP MASK
                 ipAddress = IPAddress.Parse(project.ConfigNetMask);
-                XblNode xblNode1 = new XblNode(2, 4, ipAddress.GetAddressBytes(), false);
+                XblNode maskNode = new XblNode(2, 4, ipAddress.GetAddressBytes(), false);
 
                 //IP GATEWAY
-                XblNode xblNode2;
+                XblNode gatewayNode;
                 // An empty gateway is encoded as 0.0.0.0. Any other text must parse as an IP
                 // address.
                 if (project.ConfigGateway == "")
                 {
                     ipAddress = IPAddress.Parse("0.0.0.0");
-                    xblNode2 = new XblNode(3, 4, ipAddress.GetAddressBytes(), false);
+                    gatewayNode = new XblNode(3, 4, ipAddress.GetAddressBytes(), false);
                 }
                 else
                 {
                     ipAddress = IPAddress.Parse(project.ConfigGateway);
-                    xblNode2 = new XblNode(3, 4, ipAddress.GetAddressBytes(), false);
+                    gatewayNode = new XblNode(3, 4, ipAddress.GetAddressBytes(), false);
                 }
 
                 //DHCP
                 byte[] dhcpEnabled = new byte[1] { Convert.ToByte(project.ConfigDHCP) };
-                XblNode xblNode3 = new XblNode(4, 1, dhcpEnabled, false);
+                XblNode dhcpNode = new XblNode(4, 1, dhcpEnabled, false);
                 //PASSWORD
                 byte[] passwordBytes = XBLParser.ConvertStringToByteArrayNull(project.ConfigPwd, 8, 9);
-                XblNode xblNode4 = new XblNode(5, (uint)passwordBytes.Length, passwordBytes, false);
+                XblNode passwordNode = new XblNode(5, (uint)passwordBytes.Length, passwordBytes, false);
 
                 //DEVICE NAME
                 byte[] nameBytes = XBLParser.ConvertStringToByteArrayNull(project.ConfigName, 32, 33);
-                XblNode xblNode5 = new XblNode(6, (uint)nameBytes.Length, nameBytes, false);
+                XblNode nameNode = new XblNode(6, (uint)nameBytes.Length, nameBytes, false);
 
                 //GET CONVERSIONS
                 XblElement convXBN = CreateConversionsXBLNode(project);
@@ -291,14 +290,14 @@ namespace QuameTix
                 XblElement USBAdvancedXBN = CreateUSBAdvancedXBLNode(project.usbConfig);
 
                 // IBOX NODE
-                iboxNode = new XblNode(2, (xblNode0.len + xblNode1.len + xblNode2.len + xblNode3.len + xblNode4.len), null, true);
+                iboxNode = new XblNode(2, (ipNode.len + maskNode.len + gatewayNode.len + dhcpNode.len + passwordNode.len), null, true);
                 // Children are appended in tag order 1-6, followed by the optional sections.
-                iboxNode.Items.Add(xblNode0);
-                iboxNode.Items.Add(xblNode1);
-                iboxNode.Items.Add(xblNode2);
-                iboxNode.Items.Add(xblNode3);
-                iboxNode.Items.Add(xblNode4);
-                iboxNode.Items.Add(xblNode5);
+                iboxNode.Items.Add(ipNode);
+                iboxNode.Items.Add(maskNode);
+                iboxNode.Items.Add(gatewayNode);
+                iboxNode.Items.Add(dhcpNode);
+                iboxNode.Items.Add(passwordNode);
+                iboxNode.Items.Add(nameNode);
                 // ADD CONVERSION NODE
                 if (convXBN != null)
                     iboxNode.Items.Add(convXBN);
