@@ -35,9 +35,8 @@ namespace QuameTix.JalvirixUtils
             try
             {
                 Assembly assembly = Assembly.GetExecutingAssembly();
-                FileVersionInfo fidet = FileVersionInfo.GetVersionInfo(assembly.Location);
-                string version = fidet.FileVersion;
-                return version;
+                FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(assembly.Location);
+                return versionInfo.FileVersion;
             }
             catch (Exception e)
             {
