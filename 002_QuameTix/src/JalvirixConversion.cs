@@ -1183,7 +1183,7 @@ namespace QuameTix
             if (value2 != "-")
             {
                 if (short.TryParse(value2, out conversionValue))
-                    conversion.Add(new ConversionId() { ConversionIndex = short.Parse(value2), IsInverted = isFilter | isInverted });
+                    conversion.Add(new ConversionId() { ConversionIndex = conversionValue, IsInverted = isFilter | isInverted });
                 else
                     JalvirixLog.WriteError(string.Format(Properties.Resources.error_parseConversionId, value2), 0);
             }
