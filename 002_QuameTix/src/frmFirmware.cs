@@ -329,8 +329,8 @@ namespace QuameTix
             // prompt and touches controls.
             base.Invoke(new Action(() =>
             {
-                DialogResult result2 = MetroMessageBox.Show(this, Properties.Resources.firmware_caution, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                switch (result2)
+                DialogResult answer = MetroMessageBox.Show(this, Properties.Resources.firmware_caution, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                switch (answer)
                 {
                     case DialogResult.Cancel:
                         this.mServer.CancelFWUpdate = true;
