@@ -153,20 +153,20 @@ namespace QuameTix {
             var correspondingTest = _hwTest.AllTests[index];
             _existingTests.Add(correspondingTest);
 
-            DataGridViewCell cell1 = new DataGridViewTextBoxCell();
+            DataGridViewCell textCell = new DataGridViewTextBoxCell();
 
-            DataGridViewCell button2 = new DataGridViewButtonCell();
+            DataGridViewCell goButton = new DataGridViewButtonCell();
             DataGridViewProgressCell testResult = new DataGridViewProgressCell();
 
             //Go button
-            button2 = new DataGridViewButtonCell();
-            button2.Value = "Go";
-            row.Cells.Add(button2);
+            goButton = new DataGridViewButtonCell();
+            goButton.Value = "Go";
+            row.Cells.Add(goButton);
 
             //Id
-            cell1 = new DataGridViewTextBoxCell();
-            cell1.Value = correspondingTest.description;
-            row.Cells.Add(cell1);
+            textCell = new DataGridViewTextBoxCell();
+            textCell.Value = correspondingTest.description;
+            row.Cells.Add(textCell);
 
             //Result
             testResult = new DataGridViewProgressCell();
@@ -175,9 +175,9 @@ namespace QuameTix {
             row.Cells.Add(testResult);
 
             //Time
-            cell1 = new DataGridViewTextBoxCell();
-            cell1.Value = "";
-            row.Cells.Add(cell1);
+            textCell = new DataGridViewTextBoxCell();
+            textCell.Value = "";
+            row.Cells.Add(textCell);
 
 
             return row;
