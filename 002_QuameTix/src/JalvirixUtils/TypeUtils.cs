@@ -82,7 +82,7 @@ namespace QuameTix.JalvirixUtils
         /// </summary>
         public static bool CheckFloat(string value, out float valueFloat, float minAllowed = 0, float maxAllowed = (UInt16.MaxValue))
         {
-            if (!float.TryParse((string)value, out valueFloat)
+            if (!float.TryParse(value, out valueFloat)
                         || valueFloat < minAllowed || valueFloat > maxAllowed
                     )
             {
@@ -139,7 +139,7 @@ namespace QuameTix.JalvirixUtils
 
         public static bool CheckInteger(string value, out int valueInt, int minAllowed = 0, int maxAllowed = (UInt16.MaxValue))
         {
-            if (!int.TryParse((string)value, out valueInt)
+            if (!int.TryParse(value, out valueInt)
                         || valueInt < minAllowed || valueInt > maxAllowed
                     )
             {
@@ -148,10 +148,10 @@ namespace QuameTix.JalvirixUtils
             return true;
         }
 
-        public static bool CheckUInt16(string stringValue, out UInt16 val, UInt64 minLimit = 0, UInt64 maxLimit = 65535)
+        public static bool CheckUInt16(string stringValue, out UInt16 val, UInt64 minLimit = 0, UInt64 maxLimit = UInt16.MaxValue)
         {
             // UInt64 is never below zero, so only the upper bound can reject the limits here.
-            if ((minLimit < 0) || (maxLimit > 65535))
+            if ((minLimit < 0) || (maxLimit > UInt16.MaxValue))
             {
                 val = 0;
                 return false;
@@ -172,10 +172,10 @@ namespace QuameTix.JalvirixUtils
             }
         }
 
-        public static bool CheckUInt32(string stringValue, out UInt32 val, UInt64 minLimit = 0, UInt64 maxLimit = 4294967295)
+        public static bool CheckUInt32(string stringValue, out UInt32 val, UInt64 minLimit = 0, UInt64 maxLimit = UInt32.MaxValue)
         {
 
-            if ((minLimit < 0) || (maxLimit > 4294967295))
+            if ((minLimit < 0) || (maxLimit > UInt32.MaxValue))
             {
                 val = 0;
                 return false;
@@ -195,7 +195,7 @@ namespace QuameTix.JalvirixUtils
             }
         }
 
-        public static bool CheckUInt64(string stringValue, out UInt64 val, UInt64 minLimit = 0, UInt64 maxLimit = 18446744073709551615)
+        public static bool CheckUInt64(string stringValue, out UInt64 val, UInt64 minLimit = 0, UInt64 maxLimit = UInt64.MaxValue)
         {
             if ((minLimit < 0) || (maxLimit > UInt64.MaxValue))
             {
@@ -228,9 +228,9 @@ namespace QuameTix.JalvirixUtils
             return CheckUInt64(stringValue, out val, userMinLimit, userMaxLimit);
         }
 
-        public static bool CheckSignedC2_16(string stringValue, out Int16 val, Int64 minLimit = -32768, Int64 maxLimit = 32767)
+        public static bool CheckSignedC2_16(string stringValue, out Int16 val, Int64 minLimit = Int16.MinValue, Int64 maxLimit = Int16.MaxValue)
         {
-            if ((minLimit < -32768) || (maxLimit > 32767))
+            if ((minLimit < Int16.MinValue) || (maxLimit > Int16.MaxValue))
             {
                 val = 0;
                 return false;
@@ -250,9 +250,9 @@ namespace QuameTix.JalvirixUtils
             }
         }
 
-        public static bool CheckSignedC2_32(string stringValue, out Int32 val, Int64 minLimit = -2147483648, Int64 maxLimit = 2147483647)
+        public static bool CheckSignedC2_32(string stringValue, out Int32 val, Int64 minLimit = Int32.MinValue, Int64 maxLimit = Int32.MaxValue)
         {
-            if ((minLimit < -2147483648) || (maxLimit > 2147483647))
+            if ((minLimit < Int32.MinValue) || (maxLimit > Int32.MaxValue))
             {
                 val = 0;
                 return false;
@@ -272,7 +272,7 @@ namespace QuameTix.JalvirixUtils
             }
         }
 
-        public static bool CheckSignedC2_64(string stringValue, out Int64 val, Int64 minLimit = -9223372036854775808, Int64 maxLimit = 9223372036854775807)
+        public static bool CheckSignedC2_64(string stringValue, out Int64 val, Int64 minLimit = Int64.MinValue, Int64 maxLimit = Int64.MaxValue)
         {
             // Any Int64 is within the range of Double, so this guard never rejects; the real
             // bounds come from the Int64 parameter types.
