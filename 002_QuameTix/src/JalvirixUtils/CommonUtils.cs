@@ -24,7 +24,7 @@ namespace QuameTix.JalvirixUtils
 
                 if (NetworkInterface.GetIsNetworkAvailable())
                 {
-                    HttpWebRequest httpWebReq = (HttpWebRequest)WebRequest.CreateHttp(website);
+                    HttpWebRequest httpWebReq = WebRequest.CreateHttp(website);
                     HttpWebResponse httpWebResponse = null;
 
                     try
