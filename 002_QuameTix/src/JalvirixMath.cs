@@ -87,7 +87,7 @@ namespace QuameTix
         {
             if (opConversion.Type == ConversionType.SCALE)
             {
-                return (decimal)EvaluateScaleFunction(inValue,
+                return EvaluateScaleFunction(inValue,
                                                       (decimal)opConversion.Param1,
                                                       (decimal)opConversion.Param2,
                                                       (decimal)opConversion.Param3,
@@ -97,7 +97,7 @@ namespace QuameTix
             }
             else if (opConversion.Type == ConversionType.ARITH)
             {
-                return (decimal)EvaluateArithmeticFunction(inValue,
+                return EvaluateArithmeticFunction(inValue,
                                                       (decimal)opConversion.Param1,
                                                       (decimal)opConversion.Param2,
                                                       (decimal)opConversion.Param3,
@@ -105,7 +105,7 @@ namespace QuameTix
             }
             // Any conversion type other than SCALE or ARITH falls through to the bitmask
             // evaluation.
-            return (decimal)EvaluateLogicalFunction(inValue,
+            return EvaluateLogicalFunction(inValue,
                                                       (decimal)opConversion.Param1,
                                                       (decimal)opConversion.Param2,
                                                       (decimal)opConversion.Param3,
@@ -116,28 +116,28 @@ namespace QuameTix
         {
             // The cast drops any fraction, toward zero.
             int value = (int)inValue;
-            int b1 = Convert.ToInt32(param1);
-            int b2 = Convert.ToInt32(param2);
-            int b3 = Convert.ToInt32(param3);
+            int onMask = Convert.ToInt32(param1);
+            int offMask = Convert.ToInt32(param2);
+            int xorMask = Convert.ToInt32(param3);
             //ON Mask
 
-            if (b1 != 0)
+            if (onMask != 0)
             {
-                value |= b1;
+                value |= onMask;
             }
 
             //OFF Mask
-            if (~b2 != 0)
+            if (~offMask != 0)
             {
-                value &= b2;
+                value &= offMask;
             }
 
-            if (b3 != 0)
+            if (xorMask != 0)
             {
-                value ^= b3;
+                value ^= xorMask;
             }
 
-            return (decimal)value;
+            return value;
         }
 
         /// <summary>
@@ -340,7 +340,7 @@ namespace QuameTix
 
             // States are numbered from 1, so input 1 reads values[0].
             outValue = map.values[index - 1];
-            return (decimal)outValue;
+            return outValue;
         }
 
         public static decimal ApplyMAPInverted(decimal inValue, BACnetMAPState map, ref bool isValidResult)
@@ -359,7 +359,7 @@ namespace QuameTix
             {
                 if (map.values[i] == value)
                 {
-                    return (decimal)(i + 1);
+                    return i + 1;
                 }
             }
 
