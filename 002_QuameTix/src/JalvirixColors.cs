@@ -122,9 +122,9 @@ namespace QuameTix
         /// <returns></returns>
         public static Color GetDarkColor(Color baseColor, float correctionFactor)
         {
-            float red = (float)baseColor.R;
-            float green = (float)baseColor.G;
-            float blue = (float)baseColor.B;
+            float red = baseColor.R;
+            float green = baseColor.G;
+            float blue = baseColor.B;
 
             // Values below 1 scale each channel toward black. Values of 1 or more take the lighten
             // branch, and there a factor above 1 pushes past 255 and FromArgb throws.
