@@ -363,7 +363,7 @@ namespace QuameTix
                 }
             }
 
-            return (decimal)map.defaultState;
+            return map.defaultState;
         }
 
         /// <summary>
