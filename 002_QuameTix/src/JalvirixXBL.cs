@@ -546,7 +546,7 @@ namespace QuameTix
             if (needReverse)
                 auxIntValue = XBLParser.ReverseBytes(intValue);
             //Convert the quadword for device
-            byte[] iboxLenBts = BitConverter.GetBytes((uint)auxIntValue);
+            byte[] iboxLenBts = BitConverter.GetBytes(auxIntValue);
 
             if (canResize)
                 ResizeByteArray(ref iboxLenBts, minResize);
