@@ -11,7 +11,7 @@ namespace QuameTix
         public frmAbout_OBRATEC()
         {
             // An owned form stays above its owner and is minimized and closed with it.
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             InitializeComponent();
             // Must follow InitializeComponent, which sets Name to the form's tracking key.
             JalvirixAnalytics.TrackScreen(Name);
