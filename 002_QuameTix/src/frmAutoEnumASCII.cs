@@ -35,7 +35,7 @@ namespace QuameTix
         /// </summary>
         public frmAutoEnumASCII()
         {
-            this.Owner = (Form)Program.GetMainForm();
+            this.Owner = Program.GetMainForm();
 
             InitializeComponent();
             _incr = new AsciiAutoEnumStruct();
