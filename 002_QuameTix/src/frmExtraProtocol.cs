@@ -18,7 +18,7 @@ namespace QuameTix
 
         public frmExtraProtocol(Extra_Protocol extraProtocol)
         {
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             InitializeComponent();
             // Kept as an int until Load, where it becomes the combo selection. It must be a valid
             // item index.
