@@ -20,7 +20,7 @@ namespace QuameTix
 
             // The owner is set before the controls are built, using the main form supplied by
             // Program.
-            this.Owner = (Form)Program.GetMainForm();
+            this.Owner = Program.GetMainForm();
             _mProject = project;
             InitializeComponent();
 
