@@ -22,7 +22,7 @@ namespace QuameTix {
         bool isDiscovering;
         bool isTesting;
         public frmHardwareTest(V6CommObject comm, Internal_Protocol internalProt, External_Protocol externalProt) {
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             _mComm = comm;
             _hwTest = new JalvirixHwTest(internalProt, externalProt);
             _existingTests = new List<HwTest>();
@@ -306,7 +306,7 @@ namespace QuameTix {
                     _mComm.NewCommMessage -= InfoReceived;
                     _mComm.ConnectionLoss -= CommLossConnection;
                 }
-                MetroMessageBox.Show((Form)Application.OpenForms[0], "Unable to launch the Hardware Test", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(Application.OpenForms[0], "Unable to launch the Hardware Test", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 Close();
 
             }
