@@ -23,7 +23,7 @@ namespace QuameTix
         public frmImportV4()
         {
             // Form owner
-            this.Owner = (Form)Program.GetMainForm(null);
+            this.Owner = Program.GetMainForm(null);
             InitializeComponent();
             JalvirixAnalytics.TrackScreen(this.Name);
         }
