@@ -128,7 +128,7 @@ namespace QuameTix
         {
             // A disabled panel keeps its text boxes from taking focus, so their validation does
             // not run while unchecked.
-            p_customStrings.Enabled = ((CheckBox)cb_useCustomStrings).Checked;
+            p_customStrings.Enabled = cb_useCustomStrings.Checked;
         }
 
         /// <summary>
