@@ -135,7 +135,7 @@ namespace QuameTix
 
         public frmReceive(V6CommObject mComm)
         {
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             _mComm = mComm;
             InitializeComponent();
             JalvirixAnalytics.TrackScreen(this.Name);
