@@ -108,7 +108,7 @@ namespace QuameTix
             List<Conversion> operations)
         {
             // Resources
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             // Local copies
             mFilters = filters;
             mOperations = operations;
@@ -126,7 +126,7 @@ namespace QuameTix
             External_Protocol extProtocol)
         {
             // Resources
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             // Local copies
             mFilters = filters;
             mOperations = operations;
@@ -152,7 +152,7 @@ namespace QuameTix
             bool allowRemapping)
         {
             // Resources
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             // Local copies
             mFilters = filters;
             mOperations = operations;
@@ -527,7 +527,7 @@ namespace QuameTix
         {
             // Escape only counts with no modifier keys held. KeyPreview on the form sends it here
             // before the focused control sees it.
-            if (e.KeyCode == Keys.Escape && ((int)e.Modifiers) == 0)
+            if (e.KeyCode == Keys.Escape && e.Modifiers == Keys.None)
             {
                 if (formModified)
                 {
