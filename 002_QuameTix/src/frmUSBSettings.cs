@@ -39,7 +39,7 @@ namespace QuameTix
         public frmUSBSettings(UsbConfig usb, string saveProjectPath, string saveFileName, JalvirixProject proj, AppMode appMode)
         {
             // The main form owns this dialog, so the dialog stays in front of it.
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
 
             _appMode = appMode;
             Config = usb;
