@@ -34,7 +34,7 @@ namespace QuameTix
         /// </summary>
         public frmV4Information()
         {
-            this.Owner = (Form)Program.GetMainForm();
+            this.Owner = Program.GetMainForm();
             InitializeComponent();
             JalvirixAnalytics.TrackScreen(this.Name);
             // This must run after InitializeComponent, because it fills dgv_availableProjects,
