@@ -1,0 +1,8 @@
+namespace QuameTix.Protocols.MB.External
+{
+    public class ProtocolResult
+    {
+        public int id { get; set; }
+        public string name { get; set; }
+    }
+}
