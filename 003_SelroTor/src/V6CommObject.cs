@@ -303,7 +303,7 @@ namespace SelroTor
             _connectionMode = ConnMode.Serial;
             _isConnecting = true;
             portSerial = serialListenerPort;
-            bool isConnected = false;
+            bool portListed = false;
             Exception exceptionHappened = null;
             try
             {
@@ -314,9 +314,9 @@ namespace SelroTor
                 {
 
                     if (portName == portSerial)
-                        isConnected = true;
+                        portListed = true;
                 }
-                if (isConnected)
+                if (portListed)
                 {
                     serialListener = new System.IO.Ports.SerialPort(portSerial);
                     serialListener.BaudRate = 115200;
@@ -524,16 +524,16 @@ namespace SelroTor
                             IPAddress ipAddress = item.Address;
                             IPAddress maskAddress = item.IPv4Mask;
 
-                            byte[] brodcastAddress = new byte[4];
-                            byte[] networkAddress = new byte[4];
+                            byte[] hostMask = new byte[4];
+                            byte[] broadcastAddress = new byte[4];
                             try
                             {
                                 for (int i = 0; i < 4; i++)
                                 {
-                                    brodcastAddress[i] = (byte)~(maskAddress.GetAddressBytes()).ElementAt(i);
-                                    networkAddress[i] = (byte)((ipAddress.GetAddressBytes()).ElementAt(i) | brodcastAddress[i]);
+                                    hostMask[i] = (byte)~(maskAddress.GetAddressBytes()).ElementAt(i);
+                                    broadcastAddress[i] = (byte)((ipAddress.GetAddressBytes()).ElementAt(i) | hostMask[i]);
                                 }
-                                IPEndPoint broadcastEndP = new IPEndPoint(new IPAddress(networkAddress), 23);
+                                IPEndPoint broadcastEndP = new IPEndPoint(new IPAddress(broadcastAddress), 23);
                                 Byte[] sendBytes = Encoding.UTF8.GetBytes("INFO?");
                                 udpListener.Send(sendBytes, sendBytes.Length, broadcastEndP);
                                 JalvirixLog.WriteMessage("Sending broadcast INFO? to ip : " + broadcastEndP.ToString());
@@ -939,8 +939,8 @@ namespace SelroTor
                 // character and parses the rest as an Int32. Any text after the number makes
                 // Convert throw. That exception is caught in ReceiveCallbackTCP, so the message
                 // never reaches the NewCommMessage subscribers.
-                int iOkString = message.IndexOf(":READY") + ":READY".Length + 1;
-                string bytesStr = message.Substring(iOkString);
+                int sizeStart = message.IndexOf(":READY") + ":READY".Length + 1;
+                string bytesStr = message.Substring(sizeStart);
                 totalReceptionBytes = Convert.ToInt32(bytesStr);
 
                 return;
@@ -1025,16 +1025,16 @@ namespace SelroTor
                         if (message.Contains("INFO:APPLIC:"))
                         {
 
-                            List<string> appNameAndPort = new List<string>();
-                            appNameAndPort.Add(appName);
+                            List<string> appNameAndVersion = new List<string>();
+                            appNameAndVersion.Add(appName);
 
                             // The argument of AppNameReceived is a list of the stored app name and
                             // this version. The name stays null if no APPNAME came earlier.
                             string applcVersion = message.Split(':')[2];
                             applcVersion = applcVersion.Trim('\r');
                             applcVersion = applcVersion.Trim('\n');
-                            appNameAndPort.Add(applcVersion);
-                            AppNameReceived.Invoke(appNameAndPort, new EventArgs());
+                            appNameAndVersion.Add(applcVersion);
+                            AppNameReceived.Invoke(appNameAndVersion, new EventArgs());
                         }
                     }
                 }
@@ -1134,13 +1134,13 @@ namespace SelroTor
                 {
 
                     SendString("PWDKEEPALIVE");
-                    int iWaitedMiliseconds = 0;
-                    // The counter counts seconds despite its name. It waits 120 × 1 s = 120 s
+                    int waitedSeconds = 0;
+                    // The counter counts seconds. It waits 120 × 1 s = 120 s
                     // between PWDKEEPALIVE messages and ends within about 1 s after admin mode is
                     // left.
-                    while ((_isAdminMode == true) && (iWaitedMiliseconds < MILISECONDS_KEEPALIVE_ADMIN / 1000))// Here we assure that the ack has always arrived. 120 seconds.
+                    while ((_isAdminMode == true) && (waitedSeconds < MILISECONDS_KEEPALIVE_ADMIN / 1000))// Here we assure that the ack has always arrived. 120 seconds.
                     {
-                        iWaitedMiliseconds++;
+                        waitedSeconds++;
                         Thread.Sleep(1000);
                     }
                 }
@@ -1250,11 +1250,11 @@ namespace SelroTor
             }
             JalvirixLog.WriteMessage("Sending string: " + fileString);
             SendString(fileString, true);
-            int _timeFirmCheck = 0;
+            int waitSteps = 0;
             // Waits up to 100 × 100 ms = 10 s for the device to answer with *FILE:READY.
-            while (!_isReadyToSendData && _timeFirmCheck < 100)
+            while (!_isReadyToSendData && waitSteps < 100)
             {
-                _timeFirmCheck++;
+                waitSteps++;
                 System.Threading.Thread.Sleep(100);
             }
             if (!_isReadyToSendData)
@@ -1269,12 +1269,12 @@ namespace SelroTor
             _isReadyToSendData = false;
 
             XmodemResult transmissionError;
-            int iPacketsReceived = SendDataToDevice(bytes, UpdateProgressBar, out transmissionError, use1k);
+            int packetsSent = SendDataToDevice(bytes, UpdateProgressBar, out transmissionError, use1k);
             _isSendingData = false;
             // Set to IDLE before the failure check, so a validation reply that arrives during a
             // failed transfer is not picked up.
             _checkingState = FileValidation.IDLE;
-            if (iPacketsReceived < 0)
+            if (packetsSent < 0)
             {
                 SentNOK.Invoke(DataSentError.XModemTransferError, new EventArgs());
                 return;
@@ -1284,9 +1284,9 @@ namespace SelroTor
             // The counter is not reset after the READY wait, so the time already spent there is
             // taken from checkTimeout. For example, a READY after 3 s leaves about 27 s out of
             // 30000 ms.
-            while ((_checkingState == FileValidation.WAITING) && (_timeFirmCheck < (checkTimeout / 100)))
+            while ((_checkingState == FileValidation.WAITING) && (waitSteps < (checkTimeout / 100)))
             {
-                _timeFirmCheck++;
+                waitSteps++;
                 System.Threading.Thread.Sleep(100);
             }
 
@@ -1318,7 +1318,7 @@ namespace SelroTor
             transmissionError = XmodemResult.OK;
             // Create a new object for XModem transfer protocol on communication channel 
             XModem.XModem objXModem = null;
-            int iPacketsReceived = 0;
+            int packetsSent = 0;
 
             try
             {
@@ -1346,14 +1346,14 @@ namespace SelroTor
 
                 try
                 {
-                    iPacketsReceived = objXModem.XmodemTransmit(bytesToSend, bytesToSend.Length, use1k, out transmissionError);
+                    packetsSent = objXModem.XmodemTransmit(bytesToSend, bytesToSend.Length, use1k, out transmissionError);
                 }
                 catch (Exception)
                 {
                     transmissionError = XmodemResult.ERROR_TRANSMISSION;
-                    iPacketsReceived = -1;
+                    packetsSent = -1;
                 }
-                if (iPacketsReceived > -1)
+                if (packetsSent > -1)
                 {
                     // The final progress event carries the true byte count. It is raised only when
                     // XmodemTransmit did not fail.
@@ -1361,7 +1361,7 @@ namespace SelroTor
                 }
             }
             _isSendingData = false;
-            return iPacketsReceived;
+            return packetsSent;
         }
 
         /// <summary>
@@ -1468,12 +1468,12 @@ namespace SelroTor
                 return;
             }
             _checkingState = FileValidation.WAITING;
-            int _timeFWValidation = 0;
+            int waitSteps = 0;
             // Waits up to 100 × 100 ms = 10 s for RECV*:OK after the data arrives. No message sets
             // ERROR for receives, so ERROR can only be left over from another operation.
-            while ((_checkingState == FileValidation.WAITING) && (_timeFWValidation < 100))
+            while ((_checkingState == FileValidation.WAITING) && (waitSteps < 100))
             {
-                _timeFWValidation++;
+                waitSteps++;
                 System.Threading.Thread.Sleep(100);
             }
 
@@ -1796,15 +1796,15 @@ namespace SelroTor
                             {
                                 // The debug level is the text after the first '='. A non-numeric
                                 // value makes Convert.ToInt32 throw.
-                                string iValue = message.Split('=')[1];
-                                internalDebugLevel = Convert.ToInt32(iValue);
+                                string levelText = message.Split('=')[1];
+                                internalDebugLevel = Convert.ToInt32(levelText);
                             }
                             else
                             {
                                 if ((message.Contains("1:")) && (message.Contains("DEBUG")))
                                 {
-                                    string iValue = message.Split('=')[1];
-                                    externalDebugLevel = Convert.ToInt32(iValue);
+                                    string levelText = message.Split('=')[1];
+                                    externalDebugLevel = Convert.ToInt32(levelText);
                                 }
                             }
                         }
@@ -1828,8 +1828,8 @@ namespace SelroTor
             {
                 if (message.Contains("DEBUG"))
                 {
-                    string iValue = message.Split('=')[1];
-                    internalDebugLevel = Convert.ToInt32(iValue);
+                    string levelText = message.Split('=')[1];
+                    internalDebugLevel = Convert.ToInt32(levelText);
                 }
             }
         }
@@ -1847,8 +1847,8 @@ namespace SelroTor
             {
                 if (message.Contains("DEBUG"))
                 {
-                    string iValue = message.Split('=')[1];
-                    externalDebugLevel = Convert.ToInt32(iValue);
+                    string levelText = message.Split('=')[1];
+                    externalDebugLevel = Convert.ToInt32(levelText);
                 }
             }
         }
