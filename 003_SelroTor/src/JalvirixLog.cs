@@ -22,7 +22,7 @@ namespace SelroTor
             {
                 endOfLine = " [EndOfLine]";
             }
-            WriteTextOnFile(text.ToString()+endOfLine);
+            WriteTextOnFile(text+endOfLine);
 
         }
         private static void WriteTextOnFile(string text, string fparam1, string fparam2, string fparam3)
@@ -114,7 +114,7 @@ namespace SelroTor
             StringBuilder lgLine = new StringBuilder();
 
             // Only Environment.NewLine splits lines, so a bare "\n" stays inside one entry.
-            string[] lines = text.ToString().Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+            string[] lines = text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
             foreach(string line in lines)
             {
 

@@ -768,7 +768,7 @@ namespace SelroTor
                         if (string.IsNullOrEmpty(serialBuffer))
                             serialBuffer = "";
 
-                        serialBuffer += indata.ToString();
+                        serialBuffer += indata;
                         if (serialBuffer.Contains("\r\n"))
                         {
                             // Same line framing as the TCP reader. The unfinished tail stays in
@@ -1241,7 +1241,7 @@ namespace SelroTor
         /// for *FILE:OK or ERR. Every path ends in exactly one SentOK or SentNOK call. SentNOK is
         /// invoked without a null check, so it needs a subscriber.
         /// </summary>
-        private void StartSendProcess(string fileString, byte[] bytes, EventHandler UpdateProgressBar, EventHandler SentOK, EventHandler SentNOK, int checkTimeout = 30000, bool use1k = true)
+        private void StartSendProcess(string fileString, byte[] bytes, EventHandler UpdateProgressBar, EventHandler SentOK, EventHandler SentNOK, int checkTimeout = MILISECONDS_TOUT_FILEOK, bool use1k = true)
         {
             if (!_isConnected)
             {
