@@ -71,14 +71,14 @@ namespace QuameTix.Forms.Controls
             private get
             {
                 // The handle is narrowed to int for the native call; bar 0 is SB_HORZ.
-                return QuameTix.Forms.Controls.RichTextiBox.NativeMethods.GetScrollPos((int)this.Handle, 0);
+                return QuameTix.Forms.Controls.RichTextiBox.NativeMethods.GetScrollPos((int)this.Handle, SB_HORZ);
             }
             set
             {
-                QuameTix.Forms.Controls.RichTextiBox.NativeMethods.SetScrollPos(this.Handle, 0, value, true);
+                QuameTix.Forms.Controls.RichTextiBox.NativeMethods.SetScrollPos(this.Handle, SB_HORZ, value, true);
                 // The scroll message wParam packs SB_THUMBPOSITION (4) in the low word and the
                 // position in the high word. Example: position 3 gives 4 + 65536*3 = 196612.
-                QuameTix.Forms.Controls.RichTextiBox.NativeMethods.PostMessageA(this.Handle, 276, 4 + 65536 * value, 0);
+                QuameTix.Forms.Controls.RichTextiBox.NativeMethods.PostMessageA(this.Handle, WM_HSCROLL, SB_THUMBPOSITION + 65536 * value, 0);
             }
         }
 
@@ -87,12 +87,12 @@ namespace QuameTix.Forms.Controls
             private get
             {
                 // Bar 1 is SB_VERT.
-                return QuameTix.Forms.Controls.RichTextiBox.NativeMethods.GetScrollPos((int)this.Handle, 1);
+                return QuameTix.Forms.Controls.RichTextiBox.NativeMethods.GetScrollPos((int)this.Handle, SB_VERT);
             }
             set
             {
-                QuameTix.Forms.Controls.RichTextiBox.NativeMethods.SetScrollPos(this.Handle, 1, value, true);
-                QuameTix.Forms.Controls.RichTextiBox.NativeMethods.PostMessageA(this.Handle, 277, 4 + 65536 * value, 0);
+                QuameTix.Forms.Controls.RichTextiBox.NativeMethods.SetScrollPos(this.Handle, SB_VERT, value, true);
+                QuameTix.Forms.Controls.RichTextiBox.NativeMethods.PostMessageA(this.Handle, WM_VSCROLL, SB_THUMBPOSITION + 65536 * value, 0);
             }
         }
 
