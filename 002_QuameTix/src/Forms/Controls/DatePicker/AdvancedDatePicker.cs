@@ -34,18 +34,18 @@ namespace QuameTix.Forms.Controls.DatePicker
             IsBacnet = bacnet;
             this.popupHelper = new PopupWindowHelper();
             this.dtp = new System.Windows.Forms.DateTimePicker();
-            System.Windows.Forms.Button button1 = new System.Windows.Forms.Button();
-            button1.Dock = System.Windows.Forms.DockStyle.Right;
-            button1.Image = Properties.Resources.datePicker;
-            button1.Width = 28;
-            this.Controls.Add(button1);
-            button1.Click += new System.EventHandler(this.btn_Click);
+            System.Windows.Forms.Button button = new System.Windows.Forms.Button();
+            button.Dock = System.Windows.Forms.DockStyle.Right;
+            button.Image = Properties.Resources.datePicker;
+            button.Width = 28;
+            this.Controls.Add(button);
+            button.Click += new System.EventHandler(this.btn_Click);
         }
 
         private void btn_Click(object sender, System.EventArgs e)
         {
-            System.Windows.Forms.Button button2 = sender as System.Windows.Forms.Button;
-            System.Windows.Forms.Form form1 = this.FindForm();
+            System.Windows.Forms.Button button = sender as System.Windows.Forms.Button;
+            System.Windows.Forms.Form form = this.FindForm();
             frmDatePicker datepicker = new frmDatePicker(this.HeaderColor, this.AllowCheckboxes, this.IsBacnet);
             datepicker.FormClosed += new System.Windows.Forms.FormClosedEventHandler(OnPopupClosed);
 
@@ -104,8 +104,8 @@ namespace QuameTix.Forms.Controls.DatePicker
             
             // Aligns the popup's right edge with the button's right edge and places it just below
             // the button, in screen coordinates.
-            System.Drawing.Point point2 = this.PointToScreen(new System.Drawing.Point(button2.Left - this.Width + button2.Width, button2.Bottom));
-            this.popupHelper.ShowPopup(form1, datepicker, point2);
+            System.Drawing.Point location = this.PointToScreen(new System.Drawing.Point(button.Left - this.Width + button.Width, button.Bottom));
+            this.popupHelper.ShowPopup(form, datepicker, location);
         }
 
         /// <summary>
