@@ -199,9 +199,9 @@ namespace QuameTix.Protocols.FJ
                 if (selectedNode.Parent != null && !autoCheckNode)
                 {
                     updateNodeCounter++;
-                    FjAirUnit unitFromTreeNode2 = GetUnitFromTreeNode(selectedNode);
-                    unitFromTreeNode2.enabled = (tv_airUnits.GetChecked(selectedNode) == TriStateTreeView.CheckState.Checked);
-                    enableUnit(unitFromTreeNode2, new MyEventArgs(unitFromTreeNode2.idx, true));
+                    FjAirUnit unitFromTreeNode = GetUnitFromTreeNode(selectedNode);
+                    unitFromTreeNode.enabled = (tv_airUnits.GetChecked(selectedNode) == TriStateTreeView.CheckState.Checked);
+                    enableUnit(unitFromTreeNode, new MyEventArgs(unitFromTreeNode.idx, true));
                 }
                 else
                 {
@@ -267,28 +267,28 @@ namespace QuameTix.Protocols.FJ
             // Only unit nodes carry a list index in their Tag; refrigerant nodes are skipped.
             if (this.tv_airUnits.SelectedNode != null && this.tv_airUnits.SelectedNode.Parent != null)
             {
-                int num = (int)this.tv_airUnits.SelectedNode.Tag;
+                int unitIndex = (int)this.tv_airUnits.SelectedNode.Tag;
                 // Nothing is saved or reported when the description is unchanged.
-                if (tb_unitDescription.Text == this._airUnits[num].description)
+                if (tb_unitDescription.Text == this._airUnits[unitIndex].description)
                 {
                     return;
                 }
-                int oldRefrigID = this._airUnits[num].refrigID;
+                int oldRefrigID = this._airUnits[unitIndex].refrigID;
                 // The unit is saved before ModifyUnit so the handler receives the edited values.
-                this.SaveThisDevice(num);
-                this.ModifyUnit(this._airUnits[num], new MyEventArgs(num, true));
-                if (oldRefrigID != this._airUnits[num].refrigID)
+                this.SaveThisDevice(unitIndex);
+                this.ModifyUnit(this._airUnits[unitIndex], new MyEventArgs(unitIndex, true));
+                if (oldRefrigID != this._airUnits[unitIndex].refrigID)
                 {
                     autoCheckNode = true;
                     DrawUnitsTreeView();
                     autoCheckNode = false;
                     tv_airUnits.ExpandAll();
-                    int refNodeIdx = GetRefNodeIndex(this._airUnits[num].refrigID);
-                    tv_airUnits.SelectedNode = tv_airUnits.Nodes[refNodeIdx].Nodes[GetUnitTreeNodeIdx(refNodeIdx, this._airUnits[num])];
+                    int refNodeIdx = GetRefNodeIndex(this._airUnits[unitIndex].refrigID);
+                    tv_airUnits.SelectedNode = tv_airUnits.Nodes[refNodeIdx].Nodes[GetUnitTreeNodeIdx(refNodeIdx, this._airUnits[unitIndex])];
                 }
                 else
                 {
-                    this.UpdateUnitTreeView(num, this._airUnits[num].refrigID);
+                    this.UpdateUnitTreeView(unitIndex, this._airUnits[unitIndex].refrigID);
                 }
             }
         }
@@ -368,13 +368,13 @@ namespace QuameTix.Protocols.FJ
         private void RemoveDeviceFromList(FjAirUnit unit)
         {
             _airUnits.RemoveAt(unit.idx);
-            for (int num = 0; num < _airUnits.Count; num++)
+            for (int i = 0; i < _airUnits.Count; i++)
             {
-                if (_airUnits[num].idx > unit.idx)
+                if (_airUnits[i].idx > unit.idx)
                 {
-                    FjAirUnit newAirUnit = _airUnits[num];
+                    FjAirUnit newAirUnit = _airUnits[i];
                     newAirUnit.idx--;
-                    _airUnits[num] = newAirUnit;
+                    _airUnits[i] = newAirUnit;
                 }
             }
         }
@@ -389,9 +389,9 @@ namespace QuameTix.Protocols.FJ
             {
                 p_airUnit.Visible = true;
                 p_airUnitEmpty.Visible = false;
-                int num = (int)selectedNode.Tag;
-                tb_unitDescription.Text = _airUnits[num].description;
-                if (_airUnits[num].isIndoor)
+                int unitIndex = (int)selectedNode.Tag;
+                tb_unitDescription.Text = _airUnits[unitIndex].description;
+                if (_airUnits[unitIndex].isIndoor)
                 {
                     rb_typeIndoor.Checked = true;
                 }
@@ -399,9 +399,9 @@ namespace QuameTix.Protocols.FJ
                 {
                     rb_typeOutdoor.Checked = true;
                 }
-                tb_refID.Text = _airUnits[num].refrigID.ToString();
-                tb_unitID.Text = _airUnits[num].unitID.ToString();
-                l_devID.Text = num.ToString();
+                tb_refID.Text = _airUnits[unitIndex].refrigID.ToString();
+                tb_unitID.Text = _airUnits[unitIndex].unitID.ToString();
+                l_devID.Text = unitIndex.ToString();
             }
         }
 
@@ -437,18 +437,18 @@ namespace QuameTix.Protocols.FJ
         /// </summary>
         internal void DrawUnitInTreeView(FjAirUnit newUnit)
         {
-            bool flag = false;
+            bool found = false;
             TreeNode treeNode = new TreeNode();
             foreach (TreeNode node in tv_airUnits.Nodes)
             {
                 if (node.Text == REF_NODE_NAME + newUnit.refrigID)
                 {
                     treeNode = node;
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
-            if (!flag)
+            if (!found)
             {
                 treeNode = new TreeNode();
                 treeNode.Text = REF_NODE_NAME + newUnit.refrigID;
@@ -477,7 +477,7 @@ namespace QuameTix.Protocols.FJ
         {
             int refrigerantNodeIdx = GetRefrigerantNodeIdx(unit);
             int unitTreeNodeIdx = GetUnitTreeNodeIdx(refrigerantNodeIdx, unit);
-            int num = (int)tv_airUnits.Nodes[refrigerantNodeIdx].Nodes[unitTreeNodeIdx].Tag;
+            int removedIndex = (int)tv_airUnits.Nodes[refrigerantNodeIdx].Nodes[unitTreeNodeIdx].Tag;
             tv_airUnits.Nodes[refrigerantNodeIdx].Nodes.RemoveAt(unitTreeNodeIdx);
             if (tv_airUnits.Nodes[refrigerantNodeIdx].Nodes.Count == 0)
             {
@@ -485,11 +485,11 @@ namespace QuameTix.Protocols.FJ
             }
             foreach (TreeNode node in tv_airUnits.Nodes)
             {
-                foreach (TreeNode node2 in node.Nodes)
+                foreach (TreeNode unitNode in node.Nodes)
                 {
-                    if ((int)node2.Tag > num)
+                    if ((int)unitNode.Tag > removedIndex)
                     {
-                        node2.Tag = (int)node2.Tag - 1;
+                        unitNode.Tag = (int)unitNode.Tag - 1;
                     }
                 }
             }
@@ -643,15 +643,15 @@ namespace QuameTix.Protocols.FJ
                             {
                                 foreach (FjAirUnit item in frmDiscoverFj._airUnits)
                                 {
-                                    int num2 = _airUnits.FindIndex((FjAirUnit x) => x.refrigID == item.refrigID && x.unitID == item.unitID && x.isIndoor == item.isIndoor);
-                                    item.idx = num2 == -1 ? _airUnits.Count : num2;
-                                    if (num2 == -1)
+                                    int existingIndex = _airUnits.FindIndex((FjAirUnit x) => x.refrigID == item.refrigID && x.unitID == item.unitID && x.isIndoor == item.isIndoor);
+                                    item.idx = existingIndex == -1 ? _airUnits.Count : existingIndex;
+                                    if (existingIndex == -1)
                                     {
                                         _airUnits.Add(item);
                                     }
                                     else
                                     {
-                                        _airUnits[num2] = item;
+                                        _airUnits[existingIndex] = item;
                                     }
                                 }
                                 InitializeUnits(_airUnits, new EventArgs());
