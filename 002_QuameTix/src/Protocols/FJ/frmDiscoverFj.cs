@@ -524,10 +524,10 @@ namespace QuameTix.Protocols.FJ
                 }
                 else if (key.StartsWith("OU["))
                 {
-                    var index2 = Convert.ToInt32(ParseAirUnitParameter("OU", key));
+                    var outdoorIndex = Convert.ToInt32(ParseAirUnitParameter("OU", key));
                     // The outdoor index arrives offset by 65 on the wire; subtracting it stores a
                     // zero-based unitID, e.g. OU[66] becomes unitID 1.
-                    newDevice.unitID = index2 - 65;
+                    newDevice.unitID = outdoorIndex - 65;
                     newDevice.isIndoor = false;
                 }
                 else if (key.StartsWith("M/S["))
