@@ -235,15 +235,15 @@ namespace QuameTix.Protocols.HS
 
                 // Both unit builders read _enabledOUUnits, so MountUnitsArray must run first or no
                 // outdoor units are written and every indoor unit gets outdoor 0xFF.
-                var unitsNode = CreateOUnitsNode();
-                if (unitsNode != null)
+                var outdoorUnitsNode = CreateOUnitsNode();
+                if (outdoorUnitsNode != null)
                 {
-                    externalNode.Items.Add(unitsNode);
+                    externalNode.Items.Add(outdoorUnitsNode);
                 }
-                var unitsNode2 = CreateIUnitsNode();
-                if (unitsNode2 != null)
+                var indoorUnitsNode = CreateIUnitsNode();
+                if (indoorUnitsNode != null)
                 {
-                    externalNode.Items.Add(unitsNode2);
+                    externalNode.Items.Add(indoorUnitsNode);
                 }
 
                 fieldType = new byte[1];
@@ -638,7 +638,7 @@ namespace QuameTix.Protocols.HS
         /// </summary>
         private List<HsUnit> ParseUnits(XmlNode auxNode)
         {
-            var list = new List<HsUnit>();
+            var units = new List<HsUnit>();
             foreach (XmlNode node in auxNode.SelectNodes("Unit"))
             {
                 HsUnit unit = new HsUnit();
@@ -650,10 +650,10 @@ namespace QuameTix.Protocols.HS
                 unit.indoorUnit = Convert.ToInt32(node.Attributes["IndoorUnit"].Value);
                 unit.outdoorUnit = Convert.ToInt32(node.Attributes["OutdoorUnit"].Value);
 
-                list.Add(unit);
+                units.Add(unit);
             }
 
-            return list;
+            return units;
         }
 
         /// <summary>
