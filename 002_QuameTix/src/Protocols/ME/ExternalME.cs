@@ -662,8 +662,8 @@ namespace QuameTix.Protocols.ME
             auxNode = xDoc.CreateElement("GroupList");
             for (int j = 0; j < this._g50List[i].groups.Count; j++)
             {
-                XmlElement auxNode2 = CreateGroupNode(i, j, xDoc);
-                auxNode.AppendChild(auxNode2);
+                XmlElement groupNode = CreateGroupNode(i, j, xDoc);
+                auxNode.AppendChild(groupNode);
             }
             node.AppendChild(auxNode);
             return node;
