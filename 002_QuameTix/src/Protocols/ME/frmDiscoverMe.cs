@@ -668,8 +668,8 @@ namespace QuameTix.Protocols.ME
         {
             // "...=45%" splits to "45%", the last character is dropped, and the bar is set to 45.
             string[] progress = line.Split('=');
-            string ed = progress[1];
-            int intProgress = Convert.ToInt32(ed.Substring(0, (ed.Length - 1)));
+            string percentText = progress[1];
+            int intProgress = Convert.ToInt32(percentText.Substring(0, (percentText.Length - 1)));
             SetProgressBarValue(pb_scan, intProgress);
         }
 
