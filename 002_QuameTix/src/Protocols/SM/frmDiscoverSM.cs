@@ -329,7 +329,7 @@ namespace QuameTix.Protocols.SM
         #region Functions
         private bool SaveChanges()
         {
-            List<SMUnit> list = new List<SMUnit>();
+            List<SMUnit> keptUnits = new List<SMUnit>();
 
             // exportMode is 0 to replace the configuration and 1 to add to it. Replace is the
             // default selection.
@@ -350,22 +350,22 @@ namespace QuameTix.Protocols.SM
                 {
                     // This uses the row index as a list index, which holds only while grid rows
                     // and _scannedUnits are in the same order.
-                    list.Add(_scannedUnits[row.Index]);
+                    keptUnits.Add(_scannedUnits[row.Index]);
                 }
             }
 
             // Each kept unit becomes a new SMUnit whose idx is its position among the kept units.
             // Keeping rows 0, 2 and 3 gives idx 0, 1 and 2.
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < keptUnits.Count; i++)
             {
-                SMUnit mua = new SMUnit(list[i]);
-                mua.idx = i;
-                list[i] = mua;
+                SMUnit keptUnit = new SMUnit(keptUnits[i]);
+                keptUnit.idx = i;
+                keptUnits[i] = keptUnit;
             }
 
 
             // After saving, _scannedUnits holds only the checked units.
-            _scannedUnits = list;
+            _scannedUnits = keptUnits;
 
             return true;
         }
