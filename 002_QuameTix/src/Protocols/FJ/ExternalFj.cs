@@ -889,7 +889,6 @@ namespace QuameTix.Protocols.FJ
         public override DataGridViewRow CheckThisRow(DataGridViewRow dataGridViewRow, int indexChanged, ref bool isCorrect)
         {
             int idx = Convert.ToInt32(dataGridViewRow.Cells[COL_INDEX].Value);
-            DataGridViewRow tempRow = dataGridViewRow;
 
             if (indexChanged < columnsCount && indexChanged > 0 
                     && dataGridViewRow.Cells[indexChanged].Value != null)
@@ -897,7 +896,7 @@ namespace QuameTix.Protocols.FJ
                 string val = (string)dataGridViewRow.Cells[indexChanged].Value;
             }
             
-            return tempRow;
+            return dataGridViewRow;
         }
 
         /// <summary>
@@ -1104,10 +1103,9 @@ namespace QuameTix.Protocols.FJ
         public override bool CheckAllowedValue(int columnIndex, object value, out string errorMessage, out RowValidation errorRow, List<object> args = null)
         {
             errorMessage = "";
-            bool result = true;
             errorRow = RowValidation.OK;
             
-            return result;
+            return true;
         }
 
         /// <summary>
