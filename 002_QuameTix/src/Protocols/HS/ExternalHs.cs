@@ -103,9 +103,7 @@ namespace QuameTix.Protocols.HS
 
         public override List<DataGridViewColumn> GetExternalCols()
         {
-            List<DataGridViewColumn> _colList = new List<DataGridViewColumn>() { ch_index, ch_unit, ch_iu, ch_ou};
-
-            return _colList;
+            return new List<DataGridViewColumn>() { ch_index, ch_unit, ch_iu, ch_ou};
         }
 
         public void InitializeDataColumns()
@@ -151,9 +149,8 @@ namespace QuameTix.Protocols.HS
 
         internal RowValidation CheckThisExcelRow(DataGridViewRow tempRow, out string errorMessage)
         {
-            RowValidation rv = RowValidation.OK;
             errorMessage = "";
-            return rv;
+            return RowValidation.OK;
         }
 
         public override bool CreateExternalXBLNode(out XblNode externalNode, out string messageError)
@@ -1356,9 +1353,8 @@ namespace QuameTix.Protocols.HS
         public override bool CheckAllowedValue(int columnIndex, Object value, out string errorMessage, out RowValidation errorRow, List<Object> args = null)
         {
             errorMessage = "";
-            bool ret = true;
             errorRow = RowValidation.OK;
-            return ret;
+            return true;
         }
     }
 }
