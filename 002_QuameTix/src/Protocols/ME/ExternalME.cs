@@ -1069,9 +1069,8 @@ namespace QuameTix.Protocols.ME
         public override bool CheckAllowedValue(int columnIndex, object value, out String errorMessage, out RowValidation errorRow, List<object> args = null)
         {
             errorMessage = "";
-            bool retVal = true;
             errorRow = RowValidation.OK;
-            return retVal;
+            return true;
         }
 
         internal void ParseExternalChangeOfValue(string line, ref double value, ref int id, bool useReadDistinction = false)
