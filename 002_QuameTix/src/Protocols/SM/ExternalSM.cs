@@ -779,7 +779,6 @@ namespace QuameTix.Protocols.SM
 
         public override DataGridViewRow CheckThisRow(DataGridViewRow dataGridViewRow, int indexChanged, ref bool isCorrect)
         {
-            var outRow = dataGridViewRow;
             int index = Convert.ToInt32(dataGridViewRow.Cells[COL_INDEX].Value);
             string newValue = "";
             if (indexChanged < columnsCount && indexChanged > 0)
@@ -789,7 +788,7 @@ namespace QuameTix.Protocols.SM
                     newValue = (string)dataGridViewRow.Cells[indexChanged].Value;
                 }
             }
-            return outRow;
+            return dataGridViewRow;
         }
 
         internal bool IsEnabledDevice(SMObject smObject)
@@ -922,9 +921,8 @@ namespace QuameTix.Protocols.SM
         public override bool CheckAllowedValue(int columnIndex, object value, out string errorMessage, out RowValidation errorRow, List<Object> args = null)
         {
             errorMessage = "";
-            bool result = true;
             errorRow = RowValidation.OK;
-            return result;
+            return true;
         }
 
         internal void ParseExternalChangeOfValue(string line, ref double value, ref int id, bool useReadDistinction = false)
