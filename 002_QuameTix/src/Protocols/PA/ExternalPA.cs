@@ -1531,11 +1531,10 @@ namespace QuameTix.Protocols.PA
         public override bool CheckAllowedValue(int columnIndex, object value, out string errorMessage, out RowValidation errorRow, List<object> args = null)
         {
             errorMessage = "";
-            bool error = true;
 
             errorRow = RowValidation.OK;
 
-            return error;
+            return true;
         }
 
         internal string CreateExternalAskValueLine(int objConfigID)
