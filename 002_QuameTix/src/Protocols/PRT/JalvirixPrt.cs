@@ -85,9 +85,7 @@ namespace QuameTix.Protocols.PRT
             {
                 var regID = rowIndex.ToString("X").PadLeft(8, '0');
 
-                string valueLine = GetProfinetValueLine(regID, prtObject.dataType, valueString);
-
-                return valueLine;
+                return GetProfinetValueLine(regID, prtObject.dataType, valueString);
             }
             catch (Exception)
             {
