@@ -1174,9 +1174,8 @@ namespace QuameTix.Protocols.ASCII.Internal {
 
         public override bool CheckAllowedValue(int columnIndex, object value, out string errorMessage, out RowValidation error, List<object> args = null) {
             errorMessage = "";
-            bool ret = true;
             error = RowValidation.OK;
-            return ret;
+            return true;
         }
 
         internal void ParseInternalChangeOfValue(string line, ref double value, ref int id) {
