@@ -76,9 +76,8 @@ namespace QuameTix.Protocols.Dummy
         {
             errorMessage = "";
             // Every value is accepted for every column.
-            bool isAllowed = true;
             errorRow = RowValidation.OK;
-            return isAllowed;
+            return true;
         }
     }
 }
