@@ -689,9 +689,9 @@ namespace QuameTix.Protocols.ME
             // Any text starting with "0" counts as padded, including a first octet of plain 0.
             if (text.StartsWith("0")) return true;
 
-            for (var num = Regex.Match(text, @"\d+"); num.Success; num = num.NextMatch())
+            for (var match = Regex.Match(text, @"\d+"); match.Success; match = match.NextMatch())
             {
-                if (num.Value.StartsWith("0") && num.Value.Length != 1)
+                if (match.Value.StartsWith("0") && match.Value.Length != 1)
                     return true;
             }
 
