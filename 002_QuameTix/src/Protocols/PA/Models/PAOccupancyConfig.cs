@@ -59,28 +59,28 @@ namespace QuameTix.Protocols.PA.Models
 
         #region --Initialisation--
         //Constructor
-        public PAOccupancyConfig(XmlNode auxNode2)
+        public PAOccupancyConfig(XmlNode occupancyNode)
         {
             // A null node leaves every property at its default: false, or 0 for the setpoints. A
             // node that exists must hold every attribute and both child elements read below,
             // because a missing one throws when .Value is read.
-            if (auxNode2 != null)
+            if (occupancyNode != null)
             {
                 //Reads the value if the node exits or keeps the init value
-                this.Enabled = Convert.ToBoolean(auxNode2.Attributes["Enabled"].Value);
+                this.Enabled = Convert.ToBoolean(occupancyNode.Attributes["Enabled"].Value);
                 // This name must match the "ContinousCheck" attribute written by ToXML, or saved
                 // files no longer load.
-                this.ContCheck = Convert.ToBoolean(auxNode2.Attributes["ContinousCheck"].Value);
-                this.StandbyUnoc = Convert.ToBoolean(auxNode2.Attributes["Standby"].Value);
-                this.ForceStartup = Convert.ToBoolean(auxNode2.Attributes["ForceStartup"].Value);
+                this.ContCheck = Convert.ToBoolean(occupancyNode.Attributes["ContinousCheck"].Value);
+                this.StandbyUnoc = Convert.ToBoolean(occupancyNode.Attributes["Standby"].Value);
+                this.ForceStartup = Convert.ToBoolean(occupancyNode.Attributes["ForceStartup"].Value);
 
                 // Convert.ToDecimal parses with the current culture, and ToXML writes with
                 // float.ToString in the current culture. A file written under one decimal
                 // separator may therefore fail to read under another.
-                this.Occ_coolSetpoint = (float)Convert.ToDecimal(auxNode2.SelectSingleNode("CoolSetpoint").Attributes["Occupancy"].Value);
-                this.Unocc_coolSetpoint = (float)Convert.ToDecimal(auxNode2.SelectSingleNode("CoolSetpoint").Attributes["Unoccupancy"].Value);
-                this.Occ_heatSetpoint = (float)Convert.ToDecimal(auxNode2.SelectSingleNode("HeatSetpoint").Attributes["Occupancy"].Value);
-                this.Unocc_heatSetpoint = (float)Convert.ToDecimal(auxNode2.SelectSingleNode("HeatSetpoint").Attributes["Unoccupancy"].Value);
+                this.Occ_coolSetpoint = (float)Convert.ToDecimal(occupancyNode.SelectSingleNode("CoolSetpoint").Attributes["Occupancy"].Value);
+                this.Unocc_coolSetpoint = (float)Convert.ToDecimal(occupancyNode.SelectSingleNode("CoolSetpoint").Attributes["Unoccupancy"].Value);
+                this.Occ_heatSetpoint = (float)Convert.ToDecimal(occupancyNode.SelectSingleNode("HeatSetpoint").Attributes["Occupancy"].Value);
+                this.Unocc_heatSetpoint = (float)Convert.ToDecimal(occupancyNode.SelectSingleNode("HeatSetpoint").Attributes["Unoccupancy"].Value);
 
             }
         }
