@@ -949,14 +949,14 @@ namespace QuameTix.Protocols.PA
         /// <summary>
         /// Parses the slave list read from the device into a parsed usable data structure.
         /// </summary>
-        internal static List<int> ParseSlaveListFromScan(string v)
+        internal static List<int> ParseSlaveListFromScan(string slaveList)
         {
             // Every entry must be hex. A single bad entry, or a null input, discards the whole
             // list and returns an empty one.
             try
             {
                 List<int> returnValue = new List<int>();
-                string[] sections = v.Split(',');
+                string[] sections = slaveList.Split(',');
 
                 foreach (var section in sections)
                 {
