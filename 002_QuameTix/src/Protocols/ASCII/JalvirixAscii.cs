@@ -203,10 +203,10 @@ namespace QuameTix.Protocols.ASCII
         /// <summary>
         /// Get R/W from a V4 ASCII conversion line
         /// </summary>
-        public static AsciiReadWrite GetV4ReadWrite(string v)
+        public static AsciiReadWrite GetV4ReadWrite(string readWriteText)
         {
             // Any unrecognised text is read as READ.
-            switch (v)
+            switch (readWriteText)
             {
                 case "0-R":
                     return AsciiReadWrite.READ; //Read
@@ -225,10 +225,10 @@ namespace QuameTix.Protocols.ASCII
         /// <summary>
         /// Get A/D from a V4 ASCII conversion line
         /// </summary>
-        public static AsciiAdMode GetV4AnalogDigital(string v)
+        public static AsciiAdMode GetV4AnalogDigital(string analogDigitalText)
         {
             // Any unrecognised text is read as DIGITAL.
-            switch (v)
+            switch (analogDigitalText)
             {
                 case "0-Ana":
                     return AsciiAdMode.ANALOG;
