@@ -230,22 +230,22 @@ namespace QuameTix.Protocols.ASCII.Internal {
             //Check if the row has the correct columns
             if(tempRow.Cells.Count != columnsCount)
                 return RowValidation.ERROR;
-            if(!int.TryParse((string)tempRow.Cells[COL_CONFIGID].Value.ToString(), out aux))
+            if(!int.TryParse(tempRow.Cells[COL_CONFIGID].Value.ToString(), out aux))
                 return RowValidation.ERROR;
-            if(!bool.TryParse((string)tempRow.Cells[COL_ENABLED].Value.ToString(), out auxbool))
+            if(!bool.TryParse(tempRow.Cells[COL_ENABLED].Value.ToString(), out auxbool))
                 return RowValidation.ERROR;
             // An over-long ASCII string is a warning rather than an error, and it stops the
             // remaining checks, so this method returns OK only when every check passes.
-            if(!JalvirixUtils.TypeUtils.CheckByteLength((string)tempRow.Cells[COL_ASCIISTRING].Value.ToString(), MAX_ASCII_STRING)) {
+            if(!JalvirixUtils.TypeUtils.CheckByteLength(tempRow.Cells[COL_ASCIISTRING].Value.ToString(), MAX_ASCII_STRING)) {
                 errorMessage = "The length of some text strings might change in order to adapt them to JalvirixBox MAPS format";
                 return RowValidation.WARNING;
             }
             // A "-" placeholder is accepted for read/write and digital. Any other value must map
             // to a known index.
-            if(((string)tempRow.Cells[COL_READWRITE].Value.ToString() != "-")
+            if((tempRow.Cells[COL_READWRITE].Value.ToString() != "-")
                 && JalvirixAscii.GetIndexFromString(tempRow.Cells[COL_READWRITE].Value.ToString()) == -1)
                 return RowValidation.ERROR;
-            if(!bool.TryParse((string)tempRow.Cells[COL_SPONS].Value.ToString(), out auxbool))
+            if(!bool.TryParse(tempRow.Cells[COL_SPONS].Value.ToString(), out auxbool))
                 return RowValidation.ERROR;
             if(tempRow.Cells[COL_DIGITAL].Value.ToString() != "-" &&
                 JalvirixAscii.GetIndexFromString(tempRow.Cells[COL_DIGITAL].Value.ToString()) == -1)
@@ -398,7 +398,7 @@ namespace QuameTix.Protocols.ASCII.Internal {
                 subArray.items[i].Add(subNode);
                 //SPONS
                 tempData = new byte[1];
-                Buffer.BlockCopy(BitConverter.GetBytes((bool)_enabledAsciiObjects[i].sponsEnabled), 0, tempData, 0, 1);
+                Buffer.BlockCopy(BitConverter.GetBytes(_enabledAsciiObjects[i].sponsEnabled), 0, tempData, 0, 1);
                 subNode = new XblNode(3, 1, tempData, false);
                 subArray.items[i].Add(subNode);
                 //RW
@@ -1106,18 +1106,18 @@ namespace QuameTix.Protocols.ASCII.Internal {
                 internalForm.cb_media.SelectedIndex = media;
             }
             if(detectCOV) {
-                ((RadioButton)(internalForm.rb_updateCOV)).Checked = true;
-                ((RadioButton)(internalForm.rb_updateAlways)).Checked = false;
+                internalForm.rb_updateCOV.Checked = true;
+                internalForm.rb_updateAlways.Checked = false;
             }
             else {
-                ((RadioButton)(internalForm.rb_updateCOV)).Checked = false;
-                ((RadioButton)(internalForm.rb_updateAlways)).Checked = true;
+                internalForm.rb_updateCOV.Checked = false;
+                internalForm.rb_updateAlways.Checked = true;
             }
-            ((CheckBox)(internalForm.cb_ansRequired)).Checked = answerRequired;
-            ((CheckBox)(internalForm.cb_useCustomStrings)).Checked = !customStrings;
-            ((CheckBox)(internalForm.cb_useCustomStrings)).Checked = customStrings;
-            ((Control)(internalForm.tb_readCmd)).Text = readCommand;
-            ((Control)(internalForm.tb_writeCmd)).Text = writeCommand;
+            internalForm.cb_ansRequired.Checked = answerRequired;
+            internalForm.cb_useCustomStrings.Checked = !customStrings;
+            internalForm.cb_useCustomStrings.Checked = customStrings;
+            internalForm.tb_readCmd.Text = readCommand;
+            internalForm.tb_writeCmd.Text = writeCommand;
 
             // SERIAL CONFIG //
             if(baudRate < 1200 || baudRate > 115200)	// up to 115200 by standard
@@ -1125,24 +1125,24 @@ namespace QuameTix.Protocols.ASCII.Internal {
             if(connectionType < 0 || connectionType > 1)
                 connectionType = 0;
             // Populate items
-            ((ComboBox)(internalForm.cb_baudrate)).Text = baudRate.ToString();
-            ((ComboBox)(internalForm.cb_dataBits)).Text = dataBits.ToString();
-            ((ComboBox)(internalForm.cb_parity)).SelectedIndex = parity;
-            ((ComboBox)(internalForm.cb_stopBits)).Text = stopBits.ToString();
-            ((ComboBox)(internalForm.cb_conType)).SelectedIndex = connectionType;
+            internalForm.cb_baudrate.Text = baudRate.ToString();
+            internalForm.cb_dataBits.Text = dataBits.ToString();
+            internalForm.cb_parity.SelectedIndex = parity;
+            internalForm.cb_stopBits.Text = stopBits.ToString();
+            internalForm.cb_conType.SelectedIndex = connectionType;
 
             // Combinations of data bits, parity and stop bits that are not listed fall back to
             // preset 0. The separate combos keep the real values.
             if(dataBits == 8 && parity == 0 && stopBits == 1)
-                ((ComboBox)(internalForm.cb_dataType)).SelectedIndex = 0;
+                internalForm.cb_dataType.SelectedIndex = 0;
             else if(dataBits == 8 && parity == 2 && stopBits == 1)
-                ((ComboBox)(internalForm.cb_dataType)).SelectedIndex = 1;
+                internalForm.cb_dataType.SelectedIndex = 1;
             else if(dataBits == 8 && parity == 1 && stopBits == 1)
-                ((ComboBox)(internalForm.cb_dataType)).SelectedIndex = 2;
+                internalForm.cb_dataType.SelectedIndex = 2;
             else if(dataBits == 8 && parity == 0 && stopBits == 2)
-                ((ComboBox)(internalForm.cb_dataType)).SelectedIndex = 3;
+                internalForm.cb_dataType.SelectedIndex = 3;
             else
-                ((ComboBox)(internalForm.cb_dataType)).SelectedIndex = 0;
+                internalForm.cb_dataType.SelectedIndex = 0;
 
             // TCP CONFIG //
             if(tcpPort <= 0 || tcpPort >= 65536)
