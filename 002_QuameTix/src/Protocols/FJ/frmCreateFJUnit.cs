@@ -77,7 +77,7 @@ namespace QuameTix.Protocols.FJ
             // A unit counts as a duplicate only when unit number, refrigerant circuit and
             // indoor/outdoor type all match, so an indoor and an outdoor unit may share both
             // numbers. On a match the form stays open and newUnit is left unset.
-            if (airUnits.FindIndex(x => (decimal)x.unitID == nb_unitNo.Value && (decimal)x.refrigID == nb_refrigNo.Value && x.isIndoor == rb_typeIndoor.Checked) != -1)
+            if (airUnits.FindIndex(x => x.unitID == nb_unitNo.Value && x.refrigID == nb_refrigNo.Value && x.isIndoor == rb_typeIndoor.Checked) != -1)
             {
                 MetroMessageBox.Show(TopLevelControl, QuameTix.Properties.Resources.message_airUnitAlreadyExist, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
