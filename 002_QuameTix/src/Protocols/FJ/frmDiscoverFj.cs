@@ -59,7 +59,7 @@ namespace QuameTix.Protocols.FJ
 
         public frmDiscoverFj(V6CommObject mComm, DefaultAirUnit defUnit, int _iuLimit, int _ouLimit)
         {
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             _mComm = mComm;
             _defUnit = defUnit;
             this._iuLimit = _iuLimit;
