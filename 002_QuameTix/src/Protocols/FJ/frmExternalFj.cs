@@ -220,13 +220,13 @@ namespace QuameTix.Protocols.FJ
             // message is shown.
             if (!int.TryParse(((MetroTextBox)sender).Text, out var result))
             {
-                MetroMessageBox.Show(((Control)this).TopLevelControl, Resources.message_validNumber, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(this.TopLevelControl, Resources.message_validNumber, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
             }
             // Refrigerant system numbers are accepted from 0 to 99.
             if (result < 0 || result > 99)
             {
-                MetroMessageBox.Show(((Control)this).TopLevelControl, Resources.message_fjRefValidRange, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(this.TopLevelControl, Resources.message_fjRefValidRange, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
             }
         }
@@ -236,7 +236,7 @@ namespace QuameTix.Protocols.FJ
             if (tv_airUnits.SelectedNode == null || tv_airUnits.SelectedNode.Parent == null) return;
             if (!int.TryParse(((MetroTextBox)sender).Text, out var result))
             {
-                MetroMessageBox.Show(((Control)this).TopLevelControl, Resources.message_validNumber, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MetroMessageBox.Show(this.TopLevelControl, Resources.message_validNumber, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 e.Cancel = true;
             }
             // Indoor unit numbers are accepted from 0 to 63 and outdoor unit numbers from 0 to 3.
@@ -244,7 +244,7 @@ namespace QuameTix.Protocols.FJ
             {
                 if (result < 0 || result > 63)
                 {
-                    MetroMessageBox.Show(((Control)this).TopLevelControl, Resources.message_fjunitValidRangeIU, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(this.TopLevelControl, Resources.message_fjunitValidRangeIU, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     e.Cancel = true;
                 }
             }
@@ -252,7 +252,7 @@ namespace QuameTix.Protocols.FJ
             {
                 if (result < 0 || result > 3)
                 {
-                    MetroMessageBox.Show(((Control)this).TopLevelControl, Resources.message_fjunitValidRangeOU, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    MetroMessageBox.Show(this.TopLevelControl, Resources.message_fjunitValidRangeOU, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     e.Cancel = true;
                 }
             }
