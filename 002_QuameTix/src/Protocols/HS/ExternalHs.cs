@@ -403,7 +403,7 @@ namespace QuameTix.Protocols.HS
                     bool found = false;
                     foreach (XblElement element in conversionsNode.Items)
                     {
-                        if ((uint)((XblNode)element).tagId == signalNodeNumber)
+                        if (((XblNode)element).tagId == signalNodeNumber)
                         {
                             found = true;
                             break;
@@ -449,7 +449,7 @@ namespace QuameTix.Protocols.HS
                 bool found = false;
                 foreach (XblElement element in eIDNode.Items)
                 {
-                    if ((uint)((XblNode)element).tagId == signalNodeNumber)
+                    if (((XblNode)element).tagId == signalNodeNumber)
                     {
                         found = true;
                         break;
@@ -490,7 +490,7 @@ namespace QuameTix.Protocols.HS
                     bool found = false;
                     foreach (XblElement element in conversionsNode.Items)
                     {
-                        if ((uint)((XblNode)element).tagId == signalNodeNumber)
+                        if (((XblNode)element).tagId == signalNodeNumber)
                         {
                             found = true;
                             break;
@@ -532,7 +532,7 @@ namespace QuameTix.Protocols.HS
                 bool found = false;
                 foreach (XblElement element in eIDNode.Items)
                 {
-                    if ((uint)((XblNode)element).tagId == signalNodeNumber)
+                    if (((XblNode)element).tagId == signalNodeNumber)
                     {
                         found = true;
                         break;
