@@ -56,7 +56,7 @@ namespace QuameTix.Protocols.HS
         public frmDiscoverHs(V6CommObject mComm, int unitsMax, bool isHitachi)
         {
             // The main form becomes the owner before the controls are built.
-            this.Owner = (Form)Program.GetMainForm(null);
+            this.Owner = Program.GetMainForm(null);
             _mComm = mComm;
             _unitsLimit = unitsMax;
             _isHitachi = isHitachi;
