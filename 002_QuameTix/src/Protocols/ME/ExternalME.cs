@@ -385,7 +385,7 @@ namespace QuameTix.Protocols.ME
                 {
                     // Only the first signal for each node number is kept; later ones with the same
                     // node are skipped.
-                    if ((long)(((XblNode)child).tagId) == nodeNumber)
+                    if (((XblNode)child).tagId == nodeNumber)
                     {
                         existingNode = true;
                         break;
@@ -423,7 +423,7 @@ namespace QuameTix.Protocols.ME
                     foreach (XblElement child in signalsConversions.Items)
                     {
 
-                        if ((long)(((XblNode)child).tagId) == nodeNumber)
+                        if (((XblNode)child).tagId == nodeNumber)
                         {
                             existingNode = true;
                             break;
