@@ -404,9 +404,9 @@ namespace QuameTix.Protocols.PRT.External
         internal void LoadFormOptions(frmExternalPrt externalForm)
         {
             externalForm.cb_alignment.SelectedIndex = (int)alignmentMode;
-            ((CheckBox)externalForm.cb_wsEnabled).Checked = webServerEnabled;
-            ((CheckBox)externalForm.cb_hicpEnabled).Checked = hicpEnabled;
-            ((CheckBox)externalForm.cb_ftpEnabled).Checked = ftpEnabled;
+            externalForm.cb_wsEnabled.Checked = webServerEnabled;
+            externalForm.cb_hicpEnabled.Checked = hicpEnabled;
+            externalForm.cb_ftpEnabled.Checked = ftpEnabled;
         }
 
         #endregion Initializers
@@ -773,7 +773,7 @@ namespace QuameTix.Protocols.PRT.External
 
             tempObject.configID = (short)(Convert.ToInt32(tempDataRow.Cells[_COL_INDEX].Value.ToString()) - 1);
             // The external ID is always kept equal to the config ID.
-            tempObject.externalID = (short)(tempObject.configID);
+            tempObject.externalID = tempObject.configID;
             tempObject.dataType = (AbDataType)JalvirixPrt.GetIndexFromString(tempDataRow.Cells[_COL_TYPE].Value.ToString());
             tempObject.direction = (PrtDirection)JalvirixPrt.GetIndexFromString(tempDataRow.Cells[_COL_DIRECTION].Value.ToString());
             tempObject.isCyclic = Convert.ToBoolean(tempDataRow.Cells[_COL_CYCLIC].Value);
@@ -848,7 +848,7 @@ namespace QuameTix.Protocols.PRT.External
             PrtObject tempObject = new PrtObject();
 
             tempObject.configID = (short)offsetCfgId;
-            tempObject.externalID = (short)tempObject.configID;
+            tempObject.externalID = tempObject.configID;
             tempObject.dataType = (AbDataType)JalvirixPrt.GetIndexFromString(row.Cells[COL_TYPE + offsetColumn].Value.ToString());
             tempObject.direction = (PrtDirection)JalvirixPrt.GetIndexFromString(row.Cells[COL_DIRECTION + offsetColumn].Value.ToString());
             tempObject.isCyclic = Convert.ToBoolean(row.Cells[COL_CYCLIC + offsetColumn].Value);
