@@ -66,7 +66,7 @@ namespace QuameTix.Protocols.SM
 
         public frmDiscoverSM(V6CommObject mComm, int unitsMax)
         {
-            Owner = (Form)Program.GetMainForm();
+            Owner = Program.GetMainForm();
 
             _mComm = mComm;
             _unitsLimit = unitsMax;
