@@ -242,12 +242,11 @@ namespace QuameTix.Protocols.FJ
         {
             if (e.ColumnIndex == 0 && e.RowIndex != -1)
             {
-                var val = false;
-                val = (bool)dgv_airUnits[e.ColumnIndex, e.RowIndex].Value;
+                var enabled = (bool)dgv_airUnits[e.ColumnIndex, e.RowIndex].Value;
                 // Uses the current cell's row rather than e.RowIndex; rows are expected to match
                 // _discoveredUnits index for index, as both are filled in the same order.
                 ScannedVrfDevice newValue = _discoveredUnits[dgv_airUnits.CurrentCell.RowIndex];
-                newValue.enabled = val;
+                newValue.enabled = enabled;
                 _discoveredUnits[dgv_airUnits.CurrentCell.RowIndex] = newValue;
                 UpdateLabelCounters();
             }
