@@ -351,11 +351,11 @@ namespace QuameTix.Protocols.ME
                 int group = tv_g50.SelectedNode.Index;
 
                 // Unchanged text returns early so nothing is saved and no event is raised.
-                if (tb_groupDescription.Text == _controllers[controller].groups[@group].description) return;
+                if (tb_groupDescription.Text == _controllers[controller].groups[group].description) return;
 
                 if (SaveThisGroup(controller, group))
                 {
-                    ModifyGroupUpdate(_controllers[controller].groups[@group], new MyEventArgs(new object[] { controller, @group }));
+                    ModifyGroupUpdate(_controllers[controller].groups[group], new MyEventArgs(new object[] { controller, group }));
                     // Only the description is part of the node label, so only this handler
                     // refreshes the tree text.
                     UpdateDeviceTreeView(controller, group);
@@ -371,11 +371,11 @@ namespace QuameTix.Protocols.ME
                 int group = tv_g50.SelectedNode.Index;
 
 
-                if (cb_groupFanSpeed.Text == _controllers[controller].groups[@group].fanSpeed.ToString()) return;
+                if (cb_groupFanSpeed.Text == _controllers[controller].groups[group].fanSpeed.ToString()) return;
 
                 if (SaveThisGroup(controller, group))
                 {
-                    ModifyGroupUpdate(_controllers[controller].groups[@group], new MyEventArgs(new object[] { controller, @group }));
+                    ModifyGroupUpdate(_controllers[controller].groups[group], new MyEventArgs(new object[] { controller, group }));
                 }
             }
         }
@@ -391,7 +391,7 @@ namespace QuameTix.Protocols.ME
 
                 if (SaveThisGroup(controller, group))
                 {
-                    ModifyGroupUpdate(_controllers[controller].groups[@group], new MyEventArgs(new object[] { controller, @group }));
+                    ModifyGroupUpdate(_controllers[controller].groups[group], new MyEventArgs(new object[] { controller, group }));
                 }
             }
         }
@@ -407,7 +407,7 @@ namespace QuameTix.Protocols.ME
 
                 if (SaveThisGroup(controller, group))
                 {
-                    ModifyGroupUpdate(_controllers[controller].groups[@group], new MyEventArgs(new object[] { controller, @group }));
+                    ModifyGroupUpdate(_controllers[controller].groups[group], new MyEventArgs(new object[] { controller, group }));
                 }
             }
         }
@@ -423,7 +423,7 @@ namespace QuameTix.Protocols.ME
 
                 if (SaveThisGroup(controller, group))
                 {
-                    ModifyGroupUpdate(_controllers[controller].groups[@group], new MyEventArgs(new object[] { controller, @group }));
+                    ModifyGroupUpdate(_controllers[controller].groups[group], new MyEventArgs(new object[] { controller, group }));
                 }
             }
         }
