@@ -557,7 +557,7 @@ namespace QuameTix.Protocols.FJ
             {
                 int idunit = (int)node.Tag;
                 _ = node.Parent.Text;
-                return _airUnits.Find((FjAirUnit x) => x.idx == idunit);
+                return _airUnits.Find(x => x.idx == idunit);
             }
             catch
             {
@@ -643,7 +643,7 @@ namespace QuameTix.Protocols.FJ
                             {
                                 foreach (FjAirUnit item in frmDiscoverFj._airUnits)
                                 {
-                                    int existingIndex = _airUnits.FindIndex((FjAirUnit x) => x.refrigID == item.refrigID && x.unitID == item.unitID && x.isIndoor == item.isIndoor);
+                                    int existingIndex = _airUnits.FindIndex(x => x.refrigID == item.refrigID && x.unitID == item.unitID && x.isIndoor == item.isIndoor);
                                     item.idx = existingIndex == -1 ? _airUnits.Count : existingIndex;
                                     if (existingIndex == -1)
                                     {
