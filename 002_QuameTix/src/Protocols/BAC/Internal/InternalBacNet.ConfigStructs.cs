@@ -72,19 +72,19 @@ namespace QuameTix.Protocols.BAC.Internal
                 // bytes big-endian, then one limit-enable byte.
                 specialConfigValueBytes = new byte[13];
 
-                byte[] aux4 = BitConverter.GetBytes(bacObject.HighLimit);
-                Array.Reverse(aux4);
-                Buffer.BlockCopy(aux4, 0, specialConfigValueBytes, 0, 4);
+                byte[] highLimitBytes = BitConverter.GetBytes(bacObject.HighLimit);
+                Array.Reverse(highLimitBytes);
+                Buffer.BlockCopy(highLimitBytes, 0, specialConfigValueBytes, 0, 4);
 
-                byte[] aux5 = BitConverter.GetBytes(bacObject.LowLimit);
-                Array.Reverse(aux5);
-                Buffer.BlockCopy(aux5, 0, specialConfigValueBytes, 4, 4);
+                byte[] lowLimitBytes = BitConverter.GetBytes(bacObject.LowLimit);
+                Array.Reverse(lowLimitBytes);
+                Buffer.BlockCopy(lowLimitBytes, 0, specialConfigValueBytes, 4, 4);
 
-                byte[] aux6 = BitConverter.GetBytes(bacObject.DeadBand);
-                Array.Reverse(aux6);
-                Buffer.BlockCopy(aux6, 0, specialConfigValueBytes, 8, 4);
+                byte[] deadBandBytes = BitConverter.GetBytes(bacObject.DeadBand);
+                Array.Reverse(deadBandBytes);
+                Buffer.BlockCopy(deadBandBytes, 0, specialConfigValueBytes, 8, 4);
 
-                Buffer.BlockCopy(GetLimitEnableByte(bacObject.HighLimitEnabled, bacObject.LowLimitEnabled), 0, specialConfigValueBytes, MAX_TIMEVALUES, 1);
+                Buffer.BlockCopy(GetLimitEnableByte(bacObject.HighLimitEnabled, bacObject.LowLimitEnabled), 0, specialConfigValueBytes, 12, 1);
             }
             else if (JalvirixBACnet.ObjectIsBinary(bacObject))
             {
@@ -96,9 +96,9 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 // The feedback value is truncated to 16 bits and written big-endian.
                 specialConfigValueBytes = new byte[2];
-                byte[] aux7 = BitConverter.GetBytes((UInt16)bacObject.FeedbackValue);
-                Array.Reverse(aux7);
-                Buffer.BlockCopy(aux7, 0, specialConfigValueBytes, 0, 2);
+                byte[] feedbackBytes = BitConverter.GetBytes((UInt16)bacObject.FeedbackValue);
+                Array.Reverse(feedbackBytes);
+                Buffer.BlockCopy(feedbackBytes, 0, specialConfigValueBytes, 0, 2);
             }
             else
             {
@@ -113,7 +113,7 @@ namespace QuameTix.Protocols.BAC.Internal
             byte[] all_data = new byte[configValueBytes.Length + specialConfigValueBytes.Length];
             Buffer.BlockCopy(configValueBytes, 0, all_data, 0, configValueBytes.Length);
             Buffer.BlockCopy(specialConfigValueBytes, 0, all_data, configValueBytes.Length, specialConfigValueBytes.Length);
-            return new XblNode(6, (UInt32)all_data.Length, all_data);
+            return new XblNode((uint)XBLParser.XblType.AlarmConfigStruct, (UInt32)all_data.Length, all_data);
         }
 
         /// <summary>
@@ -134,9 +134,9 @@ namespace QuameTix.Protocols.BAC.Internal
                     Buffer.BlockCopy(BitConverter.GetBytes(bacObject.BacUnits.index), 0, specialConfigValueBytes, 0, 1);
                     
                     // The COV increment is written as 4 big-endian bytes at offset 1.
-                    byte[] aux9 = BitConverter.GetBytes(bacObject.Cov);
-                    Array.Reverse(aux9);
-                    Buffer.BlockCopy(aux9, 0, specialConfigValueBytes, 1, 4);
+                    byte[] aiCovBytes = BitConverter.GetBytes(bacObject.Cov);
+                    Array.Reverse(aiCovBytes);
+                    Buffer.BlockCopy(aiCovBytes, 0, specialConfigValueBytes, 1, 4);
                     break;
 
                 case BacnetType.AO:
@@ -145,15 +145,15 @@ namespace QuameTix.Protocols.BAC.Internal
                     specialConfigValueBytes = new byte[specialConfigLength];
                     Buffer.BlockCopy(BitConverter.GetBytes(bacObject.BacUnits.index), 0, specialConfigValueBytes, 0, 1);
                     
-                    byte[] aux11 = BitConverter.GetBytes(bacObject.Cov);
-                    Array.Reverse(aux11);
-                    Buffer.BlockCopy(aux11, 0, specialConfigValueBytes, 1, 4);
+                    byte[] covBytes = BitConverter.GetBytes(bacObject.Cov);
+                    Array.Reverse(covBytes);
+                    Buffer.BlockCopy(covBytes, 0, specialConfigValueBytes, 1, 4);
                     
                     // AO and AV add the relinquish default as 4 big-endian bytes, for 1 + 4 + 4 =
                     // 9 bytes in total.
-                    byte[] aux12 = BitConverter.GetBytes(bacObject.RelinquishDefault);
-                    Array.Reverse(aux12);
-                    Buffer.BlockCopy(aux12, 0, specialConfigValueBytes, 5, 4);
+                    byte[] relinquishBytes = BitConverter.GetBytes(bacObject.RelinquishDefault);
+                    Array.Reverse(relinquishBytes);
+                    Buffer.BlockCopy(relinquishBytes, 0, specialConfigValueBytes, 5, 4);
                     break;
 
                 case BacnetType.BI:
@@ -185,10 +185,9 @@ namespace QuameTix.Protocols.BAC.Internal
                     specialConfigValueBytes = new byte[specialConfigLength];
                     Buffer.BlockCopy(BitConverter.GetBytes(bacObject.LutIndex), 0, specialConfigValueBytes, 0, 1);
 
-                    // A MapIndex of -1 marks "no map". In that case the byte comes from
-                    // MAX_TOTAL_BYTES_DESCRIPTION instead of the index.
+                    // A MapIndex of -1 marks "no map" and is sent as 255 instead of the index.
                     if (bacObject.MapIndex == -1)
-                        Buffer.BlockCopy(BitConverter.GetBytes(MAX_TOTAL_BYTES_DESCRIPTION), 0, specialConfigValueBytes, 1, 1);
+                        Buffer.BlockCopy(BitConverter.GetBytes(255), 0, specialConfigValueBytes, 1, 1);
                     else
                         Buffer.BlockCopy(BitConverter.GetBytes(bacObject.MapIndex), 0, specialConfigValueBytes, 1, 1);
 
@@ -209,12 +208,12 @@ namespace QuameTix.Protocols.BAC.Internal
                     // For MO and MV, relinquish default is a 16-bit state number written
                     // big-endian at offset 1. That shifts the map byte to offset 3 and the state
                     // count to offset 4, for 6 bytes in all.
-                    byte[] aux17 = BitConverter.GetBytes((UInt16)bacObject.RelinquishDefault);
-                    Array.Reverse(aux17);
-                    Buffer.BlockCopy(aux17, 0, specialConfigValueBytes, 1, 2);
+                    byte[] moRelinquishBytes = BitConverter.GetBytes((UInt16)bacObject.RelinquishDefault);
+                    Array.Reverse(moRelinquishBytes);
+                    Buffer.BlockCopy(moRelinquishBytes, 0, specialConfigValueBytes, 1, 2);
 
                     if (bacObject.MapIndex == -1)
-                        Buffer.BlockCopy(BitConverter.GetBytes(MAX_TOTAL_BYTES_DESCRIPTION), 0, specialConfigValueBytes, 3, 1);
+                        Buffer.BlockCopy(BitConverter.GetBytes(255), 0, specialConfigValueBytes, 3, 1);
                     else
                         Buffer.BlockCopy(BitConverter.GetBytes(bacObject.MapIndex), 0, specialConfigValueBytes, 3, 1);
 
@@ -230,12 +229,12 @@ namespace QuameTix.Protocols.BAC.Internal
                     specialConfigValueBytes = new byte[specialConfigLength];
                     Buffer.BlockCopy(BitConverter.GetBytes(bacObject.LutIndex), 0, specialConfigValueBytes, 0, 1);
                     
-                    byte[] aux = BitConverter.GetBytes((UInt16)bacObject.RelinquishDefault);
-                    Array.Reverse(aux);
-                    Buffer.BlockCopy(aux, 0, specialConfigValueBytes, 1, 2);
+                    byte[] mvRelinquishBytes = BitConverter.GetBytes((UInt16)bacObject.RelinquishDefault);
+                    Array.Reverse(mvRelinquishBytes);
+                    Buffer.BlockCopy(mvRelinquishBytes, 0, specialConfigValueBytes, 1, 2);
 
                     if (bacObject.MapIndex == -1)
-                        Buffer.BlockCopy(BitConverter.GetBytes(MAX_TOTAL_BYTES_DESCRIPTION), 0, specialConfigValueBytes, 3, 1);
+                        Buffer.BlockCopy(BitConverter.GetBytes(255), 0, specialConfigValueBytes, 3, 1);
                     else
                         Buffer.BlockCopy(BitConverter.GetBytes(bacObject.MapIndex), 0, specialConfigValueBytes, 3, 1);
 
@@ -247,10 +246,9 @@ namespace QuameTix.Protocols.BAC.Internal
                     break;
 
                 default:
-                    return new XblNode(2, 0, null);
+                    return new XblNode((uint)XBLParser.XblType.SpecialConfigStruct, 0, null);
             }
-            XblNode specialConfigNode = new XblNode(2, (UInt32)specialConfigLength, specialConfigValueBytes);
-            return specialConfigNode;
+            return new XblNode((uint)XBLParser.XblType.SpecialConfigStruct, (UInt32)specialConfigLength, specialConfigValueBytes);
         }
         /// <summary>
         /// Notification-class node: 3 priority bytes, an ack-required byte and a recipient count,
@@ -285,8 +283,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 Buffer.BlockCopy(new byte[] { 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255, 255 }, 0, notTypeValueBytes, 5 + (i * 31), 31);
                 numFilledBytes = numFilledBytes + 1;
             }
-            XblNode specialConfigNode = new XblNode(2, (UInt32)notTypeValueBytes.Length, notTypeValueBytes);
-            return specialConfigNode;
+            return new XblNode((uint)XBLParser.XblType.SpecialConfigStruct, (UInt32)notTypeValueBytes.Length, notTypeValueBytes);
         }
         /// <summary>
         /// Encodes one 31-byte recipient record. Each call takes the next value of
@@ -302,12 +299,12 @@ namespace QuameTix.Protocols.BAC.Internal
             Buffer.BlockCopy(BitConverter.GetBytes(dest.FromTime.Hour), 0, destinationBytes, 5, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(dest.FromTime.Minute), 0, destinationBytes, 6, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(dest.FromTime.Second), 0, destinationBytes, 7, 1);
-            // Milliseconds are divided by _COL_RELDEFAULT before only the low byte is stored.
-            Buffer.BlockCopy(BitConverter.GetBytes(dest.FromTime.Millisecond / _COL_RELDEFAULT), 0, destinationBytes, 8, 1);
+            // Milliseconds are divided by 10 before only the low byte is stored.
+            Buffer.BlockCopy(BitConverter.GetBytes(dest.FromTime.Millisecond / 10), 0, destinationBytes, 8, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(dest.ToTime.Hour), 0, destinationBytes, 9, 1);
-            Buffer.BlockCopy(BitConverter.GetBytes(dest.ToTime.Minute), 0, destinationBytes, _COL_RELDEFAULT, 1);
-            Buffer.BlockCopy(BitConverter.GetBytes(dest.ToTime.Second), 0, destinationBytes, _COL_COVINCREMENT, 1);
-            Buffer.BlockCopy(BitConverter.GetBytes(dest.ToTime.Millisecond / _COL_RELDEFAULT), 0, destinationBytes, MAX_TIMEVALUES, 1);
+            Buffer.BlockCopy(BitConverter.GetBytes(dest.ToTime.Minute), 0, destinationBytes, 10, 1);
+            Buffer.BlockCopy(BitConverter.GetBytes(dest.ToTime.Second), 0, destinationBytes, 11, 1);
+            Buffer.BlockCopy(BitConverter.GetBytes(dest.ToTime.Millisecond / 10), 0, destinationBytes, 12, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(dest.IssueConfirmedNotifications), 0, destinationBytes, 13, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(dest.Transitions), 0, destinationBytes, 14, 1);
 
@@ -319,20 +316,20 @@ namespace QuameTix.Protocols.BAC.Internal
 
             // The device instance is packed into a BACnet object identifier for type DEV and
             // written big-endian.
-            byte[] aux = BitConverter.GetBytes(JalvirixBACnet.GetObjectID(BacnetType.DEV, dest.RecipientInstance));
-            Array.Reverse(aux);
-            Buffer.BlockCopy(aux, 0, destinationBytes, MAX_EXCEPTIONS, 4);
+            byte[] recipientIDBytes = BitConverter.GetBytes(JalvirixBACnet.GetObjectID(BacnetType.DEV, dest.RecipientInstance));
+            Array.Reverse(recipientIDBytes);
+            Buffer.BlockCopy(recipientIDBytes, 0, destinationBytes, 16, 4);
 
-            byte[] aux2;
+            byte[] recipientNetworkBytes;
             // Device recipients and global broadcasts use network number 65535 (FF FF). Otherwise
             // the value is truncated to 16 bits and reversed to big-endian.
             if((dest.RecipientType == BacRecipientType.DEVICE) || dest.IsGlobalBroadcast)
-                aux2 = new byte[] { 255, 255 };
+                recipientNetworkBytes = new byte[] { 255, 255 };
             else
-                aux2 = BitConverter.GetBytes((UInt16)dest.RecipientNetworkNumber);
+                recipientNetworkBytes = BitConverter.GetBytes((UInt16)dest.RecipientNetworkNumber);
             
-            Array.Reverse(aux2);
-            Buffer.BlockCopy(aux2, 0, destinationBytes, MAX_LENGTH_PWD, 2);
+            Array.Reverse(recipientNetworkBytes);
+            Buffer.BlockCopy(recipientNetworkBytes, 0, destinationBytes, 20, 2);
 
             //Checks address or broadcast choice
             if (dest.IsBroadcast)
@@ -346,28 +343,28 @@ namespace QuameTix.Protocols.BAC.Internal
                 // The address length goes into byte 22, and the address itself is zero-padded into
                 // the 8 bytes from offset 23. An address longer than 8 bytes would make the copy
                 // throw.
-                byte[] aux4 = TypeUtils.IpPortToByteArray(dest.RecipientAddressIP, dest.RecipientAddressPort);
-                Buffer.BlockCopy(BitConverter.GetBytes(aux4.Length), 0, destinationBytes, 22, 1);
+                byte[] addressBytes = TypeUtils.IpPortToByteArray(dest.RecipientAddressIP, dest.RecipientAddressPort);
+                Buffer.BlockCopy(BitConverter.GetBytes(addressBytes.Length), 0, destinationBytes, 22, 1);
                 byte[] addrtmp = new byte[8];
-                Buffer.BlockCopy(aux4, 0, addrtmp, 0, aux4.Length);
+                Buffer.BlockCopy(addressBytes, 0, addrtmp, 0, addressBytes.Length);
                 Buffer.BlockCopy(addrtmp, 0, destinationBytes, 23, 8);
             }
             else if (dest.RecipientType == BacRecipientType.ADDRESS_MSTP)
             {
                 // BitConverter yields the full width of RecipientAddressMSTP here, so the length
                 // byte reflects that type's size, not a single MS/TP station byte.
-                byte[] aux4 = BitConverter.GetBytes(dest.RecipientAddressMSTP);
-                Buffer.BlockCopy(BitConverter.GetBytes(aux4.Length), 0, destinationBytes, 22, 1);
+                byte[] addressBytes = BitConverter.GetBytes(dest.RecipientAddressMSTP);
+                Buffer.BlockCopy(BitConverter.GetBytes(addressBytes.Length), 0, destinationBytes, 22, 1);
                 byte[] addrtmp = new byte[8];
-                Buffer.BlockCopy(aux4, 0, addrtmp, 0, aux4.Length);
+                Buffer.BlockCopy(addressBytes, 0, addrtmp, 0, addressBytes.Length);
                 Buffer.BlockCopy(addrtmp, 0, destinationBytes, 23, 8);
             }
             else if (dest.RecipientType == BacRecipientType.ADDRESS_OTHER)
             {
-                byte[] aux4 = dest.RecipientOtherAddress;
-                Buffer.BlockCopy(BitConverter.GetBytes(aux4.Length), 0, destinationBytes, 22, 1);
+                byte[] addressBytes = dest.RecipientOtherAddress;
+                Buffer.BlockCopy(BitConverter.GetBytes(addressBytes.Length), 0, destinationBytes, 22, 1);
                 byte[] addrtmp = new byte[8];
-                Buffer.BlockCopy(aux4, 0, addrtmp, 0, aux4.Length);
+                Buffer.BlockCopy(addressBytes, 0, addrtmp, 0, addressBytes.Length);
                 Buffer.BlockCopy(addrtmp, 0, destinationBytes, 23, 8);
             }
 
@@ -452,8 +449,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 totalCalendarEntriesBytes = totalCalendarEntriesBytes + calendarEntryBytes;
             }
 
-            XblNode specialConfigNode = new XblNode(2, (UInt32)specialConfigValueBytes.Length, specialConfigValueBytes);
-            return specialConfigNode;
+            return new XblNode((uint)XBLParser.XblType.SpecialConfigStruct, (UInt32)specialConfigValueBytes.Length, specialConfigValueBytes);
         }
 
         /// <summary>
@@ -475,15 +471,15 @@ namespace QuameTix.Protocols.BAC.Internal
             // first truncates the default to an int.
             if (valueType == 0)
             {
-                byte[] aux = BitConverter.GetBytes(schedulerObject.ScheduleDefault);
-                Array.Reverse(aux);
-                Buffer.BlockCopy(aux, 0, specialConfigValueBytes, 2, 4);
+                byte[] defaultBytes = BitConverter.GetBytes(schedulerObject.ScheduleDefault);
+                Array.Reverse(defaultBytes);
+                Buffer.BlockCopy(defaultBytes, 0, specialConfigValueBytes, 2, 4);
             }
             else
             {
-                byte[] aux = BitConverter.GetBytes((int)schedulerObject.ScheduleDefault);
-                Array.Reverse(aux);
-                Buffer.BlockCopy(aux, 0, specialConfigValueBytes, 2, 4);
+                byte[] defaultBytes = BitConverter.GetBytes((int)schedulerObject.ScheduleDefault);
+                Array.Reverse(defaultBytes);
+                Buffer.BlockCopy(defaultBytes, 0, specialConfigValueBytes, 2, 4);
             }
 
             Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.Priority), 0, specialConfigValueBytes, 6, 1);
@@ -496,12 +492,12 @@ namespace QuameTix.Protocols.BAC.Internal
             Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveFrom.Year - 1900), 0, specialConfigValueBytes, 7, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveFrom.Month), 0, specialConfigValueBytes, 8, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveFrom.Day), 0, specialConfigValueBytes, 9, 1);
-            Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveFrom.WeekDay), 0, specialConfigValueBytes, _COL_RELDEFAULT, 1);
+            Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveFrom.WeekDay), 0, specialConfigValueBytes, 10, 1);
             if (schedulerObject.EffectiveTo.Year == 255)
-                Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveTo.Year), 0, specialConfigValueBytes, _COL_COVINCREMENT, 1);
+                Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveTo.Year), 0, specialConfigValueBytes, 11, 1);
             else
-                Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveTo.Year - 1900), 0, specialConfigValueBytes, _COL_COVINCREMENT, 1);
-            Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveTo.Month), 0, specialConfigValueBytes, MAX_TIMEVALUES, 1);
+                Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveTo.Year - 1900), 0, specialConfigValueBytes, 11, 1);
+            Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveTo.Month), 0, specialConfigValueBytes, 12, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveTo.Day), 0, specialConfigValueBytes, 13, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveTo.WeekDay), 0, specialConfigValueBytes, 14, 1);
 
@@ -511,8 +507,7 @@ namespace QuameTix.Protocols.BAC.Internal
             totalSchedulerEntriesBytes = totalSchedulerEntriesBytes + schedulerEntryBytes;
             PopulateExceptionListXBLArray(schedulerObject.ExceptionEventList, specialConfigValueBytes, totalSchedulerEntriesBytes, valueType);
 
-            XblNode specialConfigNode = new XblNode(2, (UInt32)specialConfigValueBytes.Length, specialConfigValueBytes);
-            return specialConfigNode;
+            return new XblNode((uint)XBLParser.XblType.SpecialConfigStruct, (UInt32)specialConfigValueBytes.Length, specialConfigValueBytes);
         }
     }
 }
