@@ -173,7 +173,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     // its low byte.
                     if(bacObject.MapIndex == -1)
                     {
-                        Buffer.BlockCopy(BitConverter.GetBytes((int)255), 0,
+                        Buffer.BlockCopy(BitConverter.GetBytes(255), 0,
                                     structSpecific, 1, 1);
                     }
                     else
@@ -191,7 +191,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     }
                     else
                     {
-                        Buffer.BlockCopy(BitConverter.GetBytes((int)65535), 0,
+                        Buffer.BlockCopy(BitConverter.GetBytes(65535), 0,
                                 structSpecific, 2, 2);
                     }
 
@@ -209,7 +209,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
                     if(bacObject.MapIndex == -1)
                     {
-                        Buffer.BlockCopy(BitConverter.GetBytes((int)255), 0,
+                        Buffer.BlockCopy(BitConverter.GetBytes(255), 0,
                                     structSpecific, 3, 1);
                     }
                     else
@@ -228,7 +228,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     }
                     else
                     {
-                        Buffer.BlockCopy(BitConverter.GetBytes((int)65535), 0,
+                        Buffer.BlockCopy(BitConverter.GetBytes(65535), 0,
                                     structSpecific, 4, 2);
                     }
                     return moNode;
@@ -237,13 +237,13 @@ namespace QuameTix.Protocols.BAC.Internal
                     structSpecific = new byte[specificStructLength];
                     Buffer.BlockCopy(BitConverter.GetBytes(bacObject.LutIndex), 0,
                                 structSpecific, 0, 1);
-                    byte[] b2 = BitConverter.GetBytes((ushort)bacObject.RelinquishDefault); Array.Reverse(b2);
-                    Buffer.BlockCopy(b2, 0,
+                    byte[] mvRelinquishBytes = BitConverter.GetBytes((ushort)bacObject.RelinquishDefault); Array.Reverse(mvRelinquishBytes);
+                    Buffer.BlockCopy(mvRelinquishBytes, 0,
                                 structSpecific, 1, 2);
 
                     if(bacObject.MapIndex == -1)
                     {
-                        Buffer.BlockCopy(BitConverter.GetBytes((int)255), 0,
+                        Buffer.BlockCopy(BitConverter.GetBytes(255), 0,
                                     structSpecific, 3, 1);
                     }
                     else
@@ -258,7 +258,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     }
                     else
                     {
-                        Buffer.BlockCopy(BitConverter.GetBytes((int)65535), 0,
+                        Buffer.BlockCopy(BitConverter.GetBytes(65535), 0,
                                     structSpecific, 4, 2);
                     }
                     return new XblNode((uint)XblType.SpecialConfigStruct, (uint)specificStructLength, structSpecific);
@@ -349,7 +349,7 @@ namespace QuameTix.Protocols.BAC.Internal
             Buffer.BlockCopy(BitConverter.GetBytes(dest.ToTime.Second), 0,
                             destBytes, 11, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(dest.ToTime.Millisecond/10), 0,
-                            destBytes, MAX_TIMEVALUES, 1);
+                            destBytes, 12, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(dest.IssueConfirmedNotifications), 0,
                             destBytes, 13, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(dest.Transitions), 0,
@@ -370,7 +370,7 @@ namespace QuameTix.Protocols.BAC.Internal
             // big-endian order.
             byte[] recipientIDBytes = BitConverter.GetBytes(JalvirixBACnet.GetObjectID(BacnetType.DEV, dest.RecipientInstance)); Array.Reverse(recipientIDBytes);
             Buffer.BlockCopy(recipientIDBytes, 0,
-                            destBytes, MAX_EXCEPTIONS, 4);
+                            destBytes, 16, 4);
 
             byte[] recipientNetworkBytes;
             // Device recipients and global broadcasts get network 0xFFFF. Other recipients get
@@ -384,7 +384,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 recipientNetworkBytes = BitConverter.GetBytes((ushort)dest.RecipientNetworkNumber); Array.Reverse(recipientNetworkBytes);
             }
             Buffer.BlockCopy(recipientNetworkBytes, 0,
-                            destBytes, MAX_LENGTH_PWD, 2);
+                            destBytes, 20, 2);
             
             // A broadcast is written with address length 0 and all 8 address bytes set to 0xFF.
             // This check comes before the address kinds, so it takes priority over them.
