@@ -760,9 +760,9 @@ namespace QuameTix.Protocols.BAC.Internal
                     intialValue = Convert.ToInt32(buffer[9]);
                 }
                 bool enableRelDefault;
-                // The relinquish-default column gives the active flag, and column 9 is passed as
+                // Column 10 gives the active flag, and column 9 is passed as
                 // the instance.
-                enableRelDefault = buffer[_COL_RELDEFAULT].Contains("1");
+                enableRelDefault = buffer[10].Contains("1");
                 if (buffer[2].StartsWith("0"))
                 {
                     CreateBacNetObject(buffer[7], (BacnetType)auxType, enableRelDefault, -1, 255, -1, -1, _bacObjects.Count, _bacObjects.Count, true, true, intialValue);
@@ -851,12 +851,12 @@ namespace QuameTix.Protocols.BAC.Internal
                 // Parse BacObject
                 int auxType = Convert.ToInt32(buffer[9].Split(new char[] { '-' })[0]);
                 int intialValue = -1;
-                if (buffer[_COL_RELDEFAULT] != "")
+                if (buffer[10] != "")
                 {
-                    intialValue = Convert.ToInt32(buffer[_COL_RELDEFAULT]);
+                    intialValue = Convert.ToInt32(buffer[10]);
                 }
                 bool enableCovIncrement;
-                enableCovIncrement = buffer[_COL_COVINCREMENT].Contains("1");
+                enableCovIncrement = buffer[11].Contains("1");
                 int logicalAddress = Convert.ToInt32(buffer[1]);
                 // Logical addresses start at 1, so address N uses node N-1.
                 if (logicalAddress - 1 >= tcpNodes.Count)
@@ -891,11 +891,11 @@ namespace QuameTix.Protocols.BAC.Internal
                 if (buffer[1].StartsWith("1"))
                 {
                     // Parse BacObject
-                    int auxType = Convert.ToInt32(buffer[_COL_COVINCREMENT].Split(new char[] { '-' })[0]);
+                    int auxType = Convert.ToInt32(buffer[11].Split(new char[] { '-' })[0]);
                     int intialValue = -1;
-                    if (buffer[MAX_TIMEVALUES] != "")
+                    if (buffer[12] != "")
                     {
-                        intialValue = Convert.ToInt32(buffer[MAX_TIMEVALUES]);
+                        intialValue = Convert.ToInt32(buffer[12]);
                     }
                     int units = -1;
                     if (buffer.Length > 14)
@@ -904,7 +904,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     }
                     bool enableCovIncrement;
                     enableCovIncrement = buffer[13].Contains("1");
-                    CreateBacNetObject(buffer[_COL_RELDEFAULT], (BacnetType)auxType, enableCovIncrement, units, -1, -1, -1, _bacObjects.Count, _bacObjects.Count, false, false, intialValue);
+                    CreateBacNetObject(buffer[10], (BacnetType)auxType, enableCovIncrement, units, -1, -1, -1, _bacObjects.Count, _bacObjects.Count, false, false, intialValue);
                     objectsCount++;
                 }
             }

@@ -46,14 +46,14 @@ namespace QuameTix.Protocols.BAC.Internal
                 // depends only on BACType and BACInstance.
                 newObject.Prefix = GetPrefixFromObject(newObject);
 
-                // LUT, MAP and unit indexes stored as MAX_TOTAL_BYTES_DESCRIPTION are turned into
+                // LUT, MAP and unit indexes stored as 255 are turned into
                 // -1 here, so the rest of this class only has to test for -1 as "none".
-                if(newObject.LutIndex == MAX_TOTAL_BYTES_DESCRIPTION)
+                if(newObject.LutIndex == 255)
                 {
                     newObject.LutIndex = -1;
                 }
 
-                if (newObject.MapIndex == MAX_TOTAL_BYTES_DESCRIPTION)
+                if (newObject.MapIndex == 255)
                 {
                     newObject.MapIndex = -1;
                 }
@@ -62,7 +62,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 newObject.OperationIDs = JalvirixConversion.ParseConversionIDs(objectNode.SelectSingleNode("IdxOperations").InnerText);
                 // ConversionID is always reset to the "none" marker on load, whatever the file
                 // holds.
-                newObject.ConversionID = MAX_TOTAL_BYTES_DESCRIPTION;
+                newObject.ConversionID = 255;
 
                 if (newObject.BacUnits == null)
                 {
@@ -72,7 +72,7 @@ namespace QuameTix.Protocols.BAC.Internal
                 // Units is read from the Value attribute, not from the element text.
                 newObject.BacUnits.index = Convert.ToInt32(objectNode.SelectSingleNode("Units").Attributes["Value"].Value);
 
-                if(newObject.BacUnits.index == MAX_TOTAL_BYTES_DESCRIPTION)
+                if(newObject.BacUnits.index == 255)
                 {
                     newObject.BacUnits.index = -1;
                 }
@@ -701,9 +701,9 @@ namespace QuameTix.Protocols.BAC.Internal
                         selector.ShowDialog();
                         if (selector.SelectedIndex != -1)
                         {
-                            // MAX_TOTAL_BYTES_DESCRIPTION from the selector means "no table" and
+                            // 255 from the selector means "no table" and
                             // is shown as "-".
-                            if (selector.SelectedIndex == MAX_TOTAL_BYTES_DESCRIPTION)
+                            if (selector.SelectedIndex == 255)
                             {
                                 e.Text = "-";
                             }
@@ -730,7 +730,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         selector.ShowDialog();
                         if (selector.SelectedIndex != -1)
                         {
-                            if (selector.SelectedIndex == MAX_TOTAL_BYTES_DESCRIPTION)
+                            if (selector.SelectedIndex == 255)
                             {
                                 e.Text = "-";
                             }

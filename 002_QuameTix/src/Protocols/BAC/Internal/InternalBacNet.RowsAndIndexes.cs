@@ -58,7 +58,7 @@ namespace QuameTix.Protocols.BAC.Internal
             newSignal.EventEnabled = 0;
             newSignal.FilterIDs = JalvirixConversion.ConvertStringToConversion(true, true, row.Cells[row.Cells.Count - 2].Value.ToString());
             newSignal.OperationIDs = JalvirixConversion.ConvertStringToConversion(true, false, row.Cells[row.Cells.Count - 2].Value.ToString());
-            newSignal.ConversionID = MAX_TOTAL_BYTES_DESCRIPTION;
+            newSignal.ConversionID = 255;
             // Error rows and common virtual rows are both fixed and virtual; only common virtual
             // ones are flagged general. Ordinary rows clear all three.
             if (isError)

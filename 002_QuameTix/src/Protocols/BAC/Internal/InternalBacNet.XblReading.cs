@@ -253,7 +253,7 @@ namespace QuameTix.Protocols.BAC.Internal
             date.Month = auxArray[1];
             date.Day = auxArray[2];
             date.WeekDay = auxArray[3];
-            if (date.Month > MAX_TIMEVALUES) date.Month = 255;
+            if (date.Month > 12) date.Month = 255;
             // A day above 31 is replaced by 255 rather than rejected.
             if (date.Day > 31) date.Day = 255;
             return date;
@@ -706,7 +706,7 @@ namespace QuameTix.Protocols.BAC.Internal
             worksheet.Cell(7, 4).Value = "mandatory";
             worksheet.Cell(7, 5).Value = "mandatory";
             worksheet.Range("A7:E7").Style.Fill.SetBackgroundColor(XLColor.Red);
-            for (int i = 6; i <= MAX_EXCEPTIONS; i++)
+            for (int i = 6; i <= 16; i++)
             {
                 worksheet.Cell(7, i).Value = "optional";
             }

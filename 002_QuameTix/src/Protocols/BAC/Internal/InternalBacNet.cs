@@ -234,11 +234,10 @@ namespace QuameTix.Protocols.BAC.Internal
             // rows; otherwise the IP node holds just its five fields.
             if (isBBMD && _BDTTable.Count > 0)
             {
-                // Each enabled row is 10 bytes: IP (4), UDP port (2, big-endian) and mask (4). The
-                // stride reuses the value 10 of _COL_RELDEFAULT, so that column constant and this
-                // row size must stay equal. Example: 3 rows give 30 bytes.
-                byte[] aBDT = new byte[_BDTTable.Count * _COL_RELDEFAULT]; //Each row = IP(4bytes),PORT(2 bytes) and MASK(4 bytes)
-                int iBDT_Lenght = _COL_RELDEFAULT;
+                // Each enabled row is 10 bytes: IP (4), UDP port (2, big-endian) and mask (4).
+                // Example: 3 rows give 30 bytes.
+                byte[] aBDT = new byte[_BDTTable.Count * 10]; //Each row = IP(4bytes),PORT(2 bytes) and MASK(4 bytes)
+                int iBDT_Lenght = 10;
                 for (int i = 0; i < _BDTTable.Count; i++)
                 {
                     // A disabled row keeps its slot, so its 10 bytes stay zero in the output and

@@ -223,10 +223,6 @@ namespace QuameTix.Protocols.BAC.Internal
         /// </summary>
         private void PopulateObjIdsXBLArray(List<int> objectIDs, byte[] specArray, int offset)
         {
-            // The write position moves forward by MAX_TIMEVALUES / 3 rather than by 4; for
-            // example, with 12 time values the stride is also 4.
-            int i = MAX_TIMEVALUES / 3;
-
             foreach (int id in objectIDs)
             {
                 // Skip objects that are not enabled in the HW
@@ -235,7 +231,7 @@ namespace QuameTix.Protocols.BAC.Internal
                     continue;
                 }
                 Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt32)id)), 0, specArray, offset, 4);
-                offset += i;
+                offset += 4;
             }
         }
 

@@ -459,7 +459,7 @@ namespace QuameTix.Protocols.BAC.Internal
             exc.WeekMonth = 255;
             exc.WeekDay = 255;
             exc.CalendarId = -1;
-            exc.ExceptionPriority = MAX_EXCEPTIONS;
+            exc.ExceptionPriority = 16;
             exc.TimeValues = new List<BacTimeValue>();
             BacTimeValue timeVal = CreateTimeValueFromTimes(startTime, endTime, exc.Name);
             exc.TimeValues.Add(timeVal);
@@ -982,7 +982,7 @@ namespace QuameTix.Protocols.BAC.Internal
             newSched.EffectiveTo = new BacnetDateEntry();
             // New schedules start at priority 16, the top of the range allowed by nb_schedPriority
             // (1..16).
-            newSched.Priority = MAX_EXCEPTIONS;
+            newSched.Priority = 16;
 
             //Create empty weekly scheduler
             newSched.WeekSchedule = new BacWeeklySchedule();
@@ -2111,8 +2111,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         /// <summary>
         /// New exceptions default to a single date of today. Month, week and weekday are set to the
-        /// 255 wildcard, there is no calendar (-1), and the priority is MAX_EXCEPTIONS, which is
-        /// 16.
+        /// 255 wildcard, there is no calendar (-1), and the priority is 16.
         /// </summary>
         private void CreateException()
         {
@@ -2137,7 +2136,7 @@ namespace QuameTix.Protocols.BAC.Internal
             newException.WeekMonth = 255;
             newException.WeekDay = 255;
             newException.CalendarId = -1;
-            newException.ExceptionPriority = MAX_EXCEPTIONS;
+            newException.ExceptionPriority = 16;
 
             _schedules[currentSelectedSchedule].ExceptionEventList.Add(newException);
         }
