@@ -2101,7 +2101,7 @@ namespace QuameTix.Protocols.BAC
                 // renumberings run in sequence, such as 1→2 then 2→1, an object moved by the first
                 // call is not moved back by the second. Callers must share one list across the
                 // whole batch.
-                if (!changedObjects.Contains((int)tempBacObjects[i].ConfigID))
+                if (!changedObjects.Contains(tempBacObjects[i].ConfigID))
                 {
                     if (isFilter)
                     {
@@ -2116,7 +2116,7 @@ namespace QuameTix.Protocols.BAC
                                 // The modified element is written back into the list by position
                                 // so the list holds the new ConversionIndex.
                                 tempBacObjects[i].FilterIDs[c] = item;
-                                changedObjects.Add((int)tempBacObjects[i].ConfigID);
+                                changedObjects.Add(tempBacObjects[i].ConfigID);
                             }
                         }
                     }
@@ -2129,7 +2129,7 @@ namespace QuameTix.Protocols.BAC
                                 ConversionId item = tempBacObjects[i].OperationIDs[c];
                                 item.ConversionIndex = (short)newIndex;
                                 tempBacObjects[i].OperationIDs[c] = item;
-                                changedObjects.Add((int)tempBacObjects[i].ConfigID);
+                                changedObjects.Add(tempBacObjects[i].ConfigID);
                             }
                         }
                     }
@@ -2149,7 +2149,7 @@ namespace QuameTix.Protocols.BAC
             {
                 if (isBinary)
                 {
-                    if (isBinary == binaryState && ObjectIsBinary(tempBacObjects[i]) && !changedObjects.Contains((int)tempBacObjects[i].ConfigID))
+                    if (isBinary == binaryState && ObjectIsBinary(tempBacObjects[i]) && !changedObjects.Contains(tempBacObjects[i].ConfigID))
                     {
                         if (tempBacObjects[i].LutIndex == oldIndex && ObjectIsBinary(tempBacObjects[i]))
                         {
@@ -2158,13 +2158,13 @@ namespace QuameTix.Protocols.BAC
                             BACNetSrvObject aux = new BACNetSrvObject(tempBacObjects[i]);
                             aux.LutIndex = newIndex;
                             tempBacObjects[i] = aux;
-                            changedObjects.Add((int)tempBacObjects[i].ConfigID);
+                            changedObjects.Add(tempBacObjects[i].ConfigID);
                         }
                     }
                 }
                 else
                 {
-                    if(ObjectIsMultistate(tempBacObjects[i]) && !changedObjects.Contains((int)tempBacObjects[i].ConfigID))
+                    if(ObjectIsMultistate(tempBacObjects[i]) && !changedObjects.Contains(tempBacObjects[i].ConfigID))
                     {
                         if (!isMAP)
                         {
@@ -2175,7 +2175,7 @@ namespace QuameTix.Protocols.BAC
                                 BACNetSrvObject aux = new BACNetSrvObject(tempBacObjects[i]);
                                 aux.LutIndex = newIndex;
                                 tempBacObjects[i] = aux;
-                                changedObjects.Add((int)tempBacObjects[i].ConfigID);
+                                changedObjects.Add(tempBacObjects[i].ConfigID);
                             }
                         }
                         else
@@ -2185,7 +2185,7 @@ namespace QuameTix.Protocols.BAC
                                 BACNetSrvObject aux = new BACNetSrvObject(tempBacObjects[i]);
                                 aux.MapIndex = newIndex;
                                 tempBacObjects[i] = aux;
-                                changedObjects.Add((int)tempBacObjects[i].ConfigID);
+                                changedObjects.Add(tempBacObjects[i].ConfigID);
                             }
                         }
                     }

@@ -63,7 +63,7 @@ namespace QuameTix.Protocols.BAC.External
         /// true for BACnet/IP, false for MS/TP.
         /// </summary>
         public bool media = true;
-        public ushort udpPort = (ushort)KnownUDPPorts.BACNET_PORT;
+        public ushort udpPort = KnownUDPPorts.BACNET_PORT;
         public bool foreignDevice;
         public bool isBBMD;
         public string bbmdIP = "0.0.0.0";

@@ -556,7 +556,7 @@ namespace QuameTix.Protocols.BAC.External
             // The check is on the total after adding, against MAX_DEVICES. For example, 250
             // existing plus 10 requested gives 260, which is over 256 and is rejected before
             // anything is added.
-            if (((decimal)_devices.Count + nb_devToAdd.Value) > MAX_DEVICES)
+            if ((_devices.Count + nb_devToAdd.Value) > MAX_DEVICES)
             {
                 MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Resources.max_Devices, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -619,7 +619,7 @@ namespace QuameTix.Protocols.BAC.External
                 return false;
             }
 
-            for (int i = 0; (decimal)i < nb_devToAdd.Value; i++)
+            for (int i = 0; i < nb_devToAdd.Value; i++)
             {
                 if (!ede.ImportDeviceFromEDE(edeFile, out err))
                 {
@@ -666,7 +666,7 @@ namespace QuameTix.Protocols.BAC.External
 
             // If CreateDefaultDevice returns null, that iteration adds nothing and the loop moves
             // on. The method returns false as soon as a tree update fails or a handler throws.
-            for (int i = 0; (decimal)i < nb_devToAdd.Value; i++)
+            for (int i = 0; i < nb_devToAdd.Value; i++)
             {
                 newDevice = JalvirixBACnet.CreateDefaultDevice(_devices);
                 if (newDevice != null)

@@ -62,7 +62,7 @@ namespace QuameTix.Protocols.BAC.Internal
             Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt32)_NCList[bacNCIndex].bacInstance)), 0, configValueBytes, 0, 4);
             // Only the low byte of the converted value is copied. On a little-endian host that
             // byte holds the whole 0/1 flag.
-            Buffer.BlockCopy(BitConverter.GetBytes((short)Convert.ToByte(bacObject.IsEvent)), 0, configValueBytes, 4, 1);
+            Buffer.BlockCopy(BitConverter.GetBytes(Convert.ToByte(bacObject.IsEvent)), 0, configValueBytes, 4, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(XBLParser.ReverseBytes((UInt16)bacObject.NotificationTimeDelay)), 0, configValueBytes, 5, 2);
             Buffer.BlockCopy(BitConverter.GetBytes(bacObject.EventEnabled), 0, configValueBytes, 7, 1);
 

@@ -205,7 +205,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             XblNode oBACnetIP = new XblNode(0x05, 0, null, true);
 
-            byte[] udpPortBytes = BitConverter.GetBytes(XBLParser.ReverseBytes((UInt16)udpPort));
+            byte[] udpPortBytes = BitConverter.GetBytes(XBLParser.ReverseBytes(udpPort));
             XblNode oUDPPort = new XblNode(0x01, 2, udpPortBytes, false);
 
             byte[] foreignDeviceBytes = new byte[1];

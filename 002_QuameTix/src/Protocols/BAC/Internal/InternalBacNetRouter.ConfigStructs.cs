@@ -286,7 +286,7 @@ namespace QuameTix.Protocols.BAC.Internal
                             ncConfigData, 3, 1);
             // The count is written as one byte and says how many of the 8 slots hold real
             // recipients.
-            Buffer.BlockCopy(BitConverter.GetBytes((int)(ncObject.bacDestinationArray.Count)), 0,
+            Buffer.BlockCopy(BitConverter.GetBytes(ncObject.bacDestinationArray.Count), 0,
                             ncConfigData, 4, 1);
             destCount = 5;
             for(int i = 0; i < ncObject.bacDestinationArray.Count; i++)
@@ -469,7 +469,7 @@ namespace QuameTix.Protocols.BAC.Internal
                             specificStruct, 2 + offset, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(entry.SingleDate.Day), 0,
                             specificStruct, 3 + offset, 1);
-                        Buffer.BlockCopy(BitConverter.GetBytes((int)entry.SingleDate.WeekDay), 0,
+                        Buffer.BlockCopy(BitConverter.GetBytes(entry.SingleDate.WeekDay), 0,
                             specificStruct, 4 + offset, 1);
                         Buffer.BlockCopy(new byte[] { 0, 0, 0, 0 }, 0,
                             specificStruct, 5 + offset, 4);
@@ -488,7 +488,7 @@ namespace QuameTix.Protocols.BAC.Internal
                             specificStruct, 2 + offset, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(entry.DateFrom.Day), 0,
                             specificStruct, 3 + offset, 1);
-                        Buffer.BlockCopy(BitConverter.GetBytes((int)entry.DateFrom.WeekDay), 0,
+                        Buffer.BlockCopy(BitConverter.GetBytes(entry.DateFrom.WeekDay), 0,
                             specificStruct, 4 + offset, 1);
                         if(entry.DateTo.Year == 255)
                             Buffer.BlockCopy(BitConverter.GetBytes(entry.DateTo.Year), 0,
@@ -500,7 +500,7 @@ namespace QuameTix.Protocols.BAC.Internal
                             specificStruct, 6 + offset, 1);
                         Buffer.BlockCopy(BitConverter.GetBytes(entry.DateTo.Day), 0,
                             specificStruct, 7 + offset, 1);
-                        Buffer.BlockCopy(BitConverter.GetBytes((int)entry.DateTo.WeekDay), 0,
+                        Buffer.BlockCopy(BitConverter.GetBytes(entry.DateTo.WeekDay), 0,
                             specificStruct, 8 + offset, 1);
                         break;
 
@@ -602,7 +602,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         specificStruct, 8, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveFrom.Day), 0,
                         specificStruct, 9, 1);
-            Buffer.BlockCopy(BitConverter.GetBytes((int)schedulerObject.EffectiveFrom.WeekDay), 0,
+            Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveFrom.WeekDay), 0,
                         specificStruct, 10, 1);
             if(schedulerObject.EffectiveTo.Year == 255)
             {
@@ -618,7 +618,7 @@ namespace QuameTix.Protocols.BAC.Internal
                         specificStruct, 12, 1);
             Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveTo.Day), 0,
                         specificStruct, 13, 1);
-            Buffer.BlockCopy(BitConverter.GetBytes((int)schedulerObject.EffectiveTo.WeekDay), 0,
+            Buffer.BlockCopy(BitConverter.GetBytes(schedulerObject.EffectiveTo.WeekDay), 0,
                         specificStruct, 14, 1);
             offset += 15;
             //WeekScheduler

@@ -101,8 +101,8 @@ namespace QuameTix.Protocols.BAC.Internal
 
                 DataGridView senderGrid = (DataGridView)ctBox.Parent.Parent;
 
-                DataGridViewCell selectedCell = (DataGridViewCell)senderGrid.SelectedCells[0];
-                DataGridViewRow selectedRow = (DataGridViewRow)senderGrid.Rows[selectedCell.RowIndex];
+                DataGridViewCell selectedCell = senderGrid.SelectedCells[0];
+                DataGridViewRow selectedRow = senderGrid.Rows[selectedCell.RowIndex];
 
                 // The index column shows ConfigID + 1, so subtracting 1 turns the clicked row's
                 // label back into a position in _bacObjects. This only works while ConfigID equals
@@ -195,8 +195,8 @@ namespace QuameTix.Protocols.BAC.Internal
 
                 DataGridView senderGrid = (DataGridView)ctBox.Parent.Parent;
 
-                DataGridViewCell selectedCell = (DataGridViewCell)senderGrid.SelectedCells[0];
-                DataGridViewRow selectedRow = (DataGridViewRow)senderGrid.Rows[selectedCell.RowIndex];
+                DataGridViewCell selectedCell = senderGrid.SelectedCells[0];
+                DataGridViewRow selectedRow = senderGrid.Rows[selectedCell.RowIndex];
 
                 i = Convert.ToInt32(selectedRow.Cells[0].Value.ToString()) - 1;
 

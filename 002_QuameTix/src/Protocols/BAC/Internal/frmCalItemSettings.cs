@@ -32,7 +32,7 @@ namespace QuameTix.Protocols.BAC.Internal
         {
             // The owner is set before InitializeComponent so the dialog is tied to the main window
             // from the start.
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
 
             _exception = ev;
             timeValueId = id;

@@ -1013,7 +1013,7 @@ namespace QuameTix.Protocols.BAC.Internal
             SetScheduleTypeLabels(cb_schType.SelectedIndex);
 
             nb_defValue.Value = (decimal)_schedules[selectedIndex].ScheduleDefault;
-            nb_schedPriority.Value = (decimal)_schedules[selectedIndex].Priority;
+            nb_schedPriority.Value = _schedules[selectedIndex].Priority;
 
             dtp_effPeriodFrom.Text = _schedules[selectedIndex].EffectiveFrom.ToDateTimeString();
             dtp_effPeriodTo.Text = _schedules[selectedIndex].EffectiveTo.ToDateTimeString();

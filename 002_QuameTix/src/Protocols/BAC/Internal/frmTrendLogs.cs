@@ -18,7 +18,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         public frmTrendLogs(List<BacTrendLog> tlArray, List<BACNetSrvObject> objects, int maxNameLength)
         {
-            base.Owner = (Form)Program.GetMainForm(null);
+            base.Owner = Program.GetMainForm(null);
 
             _trendLogsArray = new List<BacTrendLog>();
             // Copies are edited, so Cancel leaves the caller's list untouched. The caller reads
@@ -498,7 +498,7 @@ namespace QuameTix.Protocols.BAC.Internal
             {
                 // The current log is excluded by comparing against the list's selected index,
                 // which must match the position in _trendLogsArray.
-                if ((decimal)_trendLogsArray[i].BacInstance == nb_trendLogInstance.Value && i != lb_trendLogs.SelectedIndex)
+                if (_trendLogsArray[i].BacInstance == nb_trendLogInstance.Value && i != lb_trendLogs.SelectedIndex)
                 {
                     e.Cancel = true;
                     MetroFramework.MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_bac_instanceDuplicated, "", MessageBoxButtons.OK, MessageBoxIcon.Information);

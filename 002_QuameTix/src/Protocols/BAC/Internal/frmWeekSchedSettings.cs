@@ -43,7 +43,7 @@ namespace QuameTix.Protocols.BAC.Internal
 
         public frmWeekSchedSettings(List<BacTimeValue> tv, int type, int selectedDay)
         {
-            Owner = (Form) Program.GetMainForm();
+            Owner = Program.GetMainForm();
 
             _timeValues = tv;
             valueType = type;

@@ -1327,8 +1327,8 @@ namespace QuameTix.Protocols.DALI.External
 
         internal void GetVisibleColumns(List<int> visibleCols, int offset)
         {
-            visibleCols.Add((int)(COL_ECG + offset));
-            visibleCols.Add((int)(COL_TRIGPOLL + offset));
+            visibleCols.Add(COL_ECG + offset);
+            visibleCols.Add(COL_TRIGPOLL + offset);
         }
 
         internal bool CheckColumnMultiselect(int columnIndex)

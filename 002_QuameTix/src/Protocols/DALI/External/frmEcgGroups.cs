@@ -20,7 +20,7 @@ namespace QuameTix.Protocols.DALI.External
 
         public frmEcgGroups(List<Int32> groupsInECG, List<DaliGroup> groups)
         {
-            Owner = (Form)Program.GetMainForm(null);
+            Owner = Program.GetMainForm(null);
             this._groups = groups;
             this.selectedGroups = groupsInECG;
             InitializeComponent();

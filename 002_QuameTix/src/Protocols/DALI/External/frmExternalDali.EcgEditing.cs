@@ -200,21 +200,21 @@ namespace QuameTix.Protocols.DALI.External {
             cb_ecgFadeRate.SelectedIndex = (int)_portList[portIndex].ecgList[id].fadeRate;
             cb_ecgFadeTime.SelectedIndex = (int)_portList[portIndex].ecgList[id].fadeTime;
             cb_ecgDimmingCurve.SelectedIndex = (int)_portList[portIndex].ecgList[id].dimmingCurve;
-            nb_ecgFastFadeTRange.Value = (decimal)_portList[portIndex].ecgList[id].fadeTimeRange;
+            nb_ecgFastFadeTRange.Value = _portList[portIndex].ecgList[id].fadeTimeRange;
 
             tb_ecgMinFastFadeTime.Text = _portList[portIndex].ecgList[id].minFastFadeTime.ToString();
 
-            nb_ecgBurnTime.Value = (decimal)_portList[portIndex].ecgList[id].burnInTime;
+            nb_ecgBurnTime.Value = _portList[portIndex].ecgList[id].burnInTime;
 
             if (_portList[portIndex].ecgList[id].autoBurnIn)
                 rb_autoBurnInON.Checked = true;
             else
                 rb_autoBurnInOFF.Checked = true;
 
-            nb_ecgProlongTime.Value = (decimal)_portList[portIndex].ecgList[id].prolongMinutes;
-            nb_ecgDurationTest.Value = (decimal)_portList[portIndex].ecgList[id].weeksDurationTest;
-            nb_ecgFunctionTest.Value = (decimal)_portList[portIndex].ecgList[id].daysFunctionTest;
-            nb_ecgTestExecutionTout.Value = (decimal)_portList[portIndex].ecgList[id].toutExecutionTest;
+            nb_ecgProlongTime.Value = _portList[portIndex].ecgList[id].prolongMinutes;
+            nb_ecgDurationTest.Value = _portList[portIndex].ecgList[id].weeksDurationTest;
+            nb_ecgFunctionTest.Value = _portList[portIndex].ecgList[id].daysFunctionTest;
+            nb_ecgTestExecutionTout.Value = _portList[portIndex].ecgList[id].toutExecutionTest;
 
             if (_portList[portIndex].ecgList[id].testAvailable)
                 rb_ecgAutoTestEnabled.Checked = true;
