@@ -24,7 +24,7 @@ namespace QuameTix
 		{
 			Exception exception = null;
 			string strRecentListPath;
-			int num;
+			int filledCount;
 			try
 			{
 				strRecentListPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), JalvirixOem.ApplicationName,
@@ -40,7 +40,7 @@ namespace QuameTix
 				// method returns false.
 				XmlNodeList recentList = xmlDoc.SelectSingleNode("RecentList").SelectNodes("RecentFile");
 
-				num = 0;
+				filledCount = 0;
 				var link = link_recent1;
 
 				foreach (XmlNode recent in recentList)
@@ -54,12 +54,12 @@ namespace QuameTix
 						// Invoke runs the label update on the UI thread whichever thread calls
 						// this method.
 						Invoke(new Action(() => { correctNode = SetRecentProjectInformation(link, recent); }));
-						if (correctNode) { num++; }
-						if (num == 1) { link = link_recent2; }
-						else if (num == 2) { link = link_recent3; }
-						else if (num == 3) { link = link_recent4; }
-						else if (num == 4) { link = link_recent5; }
-						else if (num > 4) { break; }
+						if (correctNode) { filledCount++; }
+						if (filledCount == 1) { link = link_recent2; }
+						else if (filledCount == 2) { link = link_recent3; }
+						else if (filledCount == 3) { link = link_recent4; }
+						else if (filledCount == 4) { link = link_recent5; }
+						else if (filledCount > 4) { break; }
 					}
 				}
 				Application.DoEvents();
@@ -117,25 +117,25 @@ namespace QuameTix
 		{
 			if (JalvirixOem.NewsAvailable)
 			{
-				List<RssNews> list = RssReader.Read(JalvirixOem.RSSFeed);
-				if (list != null)
+				List<RssNews> news = RssReader.Read(JalvirixOem.RSSFeed);
+				if (news != null)
 				{
-					CreateRSSBlocks(p_rssNews, list);
+					CreateRSSBlocks(p_rssNews, news);
 				}
 			}
 		}
 
 		private int CountRSSBlocks(Panel p)
 		{
-			int num = 0;
+			int count = 0;
 			foreach (object item in p.Controls)
 			{
 				if (item is RssBlock)
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 
 		private void LoadConfigParams()
@@ -147,51 +147,51 @@ namespace QuameTix
 				try
 				{
 					string configParam = mConfig.GetConfigParam("InitialLocation", "0,0,1280,1024", "SW");
-					bool flag = Convert.ToBoolean(mConfig.GetConfigParam("Maximized", "True", "SW"));
+					bool maximized = Convert.ToBoolean(mConfig.GetConfigParam("Maximized", "True", "SW"));
 					JalvirixPaths.LoadPaths(mConfig);
 					if (!string.IsNullOrWhiteSpace(configParam))
 					{
 						Point location = new Point(0, 0);
 						Size size = base.Size;
-						string[] array = configParam.Split(',');
-						int num = 0;
-						int num2 = 0;
-						if (array.Length >= 2)
+						string[] locationParts = configParam.Split(',');
+						int x = 0;
+						int y = 0;
+						if (locationParts.Length >= 2)
 						{
 							Screen[] allScreens = Screen.AllScreens;
-							int num3 = 0;
-							int num4 = 0;
-							// num3 and num4 are the furthest right and bottom edges over all
+							int maxRight = 0;
+							int maxBottom = 0;
+							// maxRight and maxBottom are the furthest right and bottom edges over all
 							// screens' working areas. With two 1920x1080 screens side by side,
-							// num3 is 3840, and a saved X of 4000 falls back to 0. Negative
+							// maxRight is 3840, and a saved X of 4000 falls back to 0. Negative
 							// positions also fall back to 0. The size is not clamped.
 							for (int i = 0; i < allScreens.Length; i++)
 							{
 								Screen screen = allScreens[i];
-								if (screen.WorkingArea.X + screen.WorkingArea.Width > num3)
+								if (screen.WorkingArea.X + screen.WorkingArea.Width > maxRight)
 								{
-									num3 = screen.WorkingArea.X + screen.WorkingArea.Width;
+									maxRight = screen.WorkingArea.X + screen.WorkingArea.Width;
 								}
-								if (screen.WorkingArea.Y + screen.WorkingArea.Height > num4)
+								if (screen.WorkingArea.Y + screen.WorkingArea.Height > maxBottom)
 								{
-									num4 = screen.WorkingArea.Y + screen.WorkingArea.Height;
+									maxBottom = screen.WorkingArea.Y + screen.WorkingArea.Height;
 								}
 							}
-							num = int.Parse(array[0]);
-							num2 = int.Parse(array[1]);
-							if (num < 0 || num > num3)
+							x = int.Parse(locationParts[0]);
+							y = int.Parse(locationParts[1]);
+							if (x < 0 || x > maxRight)
 							{
-								num = 0;
+								x = 0;
 							}
-							if (num2 < 0 || num2 > num4)
+							if (y < 0 || y > maxBottom)
 							{
-								num2 = 0;
+								y = 0;
 							}
-							location = new Point(num, num2);
+							location = new Point(x, y);
 						}
-						if (array.Length >= 4)
+						if (locationParts.Length >= 4)
 						{
-							size = new Size(int.Parse(array[2]), int.Parse(array[3]));
+							size = new Size(int.Parse(locationParts[2]), int.Parse(locationParts[3]));
 						}
 						// The form is set to Normal before Size and Location are applied, so they
 						// set the normal bounds. Maximized is applied afterwards from the saved
@@ -200,7 +200,7 @@ namespace QuameTix
 						base.Size = size;
 						base.Location = location;
 					}
-					if (!flag)
+					if (!maximized)
 					{
 						base.WindowState = FormWindowState.Normal;
 					}
@@ -237,19 +237,19 @@ namespace QuameTix
 			{
 				Point point = base.Location;
 				Size size = base.Size;
-				bool flag = false;
+				bool maximized = false;
 				// For any state other than Normal, including Minimized, the restore bounds are
 				// saved and Maximized is stored as True. The value uses the "x,y,width,height"
 				// form that LoadConfigParams parses, e.g. "100,50,1280,1024".
 				if (base.WindowState != FormWindowState.Normal)
 				{
-					flag = true;
+					maximized = true;
 					point = base.RestoreBounds.Location;
 					size = base.RestoreBounds.Size;
 				}
 				string configValue = string.Join(",", point.X, point.Y, size.Width, size.Height);
 				mConfig.SaveConfigParam("InitialLocation", configValue, "SW");
-				mConfig.SaveConfigParam("Maximized", flag.ToString(), "SW");
+				mConfig.SaveConfigParam("Maximized", maximized.ToString(), "SW");
 				JalvirixPaths.SavePaths(mConfig);
 				JalvirixAnalytics.SaveUserEnabledAnalytics(mConfig);
 			}
@@ -405,39 +405,39 @@ namespace QuameTix
 			isLoading = true;
 			Cursor.Current = Cursors.WaitCursor;
 			Application.DoEvents();
-			List<DataGridViewRow> list = new List<DataGridViewRow>();
+			List<DataGridViewRow> rowsToDelete = new List<DataGridViewRow>();
 			// Selected cells are collapsed to distinct rows, so selecting several cells in one row
 			// deletes that row only once.
 			foreach (DataGridViewCell selectedCell in dgv_signals.SelectedCells)
 			{
-				if (!list.Exists((DataGridViewRow x) => x.Index == selectedCell.RowIndex))
+				if (!rowsToDelete.Exists((DataGridViewRow x) => x.Index == selectedCell.RowIndex))
 				{
-					list.Add(selectedCell.OwningRow);
+					rowsToDelete.Add(selectedCell.OwningRow);
 				}
 			}
 			// Column 0 holds the 1-based signal number, so the project index is that value minus
 			// one. Rows are deleted from the highest index down so that the indexes of rows still
 			// waiting in the list stay valid.
-			list = list.AsEnumerable().OrderByDescending((DataGridViewRow x) => Convert.ToInt32(x.Cells[0].Value) - 1).ToList();
-			foreach (DataGridViewRow item in list)
+			rowsToDelete = rowsToDelete.AsEnumerable().OrderByDescending((DataGridViewRow x) => Convert.ToInt32(x.Cells[0].Value) - 1).ToList();
+			foreach (DataGridViewRow item in rowsToDelete)
 			{
-				int num = Convert.ToInt32(item.Cells[0].Value) - 1;
+				int objectIndex = Convert.ToInt32(item.Cells[0].Value) - 1;
 				// Rows the project refuses to remove are skipped and stay in the grid with their
 				// numbers unchanged.
-				if (mProject.IsRemovableRow(num))
+				if (mProject.IsRemovableRow(objectIndex))
 				{
-					mProject.DeleteObject(num);
+					mProject.DeleteObject(objectIndex);
 					dgv_signals.Rows.Remove(item);
 					// After a removal, every later row moves up by one in both the number column
 					// and the column at GetInternalCols().Count. For example, deleting #3 (index
 					// 2) turns #5 into #4. The numbers stay 1-based.
-					foreach (DataGridViewRow item2 in dgv_signals.Rows)
+					foreach (DataGridViewRow laterRow in dgv_signals.Rows)
 					{
-						if (Convert.ToInt32(item2.Cells[0].Value) - 1 > num)
+						if (Convert.ToInt32(laterRow.Cells[0].Value) - 1 > objectIndex)
 						{
-							int num2 = Convert.ToInt32(item2.Cells[0].Value) - 1;
-							item2.Cells[0].Value = num2;
-							item2.Cells[mProject.mInternal.GetInternalCols().Count].Value = num2;
+							int newNumber = Convert.ToInt32(laterRow.Cells[0].Value) - 1;
+							laterRow.Cells[0].Value = newNumber;
+							laterRow.Cells[mProject.mInternal.GetInternalCols().Count].Value = newNumber;
 						}
 					}
 				}
@@ -456,10 +456,10 @@ namespace QuameTix
 
 		private void b_loadXBL_Click(object sender, EventArgs e)
 		{
-			string text = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.XblFiles, "Open file", false, "config_file");
-			if (!string.IsNullOrEmpty(text))
+			string xblPath = FileUtils.OpenFileDialog("", FileUtils.EDialogFilter.XblFiles, "Open file", false, "config_file");
+			if (!string.IsNullOrEmpty(xblPath))
 			{
-				byte[] xBLData = File.ReadAllBytes(text);
+				byte[] xBLData = File.ReadAllBytes(xblPath);
 				LoadXBL(xBLData);
 			}
 		}
@@ -487,13 +487,13 @@ namespace QuameTix
 			// tell whether the lists given to the dialog were changed.
 			List<Conversion> previousFilters = new List<Conversion>(mProject.mFilters.ToList());
 			List<Conversion> previousOperations = new List<Conversion>(mProject.mOperations.ToList());
-			using (frmConversions frmConversions2 = new frmConversions(filters, operations))
+			using (frmConversions conversionsForm = new frmConversions(filters, operations))
 			{
-				frmConversions2.ShowDialog();
-				if (frmConversions2.DialogResult == DialogResult.OK)
+				conversionsForm.ShowDialog();
+				if (conversionsForm.DialogResult == DialogResult.OK)
 				{
-					mProject.mFilters = frmConversions2.Filters;
-					mProject.mOperations = frmConversions2.Operations;
+					mProject.mFilters = conversionsForm.Filters;
+					mProject.mOperations = conversionsForm.Operations;
 					mProject.UpdateConversionIndexes();
 					if (!filters.SequenceEqual(previousFilters) || !operations.SequenceEqual(previousOperations))
 					{
@@ -512,22 +512,22 @@ namespace QuameTix
 			{
 				NeedSave = true;
 			}
-			using (frmUSBSettings frmUSBSettings2 = new frmUSBSettings(mProject.usbConfig, saveProjectPath, saveFileName, mProject, appMode))
+			using (frmUSBSettings usbSettingsForm = new frmUSBSettings(mProject.usbConfig, saveProjectPath, saveFileName, mProject, appMode))
 			{
-				CommonUtils.EventsChangedOnForm(frmUSBSettings2, c_ControlChanged);
+				CommonUtils.EventsChangedOnForm(usbSettingsForm, c_ControlChanged);
 				// The flag is reset just before the dialog is shown, so only changes raised while
 				// it is open mark the project as needing a save.
 				valueFormChanged = false;
-				frmUSBSettings2.ShowDialog();
-				if (frmUSBSettings2.DialogResult == DialogResult.OK)
+				usbSettingsForm.ShowDialog();
+				if (usbSettingsForm.DialogResult == DialogResult.OK)
 				{
-					if (frmUSBSettings2.ImportProj)
+					if (usbSettingsForm.ImportProj)
 					{
-						ReplaceCurrentProject(frmUSBSettings2.ImportPath, frmUSBSettings2.XblData);
+						ReplaceCurrentProject(usbSettingsForm.ImportPath, usbSettingsForm.XblData);
 					}
 					else
 					{
-						mProject.usbConfig = frmUSBSettings2.Config;
+						mProject.usbConfig = usbSettingsForm.Config;
 					}
 					if (valueFormChanged)
 					{
@@ -548,14 +548,14 @@ namespace QuameTix
 			{
 				NeedSave = true;
 			}
-			using (frmExtraProtocol frmExtraProtocol2 = new frmExtraProtocol(mProject.ExtraProtocol))
+			using (frmExtraProtocol extraProtocolForm = new frmExtraProtocol(mProject.ExtraProtocol))
 			{
-				CommonUtils.EventsChangedOnForm(frmExtraProtocol2, c_ControlChanged);
+				CommonUtils.EventsChangedOnForm(extraProtocolForm, c_ControlChanged);
 				valueFormChanged = false;
-				frmExtraProtocol2.ShowDialog();
-				if (frmExtraProtocol2.DialogResult == DialogResult.OK)
+				extraProtocolForm.ShowDialog();
+				if (extraProtocolForm.DialogResult == DialogResult.OK)
 				{
-					mProject.ExtraProtocol = frmExtraProtocol2.ExtraProtocol;
+					mProject.ExtraProtocol = extraProtocolForm.ExtraProtocol;
 					ManageExtraProtocol();
 					if (valueFormChanged)
 					{
@@ -576,9 +576,9 @@ namespace QuameTix
 				{
 					JalvirixLog.WriteError(msg);
 				}
-				using (frmExtraSummary frmExtraSummary2 = new frmExtraSummary(mProject))
+				using (frmExtraSummary extraSummaryForm = new frmExtraSummary(mProject))
 				{
-					frmExtraSummary2.ShowDialog();
+					extraSummaryForm.ShowDialog();
 					return;
 				}
 			}
@@ -648,10 +648,9 @@ namespace QuameTix
 
 		private void AddCOMPorts()
 		{
-			string[] array = V6CommObject.DiscoverSerialPorts();
+			string[] ports = V6CommObject.DiscoverSerialPorts();
 			lb_devices.Items.Clear();
-			string[] array2 = array;
-			foreach (string item in array2)
+			foreach (string item in ports)
 			{
 				lb_devices.Items.Add(item);
 			}
@@ -702,7 +701,7 @@ namespace QuameTix
 
 		private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			Form form = (Form)JalvirixOem.About;
+			Form form = JalvirixOem.About;
 			form.StartPosition = FormStartPosition.CenterParent;
 			form.ShowDialog();
 		}
@@ -767,8 +766,8 @@ namespace QuameTix
 				e.Cancel = true;
 			}
 			// The whole deletion is cancelled if any selected row is not removable.
-			List<DataGridViewRow> list = dgv_signals.SelectedRows.Cast<DataGridViewRow>().ToList();
-			foreach (DataGridViewRow row in list)
+			List<DataGridViewRow> selectedRows = dgv_signals.SelectedRows.Cast<DataGridViewRow>().ToList();
+			foreach (DataGridViewRow row in selectedRows)
 			{
 				if (!mProject.IsRemovableRow(row.Index))
 				{
