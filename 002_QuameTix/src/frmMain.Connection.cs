@@ -70,22 +70,22 @@ namespace QuameTix
                         case ConnectionError.None:
                             // Log
 
-                            List<string> logValues2 = new List<string>();
-                            logValues2.Add(_mComm.addressIP);
-                            logValues2.Add("Mode: IP");
+                            List<string> ipLogValues = new List<string>();
+                            ipLogValues.Add(_mComm.addressIP);
+                            ipLogValues.Add("Mode: IP");
 
 
-                            DiscoveredDevice dInfo = connectedDevice;
-                            if ((dInfo == null) && (_discoveredDevices != null))
+                            DiscoveredDevice ipDevice = connectedDevice;
+                            if ((ipDevice == null) && (_discoveredDevices != null))
                             {
-                                dInfo = _discoveredDevices.FirstOrDefault(o => o.ip == _mComm.addressIP);
+                                ipDevice = _discoveredDevices.FirstOrDefault(o => o.ip == _mComm.addressIP);
                             }
 
-                            if (dInfo != null)
+                            if (ipDevice != null)
                             {
-                                logValues2.AddRange(JalvirixLog.GetDeviceInfo(dInfo));
+                                ipLogValues.AddRange(JalvirixLog.GetDeviceInfo(ipDevice));
                             }
-                            JalvirixLog.WriteAction(ActionKind.Open, ActionType.Communication, logValues2.ToArray(), Environment.NewLine);
+                            JalvirixLog.WriteAction(ActionKind.Open, ActionType.Communication, ipLogValues.ToArray(), Environment.NewLine);
                             break;
                     }
                     break;
@@ -120,17 +120,17 @@ namespace QuameTix
                     logValues.Add("Mode: USB");
 
 
-                    DiscoveredDevice dInfo2 = connectedDevice;
-                    if ((dInfo2 == null) && (_discoveredDevices != null))
+                    DiscoveredDevice serialDevice = connectedDevice;
+                    if ((serialDevice == null) && (_discoveredDevices != null))
                     {
                         // A discovered device can match the serial port by either of its two port
                         // fields.
-                        dInfo2 = _discoveredDevices.FirstOrDefault(o => ((o.comPort == _mComm.portSerial) || (o.port == _mComm.portSerial)));
+                        serialDevice = _discoveredDevices.FirstOrDefault(o => ((o.comPort == _mComm.portSerial) || (o.port == _mComm.portSerial)));
                     }
 
-                    if (dInfo2 != null)
+                    if (serialDevice != null)
                     {
-                        logValues.AddRange(JalvirixLog.GetDeviceInfo(dInfo2));
+                        logValues.AddRange(JalvirixLog.GetDeviceInfo(serialDevice));
                     }
                     JalvirixLog.WriteAction(ActionKind.Open, ActionType.Communication, logValues.ToArray(), Environment.NewLine);
 
@@ -167,7 +167,7 @@ namespace QuameTix
             }
             if (_mComm != null)
             {
-                while (!_mComm.Connected && !_mComm.MustAbort && (countWait < (int)(waitTimeout / 100)))
+                while (!_mComm.Connected && !_mComm.MustAbort && (countWait < waitTimeout / 100))
                 {
                     try
                     {
@@ -514,14 +514,14 @@ namespace QuameTix
             }
             else if (res == DialogResult.No)
             {
-                DialogResult res2 = DialogResult.Cancel;
+                DialogResult replaceAnswer = DialogResult.Cancel;
                 this.Invoke(new Action(() =>
                 {
-                    res2 = MetroMessageBox.Show(this, Resources.message_replaceProject, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    replaceAnswer = MetroMessageBox.Show(this, Resources.message_replaceProject, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 }));
 
 
-                if (res2 == DialogResult.Yes)
+                if (replaceAnswer == DialogResult.Yes)
                 {
                     ReplaceCurrentProject(parser.ProjectPath, parser.XBLData);
                 }

@@ -190,8 +190,7 @@ namespace QuameTix
 
             var diagres = DialogResult.Cancel;
 
-            var temp = e;
-            var firmResult = (FirmwareResult)temp.Args[0];
+            var firmResult = (FirmwareResult)e.Args[0];
 
             // Invoke runs the dialog on the UI thread and blocks the thread that raised the event
             // until the user answers and any download returns.

@@ -289,13 +289,13 @@ namespace QuameTix
                             // No asks a second question. Yes replaces the current project with the
                             // imported data together with the xblData read earlier; No leaves
                             // everything unchanged.
-                            DialogResult res2 = DialogResult.Cancel;
+                            DialogResult replaceAnswer = DialogResult.Cancel;
                             Invoke(new Action(() =>
                             {
-                                res2 = MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_replaceProject, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                                replaceAnswer = MetroFramework.MetroMessageBox.Show(this, Properties.Resources.message_replaceProject, "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                             }));
 
-                            if (res2 == DialogResult.Yes)
+                            if (replaceAnswer == DialogResult.Yes)
                             {
                                 usbProjectPath = saveFilewithoutProject;
                             }

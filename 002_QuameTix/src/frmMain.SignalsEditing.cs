@@ -225,9 +225,9 @@ namespace QuameTix
                     }
                 }
             }
-            catch (Exception exc2)
+            catch (Exception ex)
             {
-                exc = exc2;
+                exc = ex;
             }
 
             if (exc != null)
