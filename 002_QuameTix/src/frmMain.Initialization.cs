@@ -531,12 +531,12 @@ namespace QuameTix
                 projectFilename = " ";
             }
 
-            string text = "";
+            string caption = "";
             if (projectFilename.Length > 1)
             {
-                text = projectFilename;
+                caption = projectFilename;
             }
-            this.Text = text;
+            this.Text = caption;
 
         }
 

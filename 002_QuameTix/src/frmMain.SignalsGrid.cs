@@ -61,7 +61,7 @@ namespace QuameTix
             }
 
             e.DrawBackground();
-            string retstr;
+            string itemText;
             // Index is -1 when the box has no item to draw; the background has already been
             // painted, so the cell just shows empty.
             if (e.Index < 0)
@@ -69,8 +69,8 @@ namespace QuameTix
                 return;
             }
 
-            retstr = cell.Items[e.Index].ToString();
-            if (retstr != null)
+            itemText = cell.Items[e.Index].ToString();
+            if (itemText != null)
             {
                 Brush brush;
                 if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
@@ -84,13 +84,13 @@ namespace QuameTix
 
                 // Entries containing ".x" are drawn flush left, and all others are shifted right
                 // by three spaces.
-                if (retstr.Contains(".x"))
+                if (itemText.Contains(".x"))
                 {
-                    e.Graphics.DrawString(retstr, dgv_signals.Font, brush, e.Bounds);
+                    e.Graphics.DrawString(itemText, dgv_signals.Font, brush, e.Bounds);
                 }
                 else
                 {
-                    e.Graphics.DrawString("   " + retstr, dgv_signals.Font, brush, e.Bounds);
+                    e.Graphics.DrawString("   " + itemText, dgv_signals.Font, brush, e.Bounds);
                 }
             }
 
@@ -98,8 +98,8 @@ namespace QuameTix
 
         private void DataGridComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            DataGridViewComboBoxEditingControl dgvIndex = sender as DataGridViewComboBoxEditingControl;
-            if (dgvIndex == null)
+            DataGridViewComboBoxEditingControl comboBoxControl = sender as DataGridViewComboBoxEditingControl;
+            if (comboBoxControl == null)
             {
                 return;
             }
@@ -122,7 +122,7 @@ namespace QuameTix
             }
 
             // Check if the value is the same and return if so 
-            if (dgv_signals.Rows[dgvIndex.EditingControlRowIndex].Cells[colIndex].Value?.ToString() == dgvIndex.Text)
+            if (dgv_signals.Rows[comboBoxControl.EditingControlRowIndex].Cells[colIndex].Value?.ToString() == comboBoxControl.Text)
             {
                 return;
             }
@@ -136,7 +136,7 @@ namespace QuameTix
             }
 
             // All cells belong to the same column, apply the changes
-            ApplyChangesToSelectedRows(dgv_signals.SelectedCells, dgvIndex.Text);
+            ApplyChangesToSelectedRows(dgv_signals.SelectedCells, comboBoxControl.Text);
 
             // Post actions for rows modification
             if (dgv_signals.SelectedCells.Count > 0 && mProject.RowModificationPostActions(out string info, fl_specific_controls.Controls[0] as Signals_Tab_Utils))
