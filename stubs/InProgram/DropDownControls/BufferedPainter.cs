@@ -1,7 +1,7 @@
 // Stand-in for the drop-down controls library's buffered painting part: BufferedPainter<TState>
 // (of it only the check whether buffered painting can be used) and VisualStateTriggerTypes.
 // It lives in the program because the rest of that part (VisualStateTrigger and the transition
-// and event args types) is in 002_QuameTix/src/EvteLin.
+// and event args types) is in QuameTix/src/EvteLin.
 using System;
 using System.Windows.Forms.VisualStyles;
 

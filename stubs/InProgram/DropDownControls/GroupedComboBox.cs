@@ -1,6 +1,6 @@
 // Stand-in for the drop-down controls library's grouped combo box for DataGridView: the column,
 // its cell and the editing control, which shows the items under headers of their group. It lives
-// in the program because the column derives from DropDownColumnBase (002_QuameTix/src/EvteLin).
+// in the program because the column derives from DropDownColumnBase (QuameTix/src/EvteLin).
 using System;
 using System.Collections;
 using System.ComponentModel;
