@@ -845,11 +845,17 @@ namespace SelroTor
             ManageCompatibilityMessages(message);
             // The mutex keeps the TCP worker and the serial event thread from raising
             // NewCommMessage at the same time. NewCommMessage is invoked without a null check, so
-            // it needs a subscriber. If it has none, the exception is caught by the callers and
-            // the event is skipped.
+            // it needs a subscriber. If it has none, or one throws, the mutex is still released and
+            // the exception is caught by the callers and the event is skipped.
             processMutex.WaitOne();
-            NewCommMessage.Invoke(message, new EventArgs());
-            processMutex.ReleaseMutex();
+            try
+            {
+                NewCommMessage.Invoke(message, new EventArgs());
+            }
+            finally
+            {
+                processMutex.ReleaseMutex();
+            }
         }
 
         private void ManageConnectingMessages(string message)

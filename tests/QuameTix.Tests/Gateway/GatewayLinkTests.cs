@@ -148,6 +148,20 @@ namespace QuameTix.Tests.Gateway
             Assert.Equal(DataSentError.XModemTransferError, error);
         }
         [Fact]
+        public void SubscriberThatThrowsDoesNotBlockMessagesFromAnotherThread()
+        {
+            int calls = 0;
+            _comm.NewCommMessage += (s, e) => { if (Interlocked.Increment(ref calls) == 1) throw new InvalidOperationException(); };
+            _comm.ReceiveCallbackTCP("INFO:GWNAME:First");
+
+            var other = new Thread(() => _comm.ReceiveCallbackTCP("INFO:GWNAME:Second")) { IsBackground = true };
+            other.Start();
+
+            Assert.True(other.Join(5000));
+            Assert.Equal(2, calls);
+        }
+
+        [Fact]
         public void DiscoveryAsksThisMachineAndTheDeviceAnswers()
         {
             var settings = new DeviceSettings();
