@@ -343,10 +343,10 @@ namespace QuameTix
                         break;
                 };
 
-                // When the user declines, keep-alive has already been stopped and is not restarted
-                // in this method.
+                // When the user declines, the keep-alive stopped above is started again.
                 if (this.mServer.CancelFWUpdate)
                 {
+                    _mComm.StartKeepAlive();
                     return;
                 }
 

@@ -217,6 +217,32 @@ namespace QuameTix.Tests.Gateway
         }
 
         [Fact]
+        public void FirmwareDeclinedAtTheCautionKeepsTheKeepAliveRunning()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site", "firmware", "IBOX-KNX-DALI_1.3.0.0.bin");
+            FieldInfo mainForm = typeof(Program).GetField("mainForm", BindingFlags.Static | BindingFlags.NonPublic);
+            try
+            {
+                using (frmFirmware form = new frmFirmware(_comm, ConnectedDevice()))
+                using (new Start.MainJobsTests.Dialogs { Answer = DialogResult.No })
+                {
+                    form.Show();
+                    typeof(frmFirmware).GetMethod("SendFirmware", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { file });
+                }
+                // A stopped monitor leaves within one 1.6 s sleep.
+                Thread.Sleep(2500);
+
+                var monitor = (Thread)typeof(V6CommObject).GetField("_keepAliveMonitor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_comm);
+                Assert.True(monitor.IsAlive);
+            }
+            finally
+            {
+                ((Form)mainForm.GetValue(null))?.Dispose();
+                mainForm.SetValue(null, null);
+            }
+        }
+
+        [Fact]
         public void AdminModeOpensWithItsPasswordAndClosesWithPwdoff()
         {
             AdminModeResult result = AdminModeResult.OK;
