@@ -232,7 +232,7 @@ namespace QuameTix
             root.AppendChild(elt);
 
             elt = xDoc.CreateElement("ValidAlways");
-            elt.InnerText = _trendLogs[i].enabled.ToString();
+            elt.InnerText = _trendLogs[i].validAlways.ToString();
             root.AppendChild(elt);
 
             elt = xDoc.CreateElement("Interval");

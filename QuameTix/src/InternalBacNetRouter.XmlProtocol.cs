@@ -732,7 +732,7 @@ namespace QuameTix
             trendLogElem.AppendChild(tempNode);
 
             tempNode = xDoc.CreateElement("ValidAlways");
-            tempNode.InnerText = _trendLogs[i].enabled.ToString();
+            tempNode.InnerText = _trendLogs[i].validAlways.ToString();
             trendLogElem.AppendChild(tempNode);
 
             tempNode = xDoc.CreateElement("Interval");

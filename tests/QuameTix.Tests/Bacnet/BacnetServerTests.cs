@@ -48,6 +48,28 @@ namespace QuameTix.Tests.Bacnet
         }
 
         [Fact]
+        public void A_trend_log_enabled_but_not_always_valid_keeps_both_settings_when_the_project_is_reopened()
+        {
+            BacTrendLog log = new BacTrendLog { Name = "TL", TypeIndex = BacnetType.TL_S, Enabled = true, AlwaysValid = false, ObjectIdList = new List<int>(), StartTime = new DateTime(2024, 1, 30), StopTime = new DateTime(2024, 2, 2) };
+            InternalBacNet server = ServerWithTwoObjects();
+            InternalBacNetRouter router = new InternalBacNetRouter(false) { devName = "Router", password = "" };
+            server._trendLogs.Add(log);
+            router._trendLogs.Add(log);
+            XmlDocument xDoc = new XmlDocument();
+            XmlElement serverNode = xDoc.CreateElement("InternalProtocol");
+            XmlElement routerNode = xDoc.CreateElement("InternalProtocol");
+            server.GetXMLProtocol(serverNode, xDoc);
+            router.GetXMLProtocol(routerNode, xDoc);
+
+            InternalBacNet openedServer = new InternalBacNet(false);
+            openedServer.ParseProtocolXML(serverNode);
+            InternalBacNetRouter openedRouter = new InternalBacNetRouter(false);
+            openedRouter.ParseProtocolXML(routerNode);
+
+            Assert.Equal(new[] { true, false, true, false }, new[] { openedServer._trendLogs[0].Enabled, openedServer._trendLogs[0].AlwaysValid, openedRouter._trendLogs[0].Enabled, openedRouter._trendLogs[0].AlwaysValid });
+        }
+
+        [Fact]
         public void Ede_file_lists_each_object_with_device_type_instance_and_whether_it_can_be_written()
         {
             string file = Path.Combine(Path.GetTempPath(), "bacnet_ede_test.xlsx");

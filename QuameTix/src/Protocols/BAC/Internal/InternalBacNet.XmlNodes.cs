@@ -649,7 +649,7 @@ namespace QuameTix.Protocols.BAC.Internal
             element.AppendChild(aux);
 
             aux = xDoc.CreateElement("ValidAlways");
-            aux.InnerText = _trendLogs[i].Enabled.ToString();
+            aux.InnerText = _trendLogs[i].AlwaysValid.ToString();
             element.AppendChild(aux);
 
             aux = xDoc.CreateElement("Interval");

@@ -136,7 +136,7 @@ namespace QuameTix.Protocols.BAC.Internal
             attribElement.InnerText = _trendLogs[i].Enabled.ToString();
             bacElem.AppendChild(attribElement);
             attribElement = xDoc.CreateElement("ValidAlways");
-            attribElement.InnerText = _trendLogs[i].Enabled.ToString();
+            attribElement.InnerText = _trendLogs[i].AlwaysValid.ToString();
             bacElem.AppendChild(attribElement);
             attribElement = xDoc.CreateElement("Interval");
             attribElement.InnerText = _trendLogs[i].Interval.ToString();
