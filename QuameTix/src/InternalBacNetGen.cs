@@ -110,13 +110,13 @@ namespace QuameTix
             root.AppendChild(elt);
 
             elt = xDoc.CreateElement("FromTime");
-            // "/" and ":" in this custom format are the current culture's date and time
-            // separators, so readers must parse with the same format and culture.
-            elt.InnerText = dest.fromTime.ToString("dd/MM/yyyy HH:mm:ss");
+            // The invariant culture keeps "/" and ":" as the separators, as the reader expects,
+            // whatever the machine's regional settings.
+            elt.InnerText = dest.fromTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             root.AppendChild(elt);
 
             elt = xDoc.CreateElement("ToTime");
-            elt.InnerText = dest.toTime.ToString("dd/MM/yyyy HH:mm:ss");
+            elt.InnerText = dest.toTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             root.AppendChild(elt);
 
             elt = xDoc.CreateElement("RecipientID");
@@ -240,7 +240,7 @@ namespace QuameTix
             root.AppendChild(elt);
 
             elt = xDoc.CreateElement("COVIncrement");
-            elt.InnerText = _trendLogs[i].COVIncrement.ToString();
+            elt.InnerText = _trendLogs[i].COVIncrement.ToString(System.Globalization.CultureInfo.InvariantCulture);
             root.AppendChild(elt);
 
             elt = xDoc.CreateElement("Mode");
@@ -248,12 +248,12 @@ namespace QuameTix
             root.AppendChild(elt);
 
             elt = xDoc.CreateElement("StartDateTime");
-            // Same format and culture rule as the destination times.
-            elt.InnerText = _trendLogs[i].startTime.ToString("dd/MM/yyyy HH:mm:ss");
+            // Same format and invariant culture as the destination times.
+            elt.InnerText = _trendLogs[i].startTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             root.AppendChild(elt);
 
             elt = xDoc.CreateElement("StopDateTime");
-            elt.InnerText = _trendLogs[i].stopTime.ToString("dd/MM/yyyy HH:mm:ss");
+            elt.InnerText = _trendLogs[i].stopTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             root.AppendChild(elt);
 
             elt = xDoc.CreateElement("StopFull");

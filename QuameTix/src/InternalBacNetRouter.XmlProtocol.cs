@@ -608,14 +608,13 @@ namespace QuameTix
             destination.AppendChild(tempNode);
 
             tempNode = xDoc.CreateElement("FromTime");
-            // In a custom .NET format string, '/' and ':' are replaced by the current culture's
-            // date and time separators. The stored text therefore depends on the culture the tool
-            // runs under, and the reader must use a matching pattern.
-            tempNode.InnerText = dest.fromTime.ToString("dd/MM/yyyy HH:mm:ss");
+            // The invariant culture keeps '/' and ':' as the separators, as the reader expects,
+            // whatever culture the tool runs under.
+            tempNode.InnerText = dest.fromTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             destination.AppendChild(tempNode);
 
             tempNode = xDoc.CreateElement("ToTime");
-            tempNode.InnerText = dest.toTime.ToString("dd/MM/yyyy HH:mm:ss");
+            tempNode.InnerText = dest.toTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             destination.AppendChild(tempNode);
 
             tempNode = xDoc.CreateElement("RecipientID");
@@ -740,7 +739,7 @@ namespace QuameTix
             trendLogElem.AppendChild(tempNode);
 
             tempNode = xDoc.CreateElement("COVIncrement");
-            tempNode.InnerText = _trendLogs[i].COVIncrement.ToString();
+            tempNode.InnerText = _trendLogs[i].COVIncrement.ToString(System.Globalization.CultureInfo.InvariantCulture);
             trendLogElem.AppendChild(tempNode);
 
             tempNode = xDoc.CreateElement("Mode");
@@ -748,13 +747,13 @@ namespace QuameTix
             trendLogElem.AppendChild(tempNode);
 
             tempNode = xDoc.CreateElement("StartDateTime");
-            // Uses the same culture-dependent "dd/MM/yyyy HH:mm:ss" pattern as the notification
+            // Uses the same invariant "dd/MM/yyyy HH:mm:ss" pattern as the notification
             // destination times.
-            tempNode.InnerText = _trendLogs[i].startTime.ToString("dd/MM/yyyy HH:mm:ss");
+            tempNode.InnerText = _trendLogs[i].startTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             trendLogElem.AppendChild(tempNode);
 
             tempNode = xDoc.CreateElement("StopDateTime");
-            tempNode.InnerText = _trendLogs[i].stopTime.ToString("dd/MM/yyyy HH:mm:ss");
+            tempNode.InnerText = _trendLogs[i].stopTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             trendLogElem.AppendChild(tempNode);
 
             tempNode = xDoc.CreateElement("StopFull");

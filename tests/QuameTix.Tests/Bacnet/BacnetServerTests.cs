@@ -70,6 +70,28 @@ namespace QuameTix.Tests.Bacnet
         }
 
         [Fact]
+        public void A_trend_log_saved_under_German_regional_settings_reopens_with_its_dates_and_increment()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                InternalBacNet server = ServerWithTwoObjects();
+                server._trendLogs.Add(new BacTrendLog { Name = "TL", TypeIndex = BacnetType.TL_S, CovIncrement = 0.5f, ObjectIdList = new List<int>(), StartTime = new DateTime(2024, 1, 30, 8, 0, 0), StopTime = new DateTime(2024, 2, 2) });
+                XmlDocument xDoc = new XmlDocument();
+                XmlElement node = xDoc.CreateElement("InternalProtocol");
+                server.GetXMLProtocol(node, xDoc);
+
+                InternalBacNet opened = new InternalBacNet(false);
+                opened.ParseProtocolXML(node);
+
+                Assert.Equal(0.5f, opened._trendLogs[0].CovIncrement);
+                Assert.Equal(new DateTime(2024, 1, 30, 8, 0, 0), opened._trendLogs[0].StartTime);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        }
+
+        [Fact]
         public void Ede_file_lists_each_object_with_device_type_instance_and_whether_it_can_be_written()
         {
             string file = Path.Combine(Path.GetTempPath(), "bacnet_ede_test.xlsx");

@@ -528,12 +528,12 @@ namespace QuameTix.Protocols.BAC.Internal
             aux.InnerText = dest.Transitions.ToString();
             element.AppendChild(aux);
             aux = xDoc.CreateElement("FromTime");
-            // In a custom format '/' and ':' are replaced by the current culture's date and time
-            // separators. The text therefore depends on the machine's regional settings.
-            aux.InnerText = dest.FromTime.ToString("dd/MM/yyyy HH:mm:ss");
+            // The invariant culture keeps '/' and ':' as the separators, as the reader expects,
+            // whatever the machine's regional settings.
+            aux.InnerText = dest.FromTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             element.AppendChild(aux);
             aux = xDoc.CreateElement("ToTime");
-            aux.InnerText = dest.ToTime.ToString("dd/MM/yyyy HH:mm:ss");
+            aux.InnerText = dest.ToTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             element.AppendChild(aux);
             aux = xDoc.CreateElement("RecipientID");
             aux.InnerText = dest.RecipientID.ToString();
@@ -620,7 +620,7 @@ namespace QuameTix.Protocols.BAC.Internal
         }
 
         /// <summary>
-        /// Writes the trend log at index i. The date fields use the same culture-dependent pattern
+        /// Writes the trend log at index i. The date fields use the same invariant pattern
         /// as the destination times.
         /// </summary>
         internal XmlElement CreateTrendLogNode(int i, XmlDocument xDoc)
@@ -657,7 +657,7 @@ namespace QuameTix.Protocols.BAC.Internal
             element.AppendChild(aux);
 
             aux = xDoc.CreateElement("COVIncrement");
-            aux.InnerText = _trendLogs[i].CovIncrement.ToString();
+            aux.InnerText = _trendLogs[i].CovIncrement.ToString(System.Globalization.CultureInfo.InvariantCulture);
             element.AppendChild(aux);
 
             aux = xDoc.CreateElement("Mode");
@@ -665,12 +665,12 @@ namespace QuameTix.Protocols.BAC.Internal
             element.AppendChild(aux);
 
             aux = xDoc.CreateElement("StartDateTime");
-            // The result depends on the culture's separators, as with FromTime.
-            aux.InnerText = _trendLogs[i].StartTime.ToString("dd/MM/yyyy HH:mm:ss");
+            // Invariant separators, as with FromTime.
+            aux.InnerText = _trendLogs[i].StartTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             element.AppendChild(aux);
 
             aux = xDoc.CreateElement("StopDateTime");
-            aux.InnerText = _trendLogs[i].StopTime.ToString("dd/MM/yyyy HH:mm:ss");
+            aux.InnerText = _trendLogs[i].StopTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             element.AppendChild(aux);
 
             aux = xDoc.CreateElement("StopFull");

@@ -29,13 +29,12 @@ namespace QuameTix.Protocols.BAC.Internal
             attribElement.InnerText = dest.Transitions.ToString();
             bacElem.AppendChild(attribElement);
             attribElement = xDoc.CreateElement("FromTime");
-            // The custom format "dd/MM/yyyy HH:mm:ss" uses '/' as the current culture's date
-            // separator, so the text depends on the culture. A reader has to parse it with the
-            // same format and culture.
-            attribElement.InnerText = dest.FromTime.ToString("dd/MM/yyyy HH:mm:ss");
+            // The invariant culture keeps '/' and ':' as the separators in "dd/MM/yyyy HH:mm:ss",
+            // the format and culture the reader parses with.
+            attribElement.InnerText = dest.FromTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             bacElem.AppendChild(attribElement);
             attribElement = xDoc.CreateElement("ToTime");
-            attribElement.InnerText = dest.ToTime.ToString("dd/MM/yyyy HH:mm:ss");
+            attribElement.InnerText = dest.ToTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             bacElem.AppendChild(attribElement);
             attribElement = xDoc.CreateElement("RecipientID");
             attribElement.InnerText = dest.RecipientID.ToString();
@@ -142,18 +141,18 @@ namespace QuameTix.Protocols.BAC.Internal
             attribElement.InnerText = _trendLogs[i].Interval.ToString();
             bacElem.AppendChild(attribElement);
             attribElement = xDoc.CreateElement("COVIncrement");
-            attribElement.InnerText = _trendLogs[i].CovIncrement.ToString();
+            attribElement.InnerText = _trendLogs[i].CovIncrement.ToString(System.Globalization.CultureInfo.InvariantCulture);
             bacElem.AppendChild(attribElement);
             attribElement = xDoc.CreateElement("Mode");
             attribElement.InnerText = _trendLogs[i].TrendMode.ToString();
             bacElem.AppendChild(attribElement);
             attribElement = xDoc.CreateElement("StartDateTime");
-            // Start and stop times use the same culture-dependent date format as the notification
+            // Start and stop times use the same invariant date format as the notification
             // recipient.
-            attribElement.InnerText = _trendLogs[i].StartTime.ToString("dd/MM/yyyy HH:mm:ss");
+            attribElement.InnerText = _trendLogs[i].StartTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             bacElem.AppendChild(attribElement);
             attribElement = xDoc.CreateElement("StopDateTime");
-            attribElement.InnerText = _trendLogs[i].StopTime.ToString("dd/MM/yyyy HH:mm:ss");
+            attribElement.InnerText = _trendLogs[i].StopTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             bacElem.AppendChild(attribElement);
             attribElement = xDoc.CreateElement("StopFull");
             attribElement.InnerText = _trendLogs[i].StopWhenFull.ToString();
