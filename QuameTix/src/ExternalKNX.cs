@@ -971,7 +971,7 @@ namespace QuameTix
             newObject.Ri = Ri;
             newObject.W = W;
             newObject.R = R;
-            newObject.commEnabled = true;
+            newObject.commEnabled = enabled;
             newObject.priority = priority;
             newObject.updateGA = (short)updateGA;
             newObject.operationIDs = new List<ConversionID>();

@@ -8,6 +8,7 @@ using QuameTix.Projects;
 using QuameTix.Protocols.DALI;
 using QuameTix.Protocols.DALI.External;
 using QuameTix.Protocols.KNX;
+using QuameTix.Protocols.KNX.External;
 using QuameTix.Protocols.KNX.Internal;
 using Xunit;
 
@@ -85,6 +86,23 @@ namespace QuameTix.Tests.Knx
             int fadeRate = dali.FindIndex(x => x.type == DaliSignalType.BDCAST && x.signalIndex == 137);
             Assert.StartsWith("Set Fade Time", knx[fadeTime].Description);
             Assert.StartsWith("Set Fade Rate", knx[fadeRate].Description);
+        }
+
+        [Fact]
+        public void A_v4_signal_row_with_its_enabled_column_cleared_is_imported_disabled()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                string on = string.Join("\t", new[] { "2", "1", "", "1-Switch", "1/0/1", "", "R", "W", "", "", "", "", "", "1" });
+                string off = string.Join("\t", new[] { "3", "1", "", "1-Switch", "1/0/2", "", "R", "W", "", "", "", "", "", "0" });
+                File.WriteAllLines(file, new[] { "", "", "Count=2", "", on, off });
+                ExternalKnx knx = new ExternalKnx(false);
+                knx.ParseKNXObjectsFromBACV4(file);
+
+                Assert.Equal(new[] { true, false }, knx._knxObjects.Select(x => x.Enabled));
+            }
+            finally { File.Delete(file); }
         }
     }
 }

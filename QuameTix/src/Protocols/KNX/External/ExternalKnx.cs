@@ -707,9 +707,9 @@ namespace QuameTix.Protocols.KNX.External
         }
 
         /// <summary>
-        /// Priority is stored from the enabled argument, and Enabled is always set true. If the
-        /// sending address does not parse, the next free group address after the existing objects
-        /// is chosen and formatted with three levels.
+        /// Enabled is stored from the enabled argument. If the sending address does not parse, the
+        /// next free group address after the existing objects is chosen and formatted with three
+        /// levels.
         /// </summary>
         public void CreateKNXObject(int idxConfig, int idxExternal, string dptString, string description, bool U, bool T, bool Ri, bool W, bool R, bool enabled, int priority, int type, int updateGA, string sendingAddress = null, string listeningAddress = "")
         {
@@ -722,7 +722,7 @@ namespace QuameTix.Protocols.KNX.External
             item.Ri = Ri;
             item.W = W;
             item.R = R;
-            item.Enabled = true;
+            item.Enabled = enabled;
             item.Priority = priority;
             item.UpdateGA = (short)updateGA;
             item.OperationIDs = new List<ConversionId>();
