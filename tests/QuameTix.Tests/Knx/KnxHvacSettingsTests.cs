@@ -30,6 +30,7 @@ namespace QuameTix.Tests.Knx
             Assert.Equal(DptFanSpeed.DPT_5001, fanSpeed.DptValue);
             Assert.True(fanSpeed.BitControlEnabled);
 
+            fanSpeed.MedLowEnabled = true;
             XmlDocument doc = new XmlDocument();
             OperatingMode loadedOpMode = new OperatingMode(opMode.ToXML(doc));
             FanSpeed loadedFanSpeed = new FanSpeed(fanSpeed.ToXML(doc));
@@ -37,6 +38,7 @@ namespace QuameTix.Tests.Knx
             Assert.True(loadedOpMode.EnableSetback);
             Assert.Equal(DptFanSpeed.DPT_5001, loadedFanSpeed.DptValue);
             Assert.True(loadedFanSpeed.BitControlEnabled);
+            Assert.True(loadedFanSpeed.MedLowEnabled);
         }
 
         [Fact]

@@ -115,8 +115,8 @@ namespace QuameTix.Protocols.KNX
             // The attribute names "BitControl" and "BitStatus" must stay the same in ToXML and
             // here, or saved files lose these flags.
             BitControlEnabled = JalvirixXML.GetAttributeWithDefault(fanSpeedNode, "BitControl", false);
-            // MedLowEnabled is never read from XML. After loading it always stays false.
             BitStatusEnabled = JalvirixXML.GetAttributeWithDefault(fanSpeedNode, "BitStatus", false);
+            MedLowEnabled = JalvirixXML.GetAttributeWithDefault(fanSpeedNode, "MedLowEnabled", false);
         }
 
         /// <summary>
@@ -131,6 +131,7 @@ namespace QuameTix.Protocols.KNX
             fanNode.SetAttribute("AutoEnabled", AutoEnabled.ToString());
             fanNode.SetAttribute("BitControl", BitControlEnabled.ToString());
             fanNode.SetAttribute("BitStatus", BitStatusEnabled.ToString());
+            fanNode.SetAttribute("MedLowEnabled", MedLowEnabled.ToString());
 
             return fanNode;
         }
