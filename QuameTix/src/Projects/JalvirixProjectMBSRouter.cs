@@ -491,7 +491,7 @@ namespace QuameTix.Projects
                 return false;
             }
 
-            if (!mInternal.CheckMBSParams)
+            if (!mExternal.CheckMBSParams)
             {
                 error = ErrorCheckProject.GENERAL;
                 errorMessage = "Error checking MBS Router parameters";
