@@ -40,6 +40,24 @@ namespace QuameTix.Tests.Modbus
             Assert.Equal(100, signal.address);
         }
 
+        [Fact]
+        public void A_32_bit_holding_register_of_a_v4_file_is_written_with_the_multiple_registers_function()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "LinkBox signals\r\n\r\nObjetos=1\r\n\r\n" +
+                    "1\t1\t3-Read holding registers\t5-Unsigned 32 bits\t10\t-\tMeter\t\t\t\tR\tW\t\t\r\n");
+                ExternalMbm master = new ExternalMbm(Internal_Protocol.KNX, false);
+                master.ParseMBM_RTUObjectsFromEIBV4(file, true, false);
+
+                MbmObject signal = Assert.Single(master._mbmObjects);
+                Assert.Equal(32, signal.dataLength);
+                Assert.Equal(ModbusFunction.WRITE_MULT_REGS, signal.writeFunc);
+            }
+            finally { File.Delete(file); }
+        }
+
         [Theory]
         [InlineData("KNX - Modbus Master")]
         [InlineData("BACnet Server - Modbus Master")]

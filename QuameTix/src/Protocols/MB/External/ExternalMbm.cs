@@ -1526,7 +1526,7 @@ namespace QuameTix.Protocols.MB.External
 
                 int readFunc = 255, writeFunc = 255;
                 V4ReadWriteMode rwMode = JalvirixKnx.GetV4ReadWriteMode(strings[10].Contains("R"), strings[11].Contains("W"), strings[12].Contains("T"), strings[13].Contains("U"));
-                ParseMBMFunctionFromV4(Convert.ToInt32(strings[2].Split('-')[0]), format, out readFunc, out writeFunc, rwMode);              
+                ParseMBMFunctionFromV4(Convert.ToInt32(strings[2].Split('-')[0]), lenBits, out readFunc, out writeFunc, rwMode);              
 
                 int bitNum = -1;
                 if (strings[5] != "-" && strings[5] != "")
@@ -1595,7 +1595,7 @@ namespace QuameTix.Protocols.MB.External
 
                 int readFunc = 255, writeFunc = 255;
                 V4ReadWriteMode rwMode = JalvirixBACnet.GetV4ReadWriteMode((BacnetType)Convert.ToInt32(strings[8].Split('-')[0]));
-                ParseMBMFunctionFromV4(Convert.ToInt32(strings[2].Split('-')[0]), format, out readFunc, out writeFunc, rwMode);              
+                ParseMBMFunctionFromV4(Convert.ToInt32(strings[2].Split('-')[0]), lenBits, out readFunc, out writeFunc, rwMode);              
 
                 int bitNum = -1;
                 if (strings[5] != "-" && strings[5] != "")
@@ -1702,7 +1702,7 @@ namespace QuameTix.Protocols.MB.External
 
                 int readFunc = 255, writeFunc = 255;
                 V4ReadWriteMode rwMode = JalvirixBACnet.GetV4ReadWriteMode((BacnetType)Convert.ToInt32(strings[9].Split('-')[0]));
-                ParseMBMFunctionFromV4(Convert.ToInt32(strings[3].Split('-')[0]), format, out readFunc, out writeFunc, rwMode);              
+                ParseMBMFunctionFromV4(Convert.ToInt32(strings[3].Split('-')[0]), lenBits, out readFunc, out writeFunc, rwMode);              
 
                 int bitNum = -1;
                 if (strings[6] != "-" && strings[6] != "")
@@ -1775,7 +1775,7 @@ namespace QuameTix.Protocols.MB.External
 
                 int readFunc = 255, writeFunc = 255;
                 V4ReadWriteMode rwMode = JalvirixKnx.GetV4ReadWriteMode(strings[11].Contains("R"), strings[12].Contains("W"), strings[13].Contains("T"), strings[14].Contains("U"));
-                ParseMBMFunctionFromV4(Convert.ToInt32(strings[3].Split('-')[0]), format, out readFunc, out writeFunc, rwMode);
+                ParseMBMFunctionFromV4(Convert.ToInt32(strings[3].Split('-')[0]), lenBits, out readFunc, out writeFunc, rwMode);
 
                 int bitNum = -1;
                 if (strings[6] != "-" && strings[6] != "")
