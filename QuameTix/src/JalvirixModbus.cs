@@ -585,8 +585,7 @@ namespace QuameTix
                 case 2: // Signed16
                     return MBMObjectType.SIGNED_C1; // Signed C1 because that was the sign algorithm used in v4
                 case 3: // Float16
-                    // v4 Float16 maps to SIGNED_C1, not FLOAT.
-                    return MBMObjectType.SIGNED_C1;
+                    return MBMObjectType.FLOAT;
                 case 4: // BitX16 .i.e Mask
                     return MBMObjectType.BITFIELDS;
                 case 5: // Uint32
