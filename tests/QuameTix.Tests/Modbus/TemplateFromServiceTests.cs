@@ -2,12 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Windows.Forms;
 using System.Xml;
 using QuameTix.Projects;
 using QuameTix.Protocols.MB;
 using QuameTix.Protocols.MB.External;
 using QuameTix.Protocols.MBUS;
 using QuameTix.Protocols.MBUS.External;
+using QuameTix.Tests.Start;
 using Xunit;
 
 namespace QuameTix.Tests.Modbus
@@ -77,6 +79,32 @@ namespace QuameTix.Tests.Modbus
             // The device's comm error signal, then the meter's three registers.
             Assert.Equal(4, node.SelectNodes("Signals/Signal").Count);
             AssertChecks(project);
+        }
+
+        [Fact]
+        public void The_template_explorer_hands_back_a_template_only_when_its_download_succeeds()
+        {
+            // The download dialog is left to finish; its error message is answered.
+            using (new MainJobsTests.Dialogs().On<frmDownloadUpdateDlg>(f => { }))
+            {
+                foreach (bool serviceUp in new[] { true, false })
+                {
+                    using (frmTemplateExplorer explorer = new frmTemplateExplorer(Internal_Protocol.BACNET, External_Protocol.MBM))
+                    {
+                        explorer.Show();
+                        if (!serviceUp)
+                            _service.Close();
+                        MainJobsTests.Click(explorer, "b_save_Click");
+
+                        Assert.Equal(serviceUp, explorer.DialogResult == DialogResult.OK);
+                        if (serviceUp)
+                        {
+                            Assert.True(File.Exists(explorer.FilePath));
+                            File.Delete(explorer.FilePath);
+                        }
+                    }
+                }
+            }
         }
 
         [Fact]

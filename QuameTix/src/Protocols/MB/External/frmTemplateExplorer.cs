@@ -177,8 +177,10 @@ namespace QuameTix
             if ((dgv_templates.SelectedRows.Count > 0) && (dgv_templates.SelectedRows[0].Visible))
             {
                 string fileTempPath = System.IO.Path.Combine(Path.GetTempPath());
-                // The row's Tag holds its template, so sorting the grid does not change it.
-                SaveTemplateFile((TemplateResult)dgv_templates.SelectedRows[0].Tag, ref fileTempPath);
+                // The row's Tag holds its template, so sorting the grid does not change it. A
+                // cancelled or failed download leaves the explorer open.
+                if (!SaveTemplateFile((TemplateResult)dgv_templates.SelectedRows[0].Tag, ref fileTempPath))
+                    return;
 
                 // FilePath holds the folder with the file name appended by SaveTemplateFile.
                 FilePath = fileTempPath;
@@ -289,7 +291,7 @@ namespace QuameTix
             {
                 frm.ShowDialog();
 
-                if (DialogResult == DialogResult.OK)
+                if (frm.DialogResult == DialogResult.OK)
                     return true;
                 else
                     return false;
