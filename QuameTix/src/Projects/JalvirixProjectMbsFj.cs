@@ -2201,7 +2201,7 @@ namespace QuameTix.Projects
             }
             else if (columnIndex < mInternal.columnsCount + mExternal.columnsCount)
             {
-                ret = mExternal.CheckColumnMultiselect(columnIndex);
+                ret = mExternal.CheckColumnMultiselect(columnIndex - mInternal.columnsCount);
             }
             return ret;
         }
