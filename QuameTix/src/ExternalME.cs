@@ -187,10 +187,13 @@ namespace QuameTix
                         return RowValidation.ERROR;
                     }
                 }
-                return RowValidation.ERROR;
+                else
+                {
+                    return RowValidation.ERROR;
+                }
             }
 
-            return RowValidation.ERROR;
+            return RowValidation.OK;
         }
 
 
