@@ -84,8 +84,8 @@ namespace QuameTix
             TEST_KNXSAVEPIN = InitializeTest("KNXSAVEPIN", Properties.Resources.test_knxsavepin);
             TEST_KNXTPUART = InitializeTest("KNXTPUART", Properties.Resources.test_knxtpuart);
             TEST_LONUFO = InitializeTest("LONUFO", Properties.Resources.test_lonufo);
-            TEST_MBSRS485 = InitializeTest("MBSRS485", Properties.Resources.test_mbmrs485);
-            TEST_MBSRS232 = InitializeTest("MBSRS232", Properties.Resources.test_mbmrs232);
+            TEST_MBSRS485 = InitializeTest("MBSRS485", Properties.Resources.test_mbsrs485);
+            TEST_MBSRS232 = InitializeTest("MBSRS232", Properties.Resources.test_mbsrs232);
             TEST_SMRS485 = InitializeTest("SMRS485", Properties.Resources.test_smrs485);
             TEST_SMRS232 = InitializeTest("SMRS232", Properties.Resources.test_smrs232);
             TEST_DALIUFOA = InitializeTest("DALIUFOA", Properties.Resources.test_daliUFOA);

@@ -65,8 +65,8 @@ namespace QuameTix
             TEST_KNXSAVEPIN = InitializeTest("KNXSAVEPIN", Properties.Resources.test_knxsavepin, "", null);
             TEST_KNXTPUART = InitializeTest("KNXTPUART", Properties.Resources.test_knxtpuart, "", null);
             TEST_LONUFO = InitializeTest("LONUFO", Properties.Resources.test_lonufo, "", null);
-            TEST_MBSRS485 = InitializeTest("MBSRS485", Properties.Resources.test_mbmrs485, "", null);
-            TEST_MBSRS232 = InitializeTest("MBSRS232", Properties.Resources.test_mbmrs232, "", null);
+            TEST_MBSRS485 = InitializeTest("MBSRS485", Properties.Resources.test_mbsrs485, "", null);
+            TEST_MBSRS232 = InitializeTest("MBSRS232", Properties.Resources.test_mbsrs232, "", null);
             TEST_SMRS485 = InitializeTest("SMRS485", Properties.Resources.test_smrs485, "", null);
             TEST_DALIUFOA = InitializeTest("DALIUFOA", Properties.Resources.test_daliUFOA, "", null);
             TEST_DALIUFOB = InitializeTest("DALIUFOB", Properties.Resources.test_daliUFOB, "", null);

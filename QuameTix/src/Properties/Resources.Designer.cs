@@ -4136,6 +4136,18 @@ namespace QuameTix.Properties {
             }
         }
         
+        internal static string test_mbsrs232 {
+            get {
+                return ResourceManager.GetString("test_mbsrs232", resourceCulture);
+            }
+        }
+        
+        internal static string test_mbsrs485 {
+            get {
+                return ResourceManager.GetString("test_mbsrs485", resourceCulture);
+            }
+        }
+        
         internal static string test_mbus232 {
             get {
                 return ResourceManager.GetString("test_mbus232", resourceCulture);

@@ -328,5 +328,18 @@ namespace QuameTix.Tests.Gateway
                     Assert.Contains(_lines, l => l.StartsWith("HWTEST:" + code + "="));
             }
         }
+
+        [Fact]
+        public void HardwareTestNamesTheModbusSlaveTestsApartFromTheMasterTests()
+        {
+            JalvirixProject project = OpenKnxDali();
+            _device.Settings["HwTests"] = "MBMRS485;MBSRS485;MBMRS232;MBSRS232";
+            using (frmHardwareTest form = new frmHardwareTest(_comm, project._internalProtocol, project._externalProtocol))
+            {
+                form.Show();
+                List<string> names = form.dgv_tests.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToList();
+                Assert.Equal(4, names.Distinct().Count());
+            }
+        }
     }
 }
