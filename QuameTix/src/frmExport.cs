@@ -97,10 +97,11 @@ namespace QuameTix
                     Cursor.Current = Cursors.WaitCursor;
                     Application.DoEvents();
 
-                    // The error returned through exportError is not checked, so the success
-                    // message appears whenever Generate returns without throwing.
+                    // A failure returned through exportError is thrown, so it is reported below
+                    // like an exception and the success message is not shown.
                     Common_classes.Enums.Errors.ExcelExportError exportError;
-                    excel.Generate(out exportError);
+                    if (!excel.Generate(out exportError))
+                        throw new Exception(exportError.ToString());
 
                     Cursor.Current = Cursors.WaitCursor;
                     Application.DoEvents();

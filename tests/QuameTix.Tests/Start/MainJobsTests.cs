@@ -455,6 +455,33 @@ namespace QuameTix.Tests.Start
         }
 
         [Fact]
+        public void An_Excel_export_that_cannot_write_its_file_reports_the_error()
+        {
+            frmMain main = Open(MbsKnxProject(10));
+            // A folder that exists but takes no new files, so the file cannot be written.
+            string excel = "/proc/signals.xlsx";
+            using (frmExport export = new frmExport(Grid(main), Project(main), "plant"))
+            {
+                Dialogs dialogs = new Dialogs();
+                // The save dialog: the file name typed, then Save.
+                Action<Form> save = f =>
+                {
+                    object dialog = f.GetType().GetField("owner", All).GetValue(f);
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", All).GetValue(dialog)).Text = excel;
+                    // Clicked after the tick, so the question on overwriting is answered too.
+                    f.BeginInvoke((Action)((Button)typeof(FileDialog).GetField("openSaveButton", All).GetValue(dialog)).PerformClick);
+                };
+                Type form = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic);
+                using (dialogs)
+                {
+                    typeof(Dialogs).GetMethod("On").MakeGenericMethod(form).Invoke(dialogs, new object[] { save });
+                    Click(export, "b_export_Click");
+                }
+                Assert.Contains(Properties.Resources.message_errorXLSExport, dialogs.Messages.Last());
+            }
+        }
+
+        [Fact]
         public void A_BACnet_server_exports_its_objects_to_an_EDE_file()
         {
             frmMain main = Open(FromTemplate("BACnet Server - KNX"));
