@@ -115,14 +115,14 @@ namespace QuameTix
             return Convert.ToInt16(v.Split(':')[0]);
         }
 
-        public static short ParseBacInstance(string v)
+        public static int ParseBacInstance(string v)
         {
-            // "-" maps back to -1, mirroring GetInstanceString. Parsing goes through Int16, so
-            // values above 32767 throw OverflowException.
+            // "-" maps back to -1, mirroring GetInstanceString. Parsing goes through Int32, so
+            // every instance up to 4194303 is read back.
             if (v == "-")
                 return -1;
             else
-                return Convert.ToInt16(v);
+                return Convert.ToInt32(v);
         }
 
         public static BACUnits GetUnitsFromTypeIndex(BACNetType typeIndex)
