@@ -2061,11 +2061,11 @@ namespace QuameTix.Projects
             //Signals that only apply to IU type
             if (unit.type == SmUnitType.IU)
             {
-                CreateSMBacNetObject(unit, SIG_BAC_SM_WINDFREE_S, -1, i++, BacnetType.BI, true, -1, 1, false);
-                CreateSMBacNetObject(unit, SIG_BAC_SM_WINDFREE_C, -1, i++, BacnetType.BO, true, -1, 1, false);
+                CreateSMBacNetObject(unit, SIG_BAC_SM_WINDFREE_S, -1, i++, BacnetType.BI, true, -1, 2, false);
+                CreateSMBacNetObject(unit, SIG_BAC_SM_WINDFREE_C, -1, i++, BacnetType.BO, true, -1, 2, false);
 
-                CreateSMBacNetObject(unit, SIG_BAC_SM_AIRCLEAN_S, -1, i++, BacnetType.BI, true, -1, 1, false);
-                CreateSMBacNetObject(unit, SIG_BAC_SM_AIRCLEAN_C, -1, i++, BacnetType.BO, true, -1, 1, false);
+                CreateSMBacNetObject(unit, SIG_BAC_SM_AIRCLEAN_S, -1, i++, BacnetType.BI, true, -1, 2, false);
+                CreateSMBacNetObject(unit, SIG_BAC_SM_AIRCLEAN_C, -1, i++, BacnetType.BO, true, -1, 2, false);
 
                 CreateSMBacNetObject(unit, SIG_BAC_SM_360CST_S, -1, i++, BacnetType.MI, true, -1, 1, false);
                 CreateSMBacNetObject(unit, SIG_BAC_SM_360CST_C, -1, i++, BacnetType.MO, true, -1, 1, false);

@@ -226,6 +226,28 @@ namespace QuameTix.Tests.Hvac
         }
 
         [Fact]
+        public void Bacnet_samsung_indoor_unit_shows_off_on_for_windfree()
+        {
+            string template = Path.Combine(Templates, "BACnet Server - Samsung NASA.tmpl");
+            JalvirixProjectBacnetSm project = Assert.IsType<JalvirixProjectBacnetSm>(TestSupport.OpenProject(template));
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                form.Show();
+                DataGridView grid = (DataGridView)form.Controls.Find("dgv_units", true).Single();
+                grid[0, 1].Value = true;
+                grid.CurrentCell = grid[0, 1];
+                grid.CurrentCell = grid[5, 1];
+            }
+
+            var windFree = project.mInternal._bacObjects.First(x => x.Name.EndsWith("_WindFree_S"));
+            // WindFree is 0-Disable, 1-Enable.
+            Assert.Equal(new[] { "Off", "On" }, new[] { project.mInternal._binaryStateValues[windFree.LutIndex].InactiveText, project.mInternal._binaryStateValues[windFree.LutIndex].ActiveText });
+            AssertChecked(project);
+        }
+
+        [Fact]
         public void Bacnet_panasonic_unit_from_a_scan_shows_not_allow_for_0_on_its_allow_signals()
         {
             string template = Path.Combine(Templates, "BACnet Server - Panasonic.tmpl");
