@@ -246,12 +246,12 @@ namespace QuameTix
                     MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue1, "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     return false;
                 }
-                else if (i + 1 < localTimeValues.Count)
+                else if (i + 1 < localTimeValues.Count && localTimeValues[i].hasEndTime)
                 {
                     // Overlap test against the next period in start order. A period may end at the
                     // very minute the next one starts, since only a strictly later end is
                     // rejected. Seconds are not compared, so 08:30:59 ending against 08:30:00
-                    // starting still passes.
+                    // starting still passes. A period without end time lasts until the next one.
                     if (localTimeValues[i].endHour > localTimeValues[i + 1].startHour)
                     {
                         MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue2, "", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -152,11 +152,11 @@ namespace QuameTix
                     MetroMessageBox.Show(this.TopLevelControl, Resources.message_errorTimeValue1, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
-                if (i + 1 < tvOrdered.Count)
+                if (i + 1 < tvOrdered.Count && tvOrdered[i].hasEndTime)
                 {
                     // Two slots are accepted if one ends at the same minute the next begins. For
                     // example, 08:00-10:30 followed by 10:30-12:00 passes. Seconds are never
-                    // compared.
+                    // compared. A slot without end time lasts until the next one.
                     if (tvOrdered[i].endHour > tvOrdered[i + 1].startHour)
                     {
                         MetroMessageBox.Show(this.TopLevelControl, Resources.message_errorTimeValue2, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

@@ -226,6 +226,30 @@ namespace QuameTix.Tests.Bacnet
         }
 
         [Fact]
+        public void Two_time_values_without_end_time_added_to_an_exception_and_to_a_week_day_are_saved()
+        {
+            BacExceptionEvent exception = new BacExceptionEvent { Name = "Exception_0", TimeValues = new List<BacTimeValue>(), Type = ExceptionType.DATE, SingleDate = new BacnetDateEntry(DateTime.Today), DateFrom = new BacnetDateEntry(DateTime.Today), DateTo = new BacnetDateEntry(DateTime.Today), Month = 255, WeekMonth = 255, WeekDay = 255, CalendarId = -1, ExceptionPriority = 16 };
+            Form[] dialogs = { new frmCalItemSettings(exception, 0, 0, new List<BACCalendar>()), new frmWeekSchedSettings(new List<BacTimeValue>(), 0, 0) };
+            int messages = 0;
+            using (Timer closer = new Timer { Interval = 100 })
+            {
+                // A refused save shows a message; it is counted and closed.
+                closer.Tick += (s, e) => { foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) { messages++; open.Close(); } };
+                closer.Start();
+                foreach (Form dialog in dialogs)
+                {
+                    dialog.Show();
+                    Click(dialog, "b_addTV_Click");
+                    Click(dialog, "b_addTV_Click");
+                    Click(dialog, "b_save_Click");
+                }
+            }
+
+            Assert.Equal(0, messages);
+            Assert.All(dialogs, d => Assert.True(d.IsDisposed));
+        }
+
+        [Fact]
         public void An_imported_row_with_a_too_long_name_and_an_unknown_type_is_refused()
         {
             InternalBacNet server = new InternalBacNet(false);

@@ -216,10 +216,11 @@ namespace QuameTix.Protocols.BAC.Internal
                     MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue1, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return false;
                 }
-                if (i + 1 < ordered.Count)
+                if (i + 1 < ordered.Count && ordered[i].HasEndTime)
                 {
                     // Overlap between neighbours is judged on finish and start hour and minute
-                    // only. Example: 08:00-10:30 followed by 10:15 fails, because 30 > 15.
+                    // only. Example: 08:00-10:30 followed by 10:15 fails, because 30 > 15. An
+                    // entry without end time lasts until the next one, so it overlaps none.
                     if (ordered[i].FinishHour > ordered[i + 1].StartHour)
                     {
                         MetroMessageBox.Show(TopLevelControl, Properties.Resources.message_errorTimeValue2, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

@@ -199,8 +199,9 @@ namespace QuameTix.Protocols.BAC.Internal
                     return false;
                 }
 
-                // Only neighbours in sorted order are compared. The last slot has no successor.
-                if (i + 1 >= orderedTimeValues.Count)
+                // Only neighbours in sorted order are compared. The last slot has no successor,
+                // and a slot without end time lasts until the next one, so it overlaps none.
+                if (i + 1 >= orderedTimeValues.Count || !orderedTimeValues[i].HasEndTime)
                     continue;
 
                 if (orderedTimeValues[i].FinishHour > orderedTimeValues[i + 1].StartHour)
