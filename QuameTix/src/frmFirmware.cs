@@ -445,11 +445,11 @@ namespace QuameTix
             // keeps stale details from a previous file.
             newInfo = new DiscoveredDevice();
 
-            // The whole file is read up front; a missing or locked file throws here, outside the
-            // try block, so the caller sees the exception instead of a false result.
-            byte[] bAux = File.ReadAllBytes(filePath);
             try
             {
+                // The whole file is read up front; a missing or locked file throws here and is
+                // caught below, which reports the file as invalid.
+                byte[] bAux = File.ReadAllBytes(filePath);
 
                 // The CRC runs over the first 128 bytes; a header that carries its own CRC at the
                 // end of that range leaves a remainder of zero, so any nonzero result means the

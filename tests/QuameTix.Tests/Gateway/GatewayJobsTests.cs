@@ -243,6 +243,26 @@ namespace QuameTix.Tests.Gateway
         }
 
         [Fact]
+        public void FirmwareFileThatIsMissingIsShownAsInvalid()
+        {
+            FieldInfo mainForm = typeof(Program).GetField("mainForm", BindingFlags.Static | BindingFlags.NonPublic);
+            try
+            {
+                using (frmFirmware form = new frmFirmware(_comm, ConnectedDevice(), Path.Combine(_dataFolder, "missing.bin"), false))
+                using (var dialogs = new Start.MainJobsTests.Dialogs())
+                {
+                    form.Show();
+                    Assert.Contains(Properties.Resources.message_fwInvalidFile, Assert.Single(dialogs.Messages));
+                }
+            }
+            finally
+            {
+                ((Form)mainForm.GetValue(null))?.Dispose();
+                mainForm.SetValue(null, null);
+            }
+        }
+
+        [Fact]
         public void AdminModeOpensWithItsPasswordAndClosesWithPwdoff()
         {
             AdminModeResult result = AdminModeResult.OK;
