@@ -1355,9 +1355,9 @@ namespace QuameTix
                 return;
             }
 
-            // The comma separates fields here, and the name and comments are sent without
-            // encoding, so a comma inside them changes how the fields divide.
-            string toSend = "SENDPROJ," + fileName + "," + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + "," + comments + "," + zipBytes.Length;
+            // The comma separates fields here, so the name and comments are URL encoded as in
+            // SendComplete; a comma inside them would otherwise change how the fields divide.
+            string toSend = "SENDPROJ," + WebUtility.UrlEncode(fileName) + "," + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + "," + WebUtility.UrlEncode(comments) + "," + zipBytes.Length;
             StartSendProcess(toSend, zipBytes, "PROJFILE:OK");
         }
 

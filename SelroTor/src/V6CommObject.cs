@@ -1213,9 +1213,9 @@ namespace SelroTor
             // -1 means "announce the whole array length". Any other value is sent as-is, so the
             // size announced to the device can differ from the bytes actually transferred.
             int iLength = length == -1 ? zipBytes.Length : length;
-            // Fields are comma-separated, so a comma inside fileName or comments shifts the fields
-            // the device reads.
-            string fileString = "SENDPROJ," + fileName + "," + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + "," + comments + "," + iLength.ToString();
+            // Fields are comma-separated, so fileName and comments are URL encoded as for SENDCMPLT;
+            // a comma inside them would otherwise shift the fields the device reads.
+            string fileString = "SENDPROJ," + WebUtility.UrlEncode(fileName) + "," + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss") + "," + WebUtility.UrlEncode(comments) + "," + iLength.ToString();
 
             StartSendProcess(fileString, zipBytes, IncrementSendData, ProjectSentOK, ProjectSentNOK, MILISECONDS_TOUT_FILEOK);
         }

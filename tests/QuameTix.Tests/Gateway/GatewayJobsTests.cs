@@ -263,6 +263,21 @@ namespace QuameTix.Tests.Gateway
         }
 
         [Fact]
+        public void ProjectNameWithACommaKeepsTheFieldsOfTheSendCommand()
+        {
+            string command = null;
+            var sent = new ManualResetEventSlim();
+            _comm.ShowConsole += (s, e) => { if (((string)s).StartsWith("SENDPROJ,")) command = (string)s; };
+            _comm.ProjectSentOK += (s, e) => sent.Set();
+            _comm.ProjectSentNOK += (s, e) => { };
+
+            _comm.SendProjectFile(ZipOf(Template), "site, floor 2.ibmaps", "comments", -1);
+
+            Assert.True(sent.Wait(Timeout));
+            Assert.Equal(5, command.Split(',').Length);
+        }
+
+        [Fact]
         public void AdminModeOpensWithItsPasswordAndClosesWithPwdoff()
         {
             AdminModeResult result = AdminModeResult.OK;
