@@ -111,8 +111,8 @@ namespace QuameTix
 
         /// <summary>
         /// Builds the protocol pair from the two enums. An unlisted value leaves mInternal or
-        /// mExternal null. Any exception is only logged, so the collections created after the
-        /// failing step also stay null.
+        /// mExternal null. Any exception is logged and thrown again, so no project is built with
+        /// the collections created after the failing step left null.
         /// </summary>
         public JalvirixProject(INTERNAL_PROTOCOLS _internal, EXTERNAL_PROTOCOLS _external)
         {
@@ -208,6 +208,7 @@ namespace QuameTix
             catch (Exception ex)
             {
                 JalvirixLog.WriteLog(Properties.Resources.message_errorLoadProject + ex.Message);
+                throw;
             }
         }
 

@@ -289,12 +289,12 @@ namespace QuameTix.Projects
                 thrownError = ex;
             }
 
-            // On error the constructor logs and returns early, so mFilters, mOperations,
-            // mRemappings, OemCodes and mLinkTable all stay null on that object.
+            // On error the constructor logs and throws again, so no half-built project (with null
+            // lists and link table) is returned; ProjectParser turns the exception into no project.
             if (thrownError != null)
             {
                 JalvirixLog.WriteError(Properties.Resources.message_errorLoadProject, thrownError);
-                return;
+                throw thrownError;
             }
 
 
