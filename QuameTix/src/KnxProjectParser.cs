@@ -461,9 +461,9 @@ namespace QuameTix
             KnxProjGroupAddress address;
 
             address = new KnxProjGroupAddress();
-            // Convert.ToInt16 throws for addresses above 32767, so the full 16-bit range of 0 to
-            // 65535 does not fit.
-            address.address = Convert.ToInt16(node.Attributes["Address"].Value);
+            // Read over the full 16-bit range of 0 to 65535; addresses from 32768 up are kept as
+            // negative shorts.
+            address.address = (short)Convert.ToUInt16(node.Attributes["Address"].Value);
             address.id = node.Attributes["Id"].Value;
             address.gaName = node.Attributes["Name"].Value;
             // The parent is the group range, and the grandparent is the next range level up. For

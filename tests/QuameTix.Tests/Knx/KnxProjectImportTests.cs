@@ -171,5 +171,30 @@ namespace QuameTix.Tests.Knx
             Assert.Equal("Switch", rows[0].Cells[4].Value);
             Assert.Equal(new object[] { " ", "T", " ", " ", " " }, new[] { rows[0].Cells[9].Value, rows[0].Cells[10].Value, rows[0].Cells[11].Value, rows[0].Cells[12].Value, rows[0].Cells[13].Value });
         }
+
+        [Fact]
+        public void A_group_address_in_main_group_16_or_higher_is_imported()
+        {
+            Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "knxtest"));
+            string path = Path.Combine(Path.GetTempPath(), "knxtest", "knxtest-high.knxproj");
+            File.Delete(path);
+            using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            {
+                AddEntry(zip, "knx_master.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><KNX />");
+                AddEntry(zip, "M-0083/M-0083_A-0001.xml", Catalog);
+                // 33537 is 16/3/1.
+                AddEntry(zip, "P-0001/0.xml", ProjectData.Replace("Address=\"2307\"", "Address=\"33537\""));
+                AddEntry(zip, "P-0001/Project.xml", ProjectInfo);
+            }
+            List<DataGridViewRow> rows = null;
+
+            Assert.True(new ExternalKnx(false).ExtractRowsFromKnxProj(path, "MS", ref rows));
+
+            // The other addresses still come through; without extended addresses the program
+            // shows no address above 15/7/255.
+            Assert.Equal(2, rows.Count);
+            Assert.Equal("1/1/1", rows[0].Cells[5].Value);
+            Assert.Equal("Temperature", rows[1].Cells[4].Value);
+        }
     }
 }
