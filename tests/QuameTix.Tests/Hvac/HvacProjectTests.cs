@@ -202,6 +202,36 @@ namespace QuameTix.Tests.Hvac
         }
 
         [Fact]
+        public void Samsung_iu_typed_over_several_selected_units_reaches_each_of_them_whole()
+        {
+            JalvirixProjectKnxSm project = Assert.IsType<JalvirixProjectKnxSm>(TestSupport.OpenProject(Path.Combine(Templates, "KNX - Samsung NASA.tmpl")));
+
+            using (Form form = project.LoadExternalForm())
+            {
+                project.LoadExternalConfigOptions(form);
+                form.Show();
+                DataGridView grid = (DataGridView)form.Controls.Find("dgv_units", true).Single();
+                // The IU cells of units 1 to 3 are selected, then the user clicks the second one
+                // and types 12.
+                grid.ClearSelection();
+                for (int row = 0; row < 3; row++)
+                    grid[2, row].Selected = true;
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                typeof(frmExternalSM).GetMethod("dgv_units_CellMouseDown", flags)
+                    .Invoke(form, new object[] { grid, new DataGridViewCellMouseEventArgs(2, 1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+                grid.CurrentCell = grid[2, 1];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "1";
+                // .NET's grid reports the cell dirty on this first key; Mono's reports nothing.
+                typeof(frmExternalSM).GetMethod("dgv_units_CurrentCellDirtyStateChanged", flags).Invoke(form, new object[] { grid, EventArgs.Empty });
+                grid.EditingControl.Text = "12";
+                grid.CurrentCell = grid[5, 1];
+            }
+
+            Assert.Equal(new[] { 12, 12, 12 }, project.mExternal._unitList.Take(3).Select(x => x.indoorUnit));
+        }
+
+        [Fact]
         public void Bacnet_fujitsu_indoor_unit_from_a_scan_shows_its_horizontal_airflow_status_with_the_states_of_its_setting()
         {
             string template = Path.Combine(Templates, "BACnet Server - Fujitsu VRF.tmpl");

@@ -154,6 +154,9 @@ namespace QuameTix.Protocols.SM
         {
             DataGridViewCell edited = dgv_units[e.ColumnIndex, e.RowIndex];
             if (dgv_units.IsCurrentCellInEditMode && !Equals(edited.Value, edited.EditedFormattedValue)) edited.Value = edited.EditedFormattedValue; // Mono validates the cell before it takes the edit
+            // A text edit over several cells is propagated once its whole value has passed CellValidating.
+            if (dgv_units.IsCurrentCellInEditMode && edited is DataGridViewTextBoxCell)
+                dgv_units_CurrentCellDirtyStateChanged(sender, e);
             // A type change rewrites the temperature cell of that row. Only EHS units may pick a
             // sensor, starting at DISABLED. Every other type is locked to NA, so switching away
             // from EHS drops any chosen sensor.
@@ -221,13 +224,16 @@ namespace QuameTix.Protocols.SM
         /// <summary>
         /// Propagates the edit in the current cell to every cell that was selected when the mouse
         /// went down. Only a multi-cell selection from one column is handled here; with a single
-        /// cell or none, the edit goes through CellValidating and CellValidated as usual.
+        /// cell or none, the edit goes through CellValidating and CellValidated as usual. A text
+        /// cell turns dirty on its first keystroke, so its edit comes from CellValidated instead.
         /// </summary>
         private void dgv_units_CurrentCellDirtyStateChanged(Object sender, EventArgs e)
         {
             if (selected != null)
             {
                 if (selected.Count <= 1)
+                    return;
+                if (dgv_units.CurrentCell is DataGridViewTextBoxCell && !(e is DataGridViewCellEventArgs))
                     return;
 
                 object value = null;
