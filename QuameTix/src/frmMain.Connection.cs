@@ -662,6 +662,15 @@ namespace QuameTix
 
             bool externalUploaded = (connectedDevice.externalChanged == "Y");
 
+            // Unsaved edits of the open project are offered for saving first, as the project is
+            // reopened from its file afterwards. Cancel keeps it open as it is.
+            bool projectSaved = false;
+            this.Invoke((MethodInvoker)delegate() { projectSaved = SaveProject(); });
+            if (!projectSaved)
+            {
+                return;
+            }
+
             NeedSave = false;
             bool projectLoaded = false;
             this.Invoke((MethodInvoker)delegate() { projectLoaded = LoadProject(projectPath); });

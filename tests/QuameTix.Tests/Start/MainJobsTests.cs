@@ -432,6 +432,82 @@ namespace QuameTix.Tests.Start
             }
         }
 
+        /// <summary>A gateway stand-in that fits a BACnet server to DALI project, keeping its files in data.</summary>
+        private static GatewayDevice.Device BacDaliGateway(string data, string compatibilityId = "0")
+        {
+            GatewayDevice.DeviceSettings settings = TestSupport.GatewaySettings("admin", data);
+            settings["APPNAME"] = "IBOX-BAC-DALI";
+            settings["APPLIC"] = "64";
+            settings["APPVERSION"] = "1.2.0.0";
+            settings["COMPID"] = compatibilityId;
+            return TestSupport.StartGateway(settings);
+        }
+
+        /// <summary>Connects the window to the stand-in and waits for the device's information.</summary>
+        private static void ConnectTo(frmMain main, GatewayDevice.Device device)
+        {
+            ((Control)Get(main, "tb_connectionDevice")).Text = "127.0.0.1:" + device.Port;
+            Call(main, "ConnectToDevice", ConnMode.TCP);
+            Pump(() => Get(main, "connectedDevice") != null);
+        }
+
+        /// <summary>Answers the save file dialog: the file typed, then Save; with no file, Cancel.</summary>
+        private static Dialogs OnSaveDialog(Dialogs dialogs, string file)
+        {
+            Action<Form> save = f =>
+            {
+                if (file == null)
+                {
+                    f.DialogResult = DialogResult.Cancel;
+                    return;
+                }
+                object dialog = f.GetType().GetField("owner", All).GetValue(f);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", All).GetValue(dialog)).Text = file;
+                f.BeginInvoke((Action)((Button)typeof(FileDialog).GetField("openSaveButton", All).GetValue(dialog)).PerformClick);
+            };
+            Type form = typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic);
+            typeof(Dialogs).GetMethod("On").MakeGenericMethod(form).Invoke(dialogs, new object[] { save });
+            return dialogs;
+        }
+
+        [Fact]
+        public void A_receive_saved_as_a_new_file_offers_to_save_the_edits_of_the_open_project()
+        {
+            string data = Path.Combine(_dir, "gateway");
+            GatewayDevice.Device device = BacDaliGateway(data);
+            string path = FromTemplate("BACnet Server - DALI");
+            frmMain main = Open(path);
+            V6CommObject comm = (V6CommObject)Get(main, "_mComm");
+            try
+            {
+                File.WriteAllBytes(Path.Combine(data, "config.xbl"), JalvirixXBL.GenerateXBLFile(Project(main)));
+                using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(data, "project.zip")), System.IO.Compression.ZipArchiveMode.Create))
+                using (Stream entry = zip.CreateEntry(Path.GetFileName(path)).Open())
+                using (Stream file = File.OpenRead(path))
+                    file.CopyTo(entry);
+                ConnectTo(main, device);
+                ((Control)Get(main, "tb_configName")).Text = "Edited";
+                ((RadioButton)Get(main, "rb_receiveComplete")).Checked = true;
+                // The receive runs from its tab, where the status panel shows while it lasts.
+                for (Control c = (Control)Get(main, "p_status"); c != null; c = c.Parent)
+                    if (c is TabPage) ((TabControl)c.Parent).SelectedTab = (TabPage)c;
+                string received = Layout(Path.Combine(_dir, "received.ibmaps"));
+                using (Dialogs dialogs = OnSaveDialog(new Dialogs { Answer = DialogResult.Yes }, received))
+                {
+                    Click(main, "b_receive_Click");
+                    Pump(() => !((Control)Get(main, "p_status")).Visible);
+                }
+                WaitSignals(main);
+                Assert.True(File.Exists(received));
+                Assert.Equal(path, Get(main, "saveProjectPath"));
+                Assert.Equal("Edited", ((Control)Get(main, "tb_configName")).Text);
+            }
+            finally
+            {
+                TestSupport.StopGateway(comm, device, data);
+            }
+        }
+
         [Fact]
         public void Signals_exported_to_Excel_come_back_through_the_import()
         {
