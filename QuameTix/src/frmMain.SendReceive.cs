@@ -584,7 +584,7 @@ namespace QuameTix
                     return true;
                 }
 
-                FileInfo fileInfo = new FileInfo(saveFileName);
+                FileInfo fileInfo = new FileInfo(saveProjectPath);
 
                 DateTime deviceInfoTime = DateTime.ParseExact(connectedDevice.cfgFileDate, "dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 

@@ -471,6 +471,35 @@ namespace QuameTix.Tests.Start
         }
 
         [Fact]
+        public void A_receive_of_the_project_the_device_already_holds_is_up_to_date()
+        {
+            // The project's folder is not the working folder.
+            string data = Path.Combine(_dir, "gateway");
+            GatewayDevice.Device device = BacDaliGateway(data);
+            string path = FromTemplate("BACnet Server - DALI");
+            frmMain main = Open(path);
+            V6CommObject comm = (V6CommObject)Get(main, "_mComm");
+            try
+            {
+                string config = Path.Combine(data, "config.xbl");
+                File.WriteAllBytes(config, JalvirixXBL.GenerateXBLFile(Project(main)));
+                File.SetLastWriteTime(config, File.GetLastWriteTime(path));
+                ConnectTo(main, device);
+                ((RadioButton)Get(main, "rb_receiveXBL")).Checked = true;
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    Click(main, "b_receive_Click");
+                    Assert.Contains(dialogs.Messages, m => m.Contains(Properties.Resources.message_upToDate));
+                }
+                Assert.True(comm.Connected);
+            }
+            finally
+            {
+                TestSupport.StopGateway(comm, device, data);
+            }
+        }
+
+        [Fact]
         public void A_receive_saved_as_a_new_file_offers_to_save_the_edits_of_the_open_project()
         {
             string data = Path.Combine(_dir, "gateway");
