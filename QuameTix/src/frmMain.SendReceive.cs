@@ -480,6 +480,7 @@ namespace QuameTix
                 if (!string.IsNullOrEmpty(pathSave))
                 {
                     saveProjectPath = pathSave;
+                    saveFileName = Path.GetFileName(saveProjectPath);
                 }
                 else
                 {
