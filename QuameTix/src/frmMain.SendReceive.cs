@@ -416,7 +416,7 @@ namespace QuameTix
             string pathSave = null;
 
             // The dialog opens only when no path has been set yet. Cancelling it ends the send
-            // with no further changes.
+            // and gives the buttons back.
             if (saveProjectPath == null)
             {
                 pathSave = FileUtils.SaveFileDialog(JalvirixPaths._PATH_SAVEPROJECT, FileUtils.GetFilter(FileUtils.EDialogFilter.ProjectFile, new string[] { PROJECT_EXTENSION }), "Save file", tb_configName.Text, true);
@@ -427,6 +427,8 @@ namespace QuameTix
                 }
                 else
                 {
+                    SetSendReceiveButtonsConnected(_mComm.Connected);
+                    p_status.Visible = false;
                     return;
                 }
             }

@@ -471,6 +471,36 @@ namespace QuameTix.Tests.Start
         }
 
         [Fact]
+        public void A_project_send_cancelled_at_its_save_dialog_gives_the_buttons_back()
+        {
+            string data = Path.Combine(_dir, "gateway");
+            GatewayDevice.Device device = BacDaliGateway(data);
+            frmMain main = Open(FromTemplate("BACnet Server - DALI"));
+            // A new project has no file yet, so its send asks for one. (The test host opens no new
+            // project: its default layout is read beside the entry assembly, which the host lacks.)
+            typeof(frmMain).GetField("saveProjectPath", All).SetValue(main, null);
+            V6CommObject comm = (V6CommObject)Get(main, "_mComm");
+            try
+            {
+                ConnectTo(main, device);
+                ((RadioButton)Get(main, "rb_sendProject")).Checked = true;
+                using (Dialogs dialogs = OnSaveDialog(new Dialogs(), null))
+                {
+                    Click(main, "b_send_Click");
+                    Assert.Empty(dialogs.Messages);
+                    Assert.Single(dialogs.Shown);
+                }
+                Assert.True(((Control)Get(main, "b_send")).Enabled);
+                Assert.True(((Control)Get(main, "b_Receive")).Enabled);
+                Assert.False(((Control)Get(main, "p_status")).Visible);
+            }
+            finally
+            {
+                TestSupport.StopGateway(comm, device, data);
+            }
+        }
+
+        [Fact]
         public void A_receive_of_the_project_the_device_already_holds_is_up_to_date()
         {
             // The project's folder is not the working folder.
