@@ -235,6 +235,7 @@ namespace QuameTix
             {
                 // The first open form is the owner of this message box.
                 MetroMessageBox.Show(Application.OpenForms[0], Properties.Resources.message_unableGenerateXBL, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                SetSendReceiveButtonsConnected(_mComm.Connected);
                 p_status.Visible = false;
                 return;
             }

@@ -501,6 +501,32 @@ namespace QuameTix.Tests.Start
         }
 
         [Fact]
+        public void An_XBL_send_that_cannot_build_its_XBL_gives_the_buttons_back()
+        {
+            // The XBL header holds the device's compatibility ID in one byte.
+            string data = Path.Combine(_dir, "gateway");
+            GatewayDevice.Device device = BacDaliGateway(data, "300");
+            frmMain main = Open(FromTemplate("BACnet Server - DALI"));
+            V6CommObject comm = (V6CommObject)Get(main, "_mComm");
+            try
+            {
+                ConnectTo(main, device);
+                ((RadioButton)Get(main, "rb_sendXBL")).Checked = true;
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    Click(main, "b_send_Click");
+                    Assert.Contains(dialogs.Messages, m => m.Contains(Properties.Resources.message_unableGenerateXBL));
+                }
+                Assert.True(((Control)Get(main, "b_send")).Enabled);
+                Assert.True(((Control)Get(main, "b_Receive")).Enabled);
+            }
+            finally
+            {
+                TestSupport.StopGateway(comm, device, data);
+            }
+        }
+
+        [Fact]
         public void A_receive_of_the_project_the_device_already_holds_is_up_to_date()
         {
             // The project's folder is not the working folder.
