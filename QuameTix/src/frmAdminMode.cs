@@ -47,8 +47,7 @@ namespace QuameTix
             _mComm.EnterAdminMode("PWD=" + tb_password.Text, out result);
             Cursor.Current = Cursors.Default;
 
-            // EnterAdminMode reports OK once the device answered; only PWD:OK puts the comm
-            // object in admin mode.
+            // EnterAdminMode reports OK only on PWD:OK, which puts the comm object in admin mode.
             if (result == AdminModeResult.OK && _mComm.AdminMode)
             {
                 JalvirixLog.WriteAction(ActionKind.OnlyLog, ActionType.Communication, new string[] { "Admin mode entered", tb_serialNumber.Text }, " ");

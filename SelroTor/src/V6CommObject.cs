@@ -1934,9 +1934,8 @@ _keepAliveMonitor.ThreadState != System.Threading.ThreadState.Background && _kee
                 res = AdminModeResult.NO_RESPONSE;
                 return false;
             }
-            // Decides on adminModeKey, not on _isAdminMode. So AskAdminModeKey must have succeeded
-            // first, and a PWD:ERR reply alone does not give INVALID_PWD here.
-            if (string.IsNullOrEmpty(adminModeKey))
+            // AskAdminModeKey must have succeeded first, and a PWD:ERR reply gives INVALID_PWD.
+            if (string.IsNullOrEmpty(adminModeKey) || !_isAdminMode)
             {
                 res = AdminModeResult.INVALID_PWD;
                 return false;

@@ -196,5 +196,17 @@ namespace QuameTix.Tests.Gateway
             lock (_lines)
                 Assert.Contains("PWD:ERR", _lines);
         }
+
+        [Fact]
+        public void WrongAdminPasswordIsReportedInvalid()
+        {
+            Connect("s3cret");
+            Assert.True(_infoEnd.Wait(Timeout));
+            AdminModeResult result;
+            Assert.True(_comm.AskAdminModeKey());
+
+            Assert.False(_comm.EnterAdminMode("PWD=wrong", out result));
+            Assert.Equal(AdminModeResult.INVALID_PWD, result);
+        }
     }
 }
