@@ -916,9 +916,9 @@ namespace QuameTix
                         _frmDiagnosticBox.ActiveGodButton();
 
                         _frmDiagnosticBox.AdminMode = true;
-                    }
 
-                    appMode = AppMode.ADMIN;
+                        appMode = AppMode.ADMIN;
+                    }
                 }
             }
             else
