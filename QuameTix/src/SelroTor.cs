@@ -2062,10 +2062,9 @@ namespace QuameTix
         internal void StartKeepAlive()
         {
             stopKeepAlive = false;
-            // This uses the same state test as the serial monitor; because the keep-alive thread
-            // is marked IsBackground, its state includes the Background flag, so a running
-            // instance is usually not duplicated.
-            if (_keepAliveMonitor == null || _keepAliveMonitor.ThreadState != ThreadState.Background && _keepAliveMonitor.ThreadState != ThreadState.WaitSleepJoin)
+            // A new monitor is started only when none exists or the existing one has ended, so a
+            // running or sleeping instance is not duplicated.
+            if (_keepAliveMonitor == null || !_keepAliveMonitor.IsAlive)
             {
                 _keepAliveMonitor = new Thread(MonitorKeepAlive);
                 _keepAliveMonitor.IsBackground = true;

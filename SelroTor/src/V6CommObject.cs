@@ -1865,11 +1865,9 @@ namespace SelroTor
         public void StartKeepAlive()
         {
             _stopKeepAlive = false;
-            // Starts a new monitor only if none exists or the existing one is neither a plain
-            // background thread nor asleep. Within an 80 s cycle the running thread is asleep, so
-            // it is reused.
-            if (_keepAliveMonitor == null ||
-_keepAliveMonitor.ThreadState != System.Threading.ThreadState.Background && _keepAliveMonitor.ThreadState != System.Threading.ThreadState.WaitSleepJoin)
+            // Starts a new monitor only if none exists or the existing one has ended. Within an
+            // 80 s cycle the running thread is asleep, so it is reused.
+            if (_keepAliveMonitor == null || !_keepAliveMonitor.IsAlive)
             {
                 _keepAliveMonitor = new Thread(MonitorKeepAlive);
                 _keepAliveMonitor.IsBackground = true;

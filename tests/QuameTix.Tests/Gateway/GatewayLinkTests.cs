@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using GatewayDevice;
 using SelroTor;
@@ -147,6 +148,20 @@ namespace QuameTix.Tests.Gateway
             Assert.True(notSent.Wait(Timeout));
             Assert.Equal(DataSentError.XModemTransferError, error);
         }
+        [Fact]
+        public void KeepAliveStartedWhileItSleepsRunsOnce()
+        {
+            Connect("s3cret");
+            Assert.True(_infoEnd.Wait(Timeout));
+            FieldInfo monitor = typeof(V6CommObject).GetField("_keepAliveMonitor", BindingFlags.Instance | BindingFlags.NonPublic);
+            var running = (Thread)monitor.GetValue(_comm);
+
+            // The monitor sleeps in 1.6 s steps between its keep-alives.
+            _comm.StartKeepAlive();
+
+            Assert.Same(running, monitor.GetValue(_comm));
+        }
+
         [Fact]
         public void SubscriberThatThrowsDoesNotBlockMessagesFromAnotherThread()
         {
