@@ -296,10 +296,20 @@ namespace QuameTix
             addressIP = ip;
             _portIP = port;
 
+            // An earlier link's reader worker is stopped and its reader closed, so the new worker
+            // waits for the new stream instead of reading it beside the old one.
             if (tcpClient != null)
             {
                 tcpClient.Close();
                 tcpClient = null;
+            }
+            if (telnetreader != null)
+            {
+                telnetreader.Close();
+            }
+            if (serialTask != null)
+            {
+                serialTask.CancelAsync();
             }
 
             Exception exce = null;

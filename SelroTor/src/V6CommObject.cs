@@ -239,9 +239,11 @@ namespace SelroTor
             _connectionMode = ConnMode.TCP;
             addressIP = ip;
             _portIP = port;
+            // An earlier link is closed with its reader worker, which would read the new stream
+            // too.
             if (tcpClient != null)
             {
-                tcpClient.Close();
+                CloseTCPConnectionObjects();
                 tcpClient = null;
             }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -107,6 +108,20 @@ namespace QuameTix.Tests.Gateway
 
             Assert.True(receivedEvent.Wait(Timeout));
             Assert.Equal(project, received);
+        }
+
+        [Fact]
+        public void ConnectingAgainStopsTheEarlierReader()
+        {
+            Connect("s3cret");
+            FieldInfo reader = typeof(V6CommObject).GetField("tcpBakgroundWorker", BindingFlags.Static | BindingFlags.NonPublic);
+            var earlier = (BackgroundWorker)reader.GetValue(null);
+
+            Connect("s3cret");
+            // A stopped reader leaves after its current read (up to ~1.3 s).
+            Thread.Sleep(2500);
+
+            Assert.False(earlier.IsBusy);
         }
 
         [Fact]
