@@ -1797,17 +1797,13 @@ namespace QuameTix
                     bytes = null;
                 }
 
-                // The serial handler is reattached only when the receive succeeded; after an
-                // exception it stays detached.
-                if (exceFromRawInfo == null)
+                // The serial handler is reattached whether or not the receive succeeded.
+                // Restore USB event mechanism
+                if (_connectionMode == ConnMode.USB)
                 {
-                    // Restore USB event mechanism
-                    if (_connectionMode == ConnMode.USB)
-                    {
-                        serialListener.DataReceived += ReceiveCallbackSerial;
-                    }
+                    serialListener.DataReceived += ReceiveCallbackSerial;
                 }
-                else
+                if (exceFromRawInfo != null)
                 {
                     JalvirixLog.WriteError(exceFromRawInfo);
                 }

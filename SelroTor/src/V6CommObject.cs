@@ -1555,8 +1555,7 @@ namespace SelroTor
                 if (_connectionMode == ConnMode.Serial)
                 {
                     // Unhooks the line parser so it cannot consume XMODEM packets. It is hooked
-                    // back on only if the receive did not throw. After an exception, serial line
-                    // messages stop arriving until the handler is attached again.
+                    // back on after the receive, whether or not it threw.
                     serialListener.DataReceived -= new System.IO.Ports.SerialDataReceivedEventHandler(ReceiveCallbackSerial);
                     xm = new XModem.XModem(serialListener);
                 }
@@ -1592,7 +1591,7 @@ namespace SelroTor
                     receivedFile = null;
                 }
 
-                if ((exceptionHappened == null) && (_connectionMode == ConnMode.Serial))
+                if (_connectionMode == ConnMode.Serial)
                     serialListener.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(ReceiveCallbackSerial);
 
                 if (exceptionHappened != null)
