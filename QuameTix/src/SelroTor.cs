@@ -559,6 +559,11 @@ namespace QuameTix
             serialBuffer = "";
             _connectionMode = ConnMode.USB;
             _isDiscovering = true;
+            // The port of an earlier probe is closed before this one replaces it.
+            if (serialListener != null)
+            {
+                serialListener.Dispose();
+            }
             serialListener = new SerialPort(comPort, 115200, Parity.None, 8, StopBits.One)
             {
                 NewLine = "\r\n",

@@ -459,6 +459,9 @@ namespace SelroTor
             _connectionMode = ConnMode.Serial;
             _isDiscovering = true;
 
+            // The port of an earlier probe is closed before this one replaces it.
+            if (serialListener != null)
+                serialListener.Dispose();
             serialListener = new System.IO.Ports.SerialPort(comPort, 115200, Parity.None, 8, StopBits.One);
             serialListener.NewLine = "\r\n";
             // An infinite read timeout only for the probe. The answer to INFO? comes through
